@@ -96,7 +96,7 @@ public partial class FieldPlayerController : MonoBehaviour
     if (waterSplashViewModelPrePosTime + 0.1f < Time . time)
     {
      float dTime = Time . time - waterSplashViewModelPrePosTime;
-     Vector3 moved = waterSplashViewModelPrePos - viewModelTrans . position;
+     Vector3 moved = waterSplashViewModelPrePos - (viewModelTrans != null ? viewModelTrans . position : this . transform . position);
      float viewModelMove = Mathf . Abs (moved . sqrMagnitude);
      waterSplashNeedShowOnFrame = viewModelMove > 1f * dTime * 1f * dTime;
      waterSplashViewModelPrePosTime = Time . time;
