@@ -30,15 +30,15 @@ public class FixedInputField : InputField
 		if (start > 0)
 		{
 			// With a selection and a changed displayed text, the text is cut before the selection,
-			// the caret is moved to its end, and then the full text is put back.
+			// the caret is moved to its end, and then the text without the selection is put back.
 			if ((end > 0 && saveCompText != textComponent.text) && start != end)
 			{
 				var len = end - start;
 
-				// Removes len characters starting one before the selection; start is at least 1
-				// here, so the index is never negative.
-				var restorStr = text.Remove(start - 1, len);
-				text = restorStr.Substring(0, start - 1);
+				// Removes the len selected characters starting at the selection start, and leaves
+				// the caret where they stood.
+				var restorStr = text.Remove(start, len);
+				text = restorStr.Substring(0, start);
 				MoveTextEnd(false);
 				text = restorStr;
 			}
