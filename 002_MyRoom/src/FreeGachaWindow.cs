@@ -489,12 +489,11 @@ public class FreeGachaWindow : UiPanelControl
 
 			// プライズ情報設定
 			script.PrizeData	= data;
-			// A created bar is counted here and again when its detail request finishes. A bar that
+			// A created bar is counted when its detail request finishes. A bar that
 			// failed to create is counted only once, at the null check above.
-			endCount++;
 
 			// フォーカスを当てているか調べる
-			if (this.m_SelectElement == null && this.m_BarList[0] == script)
+			if (this.m_SelectElement == null && this.m_BarList[0] == script && script.Element != null)
 			{
 				// 選択実行
 				SelectExec(script);
@@ -604,6 +603,12 @@ public class FreeGachaWindow : UiPanelControl
 		}
 		else
 		{
+			// A prize whose item is not known yet has no detail to show, so it is not selected.
+			if (tempElem == null)
+			{
+				return;
+			}
+
 			// 同じアイテム・同じ商品の場合は何もしない
 			if (m_SelectElement != null
 			&& m_SelectElement.itemNo == tempElem.itemNo
@@ -759,7 +764,7 @@ public class FreeGachaWindow : UiPanelControl
 
 		// アイコン設定
 		AtlasResources.inst.SetItemSpriteAtlas(this.GachaIconTexture, ele.iconPath);
-		this.GachaFrameTexture.atlas	= this.GachaFrameTexture.atlas;
+		this.GachaFrameTexture.atlas	= this.GachaIconTexture.atlas;
 
 		// アイテム種別で枠を変える
 		if (ele.itemKind == 6 || ele.itemKind == 7)
