@@ -193,7 +193,7 @@ public class FriendMailWindow : UiPanelControl
         // 送信日時
         if (info.create_time.Ticks > 0)
         {
-            desc = desc + Environment.NewLine + StringTable.GetStringTable(StringTable.TableData.GREGORIAN_CALENDAR) + ":" + info.create_time.ToString("yyyy年MM月dd日 hh時mm分ss秒") + Environment.NewLine;
+            desc = desc + Environment.NewLine + StringTable.GetStringTable(StringTable.TableData.GREGORIAN_CALENDAR) + ":" + info.create_time.ToString("yyyy年MM月dd日 HH時mm分ss秒") + Environment.NewLine;
         }
 
         // The separator line is appended only when an attachment or date line was produced.
