@@ -350,7 +350,7 @@ public static class RoutineCampaignUtil
                     }
                     // The exact pattern "yyyy/M/d HH:mm" makes ParseExact throw on any other
                     // layout, which would break the label check for this NPC.
-                    dateTime = DateTime.ParseExact(challengeDungeonElement.start_time + " " + text, "yyyy/M/d HH:mm", null);
+                    dateTime = DateTime.ParseExact(challengeDungeonElement.start_time + " " + text, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (!string.IsNullOrEmpty(challengeDungeonElement.start_time_hm))
                 {
@@ -361,7 +361,7 @@ public static class RoutineCampaignUtil
                         serverTime.Day,
                         challengeDungeonElement.start_time_hm
                     });
-                    dateTime = DateTime.ParseExact(str, "yyyy/M/d HH:mm", null);
+                    dateTime = DateTime.ParseExact(str, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -382,7 +382,7 @@ public static class RoutineCampaignUtil
                         // until one minute before midnight.
                         text2 = "23:59";
                     }
-                    dateTime2 = DateTime.ParseExact(challengeDungeonElement.end_time + " " + text2, "yyyy/M/d HH:mm", null);
+                    dateTime2 = DateTime.ParseExact(challengeDungeonElement.end_time + " " + text2, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (!string.IsNullOrEmpty(challengeDungeonElement.end_time_hm))
                 {
@@ -393,7 +393,7 @@ public static class RoutineCampaignUtil
                         serverTime.Day,
                         challengeDungeonElement.end_time_hm
                     });
-                    dateTime2 = DateTime.ParseExact(str2, "yyyy/M/d HH:mm", null);
+                    dateTime2 = DateTime.ParseExact(str2, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
