@@ -114,9 +114,9 @@ public sealed class LeagueUtil
 			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.LEAGUE_RANKING_REWARD_NEED_COUNT_CHECK_DATE_DEBUG);
 			defaultDate = "yyyy/MM/dd HH:mm:ss";
 		}
-		// The null format provider means the current culture is used, which affects how the "/"
-		// and ":" separators are matched.
-		return (constElement != null )? DateTime.ParseExact(constElement.value[0], "yyyy/MM/dd HH:mm:ss", null) : DateTime.ParseExact(defaultDate, "yyyy/MM/dd HH:mm:ss", null);
+		// The invariant culture makes "/" and ":" match a literal slash and colon, whatever the
+		// device's culture.
+		return (constElement != null )? DateTime.ParseExact(constElement.value[0], "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) : DateTime.ParseExact(defaultDate, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -130,7 +130,7 @@ public sealed class LeagueUtil
 			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.LEAGUE_MATCHING_V2_DATE_DEBUG);
 			defaultDate = "yyyy/MM/dd HH:mm:ss";
 		}
-		return (constElement != null )? DateTime.ParseExact(constElement.value[0], "yyyy/MM/dd HH:mm:ss", null) : DateTime.ParseExact(defaultDate, "yyyy/MM/dd HH:mm:ss", null);
+		return (constElement != null )? DateTime.ParseExact(constElement.value[0], "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) : DateTime.ParseExact(defaultDate, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	// 指定のランクが何のアイコンか返す。
