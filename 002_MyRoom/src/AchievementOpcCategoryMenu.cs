@@ -126,9 +126,9 @@ public class AchievementOpcCategoryMenu : UiPanelControl
             component.RewardFlag = false;
             m_ScrollBarPanel.AddBar(component.gameObject);
             m_BarList.Add(component);
-            if (name == m_SelectCategoryName)
+            if (key == m_SelectCategoryName)
             {
-                component.BackColorCheck(name);
+                component.BackColorCheck(key);
             }
         }
         m_ScrollBarPanel.ScrollReset();
