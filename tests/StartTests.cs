@@ -200,7 +200,8 @@ public class StartTests : IDisposable
 	// An account that holds a character goes from the start to the title, whose
 	// start button opens character select; its login button opens the channel select with the
 	// character chosen, whose channel list comes from the server (its title in the start's
-	// language pack; channel 1 full, whose login it hides, while character select's login under it
+	// language pack; with every channel full, its login shown on the full channel chosen; then
+	// channel 1 full, whose login it hides, while character select's login under it
 	// opens no second one), and its login button enters the
 	// field on the channel chosen (2) with the player on it; the channel select closes.
 	[Fact]
@@ -227,21 +228,29 @@ public class StartTests : IDisposable
 			InputState.Down.Add(KeyCode.Escape);
 			Assert.False(EngineLoop.StepUntil(() => back == null && UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 100, 5));
 			Assert.True(back == null);
-			server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
+			// First every channel is full: the login stays shown on the full channel chosen, and each
+			// bar names its channel in closed brackets before its traffic.
+			Action<int> channels = (free) => server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
 			{
 				output.WriteShort(2);
 				for (int no = 1; no <= 2; no++)
 				{
 					output.WriteInt(1);
 					output.WriteInt(no);
-					output.WriteInt(no == 1 ? 100 : 0);
+					output.WriteInt(no == free ? 0 : 100);
 				}
 			});
+			channels(0);
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("LoginButton"), 2000, 5));
 			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
+			EngineLoop.Step(2);
+			Assert.True(Array.Find(channel.GetComponentsInChildren<Transform>(true), part => part.name == "LoginButton").gameObject.activeInHierarchy);
+			Assert.EndsWith("(Ch.1)<color=#FF0000>Crowded</color>", Array.Find(UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>(), bar => bar.ChannelNo == 1).Label);
 			// Its title in the language pack that the start loaded (the device's, English).
 			Assert.StartsWith("Channel Select", channel.transform.Find("m_TitleLabelCom").GetComponent<UILabel>().text);
+			// Channel 1 full and 2 free from here on.
+			channels(2);
 			// Its back button closes it and gives character select back, whose login opens it again.
 			Assert.True(Taps.Press("CancelButton"));
 			Assert.True(EngineLoop.StepUntil(() => !channel, 2000, 5));
