@@ -2472,6 +2472,17 @@ public class ItemTests
 			CrystalCaseItemRestoreMenu restore = null;
 			Assert.True(EngineLoop.StepUntil(() => (restore = UnityEngine.Object.FindObjectOfType<CrystalCaseItemRestoreMenu>()) != null && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			Assert.Equal(new[] { "Cancel", "Take out" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_okButtonLabel" }, name => Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == name).text));
+			// A take-out that the server refuses with a plain failure brings the menu back: its
+			// take-out shown again once the connect dialog is gone.
+			bool refused = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_RESTORE, (BinaryInputStream request) =>
+			{
+				refused = true;
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL);
+			});
+			CharacterTests.Tap<CrystalCaseItemRestoreMenu>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => refused && !ConnectingDialogBase.IsExist
+				&& Array.Exists(restore.GetComponentsInChildren<Transform>(), part => part.name == "OkButton"), 2000, 5), "restore menu not back after a refused take-out");
 			// Its take-out sends the sword's restore, with no exception.
 			long restored = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_RESTORE, (BinaryInputStream request) =>
