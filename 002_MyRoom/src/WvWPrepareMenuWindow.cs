@@ -338,10 +338,9 @@ public class WvWPrepareMenuWindow : MonoBehaviour
         // and the outer loop polls again.
         if (wvwTimeTable == null) yield break;
 
-        // "hh" is the 12-hour field with no AM/PM marker, so 09:00 and 21:00 both print as
-        // 09:00:00.
-        string startDate = wvwTimeTable.StartDate.ToString(@"dd/MM/yyyy hh:mm:ss");
-        string endDate = wvwTimeTable.EndDate.ToString(@"dd/MM/yyyy hh:mm:ss");
+        // "HH" is the 24-hour field, so 09:00 and 21:00 print apart.
+        string startDate = wvwTimeTable.StartDate.ToString(@"dd/MM/yyyy HH:mm:ss");
+        string endDate = wvwTimeTable.EndDate.ToString(@"dd/MM/yyyy HH:mm:ss");
         m_InformationWindow.PeriodPanel.SetPeriod(startDate, endDate);
     }
 
