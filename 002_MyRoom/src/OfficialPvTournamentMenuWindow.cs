@@ -299,13 +299,12 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
             // without an opponent.
             if (opponent != string.Empty)
             {
-                // Arguments are year, month, day, hour, minute and opponent; in .NET "hh" formats
-                // the hour on a 12-hour clock.
-                m_NextBattleTextLabel.text = string.Format(StringTable.GetStringTable(3354), dataTimeStart.Year, dataTimeStart.Month, dataTimeStart.Day, dataTimeStart.ToString("hh"), dataTimeStart.ToString("mm"), opponent);
+                // Arguments are year, month, day, hour on the 24-hour clock, minute and opponent.
+                m_NextBattleTextLabel.text = string.Format(StringTable.GetStringTable(3354), dataTimeStart.Year, dataTimeStart.Month, dataTimeStart.Day, dataTimeStart.ToString("HH"), dataTimeStart.ToString("mm"), opponent);
             }
             else
             {
-                m_NextBattleTextLabel.text = string.Format(StringTable.GetStringTable(3357), dataTimeStart.Year, dataTimeStart.Month, dataTimeStart.Day, dataTimeStart.ToString("hh"), dataTimeStart.ToString("mm"));
+                m_NextBattleTextLabel.text = string.Format(StringTable.GetStringTable(3357), dataTimeStart.Year, dataTimeStart.Month, dataTimeStart.Day, dataTimeStart.ToString("HH"), dataTimeStart.ToString("mm"));
             }
 
             int myTeamRank = 0;
