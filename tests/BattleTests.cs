@@ -3321,7 +3321,7 @@ public class BattleTests
 			Transform bracket = Shown<OfficialPvTournamentMenuWindow>().transform;
 			Assert.True(EngineLoop.StepUntil(() => bracket.Find("m_RankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
 			Assert.Equal(4, nextOf);
-			Assert.Equal("Next battle: 2100/1/5 08:00", bracket.Find("m_NextBattleTextLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Next battle: 2100/1/5 20:00", bracket.Find("m_NextBattleTextLabel").GetComponent<UILabel>().text);
 			FieldSession.Press("RankingButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null && Shown<OfficialPvTournamentMenuWindow>() == null, 2000, 5));
 			FieldSession.Press("BackButton");
