@@ -109,6 +109,26 @@ public class BankDebug : MonoBehaviour
         {
           money = Mathf.Clamp(money - 100, 0, 1000000000);
         }
+        if (GUILayout.RepeatButton("Add +10000", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = Mathf.Clamp(money + 10000, 0, 1000000000);
+        }
+        if (GUILayout.RepeatButton("Dec -10000", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = Mathf.Clamp(money - 10000, 0, 1000000000);
+        }
+        GUILayout.EndHorizontal();
+
+        GUILayout.BeginHorizontal();
+        if (GUILayout.RepeatButton("Min 0", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = 0;
+        }
+        if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = 999999999;
+        }
+        GUILayout.EndHorizontal();
       }
       else if (state == 2)
       {
@@ -170,32 +190,6 @@ public class BankDebug : MonoBehaviour
         }
         // This sets 999999999 directly, which is one below the clamp ceiling of 1000000000 used by
         // the step buttons.
-        if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = 999999999;
-        }
-        GUILayout.EndHorizontal();
-      }
-
-      // These held buttons complete the rows opened by the Deposit branch, so they are drawn
-      // only when state is 1.
-      if (state == 1)
-      {
-        if (GUILayout.RepeatButton("Add +10000", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 10000, 0, 1000000000);
-        }
-        if (GUILayout.RepeatButton("Dec -10000", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 10000, 0, 1000000000);
-        }
-        GUILayout.EndHorizontal();
-
-        GUILayout.BeginHorizontal();
-        if (GUILayout.RepeatButton("Min 0", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = 0;
-        }
         if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
         {
           money = 999999999;
