@@ -532,9 +532,9 @@ public class FriendProfileExec
 		}
 
 		// This runs last, so on a WvW server group the apply button is always disabled, whatever
-		// the branch above set. In the FriendMenu branch it also overwrites the result of
+		// the branch above set. In the FriendMenu branch it also keeps the result of
 		// ChangeFriendApplyButtonActive(partyFlag).
-		ChangeFriendApplyButtonActive( !GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo));
+		ChangeFriendApplyButtonActive( (kind != FriendProfileKind.FriendMenu || partyFlag) && !GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo));
 	}
 
 	/// <summary>
@@ -735,9 +735,12 @@ public class FriendProfileExec
 			DestroyImmediate( this.gameObject);
 		},title,message);
 
-		// The local friend data is cleared even when DelFriend failed, and it is called after the
+		// The local friend data is cleared only when DelFriend succeeded, and it is called after the
 		// result window opens, not after it closes.
-		GameSystem.inst.friendDatas.DeleteFriend (m_playerNo);
+		if (a_res == ServerApiResult.GAMEAPIRESULT_OK)
+		{
+			GameSystem.inst.friendDatas.DeleteFriend (m_playerNo);
+		}
 	}
 
 	/// <summary>
