@@ -3394,8 +3394,8 @@ JOB_TEXTS = [
 	("UIPANEL_SOLDIER_SORT_LOGIN_DATE", "Last Login"), ("UIPANEL_SOLDIER_SORT_NAME", "Name"),
 	("COMMON_LV", "Level (Low to High)"), ("UIPANEL_SOLDIER_SORT_JOB", "Level (High to Low)"), ("UIPANEL_SOLDIER_SORT_LEV", "Job"),
 	("UI_REACH_CHARACTER", "Players Nearby"), ("UI_REACH_CHARACTER_MESSAGE", "Players near you. Tap one to see their profile."),
-	("UI_RANGECHAT_NAME_SORT", "Name"), ("UI_RANGECHAT_LEVEL_DESORDER", "Level (Low to High)"),
-	("UI_RANGECHAT_LEVEL_ORDER", "Level (High to Low)"), ("UI_JOB", "Job"),
+	("UI_RANGECHAT_NAME_SORT", "Name"), ("UI_RANGECHAT_LEVEL_DESORDER", "Level (High to Low)"),
+	("UI_RANGECHAT_LEVEL_ORDER", "Level (Low to High)"), ("UI_JOB", "Job"),
 	# The item sort and filter window: its title, filter and sort captions, sort choices (as kept, by name
 	# A to Z and Z to A) and close; its name search's caption, match caption and choices (a part of the
 	# name, the whole name) and the name input's hint; the category button of a list it filtered (every

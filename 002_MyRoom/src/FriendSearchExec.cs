@@ -144,8 +144,8 @@ public class FriendSearchExec : UiPanelControl
         m_CatNameDic = new CompactDictionary<Category, string>();
 
         m_CatNameDic.Add(Category.Name, StringTable.GetStringTable(StringTable.TableData.UI_RANGECHAT_NAME_SORT));
-        m_CatNameDic.Add(Category.Ascend, StringTable.GetStringTable(StringTable.TableData.UI_RANGECHAT_LEVEL_DESORDER));
-        m_CatNameDic.Add(Category.Descend, StringTable.GetStringTable(StringTable.TableData.UI_RANGECHAT_LEVEL_ORDER));
+        m_CatNameDic.Add(Category.Descend, StringTable.GetStringTable(StringTable.TableData.UI_RANGECHAT_LEVEL_DESORDER));
+        m_CatNameDic.Add(Category.Ascend, StringTable.GetStringTable(StringTable.TableData.UI_RANGECHAT_LEVEL_ORDER));
         m_CatNameDic.Add(Category.Job, StringTable.GetStringTable(StringTable.TableData.UI_JOB));
 
         CreateBar();
