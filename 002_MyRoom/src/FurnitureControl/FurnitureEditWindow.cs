@@ -97,9 +97,9 @@ namespace FurnitureControl
             // With no accessory locations the accessory button is hidden.
             m_accessory_button_label.transform.parent.gameObject.SetActive(furniture_object.location_count > 0);
 
-            // Scales the offset set by PreviewSetting; a second call without a fresh
-            // PreviewSetting scales it again, 1.5 then 2.25.
-            m_camera.transform.localPosition *= 1.5f;
+            // Scales the offset set by PreviewSetting, only right after a fresh PreviewSetting.
+            if (preview_element != null)
+                m_camera.transform.localPosition *= 1.5f;
             m_camera_pivot.transform.position = furniture_object.transform.position;
             m_camera_pivot.transform.eulerAngles = furniture_object.transform.eulerAngles;
 
