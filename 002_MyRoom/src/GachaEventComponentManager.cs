@@ -84,9 +84,8 @@ public class GachaEventComponentManager : MonoBehaviour
     private int isEventedIndex = -1;
     public bool isAllEventEnd()
     {
-        // True only once the index has passed the last event, which the end step never sets, so
-        // this stays false while the component runs.
-        return isEventedIndex >= eventClassArray.Length;
+        // True once the last event in the array has finished.
+        return isEventedIndex >= eventClassArray.Length - 1;
     }
     public int IsEventedIndex()
     {
@@ -307,7 +306,7 @@ public class GachaEventComponentManager : MonoBehaviour
                         if (unitData.queuedAnimationName != string.Empty)
                         {
                             //待機させるアニメーション
-                            gameObject.GetComponent<Animation>().CrossFadeQueued(unitData.queuedAnimationName);
+                            unitData.targetObject.GetComponent<Animation>().CrossFadeQueued(unitData.queuedAnimationName);
                         }
                     }
 
@@ -342,14 +341,13 @@ public class GachaEventComponentManager : MonoBehaviour
         isEventedIndex = startIndex;
         eventInstructing = false;
 
-        // isEventedIndex was just set to startIndex, which passed the range check above, so this
-        // is always true; the delay read here is the finished event's own eventActionStartTime,
-        // not the next one's.
-        if (isEventedIndex < eventClassArray.Length)
+        // When a next event exists, the delay read here is that next event's own
+        // eventActionStartTime.
+        if (isEventedIndex + 1 < eventClassArray.Length)
         {
             // A following Time event is therefore due this many seconds after the previous event
             // ends, measured from the FixedUpdate tick that ended it.
-            eventStartTime = Time.fixedTime + eventClassArray[isEventedIndex].eventActionStartTime;
+            eventStartTime = Time.fixedTime + eventClassArray[isEventedIndex + 1].eventActionStartTime;
         }
 
         if (eventCamera != null)
