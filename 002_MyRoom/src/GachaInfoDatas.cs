@@ -191,6 +191,15 @@ public class GachaInfoDatas
 			}
 		}
 
+		//チケット情報
+		foreach(GachaDetailInfo a in TicketDetails)
+		{
+			if(a.gacha_id == id)
+			{
+				return a;
+			}
+		}
+
 		//ビギナー情報
 		foreach(GachaDetailInfo a in BeginnerDetails)
 		{
