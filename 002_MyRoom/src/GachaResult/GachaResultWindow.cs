@@ -125,7 +125,9 @@ namespace GachaResult {
 				// parse. If the "MyRoomSize" entry is missing entirely, myRoomSize keeps its field
 				// default of 0.
 				int num = 2;
-				int.TryParse( e.value[0], out num );
+				if( !int.TryParse( e.value[0], out num ) ) {
+					num = 2;
+				}
 				myRoomSize = num;
 			}
 		}
