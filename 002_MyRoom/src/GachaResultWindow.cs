@@ -199,6 +199,7 @@ public class GachaResultWindow : UiPanelControl
         {
             if (obj == null)
             {
+                end_count += 1;
                 continue;
             }
 
@@ -601,7 +602,7 @@ public class GachaResultWindow : UiPanelControl
 
             //サーバー管理情報からゲームデータの取得
             bar.Element = GlobalResources.GLOBAL_RESOURCES.itemData.find(detail.game_id);
-            if (bar.Element.isPet)
+            if (bar.Element != null && bar.Element.isPet)
             {
                 PetsElement petEle = GlobalResources.GLOBAL_RESOURCES.petsData.find(bar.Element.generalValue1);
                 if (petEle != null)
