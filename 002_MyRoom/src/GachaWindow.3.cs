@@ -20,6 +20,8 @@ public partial class GachaWindow :  UiPanelControl
 			// null if the file is missing or the bytes do not decode.
 			tex = new Texture2D (256, 256, TextureFormat.RGB24, false);
 			bool result = tex.LoadImage (bytes);
+			if (!result)
+				Destroy (tex);
 			return (result ? tex : null);
 		}
 		
