@@ -53,10 +53,10 @@ public partial class GachaWindow : UiPanelControl {
 			float left = (x-m_DetailFrameSprite.transform.localScale.x/2f+5f+GameSystemBase.UIRootWidth/2f)/GameSystemBase.UIRootWidth;
 			float width = (m_DetailFrameSprite.transform.localScale.x-10f)/GameSystemBase.UIRootWidth;
 
-			float  height   = m_DetailFrameSprite.transform.localPosition.y+m_DetailFrameSprite.transform.localScale.y*0.5f/GameSystemBase.UIRootHeight+0.5f;
+			float  height   = (m_DetailFrameSprite.transform.localPosition.y+m_DetailFrameSprite.transform.localScale.y*0.5f)/GameSystemBase.UIRootHeight+0.5f;
 			float  top      = height - m_DetailFrameSprite.transform.localScale.y/GameSystemBase.UIRootHeight;
 
-			m_PreviewCam.rect = new Rect( left, top, width, height );
+			m_PreviewCam.rect = new Rect( left, top, width, height - top );
 		}
 
 		m_PreviewControl.transform.parent = m_PreviewModeObj.transform;
