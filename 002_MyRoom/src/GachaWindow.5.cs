@@ -10,6 +10,11 @@ public partial class GachaWindow : UiPanelControl
         if( m_NowWindowMode == GachaWindow.WindowMode.LineUp )
         {
             ItemElement element = bar.Element;
+            // A bar whose item is not in the item data has no detail to show and is not selected.
+            if( element == null )
+            {
+                yield break;
+            }
             // Reselecting the same item only refreshes when the product differs, so two bars
             // sharing an itemNo still switch the highlight.
             if( m_SelectElement == null
@@ -94,6 +99,7 @@ public partial class GachaWindow : UiPanelControl
         m_GachaDetailInfo = GachaWindowManager.inst._GachaDatas.GetGachaDetailInfo( info.gacha_id );
         if( m_GachaDetailInfo == null )
         {
+            CommonUtilBase.DeleteConnectDialog();
             OkWindowExec.Create( ( bool res ) =>
             {
                 m_Result.Invoke( GameConstants.WindowResult.None );
