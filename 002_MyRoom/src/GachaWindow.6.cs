@@ -87,6 +87,7 @@ public partial class GachaWindow : UiPanelControl
 			yield return GachaGetPrize(res => isResult = res);
 			if (!isResult)
 			{
+				CommonUtilBase.DeleteConnectDialog();
 				OkWindowExec.Create(res =>
 				{
 					m_Result(GameConstants.WindowResult.Cancel);
