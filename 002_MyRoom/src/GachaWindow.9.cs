@@ -190,12 +190,12 @@ public partial class GachaWindow : UiPanelControl
             {
                 if (info != null && res)
                 {
-                    // With isAll set the list is cleared before the single page is added, so a
-                    // repeated fetch replaces the prizes instead of appending duplicates. Paged
-                    // fetches always append in page order.
+                    // With isAll set, or on the first page, the list is cleared before the page is
+                    // added, so a repeated fetch replaces the prizes instead of appending
+                    // duplicates. Later pages append in page order.
                     if (m_GachaDetailInfo.gacha_prize == null)
                         m_GachaDetailInfo.gacha_prize = new List<GachaPrize>();
-                    else if (isAll)
+                    else if (isAll || i == 1)
                         m_GachaDetailInfo.gacha_prize.Clear();
                     m_GachaDetailInfo.gacha_prize.AddRange(info);
                 }
