@@ -216,6 +216,9 @@ public class GachaWindowManager : MonoBehaviour
 
 				// The revision is stored with the data so the next launch can skip the download
 				// when the revision file is unchanged.
+				if ( m_GachaDatas == null ) {
+					m_GachaDatas = new GachaDatas();
+				}
 				m_GachaDatas.SetData(revision,
 					avatarInfos.ToArray(), equipInfos.ToArray(), attachInfos.ToArray(), voiceInfos.ToArray(), emotionInfos.ToArray(),
 					freeGachaInfo,
@@ -275,17 +278,22 @@ public class GachaWindowManager : MonoBehaviour
 		XmlSerializer serializer = null;
 		string temporaryCachePath = Application.temporaryCachePath;
 		string path = temporaryCachePath + GACHA_DATA_PATH;
+		StreamWriter writer = null;
 		try {
 			// An empty namespace set keeps the serializer from adding the default xsi/xsd
 			// namespace declarations to the root element.
 			XmlSerializerNamespaces Namespace = new XmlSerializerNamespaces();
-			StreamWriter writer;
 			writer = new StreamWriter(path, false, Encoding.UTF8);
 			serializer = new XmlSerializer(typeof(GachaDatas));
 			serializer.Serialize(writer, m_GachaDatas, Namespace);
 			writer.Close();
 		}
 		catch ( Exception ) {
+			try {
+				if ( writer != null ) { writer.Dispose(); }
+			}
+			catch {
+			}
 			try {
 				System.IO.File.Delete(path);
 			}
@@ -1023,8 +1031,11 @@ public class GachaWindowManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		// Clears the static instance so the Create* helpers stop once this object is destroyed.
-		inst.m_GachaDatas = null;
-		inst = null;
+		// Clears the static instance, when it is still this one, so the Create* helpers stop once
+		// it is destroyed; a newer instance is left in place.
+		if ( inst == this ) {
+			inst.m_GachaDatas = null;
+			inst = null;
+		}
 	}
 }
