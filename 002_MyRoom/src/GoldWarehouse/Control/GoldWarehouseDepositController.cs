@@ -189,7 +189,7 @@ namespace GoldWarehouse.Control
 				// 残り｛0｝{1}まで預けられます。
 				StringTable.GetStringTable ((StringTable.TableData)1965),
 				// 預かり可能額
-				string.Format (StringTable.GetStringTable ((StringTable.TableData)1995), maxStoreMax)));
+				string.Format (StringTable.GetStringTable ((StringTable.TableData)1995), maxStoreMax - depositMoney)));
 			moneyInputWindow.MessageLabel = messageColumn.ToString ();
 			moneyInputWindow.TitleDepositLabel = StringTable.GetStringTable ((StringTable.TableData)1966);
 			moneyInputWindow.DepositLabel = string.Format (StringTable.GetStringTable ((StringTable.TableData)1995), depositMoney);
@@ -412,9 +412,8 @@ namespace GoldWarehouse.Control
 		/// <param name="resultCode">結果コード</param>
 		private void CreateDepositFailedDialog (ServerApiResult resultCode)
 		{
-			// The confirm window is not hidden here, so it stays active behind the reopened input
-			// window.
-			OkWindowExec dialog = OkWindowExec.Create ((res) => {moneyInputWindow.gameObject.SetActive (true);},
+			// The confirm window is hidden here, so only the reopened input window stays active.
+			OkWindowExec dialog = OkWindowExec.Create ((res) => {confirmWindow.gameObject.SetActive (false); moneyInputWindow.gameObject.SetActive (true);},
 														// 預けられませんでした
 														StringTable.GetStringTable ((StringTable.TableData)1980),
 														GetErrorMessageAtDepositFailed (resultCode));
