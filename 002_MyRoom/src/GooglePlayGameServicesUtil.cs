@@ -412,6 +412,7 @@ public class GooglePlayGameServicesUtil
 		}
 		string arg = null;
 		string message = listener.message;
+		UnityEngine.Object.Destroy(listener.gameObject);
 		// A null reply gives an empty list with no player id. The sync then treats it as a player
 		// mismatch.
 		if (message == null)
