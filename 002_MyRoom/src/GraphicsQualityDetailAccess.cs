@@ -141,7 +141,7 @@ public class GraphicsQualityDetailAccess
 					detailElements.image = (DETAIL_CATEGORY)PlayerPrefs.GetInt(IMAGE_KEY);
 					detailElements.effect = (DETAIL_CATEGORY)PlayerPrefs.GetInt(EFFECT_KEY);
 					m_CustomElements = GetNormalizationElements(detailElements);
-					if (m_CustomElements.Equals(detailElements))
+					if (!m_CustomElements.Equals(detailElements))
 					{
 						PlayerPrefs.SetInt(PLAYER_KEY, (int)m_CustomElements.Value.player);
 						PlayerPrefs.SetInt(OPC_KEY, (int)m_CustomElements.Value.opc);
