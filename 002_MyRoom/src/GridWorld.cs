@@ -46,7 +46,7 @@ public class GridWorld
     {
         get
         {
-            return m_field_right - m_field_left;
+            return m_field_right - m_field_left + 1;
         }
     }
 
@@ -152,7 +152,7 @@ public class GridWorld
         block.y += move_y; // V5-170430移動数分修正
         if ( block.y < m_field_top )
         {
-            row_start = block.y + move_y;
+            row_start = block.y;
             row_end = m_field_top;
         }
         else if ( block.bottom > m_field_bottom )
@@ -234,9 +234,8 @@ public class GridWorld
             }
         }
 
-        // With no overflow row_start is 0, so this also matches a block at y 0. Negating 0 leaves
-        // it unchanged.
-        if ( row_start == block.y )
+        // Only overflow on the top side is reported as negative.
+        if ( block.y < m_field_top )
         {
             over_y = over_y * -1;
         }
@@ -276,7 +275,8 @@ public class GridWorld
             }
         }
 
-        if ( check_start == block.x )
+        // Only overflow on the left side is reported as negative.
+        if ( block.x < m_field_left )
         {
             over_x = over_x * -1;
         }
