@@ -39,6 +39,7 @@ public class GuideLineObject : MonoBehaviour
     private GuideLineElement m_guideLineEle = null;
 
     private GameObject arrowObject { get; set; } // 矢印のゲームオブジェクト
+    private int m_arrowLoadId = 0;               // 最新の矢印読み込みの識別番号
     private float arrowStartSpeed { get { return _arrowStartSpeed; } }
     private float arrowEndSpeed { get { return _arrowEndSpeed; } }
     private float arrowEnd { get { return _arrowEnd; } }
@@ -321,6 +322,7 @@ public class GuideLineObject : MonoBehaviour
     /// </summary>
     private IEnumerator LoadArrowEffect()
     {
+        var loadId = ++m_arrowLoadId;
         var e_ele = GlobalResources.GLOBAL_RESOURCES.effectData.find("residentEffect/Prefabs/RE_UI_PlayerMarker_KeyClear");
         if (e_ele == null)
         {
@@ -328,6 +330,11 @@ public class GuideLineObject : MonoBehaviour
         }
 
         yield return EffectManager.inst.LoadResidentEffectPrehabStart(e_ele);
+
+        if (this == null || loadId != m_arrowLoadId)
+        {
+            yield break;
+        }
 
         // 矢印を取得
         arrowObject = EffectManager.inst.GetEffectObject(SceneManager.inst.GetSystemEffectQualityPath(e_ele));
@@ -403,9 +410,9 @@ public class GuideLineObject : MonoBehaviour
 
         for (int i = 1; i < VERTEXCOUNT_MAX - 1; i++)
         {
-            // t runs from 1/15 to 13/15, so the last inner vertex never reaches t = 14/15. The two
+            // t runs from 1/14 to 13/14, evenly spaced up to the last vertex at t = 1. The two
             // end vertices are set directly below instead of being evaluated.
-            var currentTime = (float)i / VERTEXCOUNT_MAX;
+            var currentTime = (float)i / (VERTEXCOUNT_MAX - 1);
             m_lineRenderer.SetPosition(i, CalcVertexPos(vec, currentTime));
         }
 
