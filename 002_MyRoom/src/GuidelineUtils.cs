@@ -57,7 +57,9 @@ public static class GuidelineUtils
             if (portal.to_spwan_no >= 0)
             {
                 var arrivalEntrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portal.to_field_no, (byte)portal.to_spwan_no);
-                arrivalPosition = new Vector3(arrivalEntrance.position_x, arrivalEntrance.position_y, arrivalEntrance.position_z);
+                arrivalPosition = arrivalEntrance != null
+                    ? new Vector3(arrivalEntrance.position_x, arrivalEntrance.position_y, arrivalEntrance.position_z)
+                    : portal.to_position;
             }
             else
             {
@@ -127,8 +129,23 @@ public static class GuidelineUtils
         {
             var fieldPortal = fieldPortalList[f];
             // Each portal out of the start field is seeded with the walk distance from the player
-            // to it.
-            costMap[fieldPortal.to_field_no] = new LinkedPortalCost { LinkedPortal = fieldPortal, TotalCost = (fieldPortal.position - fromPosition).magnitude };
+            // to it, plus the walk to the goal when it leads into the target field.
+            var seedCost = (fieldPortal.position - fromPosition).magnitude;
+            if (fieldPortal.to_field_no == toFieldNo && toPosition.HasValue)
+            {
+                var seedArrival = fieldPortal.to_position;
+                if (fieldPortal.to_spwan_no >= 0)
+                {
+                    var seedEntrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(fieldPortal.to_field_no, (byte)fieldPortal.to_spwan_no);
+                    if (seedEntrance != null)
+                    {
+                        seedArrival = new Vector3(seedEntrance.position_x, seedEntrance.position_y, seedEntrance.position_z);
+                    }
+                }
+                seedCost += (toPosition.Value - seedArrival).magnitude;
+            }
+            if (costMap.ContainsKey(fieldPortal.to_field_no) && costMap[fieldPortal.to_field_no].TotalCost <= seedCost) continue;
+            costMap[fieldPortal.to_field_no] = new LinkedPortalCost { LinkedPortal = fieldPortal, TotalCost = seedCost };
             CalculateFieldPathCost(ref costMap, fieldPortal, target);
         }
 
@@ -167,6 +184,7 @@ public static class GuidelineUtils
         if (costMap.ContainsKey(toFieldNo))
         {
             var linkedPortalCost = costMap[toFieldNo];
+            var totalCost = linkedPortalCost.TotalCost;
             // A null pathList means only the cost is wanted.
             if (pathList == null)
             {
@@ -198,7 +216,7 @@ public static class GuidelineUtils
             }
             // The goal itself is always the last entry.
             pathList.Add(target);
-            return linkedPortalCost.TotalCost;
+            return totalCost;
         }
         else
         {
