@@ -251,9 +251,10 @@ public class GuildAsyncRecruitExec : UiPanelControl
 		}
 		else
 		{
-			// For a disabled guild only the local copy's name is replaced, after the name label
-			// has already been set, and the master label is cleared.
+			// For a disabled guild the name is replaced and shown on the name label, and the
+			// master label is cleared.
 			guildInfo.name = StringTable.GetStringTable(StringTable.TableData.ST_GUILD_912);
+			this.GuildNameLabel.text = guildInfo.name;
 			this.GuildMasterLabel.text = string.Empty;
 		}
 
