@@ -466,6 +466,12 @@ public class GuildDedicatedMapMenu : UiPanelControl
 
 	//  バー生成
 	void CreateBar() {
+		//  既存バーを削除
+		foreach (var oldBar in m_BarList) {
+			DestroyImmediate( oldBar.gameObject );
+		}
+		m_BarList.Clear();
+
 		//  輸送リストをループ
 		foreach (var item in m_TransportList) {
 			//  バー
