@@ -45,6 +45,8 @@ public class GuildGarageBar : MonoBehaviour {
 	/// their collider disabled.
 	/// </summary>
 	private float windowSize = 200f;
+	// 空きスロットかどうか
+	private bool m_isEmptySlot;
 
     // 開始時に呼ばれる
     private void Start(){
@@ -76,7 +78,7 @@ public class GuildGarageBar : MonoBehaviour {
         // Only rows within 200 units on either side of the view centre stay clickable, so hidden
         // rows never open the input window.
         if(-limitRight.y >= transform.localPosition.y - windowSize){
-			m_collider.enabled = true;
+			m_collider.enabled = !m_isEmptySlot;
 		}else {
 			m_collider.enabled = false;
 		}
@@ -96,9 +98,11 @@ public class GuildGarageBar : MonoBehaviour {
             m_itemNumLabel.text = (m_itemInfo.m_itemNum).ToString();
             m_itemEffectLabel.text = string.Empty;
             base.GetComponent<Collider>().enabled = false;
+            m_isEmptySlot = true;
             return;
         }
 
+        m_isEmptySlot = false;
         var _element = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_itemInfo.m_itemNo);
         string description = _element.jpDescription;
         // The wrapping text is only added when a description exists, so an empty description adds
