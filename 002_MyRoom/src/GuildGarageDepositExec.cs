@@ -88,6 +88,17 @@ public class GuildGarageDepositExec : MonoBehaviour
 
     private EquipElementData[] m_equipElementData = null;
 
+    private List<PacketRecieveHandler> m_pendingHandlers = new List<PacketRecieveHandler>();
+
+    private void OnDisable()
+    {
+        for (int i = 0; i < m_pendingHandlers.Count; i++)
+        {
+            NetManager.inst.packetRecieveEvent -= m_pendingHandlers[i];
+        }
+        m_pendingHandlers.Clear();
+    }
+
     private void Awake()
     {
         // The panel is placed half the UI root's width to the left of the centre.
@@ -451,15 +462,18 @@ public class GuildGarageDepositExec : MonoBehaviour
                 }
             };
             NetManager.inst.packetRecieveEvent += weaponInfo;
+            m_pendingHandlers.Add(weaponInfo);
             // This polls once per frame until the matching response has arrived. If it never
-            // arrives, the coroutine keeps waiting and the handler stays subscribed.
+            // arrives, the coroutine keeps waiting and the handler stays subscribed until the
+            // panel is disabled.
             while (weaponResPacket == null)
             {
                 yield return null;
             }
-            // The handler is unsubscribed only after its response has been taken, so each request
-            // adds exactly one handler for as long as it waits.
+            // The handler is unsubscribed after its response has been taken, or when the panel is
+            // disabled, so each request adds exactly one handler for as long as it waits.
             NetManager.inst.packetRecieveEvent -= weaponInfo;
+            m_pendingHandlers.Remove(weaponInfo);
             in_info.weoinResPacket = weaponResPacket;
             if (weaponResPacket.inUpgradeCount > 0)
             {
@@ -488,11 +502,13 @@ public class GuildGarageDepositExec : MonoBehaviour
                 }
             };
             NetManager.inst.packetRecieveEvent += clothingInfo;
+            m_pendingHandlers.Add(clothingInfo);
             while (clothingResPacket == null)
             {
                 yield return null;
             }
             NetManager.inst.packetRecieveEvent -= clothingInfo;
+            m_pendingHandlers.Remove(clothingInfo);
             in_info.clothResPacket = clothingResPacket;
             if (clothingResPacket.inUpgradeCount > 0)
             {
