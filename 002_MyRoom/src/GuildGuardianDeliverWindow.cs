@@ -64,7 +64,7 @@ public partial class GuildGuardianDeliverWindow : UiPanelControl {
     }
 
     public static GuildGuardianDeliverWindow Create(GuildGuardianElement guardianElem) {
-        GuildGuardianDeliverWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "GuildGuardianPolicyWindow").GetComponent<GuildGuardianDeliverWindow>();
+        GuildGuardianDeliverWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "GuildGuardianDeliverWindow").GetComponent<GuildGuardianDeliverWindow>();
         window.m_GuardianElem = guardianElem;
         window.m_IsFacilities = false;
         return window;
