@@ -215,7 +215,7 @@ public partial class GuildGuardianFacilitiesWindow : UiPanelControl
 
 			// force is true because the old m_SelectBar may be a destroyed bar that compares equal
 			// to the new one.
-			if (m_BarList.Count > 0) SelectBar_Set(m_BarList[0], true);
+			if (m_BarList.Count > 0) SelectBar_Set(m_BarList.Find(b => b.gameObject.activeSelf), true);
         }
     }
 
