@@ -49,6 +49,12 @@ public class GuildGuardianRebirthWindow : UiPanelControl
         window.m_FrameLabel.text = frameMsg;
         window.m_YesButtonLabel.text = yes;
         window.m_NoButtonLabel.text = no;
+        if (yesDisable == true)
+        {
+            window.m_YesButtonCol.enabled = false;
+            window.m_YesButtonSprite.color = new Color32(121, 121, 121, 255);
+            window.m_YesButtonLabel.color = new Color32(121, 121, 121, 255);
+        }
         return window;
     }
 
