@@ -497,32 +497,32 @@ public class GuildGuardianWindow : UiPanelControl
 				if (facilityData.type == 0)
 				{
 					// HP増加施設
-					result.hp = facilityData.value;
+					result.hp += facilityData.value;
 				}
 				else if (facilityData.type == 1)
 				{
 					// 物理攻撃力増加施設
-					result.atk = facilityData.value;
+					result.atk += facilityData.value;
 				}
 				else if (facilityData.type == 2)
 				{
 					// 魔法攻撃力増加施設
-					result.matk = facilityData.value;
+					result.matk += facilityData.value;
 				}
 				else if (facilityData.type == 3)
 				{
 					// 物理防御力増加施設
-					result.def = facilityData.value;
+					result.def += facilityData.value;
 				}
 				else if (facilityData.type == 4)
 				{
 					// 魔法防御力増加施設
-					result.mdef = facilityData.value;
+					result.mdef += facilityData.value;
 				}
 				else if (facilityData.type == 5)
 				{
 					// 加護率増加施設
-					result.cri = facilityData.value;
+					result.cri += facilityData.value;
 				}
 				else if (facilityData.type == 6)
 				{
