@@ -37,7 +37,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 		// centred on an earlier open.
 		m_defaultPos = m_closeButtonObj.transform.localPosition;
 		m_TitleLabel.text = StringTable.GetStringTable((StringTable.TableData)930);
-		m_InfoLabel.text = "lvup_info" + StringTable.GetStringTable((StringTable.TableData)931);
+		m_InfoLabel.text = StringTable.GetStringTable((StringTable.TableData)931);
 		m_GuildLvLabel.text = StringTable.GetStringTable((StringTable.TableData)932);
 		m_LvUpInfoTitleLabel.text = StringTable.GetStringTable((StringTable.TableData)933);
 		m_CloseBtnLabel.text = StringTable.GetStringTable((StringTable.TableData)934);
