@@ -671,8 +671,15 @@ public class GuildListExec : UiPanelControl {
         // The request is sent before the handler is registered, so a reply that arrives in between
         // would not be seen and this loop would keep waiting.
         NetManager.inst.SendPacket(new GuildInfoGetRequest(in_guildNo, true, false, true), true);
-        PacketRecieveHandler handler = new PacketRecieveHandler((PacketType packetType, ResponsePacket packet) =>
+        PacketRecieveHandler handler = null;
+        handler = new PacketRecieveHandler((PacketType packetType, ResponsePacket packet) =>
         {
+            // A handler left behind by a closed screen removes itself on the next packet.
+            if (this == null)
+            {
+                NetManager.inst.packetRecieveEvent -= handler;
+                return;
+            }
             if (packet is GuildInfoGetRespons)
             {
                 // Replies are matched by guild number because several of these requests can be in
