@@ -32,7 +32,7 @@ public class GuildMemberInfoExec : UiPanelControl {
 
 	private int						memberMax = 10;
 	private int memberNum;
-	readonly string SELECT_METHOD_NAME = "OnSelectExec";
+	readonly string SELECT_METHOD_NAME = "SelectExec";
 
 	private System.Action<GuildManager.Result> result = null;
 	private GuildMenuExec	guildMenu;
