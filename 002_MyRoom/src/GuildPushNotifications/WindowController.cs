@@ -54,6 +54,7 @@ public class WindowController : MonoBehaviour {
   private void CreateGuildWindow() {
     GuildWindow window =  GuildWindow.Create();
     window.SetGuildName(m_alliance_manager.my_guild_info.name);
+    window.input_text = m_push_notifications_manager.message;
     // Sending always targets only the player's own guild, whatever was selected before.
     window.send_button_action = () => {
       m_push_notifications_manager.target_ids = new int[] {m_alliance_manager.my_guild_info.id};
