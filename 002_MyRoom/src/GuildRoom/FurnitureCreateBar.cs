@@ -202,7 +202,7 @@ namespace GuildRoom
 
 						if ( recipe != null )
 						{
-							// create_time is in minutes, and the stored value stays in minutes; a
+							// create_time is in minutes, and the stored value is in seconds; a
 							// recipe value of 90 gives 5400.
 							m_create_time = recipe.create_time * 60f ;
 						}
@@ -259,9 +259,9 @@ namespace GuildRoom
 			// shows as 26 h 5 min.
 			m_name_label.text = string.Format ( StringTable.GetStringTable ( StringTable.TableData.GUILD_HOUSE_FURNITURE_CREATE_BAR_TIME ) , (int)total_time.TotalHours, total_time.Minutes, total_time.Seconds ) ;
 
-			// The fill ratio is remaining minutes over m_create_time; 30 minutes left of 5400
-			// gives about 0.0056, and a zero m_create_time gives infinity.
-			m_time_sprite.fillAmount = (float)total_time.TotalMinutes / m_create_time ;
+			// The fill ratio is remaining seconds over m_create_time; 30 minutes left of 5400
+			// gives about 0.33, and a zero m_create_time gives infinity.
+			m_time_sprite.fillAmount = (float)total_time.TotalSeconds / m_create_time ;
 		}
 
 		#endregion
