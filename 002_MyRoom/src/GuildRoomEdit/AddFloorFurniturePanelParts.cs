@@ -377,6 +377,7 @@ namespace GuildRoomEdit
         private IRemovalManager m_removal_manager = null;
         private Camera m_preview_camera = null;
         private GameObject m_target_effect = null;
+        private bool m_effect_loading = false;
         private FloorPlaceInfo m_select_place_info = null;
         private UILabel m_name_label = null;
         private Grid3DConverter m_converter = null;
@@ -451,10 +452,11 @@ namespace GuildRoomEdit
                 m_target_effect.transform.position = meta_data.place_info.GetPosition(m_converter) + new Vector3(0f, 0.0625f, 0f);
                 m_target_effect.transform.eulerAngles = Vector3.zero;
             }
-            else
+            else if (!m_effect_loading)
             {
                 // Creation is asynchronous: m_target_effect stays unset until the callback runs,
-                // so a second click before then starts another effect.
+                // so a click before then only updates the selection the callback places it at.
+                m_effect_loading = true;
                 EffectManager.StartEffect
                 (
                     (result) =>
@@ -464,8 +466,9 @@ namespace GuildRoomEdit
                         // Parented to the camera so it lives and is removed with the camera's
                         // object; its world position is set afterwards.
                         result.transform.parent = m_preview_camera.transform;
+                        m_effect_loading = false;
                         m_target_effect = result.gameObject;
-                        m_target_effect.transform.position = meta_data.place_info.GetPosition(m_converter) + new Vector3(0f, 0.0625f, 0f);
+                        m_target_effect.transform.position = m_select_place_info.GetPosition(m_converter) + new Vector3(0f, 0.0625f, 0f);
                         m_target_effect.transform.eulerAngles = Vector3.zero;
                     },
                     "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01",
