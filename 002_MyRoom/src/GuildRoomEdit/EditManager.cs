@@ -92,6 +92,10 @@ namespace GuildRoomEdit
 				// 模様がない場合は設定だけ行う
 				if (value.id <= 0)
 				{
+					if (old_pattern != null)
+					{
+						DestroyFurnitureObject(old_pattern.gameObject);
+					}
 					return;
 				}
 				// The new placeholder holding the furniture is replaced by the loaded object once
@@ -126,6 +130,10 @@ namespace GuildRoomEdit
 				// 模様がない場合は設定だけ行う
 				if (value.id <= 0)
 				{
+					if (old_pattern != null)
+					{
+						DestroyFurnitureObject(old_pattern.gameObject);
+					}
 					return;
 				}
 				SetFurnitureStart(result =>
@@ -156,6 +164,10 @@ namespace GuildRoomEdit
 				// 模様がない場合は設定だけ行う
 				if (value.id <= 0)
 				{
+					if (old_pattern != null)
+					{
+						DestroyFurnitureObject(old_pattern.gameObject);
+					}
 					return;
 				}
 				SetFurnitureStart(result =>
@@ -178,14 +190,15 @@ namespace GuildRoomEdit
 		{
 			get
 			{
-				// Assumes keys run contiguously from 1 to Count, as Awake fills them; a slot added
-				// out of that range by a placement call would make m_ceilings[index + 1] look up a
-				// missing key.
+				// Every registered slot is listed with its own placement number, including a slot
+				// added out of the prefilled range by a placement call.
 				var furnitures = new CeilingWallPlaceInfo[m_ceilings.Count];
-				for(var index = 0; index < m_ceilings.Count; ++index)
+				var index = 0;
+				foreach(var placement_no in m_ceilings.Keys)
 				{
-					furnitures[index] = new CeilingWallPlaceInfo(){ placement_no = index + 1 };
-					furnitures[index].furniture = (m_ceilings[index + 1] == null) ? new Furniture() : m_ceilings[index + 1].furniture;
+					furnitures[index] = new CeilingWallPlaceInfo(){ placement_no = placement_no };
+					furnitures[index].furniture = (m_ceilings[placement_no] == null) ? new Furniture() : m_ceilings[placement_no].furniture;
+					++index;
 				}
 				return furnitures;
 			}
@@ -196,12 +209,14 @@ namespace GuildRoomEdit
 		{
 			get
 			{
-				// Same rule as for ceilings: wall keys are expected to be 1..Count.
+				// Same rule as for ceilings.
 				var furnitures = new CeilingWallPlaceInfo[m_walls.Count];
-				for(var index = 0; index < m_walls.Count; ++index)
+				var index = 0;
+				foreach(var placement_no in m_walls.Keys)
 				{
-					furnitures[index] = new CeilingWallPlaceInfo(){ placement_no = index + 1 };
-					furnitures[index].furniture = (m_walls[index + 1] == null) ? new Furniture() : m_walls[index + 1].furniture;
+					furnitures[index] = new CeilingWallPlaceInfo(){ placement_no = placement_no };
+					furnitures[index].furniture = (m_walls[placement_no] == null) ? new Furniture() : m_walls[placement_no].furniture;
+					++index;
 				}
 				return furnitures;
 			}
@@ -609,6 +624,11 @@ namespace GuildRoomEdit
 					// the object is created.
 					result.transform.localPosition = info.GetPosition(m_converter);
 					result.transform.localEulerAngles = new Vector3(0f, info.angle, 0f);
+					if(m_floors.ContainsKey(info.furniture.uid) == false)
+					{
+						DestroyFurnitureObject(game_object);
+						return;
+					}
 					m_floors[info.furniture.uid].game_object = game_object;
 					foreach(var accessory in info.furniture.accessorys)
 					{
@@ -622,8 +642,8 @@ namespace GuildRoomEdit
 		public void PlacementAccessory(Action dst, Transform location, Accessory accessory)
 		{
 			// Any previous instance with the same uid is removed first, so that the Add below does
-			// not hit a duplicate key. A second placement still loading at the same time can still
-			// collide.
+			// not hit a duplicate key. A second placement loading at the same time replaces the one
+			// that finished first.
 			RemovalAccessoryFurniture(accessory.furniture.uid);
 			SetFurnitureStart(result =>
 			{
@@ -636,6 +656,7 @@ namespace GuildRoomEdit
 					// axis by its own angle.
 					result.transform.localRotation = Quaternion.identity * Quaternion.AngleAxis(accessory.angle, Vector3.up);
 					result.transform.localScale = Vector3.one;
+					RemovalAccessoryFurniture(accessory.furniture.uid);
 					m_accessorys.Add(accessory.furniture.uid, result);
 				}
 				dst();
@@ -652,6 +673,10 @@ namespace GuildRoomEdit
 			if(m_ceilings[placement_no] != null)
 			{
 				DestroyFurnitureObject(m_ceilings[placement_no].gameObject);
+				foreach(var accessory in m_ceilings[placement_no].furniture.accessorys)
+				{
+					RemovalAccessoryFurniture(accessory.furniture.uid);
+				}
 				m_ceilings[placement_no] = null;
 			}
 		}
@@ -816,8 +841,13 @@ namespace GuildRoomEdit
 		// すべての床家具を撤去する
 		public void ClearFloorFurniture()
 		{
-			// Each call removes a key from m_floors while its keys are being enumerated.
+			// The keys are copied first, since each call removes a key from m_floors.
+			var uids = new List<long>();
 			foreach(var uid in m_floors.Keys)
+			{
+				uids.Add(uid);
+			}
+			foreach(var uid in uids)
 			{
 				RemovalFloorFurniture(uid);
 			}
@@ -868,6 +898,7 @@ namespace GuildRoomEdit
 			FurnitureElement furniture_element = furniture.furniture_element;
 			if(furniture_element == null)
 			{
+				dst(null);
 				yield break;
 			}
 			UnityEngine.Object prefab = null;
