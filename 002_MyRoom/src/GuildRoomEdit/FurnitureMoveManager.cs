@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using GuildRoom;
 
@@ -45,7 +46,7 @@ namespace GuildRoomEdit
             {
                 int.TryParse(const_element.value[0], out inner_width);
                 int.TryParse(const_element.value[1], out inner_height);
-                float.TryParse(const_element.value[2], out grid_size);
+                float.TryParse(const_element.value[2], NumberStyles.Float, CultureInfo.InvariantCulture, out grid_size);
             }
 
             //ワールドの描画領域（左上中心にずらす)
@@ -81,9 +82,9 @@ namespace GuildRoomEdit
 
             if (!(const_element is null))
             {
-                float.TryParse(const_element.value[0], out first_grid_position.x);
-                float.TryParse(const_element.value[1], out first_grid_position.y);
-                float.TryParse(const_element.value[2], out first_grid_position.z);
+                float.TryParse(const_element.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out first_grid_position.x);
+                float.TryParse(const_element.value[1], NumberStyles.Float, CultureInfo.InvariantCulture, out first_grid_position.y);
+                float.TryParse(const_element.value[2], NumberStyles.Float, CultureInfo.InvariantCulture, out first_grid_position.z);
             }
 
             m_3d_converter.first_gird_position = first_grid_position;
@@ -379,14 +380,12 @@ namespace GuildRoomEdit
                         //90度回転させる
                         m_controller.Rotate90();
 
-                        //壁にめり込んだら戻して、もう一度同じ家具を扱う
+                        //壁にめり込んだら戻す
                         if (m_world.IsOverWall(m_controller.grid_block, out out_x, out out_y))
                         {
                             m_controller.Move(-out_x, -out_y);
-                            // The same hit is checked again after the piece is pushed back inside
-                            // the walls. The loop only stops on return or when no hit matches.
-                            i--;
-                            continue;
+                            // The piece is pushed back inside the walls and keeps its new angle.
+                            return;
                         }
 
                         return;
