@@ -71,7 +71,7 @@ namespace GuildRoomEdit
 							prefab = o;
 							// The panel may be destroyed while the load is pending, so the prefab
 							// is dropped and nothing is spawned.
-							if ( !this.gameObject ) prefab = null;
+							if ( !this ) prefab = null;
 						},
 						element.resource_path, AssetBundleManager.UnloadTiming.SceneLoad, AssetBundleManager.LOAD_PRIORITY.NORMAL);
 
