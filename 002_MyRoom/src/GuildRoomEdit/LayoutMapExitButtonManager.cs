@@ -64,6 +64,7 @@ namespace GuildRoomEdit
                     }
                     else
                     {
+                        SceneManager.invalidGamePlay = false;
                         UIManager.MainUIVisible = true;
                     }
                 }
