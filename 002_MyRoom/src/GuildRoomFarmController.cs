@@ -216,10 +216,10 @@ public class GuildRoomFarmController : MonoBehaviour
 		// あとは情報通りに状態を更新して行くだけ
 
 		// 野原
-		for (int remain = m_field_npcs.Count - 1; remain >= 0; --remain)
+		for (int remain = m_section_info.section_count_field - 1; remain >= 0; --remain)
 		{
-			NPCController npc = m_field_npcs[remain];
-			// GetSituation matches on the plot id, not on the list position. The list position is
+			NPCController npc = GetNPC(1, remain);
+			// GetSituation matches on the plot id, not on the list position. The plot id is
 			// passed here as the id.
 			var situation = GetSituation(1, remain);
 			if (situation != null)
@@ -229,9 +229,9 @@ public class GuildRoomFarmController : MonoBehaviour
 		}
 
 		// 川
-		for (int remain = m_fish_npcs.Count - 1; remain >= 0; --remain)
+		for (int remain = m_section_info.section_count_fish - 1; remain >= 0; --remain)
 		{
-			NPCController npc = m_fish_npcs[remain];
+			NPCController npc = GetNPC(2, remain);
 			var situation = GetSituation(2, remain);
 			if (situation != null)
 			{
@@ -240,9 +240,9 @@ public class GuildRoomFarmController : MonoBehaviour
 		}
 
 		// 鉱山
-		for (int remain = m_mine_npcs.Count - 1; remain >= 0; --remain)
+		for (int remain = m_section_info.section_count_mine - 1; remain >= 0; --remain)
 		{
-			NPCController npc = m_mine_npcs[remain];
+			NPCController npc = GetNPC(4, remain);
 			var situation = GetSituation(4, remain);
 			if (situation != null)
 			{
@@ -251,9 +251,9 @@ public class GuildRoomFarmController : MonoBehaviour
 		}
 
 		// 森
-		for (int remain = m_tree_npcs.Count - 1; remain >= 0; --remain)
+		for (int remain = m_section_info.section_count_tree - 1; remain >= 0; --remain)
 		{
-			NPCController npc = m_tree_npcs[remain];
+			NPCController npc = GetNPC(3, remain);
 			var situation = GetSituation(3, remain);
 			if (situation != null)
 			{
@@ -588,9 +588,15 @@ public class GuildRoomFarmController : MonoBehaviour
 	// 残り時間が過ぎたらエフェクトを変えるタイマーを設定
 	private static void AddActionTimer(GameObject game_object, int kind, System.TimeSpan rest_time)
 	{
-		// With zero or negative time left no timer is set, so the current effect stays.
+		// With zero or negative time left no new timer is set and an earlier timer does nothing, so
+		// the current effect stays.
 		if (rest_time.TotalSeconds <= 0.0)
 		{
+			var old_timer = game_object.GetComponent<ActionTimer>();
+			if (old_timer != null)
+			{
+				old_timer.action = delegate () { };
+			}
 			return;
 		}
 		// An existing timer is reused and re-armed, so one NPC never runs two timers.
