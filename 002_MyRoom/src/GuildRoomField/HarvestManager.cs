@@ -98,21 +98,23 @@ namespace GuildRoomField
 					ConnectCounter.GetInstance().MinusCount();
 
 					// ローカルの情報を更新.
-					m_select_frame_manager.situation.harvest_items.Clear ();
-					// The local list is cleared and refilled from the response, so entries the
-					// server no longer reports are dropped.
-					for( var i = 0; i < response.harvest_info.Length; ++i )
-					{
-						var info = response.harvest_info[i];
-						var data = new GuildRoomField.HarvestInfo ();
-						data.item_id = info.item_id;
-						data.amount = info.item_count;
-						data.harvest_index = info.harvest_index;
-						m_select_frame_manager.situation.harvest_items.Add (data);
-					}
+					if (response.result == ServerApiResult.GAMEAPIRESULT_OK) {
+						m_select_frame_manager.situation.harvest_items.Clear ();
+						// The local list is cleared and refilled from a successful response, so
+						// entries the server no longer reports are dropped; a failure keeps it.
+						for( var i = 0; i < response.harvest_info.Length; ++i )
+						{
+							var info = response.harvest_info[i];
+							var data = new GuildRoomField.HarvestInfo ();
+							data.item_id = info.item_id;
+							data.amount = info.item_count;
+							data.harvest_index = info.harvest_index;
+							m_select_frame_manager.situation.harvest_items.Add (data);
+						}
 
-					// 残り報酬数を計算するための現在値も更新.
-					m_select_frame_manager.situation.bonus_value = response.new_bonus_value;
+						// 残り報酬数を計算するための現在値も更新.
+						m_select_frame_manager.situation.bonus_value = response.new_bonus_value;
+					}
 
 					dst.Invoke(response.result);
 				}
@@ -209,8 +211,6 @@ namespace GuildRoomField
 
 				// 結果と情報をセットしておく.
 				accept_items.Add (m_accept_request_item);
-
-				SceneManager.questProgressManager.SetTargetItemInfo (info.item_id, m_accept_request_amount);
 			}
 
 			// 結果を返す.
@@ -249,6 +249,7 @@ namespace GuildRoomField
 
 			// 問い合わせを行う.
 			packet = null;
+			ConnectCounter.GetInstance().PlusCount();
 			coroutine = CommonApi.GuildRoomFarmSingleGet(
 				response => {
 					packet = response;
