@@ -225,6 +225,7 @@ namespace GuildRoomMining
                 } );
 
                 // 次の素材を収穫する
+                now_amount += add_amount;
                 yield return m_harvest_manager.behaviour.StartCoroutine(AcceptGuildRoomMaterialTask(item_no, now_amount, max_amount));
             }
 
