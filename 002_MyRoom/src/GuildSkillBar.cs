@@ -85,6 +85,7 @@ public class GuildSkillBar : MonoBehaviour {
 			SetCoolEndTime(gsi.enable_time);
 		}
 		else {
+			coolEndTime = 0.0f;
 			SkillEffectLabel.text = string.Format( StringTable.GetStringTable( (StringTable.TableData)720 ), element.use_cost_point );
 		}
 		SkillNameLabel.text	= element.skill_name;
@@ -108,6 +109,7 @@ public class GuildSkillBar : MonoBehaviour {
 		callWhenSelected		= string.Empty;
 		element					= null;
 		skillInfo				= null;
+		coolEndTime				= 0.0f;
 		SkillNameLabel.text		= StringTable.GetStringTable( (StringTable.TableData)728 );
 	}
 	//クールタイムの終了時刻をセットする
