@@ -150,11 +150,11 @@ public class GuildSkillLevelUp : UiPanelControl
 			}
 			else
 			{
-				// Unlike Back, this path never destroys the panel; the panel stays inactive after
-				// the result callback.
+				// Like Back, this path destroys the panel after the result callback.
 				CommonUtilBase.SetActiveRecursively(this.gameObject, false);
 				OkWindowExec.Create(res =>{
 					this.result.Invoke(GuildManager.Result.Back);
+					UnityEngine.Object.DestroyImmediate(this.gameObject);
 				}, StringTable.GetStringTable(StringTable.TableData.STRID_GuildSkillLevelUp_FromOkWindowText),
 				StringTable.GetStringTable(StringTable.TableData.STRID_GuildSkillLevelUp_NoSkillPointComment));
 			}
