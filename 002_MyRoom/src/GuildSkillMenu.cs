@@ -107,9 +107,9 @@ public class GuildSkillMenu : UiPanelControl {
             this.myGuildInfo = info;
             guildPoint = info.deliveryPoint;
             guild_lv = info.lv;
-            // The leader flag is only ever set here. The sub-leader flag is recomputed on every
-            // load.
-            if(info.leader_no == ShortCutManager.m_inst.loginCharaNo)isLeaderFlag = true;
+            // The leader flag is only ever set here. Both it and the sub-leader flag are recomputed
+            // on every load.
+            isLeaderFlag = info.leader_no == ShortCutManager.m_inst.loginCharaNo;
             GuildMemberInfo[] members = menbers;
             for(int i =0;i < members.Length;++i){
                 GuildMemberInfo member_info = menbers[i];
