@@ -170,10 +170,7 @@ public class GuildStatusExec : UiPanelControl
 
 				// Leader is taken from the guild's leader_no; sub-leaders come from the member
 				// entry below.
-				if (_info.leader_no == player_no)
-				{
-					m_isLeader = true;
-				}
+				m_isLeader = _info.leader_no == player_no;
 
 				// Finds this player's own entry among the guild members to read the sub-leader
 				// flag.
