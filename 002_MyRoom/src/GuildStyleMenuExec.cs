@@ -166,7 +166,10 @@ public class GuildStyleMenuExec : UiPanelControl
         m_pointLabel.text = m_guildInfo.deliveryPoint.ToString();
 
         //選択してるように見せたいラジオボタンの情報のみ設定して選択処理を走らせる
-        SelectExec(m_styleBarList[0]);
+        if (m_styleBarList.Count > 0)
+        {
+            SelectExec(m_styleBarList[0]);
+        }
         // Focus is rebuilt here because the bars were only created just now.
         m_FocusCom.SetParts(GetFocusObjList(), true);
     }
