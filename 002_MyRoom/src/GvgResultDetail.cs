@@ -135,10 +135,10 @@ public class GvgResultDetail : UiPanelControl
         });
 
 		// The server callback sets myInfo only when a row matches the local player's number; if
-		// none matches, this loop never ends and the bars are never built.
-		while (!myInfo.HasValue)
+		// none matches, the labels stay hidden and the bars are still built.
+		if (!myInfo.HasValue)
 		{
-			yield return null;
+			yield break;
 		}
 
         PlayerNameLabel.text = myInfo.Value.name;
@@ -231,8 +231,14 @@ public class GvgResultDetail : UiPanelControl
 
 
 		GuildInfoGetRespons g_res = null;
-		PacketRecieveHandler handler = new PacketRecieveHandler((packetType, packet)=>
+		PacketRecieveHandler handler = null;
+		handler = new PacketRecieveHandler((packetType, packet)=>
 		{
+			if (this == null)
+			{
+				NetManager.inst.packetRecieveEvent -= handler;
+				return;
+			}
 			if (packet is GuildInfoGetRespons)
 			{
 				// Every registered handler sees every guild info response, so a reply for another
@@ -249,12 +255,13 @@ public class GvgResultDetail : UiPanelControl
 		while (g_res == null)
 			yield return null;
 
-		// The handler is removed only once the reply arrives; while waiting it stays attached to
-		// the network event.
+		// The handler is removed once the reply arrives, or by itself on the first packet after
+		// the panel is gone.
 		NetManager.inst.packetRecieveEvent -= handler;
 		// Two bars on one page with the same uncached guild both start requests before either
-		// returns, and the second Add here then meets a key that already exists.
-		guildNamesDic.Add( info.guild_no, g_res.info.name );
+		// returns, so the name is added only when the key is not already there.
+		if ( !guildNamesDic.ContainsKey( info.guild_no ) )
+			guildNamesDic.Add( info.guild_no, g_res.info.name );
 		bar.SetName( g_res.info.name );
 		res( true );
 	}
