@@ -82,7 +82,10 @@ public class HairSalonManager : MonoBehaviour {
 				if(o.name.StartsWith(ss))
 				{
 					SceneRenderSettings ls = o.transform.GetComponentInChildren<SceneRenderSettings>();	
-					RenderSettingCopy(m_MainMapRenderSetting, ls);
+					if(ls != null)
+					{
+						RenderSettingCopy(m_MainMapRenderSetting, ls);
+					}
 				}
 			}
 		}
