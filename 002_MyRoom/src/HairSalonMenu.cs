@@ -1009,10 +1009,10 @@ public class HairSalonMenu : UiPanelControl
 				}
 				else
 				{
-					// When two categories need the same item, the later count replaces the earlier
-					// one and is not added to it. For example, counts of 2 then 3 for one item
-					// give a requirement of 3.
-					compactDictionary[hairSalonCategory.SelectElement.ItemNo] = hairSalonCategory.SelectElement.ItemCount;
+					// When two categories need the same item, the later count is added to the
+					// earlier one. For example, counts of 2 then 3 for one item
+					// give a requirement of 5.
+					compactDictionary[hairSalonCategory.SelectElement.ItemNo] += hairSalonCategory.SelectElement.ItemCount;
 				}
 			}
 		}
