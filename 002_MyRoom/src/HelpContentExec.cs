@@ -173,7 +173,7 @@ public class HelpContentExec : UGUI.UIPanel
 			var sendURL = scheme + GameConstants.WebAPIHttpHost + "/federation/web_login.html";
 
 			var param = WWWUtil.GetWebAPIRequestParamBase();
-			param = param + "&url=" + ele.url;
+			param = param + "&url=" + Uri.EscapeDataString(ele.url);
 
 			webViewWindow.PostURL(sendURL, param);
 		}
@@ -213,8 +213,8 @@ public class HelpContentExec : UGUI.UIPanel
 
 		GameObject.Destroy(this.gameObject);
 
-		// The callback must be set before closing, because nothing here checks it for null.
-		m_closedAction(true);
+		// The callback may be unset, as on panels made by the web-movie factory.
+		if (m_closedAction != null) m_closedAction(true);
 
 		UnregistEvent();
 	}
