@@ -61,14 +61,12 @@ public class ImageEffectBlur : ImageEffectFoundation
         var rtW = source.width / 4;
         // Passes run at quarter size: 1920x1080 becomes 480x270.
         var rtH = source.height / 4;
-        RenderTexture buffer = null;
+        RenderTexture buffer = RenderTexture.GetTemporary(rtW, rtH, 0);
+        Sampling(source, buffer, 1.0f);
 
         // 一度テクスチャに描いてからもう一回作成したテクスチャに貼り付ける.
         for (int i = 0; i < Iteration; i++)
         {
-            buffer = RenderTexture.GetTemporary(rtW, rtH, 0);
-            Sampling(source, buffer, 1.0f);
-
             var buffer2 = RenderTexture.GetTemporary(rtW, rtH, 0);
             // The tap distance grows each pass. With Spread 0.6 it is 0.5, 1.1, 1.7.
             Sampling(buffer, buffer2, 0.5f + i * Spread);
