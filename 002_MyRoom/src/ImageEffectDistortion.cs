@@ -38,8 +38,8 @@ public class ImageEffectDistortion : ImageEffectFoundation
   /// </summary>
   protected override void AwakeImageEffect()
   {
-    // Pushes the field values once, at Awake. For a component added by SetBegin, this runs before
-    // Setup assigns the new values.
+    // Pushes the field values at Awake, and again from Setup. For a component added by SetBegin,
+    // the Awake push runs before Setup assigns the new values.
     EffectMaterial.SetFloat("_ScrollPowerX", PowerX);
     EffectMaterial.SetFloat("_ScrollWidthX", WidthX);
     EffectMaterial.SetFloat("_ScrollSpeedX", SpeedX);
@@ -78,6 +78,10 @@ public class ImageEffectDistortion : ImageEffectFoundation
     WidthY = width_y;
     SpeedX = speed_x;
     SpeedY = speed_y;
+    if (EffectMaterial != null)
+    {
+      AwakeImageEffect();
+    }
     // Restarts the animation timing, so a repeated SetBegin on an existing component starts over
     // from zero.
     ResetAnim();
