@@ -51,9 +51,10 @@ public class ImageEffectLattice : ImageEffectFoundation
 
     protected override void RenderImageEffect()
     {
-        // Only the fade value is sent each frame; Size and FillColor are kept on the component but
-        // never given to the material here.
+        // The fade value, lattice size and fill colour are sent to the material each frame.
         EffectMaterial.SetFloat("_Fade", Fade);
+        EffectMaterial.SetFloat("_Size", Size);
+        EffectMaterial.SetColor("_FillColor", FillColor);
     }
 
     public void Setup(float time, float size, Color fill_color, float from_fade, float to_fade)
