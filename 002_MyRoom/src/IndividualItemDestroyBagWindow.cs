@@ -250,7 +250,15 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 		}
 		CreateExec( m_ItemInfoList[(int)m_CategoryIndex] );
 		if( m_SelectBag.HasValue ) {
-			m_DetailWindow.SetInfo( m_SelectBag.Value );
+			int selIndex = m_ItemInfoList[(int)m_CategoryIndex].FindIndex( ( b ) => b.itemUniqueNo == m_SelectBag.Value.itemUniqueNo );
+			if( selIndex >= 0 ) {
+				m_SelectBag = m_ItemInfoList[(int)m_CategoryIndex][selIndex];
+				m_DetailWindow.SetInfo( m_SelectBag.Value );
+			}
+			else {
+				m_SelectBag = null;
+				m_DetailWindow.gameObject.SetActive( false );
+			}
 		}
 		CommonUtilBase.DeleteConnectDialog();
 		m_FocusCom.SetParts( GetFocusObjList(), true );
@@ -379,6 +387,10 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 	void SelectExec( InventoryListResponsePacket.Bag bag )
 	{
 		m_SelectBag = bag;
+		// A reload whose selected item was gone hid the detail window; a new choice shows it again.
+		if( !m_DetailWindow.gameObject.activeInHierarchy ) {
+			m_DetailWindow.gameObject.SetActive( true );
+		}
 		m_DetailWindow.SetInfo( bag );	//アイテム詳細ウィンドウを表示
 		foreach( ItemInfoBar barInfo in m_BarList )
 		{
@@ -484,11 +496,11 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 		// CategoryNo is the bar's index in m_CategoryNames, which is also the index into
 		// m_ItemInfoList.
 		m_CategoryIndex = (ItemBagUIManager.ItemCategory)bar.CategoryNo;
+		m_NumPage = 1;
 		CreateExec(m_ItemInfoList[(int)m_CategoryIndex]);
 
 		CategoryOpen();
 		DraggablePanelReset();
-		m_NumPage = 1;
 
 		m_SelectBag = null;
 	}
