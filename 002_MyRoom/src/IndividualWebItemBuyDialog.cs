@@ -370,7 +370,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
         bool isNotExecute = (_wwwText == null || _wwwError != null);
 
         if (isNotExecute) {
-            result(false, _wwwError);
+            result(false, _wwwError ?? string.Empty);
             yield break;
         }
 
