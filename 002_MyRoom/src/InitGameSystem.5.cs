@@ -281,6 +281,11 @@ public partial class InitGameSystem : MonoBehaviour
 						action(jsonObjParam[Module.gxj<string>(2199582120u)]["clientcompatibleServerVersion"].ToString());
 						request_done = true;
 					}
+					else
+					{
+						action(null);
+						request_done = true;
+					}
 				}
 			)
 			)
