@@ -212,6 +212,7 @@ namespace InspectionRanking {
 
                 // リストに追加
                 m_ranking_list.meta_datas = meta_datas;
+                UpdateFocus();
             }
         }
 
