@@ -75,8 +75,16 @@ public class InstallApk : MonoBehaviour
                 {
                     File.WriteAllBytes(dstFilePath, www.bytes);
                 }
-                catch
+                catch (System.Exception e)
                 {
+                    Debug.LogException(e);
+                    try
+                    {
+                        File.Delete(dstFilePath);
+                    }
+                    catch
+                    {
+                    }
                 }
                 retry += 200;
             }
