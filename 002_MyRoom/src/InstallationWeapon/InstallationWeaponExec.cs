@@ -129,6 +129,11 @@ namespace InstallationWeapon
                 UIManager.MainUIVisible = true;
                 // 武器に乗る
                 boardingWeapon.Boarding(weaponUniqueID, weaponLifeTime);
+                if (boardingWeapon.weaponInfo == null)
+                {
+                    boardingWeapon.Deplaning();
+                    return;
+                }
                 // 武器情報設定
                 PlayerController.inst.Boarding(boardingWeapon);
                 // Only the skill rows for the local player's team are passed on, so each team gets
