@@ -324,7 +324,7 @@ public class ItemBagUIManager : MonoBehaviour
 		}
 		if (_MDEF > 0)
 		{
-			text = text + StringTable.GetStringTable(StringTable.TableData.ITEM_00198) + "DEF" + _MDEF;
+			text = text + StringTable.GetStringTable(StringTable.TableData.ITEM_00198) + "MDEF" + _MDEF;
 		}
 		return text;
 	}
