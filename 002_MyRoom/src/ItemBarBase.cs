@@ -791,6 +791,7 @@ public class ItemBarBase : ScrollBarBase
 	{
 		this.m_ItemInfo = new InventoryListResponsePacket.Bag();
 		this.itemIcon.NormalState();
+		this.m_isElemant = false;
 
 		this.m_WeaponUniqueInfo = null;
 		this.m_ClothUniqueInfo = null;
