@@ -248,7 +248,7 @@ public struct ItemBarCommonParts
     public void SetSlotIcon( ItemDescription.ItemDescInfo dec )
     {
 
-        InternalSetSlotIcon( dec.slotCap , dec.slotCnt , dec.slotInfo.ToArray() , dec.raceType );
+        InternalSetSlotIcon( dec.slotCap , dec.slotCnt , dec.slotInfo != null ? dec.slotInfo.ToArray() : null , dec.raceType );
 
     }
 
