@@ -331,6 +331,10 @@ public class ItemChoosePanel : MonoBehaviour
 		// 項目が増減した場合は変更系イベントを通知する
 		if (changed && this.AnyListItemCountChangedEvent != null)
 			this.AnyListItemCountChangedEvent ();
+
+		// 使用アイテムリストの数量が変わったので通知する
+		if (this.ChosenInfoChangedEvent != null)
+			this.ChosenInfoChangedEvent();
 	}
 
 	/// <summary>
@@ -339,7 +343,7 @@ public class ItemChoosePanel : MonoBehaviour
 	/// <param name="page_no">ページ番号</param>
 	void UpdateLeftPanel(int page_no)
 	{
-		var filter_condition = m_FilterMenuOption.GetSelectedBarData<FilterInfo> ();
+		var filter_condition = m_FilterMenuOption == null ? last_filter : m_FilterMenuOption.GetSelectedBarData<FilterInfo> ();
 
 		var sel_inve = m_InventoryMenuOption == null ? last_inve_type : m_InventoryMenuOption.GetSelectedBarData<InventoryType>();
 
@@ -412,7 +416,7 @@ public class ItemChoosePanel : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		var filter_condition = m_FilterMenuOption.GetSelectedBarData<FilterInfo> ();
+		var filter_condition = m_FilterMenuOption == null ? last_filter : m_FilterMenuOption.GetSelectedBarData<FilterInfo> ();
 
 		var sel_inve = m_InventoryMenuOption == null ? last_inve_type : m_InventoryMenuOption.GetSelectedBarData<InventoryType>();
 
@@ -426,8 +430,6 @@ public class ItemChoosePanel : MonoBehaviour
 			|| (sel_page_no != last_page_no)))
 		{
 			UpdateLeftPanel(sel_page_no);
-			if (this.ChosenInfoChangedEvent != null)
-					this.ChosenInfoChangedEvent();
 		}
 		// The last values are stored after the check, so a change triggers exactly one rebuild.
 		last_page_no = sel_page_no;
