@@ -33,15 +33,15 @@ public static partial class ItemDescription
         {
             EQItemDesc eqd = new EQItemDesc();
             StringBuilder sb = new StringBuilder();
-            // Each pass overwrites desc, so only the last entry's text is kept, while param
-            // gathers every entry's value joined by spaces, e.g. "10 5 3".
-            if (selectItem.resultExtraDesc != null)
+            // desc gathers every entry's text and param every entry's value, each joined by
+            // spaces, e.g. "10 5 3".
+            if (selectItem != null && selectItem.resultExtraDesc != null)
             {
                 int cnt = selectItem.resultExtraDesc.Length;
                 for (int i = 0; i < cnt; i++)
                 {
                     if (i > 0) sb.Append(" ");
-                    eqd.desc = (DataManager.GetInstance().GetLocalText(DataManager.CurrentLanguage, int.Parse(selectItem.resultExtraDesc[i].type)));
+                    eqd.desc = (i > 0 ? eqd.desc + " " : "") + (DataManager.GetInstance().GetLocalText(DataManager.CurrentLanguage, int.Parse(selectItem.resultExtraDesc[i].type)));
                     sb.Append(((IDParamData) selectItem.resultExtraDesc[i].param).param);
                     eqd.param = sb.ToString();
                 }
@@ -76,7 +76,7 @@ public static partial class ItemDescription
                     for (int j = 0; j < cnt; j++)
                     {
                         if (j > 0) sb.Append(" ");
-                        eqd.desc = C_Localizer.GetText(item.resultExtraDesc[j].type); 
+                        eqd.desc = j > 0 ? eqd.desc + " " + C_Localizer.GetText(item.resultExtraDesc[j].type) : C_Localizer.GetText(item.resultExtraDesc[j].type); 
                                sb.Append(((IDParamData) item.resultExtraDesc[j].param).param);
                         eqd.param = sb.ToString();
                     }
@@ -105,10 +105,9 @@ public static partial class ItemDescription
                 if (item.attribute != null && item.attribute.Count > 0)
                 {
                     eqd.attribute = (ElementType) item.attribute[0].type;
-                    // Element name and icon come from the first attribute of clothPacket, not from
-                    // this item.
-                    eqd.attName = C_Localizer.GetText(clothPacket.attribute[0].hName);
-                    eqd.attIconName = clothPacket.attribute[0].hIconName;
+                    // Element name and icon come from the first attribute of this item.
+                    eqd.attName = C_Localizer.GetText(item.attribute[0].hName);
+                    eqd.attIconName = item.attribute[0].hIconName;
                 }
 
                 eqd.slotCap = item.slotCap;
