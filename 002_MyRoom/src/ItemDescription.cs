@@ -177,8 +177,8 @@ public static partial class ItemDescription
         wepInfoEx.slot_cnt = itemInfo.slot_cnt;
         wepInfoEx.slot_cap = itemInfo.slot_cap;
 
-        // Unlike the armor path, this passes weapon_type where SetArmorDescImpl gets a fixed 0.
-        SetWeaponDescImpl(dst, wepInfoEx, item, itemInfo.weapon_type, null, null, arousalCount);
+        // Like the armor path, this passes a fixed 0 for the uneven reduction.
+        SetWeaponDescImpl(dst, wepInfoEx, item, 0, null, null, arousalCount);
     }
 
     /// <summary>
@@ -568,6 +568,7 @@ public static partial class ItemDescription
         }
 
         // -------------------------------
+        randamStatusText = string.Empty;
         if (bag.itemUniqueNo != 0)
         {
             if (isFrontRandomValue)
