@@ -335,7 +335,7 @@ public class ItemDetailWindow : UiPanelControl
 			stringBuilder.Remove(0, stringBuilder.Length);
 			stringBuilder.Append("[ff6600]")
 				.Append(StringTable.GetStringTable(StringTable.TableData.ID_SPECIAL_BUFF_REMAINING_TIME))
-				.Append(elapsedTimeSpan.Hours).Append(":")
+				.Append((int)elapsedTimeSpan.TotalHours).Append(":")
 				.Append(elapsedTimeSpan.Minutes).Append(":")
 				.Append(elapsedTimeSpan.Seconds).Append("\n\n[-]");
 			result = stringBuilder.ToString();
