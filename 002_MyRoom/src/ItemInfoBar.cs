@@ -306,8 +306,8 @@ public class ItemInfoBar : MonoBehaviour
 			{
 				if( ItemBagUIManager.m_inst != null )
 				{
-					// The callback can fire later, and it overwrites the timer and creates a new
-					// effect without destroying any effect already present.
+					// The callback can fire later, and it overwrites the timer and replaces any
+					// effect already present.
 					ItemBagUIManager.m_inst.GetElementUpgradeType( weapon.uid, ( bool res, ElementType type, float time ) =>
 					{
 						if( res )
@@ -465,6 +465,10 @@ public class ItemInfoBar : MonoBehaviour
 
 		GameObject maskObj = m_ItemIcon.itemSpriteObj;
 		Vector3 spriteSize = maskObj.transform.localScale;
+		if( m_BuffEffectObj != null )
+		{
+			DestroyImmediate( m_BuffEffectObj );
+		}
 		// The effect size is the icon sprite's x scale times the icon root's x scale, so 0.5 and 2
 		// give 1.
 		m_BuffEffectObj = EffectManager.GetBurstLightObject( toByte, spriteSize.x * m_ItemIconRoot.transform.localScale.x );
