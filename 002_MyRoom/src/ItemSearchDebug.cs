@@ -210,9 +210,9 @@ public class ItemSearchDebug : MonoBehaviour
         bh /= 2;
         scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(bw * 4.6f), GUILayout.Height(bh * 8));
 
-        // Page count is integer division plus one, so 45 results give 45 / 20 + 1 = 3 pages and an
-        // empty search still shows one page.
-        listEleNumMax = foundElements.Count / displayItemMax + 1;
+        // Page count is the result count divided by the page size, rounded up, so 45 results give
+        // 3 pages, 40 give 2, and an empty search still shows one page.
+        listEleNumMax = Mathf.Max(1, (foundElements.Count + displayItemMax - 1) / displayItemMax);
 
         {
             cnt = 0;
