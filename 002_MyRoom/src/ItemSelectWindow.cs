@@ -234,8 +234,8 @@ public class ItemSelectWindow : UiPanelControl
             else
             {
                 // This branch runs only when m_EqListPacket is null, as it always is after
-                // InitMsgWnd, yet it reads avatarItemList from that same packet.
-                var idx = Array.FindIndex(m_EqListPacket.avatarItemList, uniqueNo => { return uniqueNo == m_DispItemList[dispListidx].itemUniqueNo; });
+                // InitMsgWnd, so avatarItemList is read only if a packet is present.
+                var idx = m_EqListPacket != null ? Array.FindIndex(m_EqListPacket.avatarItemList, uniqueNo => { return uniqueNo == m_DispItemList[dispListidx].itemUniqueNo; }) : -1;
                 bar.Emark.enabled = idx >= 0;
                 bar.gameObject.SetActive(true);
 
