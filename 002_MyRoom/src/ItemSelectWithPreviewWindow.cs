@@ -245,7 +245,7 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
                 // These dictionary lookups throw if GetItemUniInfo did not add the key.
                 // GetItemUniInfo fills both dictionaries from the same m_DispItemList, so it must
                 // run before the bars are updated.
-                if (item.itemKind == 2)
+                if (item.itemKind == 2 || item.itemsubKind == 42)
                 {
                     bar.SetWeaponUniqueInfo(m_DispItemList[count],m_WepUniDict[m_DispItemList[count].itemUniqueNo]);
                 }
@@ -357,9 +357,9 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
 
     protected virtual void ClickBack()
     {
-        // This reads m_NowSelectBar.ItemInfo, and m_NowSelectBar stays null when the list is
-        // empty.
-        m_ReturnFunc(false, m_NowSelectBar.ItemInfo);
+        // This reads m_NowSelectBar.ItemInfo only when a bar is selected; m_NowSelectBar stays
+        // null when the list is empty.
+        m_ReturnFunc(false, m_NowSelectBar != null ? m_NowSelectBar.ItemInfo : default(InventoryListResponsePacket.Bag));
     }
 
     protected virtual void ClickBar(GameObject component)
@@ -468,18 +468,18 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
     {
         int sex = NetManager.inst.mainPlayer.FieldPlayerCtrl.GetAvatar.sex_no;
 
-        var itemEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.ItemInfo.itemNo);
-        // Items with gender 0 leave the preview button as it was, so it keeps the state set for
-        // the previous selection.
-        if (itemEle.gender == 0)
+        bool isMatch = false;
+        if (m_NowSelectBar != null)
         {
-            return;
+            var itemEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.ItemInfo.itemNo);
+            // Items with gender 0 fit either sex.
+            isMatch = itemEle.gender == 0 || itemEle.gender == sex;
         }
 
-        // Preview is enabled only when the item's gender equals the player's avatar sex_no and the
-        // caller allowed it. Otherwise the button's collider is disabled so it cannot be clicked,
-        // and it is drawn gray.
-        if (itemEle.gender == sex && isVisible)
+        // Preview is enabled only when a bar is selected, the item's gender matches the player's
+        // avatar sex_no and the caller allowed it. Otherwise the button's collider is disabled so
+        // it cannot be clicked, and it is drawn gray.
+        if (isMatch && isVisible)
         {
             m_PreviewButtonBack.spriteName = Module.gxm<string>(1897810331u);
             m_PreviewButtonBack.color = NON_SELECT_COLOR;
