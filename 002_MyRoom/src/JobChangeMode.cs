@@ -121,7 +121,7 @@ public class JobChangeMode : MonoBehaviour
 
         // The window is parented to UIRoot, not to this object, so it has to be destroyed
         // explicitly.
-        Destroy(window.gameObject);
+        if (window) Destroy(window.gameObject);
     }
 
     protected virtual void CreateWindow()
@@ -195,7 +195,7 @@ public class JobChangeMode : MonoBehaviour
             var jobList = GlobalResources.GLOBAL_RESOURCES.jobData.FindElementsByFormer(preLoadJob);
             
             //自分以外を除いた一覧を返す
-            return Array.FindAll(jobList, element => element.id != jobInfo.id);
+            return Array.FindAll(jobList, element => element.id != currentJobNo);
         }
 
         return null;
@@ -238,6 +238,8 @@ public class JobChangeMode : MonoBehaviour
     {
         // 処理中ならば処理を流さない
         if (isExecuting) return;
+
+        if (selectedJobElement == null) return;
 
         //通常モードならば転職実行確認ダイアログへ
         if (mode == Mode.FirstChange)
