@@ -82,7 +82,7 @@ public class JobChangeSkillListWindow : UiPanelControl
     public override void OnChildClick(GameObject component)
     {
         // Only one click is handled at a time. Every path that finishes its work clears the flag
-        // again, but a click on an unknown name leaves it set, and later clicks are then dropped.
+        // again, including a click on an unknown name.
         if ( isClick )return;
         isClick = true;
 
@@ -96,6 +96,7 @@ public class JobChangeSkillListWindow : UiPanelControl
                 ClickBar(component);
                 break;
             default:
+                isClick = false;
                 break;
                 
         }
