@@ -186,7 +186,7 @@ public class JobMenuWindow : UiPanelControl
 				RemoveSkill();
 				loadErrorMessageWindow.SetText(JobWindowManager.instance.textDictionary[18], JobWindowManager.instance.textDictionary[19]);
 			}
-			else if( resetResult == ServerApiResult.None )
+			else
 			{
 				loadErrorMessageWindow.SetText(JobWindowManager.instance.textDictionary[20], JobWindowManager.instance.textDictionary[21]);
 			}
