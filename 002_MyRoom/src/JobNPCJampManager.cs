@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class JobNPCJampManager
@@ -199,30 +200,30 @@ public class JobNPCJampManager
 			// x, y, z and w.
 			string[] vector = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.NOVICE_CHANGE_JOB_VECTOR_WORLD01).value[1].Split(',');
 			
-			returnVector.x = float.Parse(vector[0]);
-			returnVector.y = float.Parse(vector[1]);
-			returnVector.z = float.Parse(vector[2]);
-			returnVector.w = float.Parse(vector[3]);
+			returnVector.x = float.Parse(vector[0], CultureInfo.InvariantCulture);
+			returnVector.y = float.Parse(vector[1], CultureInfo.InvariantCulture);
+			returnVector.z = float.Parse(vector[2], CultureInfo.InvariantCulture);
+			returnVector.w = float.Parse(vector[3], CultureInfo.InvariantCulture);
 			
 		}
 		else if (fieldNo == FieldSpecialInfo.SystemFieldLobyB.fieldId)
 		{
 			string[] vector = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.NOVICE_CHANGE_JOB_VECTOR_WORLD02).value[1].Split(',');
 			
-			returnVector.x = float.Parse(vector[0]);
-			returnVector.y = float.Parse(vector[1]);
-			returnVector.z = float.Parse(vector[2]);
-			returnVector.w = float.Parse(vector[3]);
+			returnVector.x = float.Parse(vector[0], CultureInfo.InvariantCulture);
+			returnVector.y = float.Parse(vector[1], CultureInfo.InvariantCulture);
+			returnVector.z = float.Parse(vector[2], CultureInfo.InvariantCulture);
+			returnVector.w = float.Parse(vector[3], CultureInfo.InvariantCulture);
 			
 		}
 		else if (fieldNo == FieldSpecialInfo.SystemFieldLobyC.fieldId)
 		{
 			string[] vector = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.NOVICE_CHANGE_JOB_VECTOR_WORLD03).value[1].Split(',');
 			
-			returnVector.x = float.Parse(vector[0]);
-			returnVector.y = float.Parse(vector[1]);
-			returnVector.z = float.Parse(vector[2]);
-			returnVector.w = float.Parse(vector[3]);
+			returnVector.x = float.Parse(vector[0], CultureInfo.InvariantCulture);
+			returnVector.y = float.Parse(vector[1], CultureInfo.InvariantCulture);
+			returnVector.z = float.Parse(vector[2], CultureInfo.InvariantCulture);
+			returnVector.w = float.Parse(vector[3], CultureInfo.InvariantCulture);
 			
 		}
 		// A field other than the three lobbies gives an all-zero vector.
