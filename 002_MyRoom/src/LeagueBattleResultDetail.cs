@@ -213,6 +213,7 @@ public class LeagueBattleResultDetail : UiPanelControl {
 			{
 				m_resultTitleLabel.text += StringTable.GetStringTable(StringTable.TableData.taldera_229);
 				m_resultValueLabel.text += string.Format(lpFormat,myInfo.Value.leagueExtention.diffRankBonusLP.ToString(Module.gxl<string>(3300928151u)));
+				m_resultTitleLabel.text += Module.gxp<string>(4064885436u);
 				m_resultValueLabel.text += Module.gxp<string>(4064885436u);
 			}
 			
