@@ -103,7 +103,9 @@ public class LeagueEntryReadyDialog : UiPanelControl {
     }
 
     void OnDestroy() {
-        inst = null;
+        if (inst == this) {
+            inst = null;
+        }
     }
 
     IEnumerator UpdateInfo() {
@@ -228,7 +230,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
     IEnumerator EntryStart() {
         ServerApiResult comm_result = ServerApiResult.None;
         LeagueEntryResponse resPacket = new LeagueEntryResponse();
-        LeagueUtil.EntryRule entryRule = LeagueUtil.EntryRule.GuildDeathMatch;
+        LeagueUtil.EntryRule entryRule = m_entryRule;
 
         yield return CommonApi.LeagueEntryStart(r => {
             comm_result = r.result;
@@ -236,7 +238,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
         }, (int)entryRule);
 
         if(comm_result == ServerApiResult.GAMEAPIRESULT_OK) {
-            // Entry always uses the GuildDeathMatch rule here, whatever m_entryRule holds.
+            // Entry uses the rule the dialog was created with, as held in m_entryRule.
             if(result != null) result(true, resPacket, entryRule);
             Destroy(this.gameObject);
         } else {
