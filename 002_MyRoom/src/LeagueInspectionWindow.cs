@@ -182,6 +182,7 @@ public class LeagueInspectionWindow : UiPanelControl
 
     private void CloseWindow(bool b)
     {
+        m_result?.Invoke(b);
         Destroy(this.gameObject);
     }
 
