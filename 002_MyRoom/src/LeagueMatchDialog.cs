@@ -106,7 +106,10 @@ public class LeagueMatchDialog : UiPanelControl
 
 	private void OnDestroy()
 	{
-		inst = null;
+		if(inst == this)
+		{
+			inst = null;
+		}
 	}
 
 	public void SetLabel()
