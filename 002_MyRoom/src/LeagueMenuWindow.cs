@@ -405,9 +405,9 @@ public class LeagueMenuWindow : UiPanelControl {
 
         if (m_staminaRecoverButton != null)
         {
-            // The recover button is usable only while stamina is above zero; otherwise it is
+            // The recover button is usable only while stamina is below its maximum; otherwise it is
             // greyed out and its collider disabled.
-            if (stamina > 0)
+            if (stamina < m_staminaMax)
             {
                 m_staminaRecoverButtonLabel.color = Color.white;
                 m_staminaRecoverButtonSprite.color = Color.white;
