@@ -125,6 +125,13 @@ public class LeagueResultWindow : UiPanelControl
             m_leagueStatusRankIconSprite.enabled = true;
             LeagueUtil.SetRankSprite(m_leagueStatusRankIconSprite, rank);
         }
+        if (resultRes == null)
+        {
+            CommonUtilBase.DeleteConnectDialog();
+            base.gameObject.SetActive(true);
+            m_isBackKey = true;
+            yield break;
+        }
         int seasonWin = resultRes.rankMatchSeasonWin;
         int seasonLose = resultRes.rankMatchSeasonLose;
         int seasonDrow = resultRes.rankMatchSeasonDraw;
