@@ -205,13 +205,13 @@ public class LeagueRewardBar : MonoBehaviour {
 	#region local method
 	private void SetPointRewardMode() {
 		m_pointLabel.pivot = UIWidget.Pivot.Right;
-		// Right pivot at -170 with the item label left pivoted at -175 puts the points
+		// Right pivot at -175 with the item label left pivoted at -170 puts the points
 		// right-aligned beside the items, with a small gap.
-		m_pointLabel.transform.localPosition = new Vector3(-170, 0, -1);
+		m_pointLabel.transform.localPosition = new Vector3(-175, 0, -1);
 		m_pointLabel.lineWidth = 180;
 
 		m_itemLabel.pivot = UIWidget.Pivot.Left;
-		m_itemLabel.transform.localPosition = new Vector3(-175, 0, -1);
+		m_itemLabel.transform.localPosition = new Vector3(-170, 0, -1);
 		m_itemLabel.lineWidth = 470;
 
 		m_getLabel.enabled = true;
