@@ -33,6 +33,7 @@ public class LevelLimitInput : MonoBehaviour
 	{
 		int min = UpdateInput(m_min_level_input, m_min_level_limit);
 		int max = UpdateInput(m_max_level_input, m_max_level_limit);
+		if (max > m_max_level_limit) max = m_max_level_limit;
 
 		// The lower limit is applied before the comparison with max, so min can still end up below
 		// the limit when max is lower. For example, min 0 and max 50 give 1, while min 80 and max
@@ -40,12 +41,12 @@ public class LevelLimitInput : MonoBehaviour
 		if (min < m_min_level_limit)	// 下限を下回ったら下限に設定する
 		{
 			min = m_min_level_limit;
-			m_min_level_input.text = string.Format("text_reincarnation_mintext_a01", m_min_level_limit);
+			m_min_level_input.text = m_min_level_limit.ToString();
 		}
 		if (min > max)				// 最大レベルより大きくなったら最大レベルにする
 		{
 			min = max;
-			m_min_level_input.text = string.Format("text_reincarnation_mintext_a01", min);
+			m_min_level_input.text = min.ToString();
 		}
 
 		if (m_input_update_function != null)
@@ -62,13 +63,13 @@ public class LevelLimitInput : MonoBehaviour
 		if (max > m_max_level_limit)	// 上限を上回ったら上限に設定する
 		{
 			max = m_max_level_limit;
-			m_max_level_input.text = string.Format("text_reincarnation_maxlabel_a01", m_max_level_limit);
+			m_max_level_input.text = m_max_level_limit.ToString();
 		}
 
 		if (max < min)					// 最小レベルより小さくなったら最小レベルにする
 		{
 			max = min;
-			m_max_level_input.text = string.Format("text_reincarnation_maxlabel_a01", max);
+			m_max_level_input.text = max.ToString();
 		}
 
 		if (m_input_update_function != null)
@@ -88,14 +89,14 @@ public class LevelLimitInput : MonoBehaviour
 		// 空文字ではないかチェック
 		if (string.IsNullOrEmpty(input.text))
 		{
-			input.text = string.Format("text_reincarnation_putmax_a01", default_value);
+			input.text = default_value.ToString();
 			return default_value;
 		}
 
 		// intに変換可能かチェック
 		if (int.TryParse(input.text, out ret) == false)
 		{
-			input.text = string.Format("text_reincarnation_putmax_a01", default_value);
+			input.text = default_value.ToString();
 			// TryParse sets ret to 0 on failure, so the default has to be assigned again here.
 			ret = default_value;
 		}
