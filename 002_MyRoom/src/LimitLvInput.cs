@@ -182,8 +182,12 @@ public class LimitLvInput : MonoBehaviour
         else
         {
             // Only ASCII digits reach here, so Parse cannot fail on format, but a long digit
-            // string past int range throws OverflowException.
-            int target = int.Parse(m_HighLevelInput.text);
+            // string past int range is taken as int.MaxValue and then clamped below.
+            int target;
+            if (!int.TryParse(m_HighLevelInput.text, out target))
+            {
+                target = int.MaxValue;
+            }
 
             // Unlike SubmitLowLevel, the high bound skips the player-level cap when isMyLevelCheck
             // is false; the low bound always applies it.
@@ -262,7 +266,11 @@ public class LimitLvInput : MonoBehaviour
         else
         {
             // Same digit check and overflow rule as SubmitHighLevel apply here.
-            int target = int.Parse(m_LowLevelInput.text);
+            int target;
+            if (!int.TryParse(m_LowLevelInput.text, out target))
+            {
+                target = int.MaxValue;
+            }
 
             // プレイヤーのレベルより高かったら、プレイヤーレベル
             if (0 < m_MyLevel && m_MyLevel < target)
