@@ -208,10 +208,10 @@ public class LoginBonus : UiPanelControl
 		LoginBonussElement loginBonussElement = GlobalResources.GLOBAL_RESOURCES.loginBonussData.getFinalDay();
 		if (loginBonussElement != null)
 		{
-			// Widens the page count so the last configured day fits. It uses integer division, so
-			// a final day of 400 gives 13 pages. A final day of 395 also gives 13 pages, and its
-			// last days past 390 are dropped.
-			int num = loginBonussElement.day / m_Chips.Length;
+			// Widens the page count so the last configured day fits. It rounds up, so a final day
+			// of 400 gives 14 pages. A final day of 395 also gives 14 pages, so no configured day
+			// is dropped.
+			int num = (loginBonussElement.day + m_Chips.Length - 1) / m_Chips.Length;
 			if (m_BarPageCtrl.MaxPage < num)
 			{
 				m_BarPageCtrl.MaxPage = num;
@@ -240,7 +240,7 @@ public class LoginBonus : UiPanelControl
 		_page = Mathf.Clamp(_page, 1, m_BarPageCtrl.MaxPage);
 		m_BarPageCtrl.NowPage = _page;
 		int num2 = 0;
-		if (!m_Is2ndCycle)
+		if (m_Is2ndCycle)
 		{
 			// Counts how many full reward cycles have passed, so the shown day numbers keep rising
 			// past the final day. With a final day of 100 and a raw count of 150, num2 = 1 and
