@@ -65,7 +65,7 @@ public class LoginBonusTotalBigChip : LoginBonusTotalChip
 				labelItemName.text = StringTable.GetStringTable(StringTable.TableData.LOGIN_BONUS_KOUHAKU_CHIP_NAME);
 			}
 		}
-		else if (bonus.gain_gacha_ticket > 0 && labelItemName != null)
+		else if (gainGachaTicket > 0 && labelItemName != null)
 		{
 			labelItemName.text = StringTable.GetStringTable(StringTable.TableData.LOGIN_BONUS_GACHA_TICKET_NAME);
 		}
