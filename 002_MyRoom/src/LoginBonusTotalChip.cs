@@ -52,10 +52,10 @@ public class LoginBonusTotalChip : MonoBehaviour
 		{
 			if (m_CountLabel != null) {
 				m_CountLabel.text = value.ToString ();
+				// The count label shows only for counts above 1, so a single reward shows just the
+				// icon.
+				m_CountLabel.gameObject.SetActive (value > 1);
 			}
-			// The count label shows only for counts above 1, so a single reward shows just the
-			// icon.
-			m_CountLabel.gameObject.SetActive (value > 1);
 		}
 	}
 
@@ -118,7 +118,8 @@ public class LoginBonusTotalChip : MonoBehaviour
 
 	public virtual void StampIcon_SetHide(bool _hide)
 	{
-		m_Icon.SetActive(!_hide);
+		if (m_Icon != null)
+			m_Icon.SetActive(!_hide);
 		Color color = Color.white;
 		if (_hide)
 		{
