@@ -237,6 +237,9 @@ public class MailAddressSelectWindow : UiPanelControl
 			// Goes through m_SortIndex so that the pooled bars show the current sort order without
 			// reordering m_FriendInfoArray.
 			m_BarList[i]._FriendInfo = m_FriendInfoArray[m_SortIndex[startIdx + i]];
+			// A pooled bar starts selectable and in white, whatever friend it showed before.
+			m_BarList[i].IsNotSelect = false;
+			m_BarList[i].SetLabelColor(Color.white);
 
 			// The friend equal to the recipient passed to Create is highlighted wherever it
 			// appears after sorting.
