@@ -349,10 +349,13 @@ public class MailMenuWindow : UiPanelControl
 			m_TransmissionButtonBack.color = BUTTONSELECT_COLOR;
 			m_TransmissionButtonBack.spriteName = SELECT_SPRITE;
 		}
-		m_MailDict[SelectGroup] = mailList.ToArray();
-		// For example, 23 mails at 10 per bar page give 3 pages.
-		m_BarPageCtrl.CalcMaxPage(mailList.Count, MAX_BAR_COUNT);
-		UpdateBar(m_BarPageCtrl.NowPage, is_ScrollReset);
+		m_MailDict[selectGroup] = mailList.ToArray();
+		if (selectGroup == SelectGroup)
+		{
+			// For example, 23 mails at 10 per bar page give 3 pages.
+			m_BarPageCtrl.CalcMaxPage(mailList.Count, MAX_BAR_COUNT);
+			UpdateBar(m_BarPageCtrl.NowPage, is_ScrollReset);
+		}
 		if (m_FriendMailUnreadNum > 0)
 		{
 			m_ReceiveButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.Mail_ReceiveBox_Btn) + "(" + m_FriendMailUnreadNum + ")";
@@ -742,6 +745,7 @@ public class MailMenuWindow : UiPanelControl
 		string text2;
 		string text3;
 		string text4;
+		string text5 = null;
 		if (type != 0)
 		{
 			text = "_failedMail_num";
@@ -755,6 +759,7 @@ public class MailMenuWindow : UiPanelControl
 			text2 = "_conserveMail_skima";
 			text3 = "_conserveMail_message";
 			text4 = "_conserveMail_group";
+			text5 = "_failedMail_isConverseAttachmentMal";
 		}
 		int num2 = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + text);
 		// Nothing happens when the stored count is 0 or less.
@@ -765,6 +770,10 @@ public class MailMenuWindow : UiPanelControl
 		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text2 + conserve_no);
 		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text3 + conserve_no);
 		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text4 + conserve_no);
+		if (text5 != null)
+		{
+			PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text5 + conserve_no);
+		}
 		if (num2 > conserve_no)
 		{
 			// For example, with 4 slots, deleting slot 2 copies 3 to 2 and 4 to 3, then clears
@@ -777,11 +786,20 @@ public class MailMenuWindow : UiPanelControl
 				PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + text2 + (num - 1), value);
 				PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + text3 + (num - 1), value2);
 				PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + text4 + (num - 1), @int);
+				if (text5 != null)
+				{
+					int int5 = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + text5 + num, 0);
+					PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + text5 + (num - 1), int5);
+				}
 			}
 		}
 		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text2 + num2);
 		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text3 + num2);
 		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text4 + num2);
+		if (text5 != null)
+		{
+			PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text5 + num2);
+		}
 		PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + text, num2 - 1);
 	}
 
