@@ -112,7 +112,7 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 		// Pages are 1-based. With 10 per page, page 3 starts at index 20.
 		m_bar_page_control.UpdateFunc = ( page ) =>
 		{
-			CreateFriendListBar( ( ( page -1 ) * m_list_selecter.max_select_amount ) );
+			CreateFriendListBar( ( ( page -1 ) * m_max_bar_amount ) );
 		};
 
 		m_cancel_button_label.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
@@ -125,7 +125,7 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 			m_list_selecter.RemoveSelect( bar.GetComponent<BarBase>().MetaData as MailMultiAddressSelectBar.BarMetaData );
 			// The left page is redrawn at its current offset, so the player stays on the same
 			// page.
-			CreateFriendListBar( ( m_bar_page_control.NowPageAsIdx * m_list_selecter.max_select_amount ) ) ;
+			CreateFriendListBar( ( m_bar_page_control.NowPageAsIdx * m_max_bar_amount ) ) ;
 
 			CreateSelectListBar();
 
@@ -135,7 +135,7 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 		m_left_list.BarClickFunc = ( bar )=>
 		{
 			m_list_selecter.AddSelect( bar.GetComponent<BarBase>().MetaData as MailMultiAddressSelectBar.BarMetaData );
-			CreateFriendListBar( ( m_bar_page_control.NowPageAsIdx * m_list_selecter.max_select_amount ) ) ;
+			CreateFriendListBar( ( m_bar_page_control.NowPageAsIdx * m_max_bar_amount ) ) ;
 
 			CreateSelectListBar();
 
@@ -147,7 +147,7 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 	{
 		// This is a ceiling division. For example, 23 friends at 10 per page gives 2 + 1 = 3
 		// pages.
-		m_bar_page_control.MaxPage = ( player_infos.Length / m_list_selecter.max_select_amount ) + ( ( player_infos.Length % m_list_selecter.max_select_amount ) == 0 ? ( 0 ):( 1 ) ) ;
+		m_bar_page_control.MaxPage = ( player_infos.Length / m_max_bar_amount ) + ( ( player_infos.Length % m_max_bar_amount ) == 0 ? ( 0 ):( 1 ) ) ;
 		// An empty list gives 0 pages. It is clamped to 1 so the page control always has a valid
 		// page.
 		m_bar_page_control.MaxPage = ( m_bar_page_control.MaxPage > 0 ) ? ( m_bar_page_control.MaxPage ) : ( 1 );
