@@ -113,7 +113,7 @@ public class MailNotifyWindow : UGUI.UIPanel
 		// Converts the icon's screen point into the window's local space so the bar grid sits on
 		// the icon.
 		var ok = RectTransformUtility.ScreenPointToLocalPointInRectangle(window.RectTransform(), icon.Value, CanvasManager.instance.uiCamera, out pos);
-		if (ok == false) { return null; }
+		if (ok == false) { Destroy(window.gameObject); return null; }
 		window.gridRoot.anchoredPosition = pos;
 
 		var tween = window.gridRoot.GetComponent<uTools.TweenPosition>();
