@@ -268,7 +268,7 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 			if (m_questClearInfo == null)
 				return false;
 
-			int index = -1;
+			int index = 0;
 			if(element.unlock_quest_id1 > 0)
 			{
 				index = Array.FindIndex(m_questClearInfo, (QuestClearInfo info) => {
@@ -491,7 +491,7 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 
 		// When the target floor is not listed, this default makes ShowBackPage move back to the
 		// current page and rebuild it, so the bars are redrawn without changing page.
-		var focusPageNo = this.m_PageNo + 1;
+		var focusPageNo = this.m_PageNo;
 		MainTowerTransportElement[] elements = GlobalResources.GLOBAL_RESOURCES.mainTowerTransportData.elements;
 		for (var j = 0; j < m_transportIndices.Count; j++)
 		{
