@@ -76,18 +76,19 @@ public class MainTowerTransporterSubmitDialog : UiPanelControl
 	{
 		this.action = action;
 		messageLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.MT_TRANSPORTER_UnlockingBegin), selLevelInfo.name) + "\n";
+		int needInspection = selLevelInfo.needInspection;
 		if (Input.GetKey(KeyCode.Alpha1))
 		{
-			selLevelInfo.needInspection = 9999;
+			needInspection = 9999;
 		}
-		if (selLevelInfo.needInspection > 0)
+		if (needInspection > 0)
 		{
-			messageLabel.text = messageLabel.text + string.Format("{0}{1}", StringTable.GetStringTable(StringTable.TableData.MT_TRANSPORTER_inspectionPoint), selLevelInfo.needInspection.ToString());
+			messageLabel.text = messageLabel.text + string.Format("{0}{1}", StringTable.GetStringTable(StringTable.TableData.MT_TRANSPORTER_inspectionPoint), needInspection.ToString());
 		}
 		PlayerStatus playerStatus = PlayerController.inst.playerStatus;
 		// Inspection equal to the requirement passes. Only a strictly lower value disables
 		// confirming.
-		if (playerStatus.Inspection < selLevelInfo.needInspection)
+		if (playerStatus.Inspection < needInspection)
 		{
 			m_practicable = false;
 		}
