@@ -137,6 +137,10 @@ public class MaterialSelectItemBagWindow : UiPanelControl
                 // This is true when the item's unique number is in selectIdArray. The array must
                 // not be null.
                 int selectColorElem = IsSelecting(WeaponItemInfoArray[i].bag.itemUniqueNo, selectIdArray) ? 1 : 0;
+                if (selectColorElem == 1)
+                {
+                    bar.BackColorCheck(i);
+                }
             }
         }
 
@@ -178,6 +182,10 @@ public class MaterialSelectItemBagWindow : UiPanelControl
                 bar.SetArmorInfo(ArmorItemInfoArray[i], sampleData);
                 int selectColorElem = 
                     IsSelecting(ArmorItemInfoArray[i].bag.itemUniqueNo, selectIdArray) ? 1 : 0;
+                if (selectColorElem == 1)
+                {
+                    bar.BackColorCheck(i);
+                }
 
             }
         }
