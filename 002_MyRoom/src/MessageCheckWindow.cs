@@ -344,6 +344,10 @@ public class MessageCheckWindow : UiPanelControl
 	//チャット言葉を贈る相手を選択する画面を開く際の処理
 	private void ChatTypeOpen()
 	{
+		if (m_ChatTypeFocusCom == null)
+		{
+			return;
+		}
 		if (!m_sayPopingFlag)
 		{
 			m_ChatTypeFocusCom.gameObject.SetActive(true);
@@ -355,7 +359,7 @@ public class MessageCheckWindow : UiPanelControl
 			m_ChatTypeFocusCom.gameObject.SetActive(false);
 		}
 		//表示非表示は逆なので反転させる
-		m_Input.enabled = !m_sayPopingFlag;
+		m_Input.enabled = m_sayPopingFlag;
 		// The input's enabled state is taken from the flag before it flips. Each call toggles both
 		// the list and the scale tween, so calls must pair open with close.
 		m_sayPopingFlag = !m_sayPopingFlag;
