@@ -36,20 +36,22 @@ namespace MobBook
 			if(element == null)return;
 
 			int group_id		= 0;
+			int total_register_count	= 0;
 			if(int.TryParse(element.value[0],out group_id))
 			{
 				MainTowerTransportElement[] params_area_list	= GlobalResources.GLOBAL_RESOURCES.mainTowerTransportData.FindAll(group_id);
 				foreach(var occurrenceParamMapInfo in params_area_list)
 				{
-					// Each filtering call resets register_count, so after the loop it only
-					// reflects the last area.
+					// Each filtering call resets register_count, so each area's count is added up
+					// here.
 					m_field_mob_list.FilteringField(occurrenceParamMapInfo.mapId);
+					total_register_count += m_field_mob_list.register_count;
 					m_fields.Add(new FieldBar.BarMetaData(occurrenceParamMapInfo.mapId));
 				}
 			}
 
 			//いったん空のデータを
-			if(m_field_mob_list.register_count <= 0)
+			if(total_register_count <= 0)
 			{
 				m_fields.Add(new FieldBar.BarMetaData(0));
 			}
