@@ -71,8 +71,8 @@ namespace MobBook
 				List<int> field_list = GlobalResources.GLOBAL_RESOURCES.fieldMonsterData.GetFieldListInMobNo(eles[i].id);
 				// A monster counts as reachable when any of its fields matches the map of a
 				// transport left after filtering. If the shop constant is missing or unparsable,
-				// the transport array stays null.
-				int index = field_list.FindIndex((int fieldNo) => Array.FindIndex<MainTowerTransportElement>(transportElementArray, (MainTowerTransportElement ele) => fieldNo == ele.mapId) >= 0);
+				// the transport array stays null and no monster counts as reachable.
+				int index = (transportElementArray == null) ? -1 : field_list.FindIndex((int fieldNo) => Array.FindIndex<MainTowerTransportElement>(transportElementArray, (MainTowerTransportElement ele) => fieldNo == ele.mapId) >= 0);
 				this.m_mobs[i] = new MobBar.BarMetaData(eles[i].id, index >= 0);
 				i++;
 			}
