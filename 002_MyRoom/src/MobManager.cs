@@ -435,14 +435,14 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 	/// <param name="loadObj">Load object.</param>
 	public void readyResource( string msh_name, UnityEngine.Object loadObj )
 	{
-		// An existing key with a null object is skipped so a pending placeholder is not rejected
-		// by Add. A non-null object still goes through Add.
+		// A null object for an existing key is skipped, so it never replaces what is stored. A
+		// non-null object is stored under the key, replacing any existing entry.
 		if(mobResMap.ContainsKey( msh_name ) == true && loadObj == null) //キーが存在しているが登録する情報が無い場合は登録しない
 		{
 			if ( GameSystemBase.EnableDebugLog ) Debug.Log( "MobManager exists:" + msh_name );
 			return;
 		}
-		mobResMap.Add( msh_name, loadObj );
+		mobResMap[ msh_name ] = loadObj;
 	}
 	
 	/// <summary>
@@ -517,6 +517,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 		// values are compared to avoid a square root.
 		for( count = 0; count < mobList.Count; ++count )
 		{
+			if ( mobList[ count ] == null ) continue;
 			mobPos = mobList[ count ].transform.position;
 			disX = playerPos.x - mobPos.x;
 			disZ = playerPos.z - mobPos.z;
@@ -815,6 +816,6 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 	}
 
 	public void SortByDistance( Transform target ) {
-		mobList.Sort(( a, b ) => ( int )(( target.position - a.transform.position ).sqrMagnitude - ( target.position - b.transform.position ).sqrMagnitude ));
+		mobList.Sort(( a, b ) => ( target.position - a.transform.position ).sqrMagnitude.CompareTo(( target.position - b.transform.position ).sqrMagnitude ));
 	}
 }
