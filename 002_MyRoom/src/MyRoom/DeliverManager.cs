@@ -71,10 +71,10 @@ namespace MyRoom
                         var item = inBag[i];
                         if (item.itemNo == this.m_item_id)
                         {
-                            // A zero-count stack of the wanted item ends the whole scan, not just
-                            // this stack.
+                            // A zero-count stack of the wanted item is skipped; the scan goes on
+                            // to later stacks.
                             if (item.itemCount < 1)
-                                break;
+                                continue;
 
                             int use_num = 0;
 
@@ -117,7 +117,7 @@ namespace MyRoom
                         if (item_ARNTF.itemNo == this.m_item_id)
                         {
                             if (item_ARNTF.itemCount < 1)
-                                break;
+                                continue;
 
                             int use_num_ARNTF = 0;
 
