@@ -67,6 +67,8 @@ namespace MyRoom
 				// Init failed, so no menu is created and control goes straight back to the caller.
 				this.manager = null;
 				this.dst();
+
+				Destroy(this.gameObject);
 			}
 		}
 
@@ -411,6 +413,7 @@ namespace MyRoom
 			}
 			else
 			{
+				this.SetShorteningMenuExec(this.shorteningMenu);
 				yield return this.StartCoroutine(this.ErrorDialogDisp(result));
 			}
 		}
@@ -431,6 +434,10 @@ namespace MyRoom
 			{
 				// 通信中アイコン終了.
 				CommonUtilBase.DeleteConnectDialog();
+
+				dst();
+
+				Destroy(this.gameObject);
 				yield break;
 			}
 
@@ -458,6 +465,11 @@ namespace MyRoom
 			else
 			{
 				yield return this.StartCoroutine(this.ErrorDialogDisp(result));
+
+				// The menu stays hidden after a purchase, so a refused request ends the flow too.
+				dst();
+
+				Destroy(this.gameObject);
 			}
 		}
 
