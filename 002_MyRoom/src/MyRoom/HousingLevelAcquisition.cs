@@ -27,8 +27,10 @@ namespace MyRoom {
       return CommonApi.GetMyRoomBaseInfo (
         (ServerApiResult result, MyRoomBaseInfo info) => {
           ConnectCounter.GetInstance ().MinusCount();
-          // The result code is not checked; the level is taken from info as it comes.
-          m_level = info.HousingLevel;
+          // The level is taken from info only on success; otherwise the previous level stays.
+          if (result == ServerApiResult.GAMEAPIRESULT_OK) {
+            m_level = info.HousingLevel;
+          }
           dst ();
         },
         PlayerController.inst.fieldPlayer.playerNo
