@@ -25,8 +25,10 @@ namespace MyRoom {
         (ServerApiResult result, MyRoomBaseInfo info) => {
           ConnectCounter.GetInstance ().MinusCount();
           // The limit is looked up from the level-up table by housing level, so it changes only
-          // when the level changes.
-          m_max_friend_count = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData.GetFriendCount (info.HousingLevel);
+          // when the level changes. A failed request keeps the previous limit.
+          if (result == ServerApiResult.GAMEAPIRESULT_OK) {
+            m_max_friend_count = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData.GetFriendCount (info.HousingLevel);
+          }
           dst ();
         },
         PlayerController.inst.fieldPlayer.playerNo
