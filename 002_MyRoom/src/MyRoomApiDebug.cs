@@ -582,8 +582,11 @@ public class MyRoomApiDebug : MonoBehaviour
             }
         });
 
-        // info.CharacterNo is read without a null check, so this depends on the friend list
-        // holding at least one entry.
+        // Nothing is sent when the request failed or the friend list holds no entry.
+        if (info == null)
+        {
+            yield break;
+        }
         yield return AddMyRoomFriend((result) =>
         {
             if (result == ServerApiResult.GAMEAPIRESULT_OK)
@@ -608,8 +611,11 @@ public class MyRoomApiDebug : MonoBehaviour
                 }
             }
         });
-        // Like AddFriend, this uses the first friend entry and reads info.CharacterNo without a
-        // null check.
+        // Like AddFriend, this uses the first friend entry and sends nothing when there is none.
+        if (info == null)
+        {
+            yield break;
+        }
         yield return RemoveMyRoomFriend((result) =>
         {
             if (result == ServerApiResult.GAMEAPIRESULT_OK)
