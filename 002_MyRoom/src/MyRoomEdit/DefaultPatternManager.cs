@@ -12,22 +12,22 @@ namespace MyRoomEdit
 		public DefaultPatternManager()
 		{
 			ConstElement element = null;
+			int parsed;
 			element = GlobalResources.GLOBAL_RESOURCES.constData.Find("MYROOM_DEFAULT_CEILING");
 			if (null != element && !string.IsNullOrEmpty(element.value[0]))
 			{
-				// TryParse writes 0 on failure, so a non-numeric value replaces the default with
-				// 0.
-				int.TryParse(element.value[0], out m_ceiling);
+				// Only a successful parse replaces the default.
+				if (int.TryParse(element.value[0], out parsed)) m_ceiling = parsed;
 			}
 			element = GlobalResources.GLOBAL_RESOURCES.constData.Find("MYROOM_DEFAULT_WALL");
 			if (null != element && !string.IsNullOrEmpty(element.value[0]))
 			{
-				int.TryParse(element.value[0], out m_wall);
+				if (int.TryParse(element.value[0], out parsed)) m_wall = parsed;
 			}
 			element = GlobalResources.GLOBAL_RESOURCES.constData.Find("MYROOM_DEFAULT_FLOOR");
 			if (null != element && !string.IsNullOrEmpty(element.value[0]))
 			{
-				int.TryParse(element.value[0], out m_floor);
+				if (int.TryParse(element.value[0], out parsed)) m_floor = parsed;
 			}
 		}
 		public int ceiling
