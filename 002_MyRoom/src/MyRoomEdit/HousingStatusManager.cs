@@ -22,12 +22,12 @@ public class HousingStatusManager : IHousingStatusManager {
     /// values.
     /// </summary>
     public UnityEngine.Coroutine UpdateHousingStatus(Action dst) {
-    // The dst callback is never invoked here, so callers must wait on the returned coroutine
-    // instead.
+    // The dst callback is invoked once the fields have been written.
     return CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) => {
             this.m_status.exp = my_room_base_info.HousingExp;
             this.m_status.level = my_room_base_info.HousingLevel;
             this.m_status.floor_obj_max = my_room_base_info.MaxObjCount;
+            dst();
         }, PlayerController.inst.fieldPlayer.playerNo);
     }
 }
