@@ -34,7 +34,7 @@ public partial class NPCController : FieldPlayerController {
 			}
 
 			charAnim.AddClip (playerState.clip, mosion_name);
-			motion_name = playerState.clip.name;
+			motion_name = mosion_name;
 			waitTime = playerState.length;
 			loopType = playerState.wrapMode;
 		}
