@@ -46,7 +46,7 @@ public class NameChangeHistory : MonoBehaviour
             // Both branches wait until the window hides itself, then destroy it before calling
             // dest.
             yield return new WaitUntil(() => !okWindow.gameObject.activeSelf);
-            Destroy(okWindow);
+            Destroy(okWindow.gameObject);
         }
         else
         {
