@@ -128,8 +128,8 @@ public class NameInputWindow : UiPanelControl
 
     public override void OnBackKey()
     {
-        // Back always reports false, regardless of m_okResultValue.
-        m_onPushButton(false, m_nameInput.text);
+        // Back reports the same result as the Cancel button.
+        m_onPushButton(!m_okResultValue, m_nameInput.text);
         this.gameObject.SetActive(false);
     }
 
