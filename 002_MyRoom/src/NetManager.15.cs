@@ -264,7 +264,6 @@ public partial class NetManager : MonoBehaviour
             else
             {
                 requestChannel = channelNo;
-                mobfieldRetryCount = 0;
             }
 
             // For a siege field the world is changed before entry. isChangeOrgServer later
@@ -333,7 +332,7 @@ public partial class NetManager : MonoBehaviour
                 double elapsed = (DateTime.Now - fadeStartTime).TotalSeconds;
                 if (elapsed > 0 && elapsed < 0.7)
                 {
-                    yield return new WaitForSeconds(fadeTime - (int)elapsed);
+                    yield return new WaitForSeconds(fadeTime - (float)elapsed);
                 }
 
                 yield return CommonApiBase.AlertBoxStart(StringTable.GetStringTable(StringTable.TableData.SystemUI3782));
