@@ -35,9 +35,12 @@ public partial class NetManager : MonoBehaviour
 		// 受信したパケットが指定型だったらセットする処理
 		PacketRecieveHandler handler = (info, packet) =>
 		{
-			// Any received packet that is not a T overwrites this with null, so only a T still
-			// held when the wait is checked ends the wait.
-			responsPacket = packet as T;
+			// Only a received T is kept; other packets leave the stored response as it is.
+			var received = packet as T;
+			if (received != null)
+			{
+				responsPacket = received;
+			}
 		};
 
 		// With retryCount 1 the request is sent at most twice, for retry 0 and 1. The loop stops
@@ -140,7 +143,11 @@ public partial class NetManager : MonoBehaviour
 			// 受信したパケットが指定型だったらセットする処理
 			PacketRecieveHandler handler = (info, packet) =>
 			{
-				responsPacket = packet as T;
+				var received = packet as T;
+				if (received != null)
+				{
+					responsPacket = received;
+				}
 			};
 
 			limit = Time.time + limitTime;
@@ -201,10 +208,10 @@ public partial class NetManager : MonoBehaviour
 
 			if (isAddWait.Value == false)
 			{
-				responsPacket = System.Activator.CreateInstance<T>();
-				// A "No" answer stores an empty T, so the next pass resends, its wait ends at
-				// once, and destSuccess receives that empty result.
-				continue;
+				// A "No" answer ends the wait: destCancel runs, no resend follows, and with no
+				// response destSuccess is not called.
+				destCancel();
+				break;
 			}
 
 			// 待機時間を延長する
