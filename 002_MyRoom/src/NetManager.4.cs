@@ -513,7 +513,7 @@ public partial class NetManager : MonoBehaviour {
 		}
 		case 56:{
 			FieldPlayerController target=FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
-			if(target!=null)target.transform.rotation=Quaternion.FromToRotation(Vector3.zero,new Vector3(float.Parse(argS[1]),float.Parse(argS[2]),float.Parse(argS[3])));
+			if(target!=null)target.transform.rotation=Quaternion.LookRotation(new Vector3(float.Parse(argS[1]),float.Parse(argS[2]),float.Parse(argS[3])));
 			return;
 		}
 		case 57:
