@@ -231,14 +231,15 @@ public partial class NetManager : MonoBehaviour
 					this.responsePacketBufferNext.Add(receivePacketInfo);
 					continue;
 				}
-				// A throwing handler is swallowed so that one bad packet cannot stop the rest of
-				// the frame. The listeners are still called for that packet below.
+				// A throwing handler is logged and skipped so that one bad packet cannot stop the
+				// rest of the frame. The listeners are still called for that packet below.
 				try
 				{
 					systemPacketMeta.action(receivePacketInfo.type, receivePacketInfo.packet);
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					Debug.LogException(ex);
 				}
 			}
 			// Listeners see every packet dispatched this frame, system or not, after its built-in
@@ -249,8 +250,9 @@ public partial class NetManager : MonoBehaviour
 				{
 					this.cpkx(receivePacketInfo.type, receivePacketInfo.packet);
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					Debug.LogException(ex);
 				}
 			}
 			// This is checked after a packet has been dispatched, so the packet that crosses the
