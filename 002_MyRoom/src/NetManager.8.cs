@@ -277,9 +277,9 @@ public partial class NetManager : MonoBehaviour {
 		mob.SetSpeedBuf(response.moveSpeed - 1f, float.MaxValue);
 		mob.SetAttackSpeedBuf(response.attackSpeed - 1f, float.MaxValue);
 		mob.SetCastSpeedBuf(response.castSpeed - 1f, float.MaxValue);
-		mob.stHpRate = response.hp_rate_100 ?? response.hp_rate_100.Value;
+		mob.stHpRate = response.hp_rate_100 ?? mob.stHpRate;
 
-		mob.fieldPlayer.teamType = response.teamType ?? response.teamType.Value;
+		mob.fieldPlayer.teamType = response.teamType ?? mob.fieldPlayer.teamType;
 
 		mob.IgnoreRangeDisp = ignoreRange;
 		mob.SetPositionImmediate(pos, rotation);
