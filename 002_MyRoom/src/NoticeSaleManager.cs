@@ -121,10 +121,10 @@ public class NoticeSaleManager
 	        }
 	    }
 	    
-	    // While no offer has an end date, or the latest one is still after server time, this
-	    // returns false and hands back slowest. It returns true only once every deadline is at or
-	    // before server time.
-	    bool isUnlimted = slowest == null || now < slowest ;
+	    // When no offer has an end date, or the latest one is at or before server time, this
+	    // returns false and hands back slowest. It returns true while the latest deadline is
+	    // still after server time.
+	    bool isUnlimted = slowest == null || now >= slowest ;
 
         if( isUnlimted )
         {
