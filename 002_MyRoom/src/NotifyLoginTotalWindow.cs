@@ -135,7 +135,7 @@ public class NotifyLoginTotalWindow : UiPanelControl
         if (m_windowDispStart)
         {
             m_windowDispStartDelay -= Time.deltaTime;
-            if (m_animationStartDelay <= 0f)
+            if (m_windowDispStartDelay <= 0f)
             {
                 m_windowDispStart = false;
 
