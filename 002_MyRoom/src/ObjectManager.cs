@@ -98,8 +98,8 @@ public class ObjectManager : MonoBehaviour
 			return;
 		}
 
-		// Only direct children are matched here, unlike the recursive add, so deeper registered
-		// objects stay listed.
+		// Children are matched recursively, like the add, so deeper registered objects are
+		// removed too.
 		int loopcnt = root_object.transform.childCount - 1;
 		for (int i = loopcnt; 0 <= i; --i)
 		{
@@ -113,6 +113,7 @@ public class ObjectManager : MonoBehaviour
 					m_ObjectList.RemoveAt(j);
 				}
 			}
+			Remove(obj);
 		}
 	}
 
@@ -156,9 +157,9 @@ public class ObjectManager : MonoBehaviour
 			float dist = Vector3.Distance(in_pos, obj.transform.position);
 			if(dist <= in_dis)
 			{
-				// The tag filter applies only once a result exists, so the first in-range object
-				// is taken whatever its tag.
-				if(null != rslt_obj && obj.tag != tag)
+				// The tag filter applies to every in-range object, so only objects with the
+				// requested tag are taken.
+				if(obj.tag != tag)
 				{
 					continue;
 				}
