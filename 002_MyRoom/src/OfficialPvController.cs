@@ -365,6 +365,7 @@ public class OfficialPvController : DungeonControllerSuperClass
                 return;
             }
             PvpRoomDetailInfo detail = info.Value;
+            RoomTeamInfoSetUp(ref detail);
             if (detail.teamInfoS.Length < 2)
             {
                 return;
