@@ -20,6 +20,8 @@ public class OfficialPvInSessionWindow : UiPanelControl {
     OfficialPvElement[] PvInSessionEles;
 	private HelpBookElement m_helpBookElement;
 	UIFocusableComponent m_FocusCom;
+	private int m_infoIndex = 0;
+	private bool m_barsBuilt = false;
 
 
 	public static OfficialPvInSessionWindow Create(OfficialPvElement[] in_sessions) {
@@ -87,17 +89,29 @@ public class OfficialPvInSessionWindow : UiPanelControl {
 		Grid.Reposition();
 		SetFocus();
 		CommonUtilBase.DeleteConnectDialog();
+		m_barsBuilt = true;
 		
 		// The second pass waits on one team-data request per event in turn, so the bars fill in
 		// top to bottom after the dialog is gone. It uses barList[i] on the assumption that every
 		// bar was created in the first pass, because a skipped bar would shift the indices.
-		for (int i = 0; i < PvInSessionEles.Length; ++i) {
+		yield return StartCoroutine(FillInfo());
+	}
+
+	private IEnumerator FillInfo() {
+		for (; m_infoIndex < PvInSessionEles.Length; ++m_infoIndex) {
+			int i = m_infoIndex;
 			System.Nullable<OfficialPvpTeamdata> teamData = null;
 			yield return OfficialPvMenuManager.GetMyTeamData((OfficialPvpTeamdata? team) => { teamData = team; }, PvInSessionEles[i]);
 
 			OfficialPvMenuManager.OfficialPvState state = OfficialPvMenuManager.GetOfficialPvState(PvInSessionEles[i], teamData.HasValue);
 
 			barList[i].GetComponent<OfficialPvInSessionBar>().SetInfo(gameObject, SELECT_METHOD_NAME, PvInSessionEles[i], teamData, state);
+		}
+	}
+
+	void OnEnable() {
+		if (m_barsBuilt && m_infoIndex < PvInSessionEles.Length) {
+			StartCoroutine(FillInfo());
 		}
 	}
 
