@@ -284,7 +284,10 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 	public List<GameObject> GetFocusObjList()
 	{
 		List<GameObject> list = new List<GameObject>();
-		list.Add(ApplyButtonLabel.transform.parent.gameObject);
+		if (ApplyButtonLabel != null)
+		{
+			list.Add(ApplyButtonLabel.transform.parent.gameObject);
+		}
 		list.Add(BackButtonLabel.transform.parent.gameObject);
 		foreach (PlayerInfoBar bar in barList)
 		{
