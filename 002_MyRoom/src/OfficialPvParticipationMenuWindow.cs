@@ -159,12 +159,12 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
                 prevInfoTime = DateTime.Now;
             }
             // The Wait phase rolls over into the Play phase once the wait countdown passes zero.
-            // The new Play time is duration_sec + waitTime_sec from the last fetched detail. For
-            // example, with wait 30 and duration 600, the Play countdown starts at 630.
+            // The new Play time is duration_sec less the time already past zero. For
+            // example, with wait 30 and duration 600, the Play countdown starts at 600.
             if (m_TimeCountMode == TimeCountMode.Wait && m_Time < 0)
             {
                 m_TimeCountMode = TimeCountMode.Play;
-                m_Time = RoomDeatilInfo.Value.duration_sec + RoomDeatilInfo.Value.waitTime_sec;
+                m_Time = RoomDeatilInfo.Value.duration_sec + m_Time;
             }
             else if (m_Time <= 0)
             {
@@ -195,12 +195,14 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
         isConnecting = true;
         prevInfoTime = DateTime.Now;
         // Refreshes RoomDeatilInfo and resets the countdown before any team logic runs. If the
-        // room detail cannot be read, the coroutine stops here. In that case isConnecting stays
-        // true and the connect dialog stays open, and Update does nothing because RoomDeatilInfo
+        // room detail cannot be read, the coroutine stops here. In that case isConnecting is
+        // cleared and the connect dialog is closed, and Update does nothing because RoomDeatilInfo
         // has no value.
         yield return StartCoroutine(GetTime());
         if (!RoomDeatilInfo.HasValue)
         {
+            isConnecting = false;
+            CommonUtilBase.DeleteConnectDialog();
             yield break;
         }
         PvpRoomPalyerInfo[] playerInfos = new PvpRoomPalyerInfo[] { };
@@ -260,6 +262,8 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
         }
 
         DeleteTeamBar();
+        updateInterval = 10;
+        isInfoUpdateFailed = false;
         PlayTeamTypes = new GameConstants.TeamType[roomInfo.teamInfoS.Length];
         for (int i = 0; i < PlayTeamTypes.Length; i++)
         {
@@ -296,10 +300,8 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
 
                 opponentBar.SetInfo(this.gameObject, OPPONENT_BAR_SELECT_EXEC, roomInfo.teamInfoS[i].team_type, name, count);
                 opponentTeamBarList.Add(opponentBar);
-                // These flags are set per team in the loop, so the last team in teamInfoS decides
-                // them. An empty team followed by a filled one ends with isInfoUpdateFailed false.
-                updateInterval = 10;
-                isInfoUpdateFailed = false;
+                // The flags are reset before the loop, so any empty team keeps
+                // isInfoUpdateFailed true.
             }
             else
             {
@@ -381,6 +383,7 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
                 UnityEngine.Object.DestroyImmediate(teamBarList[i]);
             }
             teamBarList.Clear();
+            opponentTeamBarList.Clear();
         }
     }
     /// <summary>
