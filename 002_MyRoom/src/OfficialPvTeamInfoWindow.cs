@@ -353,6 +353,12 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 			{
 				yield return CommonApi.OPvPRecruitFlgOnOff(delegate(ServerApiResult res)
 				{
+					if (res == ServerApiResult.GAMEAPIRESULT_OK)
+					{
+						isRecruiting = false;
+						TeamSearchButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.OPPev_Tab_Search);
+						selectSearchMode = SearchButtonMode.Recruit;
+					}
 				}, PvInSessionEle.tournament_no);
 			}
 		}
@@ -439,11 +445,13 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 	private IEnumerator getMemberProfile(Action<bool> dst, int player_no, PlayerInfoBar bar)
 	{
 		GetCharacterProfileRespons resPacket = null;
-		PacketRecieveHandler recieveEvt = delegate(PacketType packetType, ResponsePacket packet)
+		PacketRecieveHandler recieveEvt = null;
+		recieveEvt = delegate(PacketType packetType, ResponsePacket packet)
 		{
 			if (packet is GetCharacterProfileRespons && ((GetCharacterProfileRespons)packet).info.character_no == player_no)
 			{
 				resPacket = (GetCharacterProfileRespons)packet;
+				NetManager.inst.packetRecieveEvent -= recieveEvt;
 			}
 		};
 		NetManager.inst.packetRecieveEvent += recieveEvt;
