@@ -48,9 +48,9 @@ public class OfficialPvWatchingBar : MonoBehaviour
         }
         else if (isWaiting && m_Time <= 0f)
         {
-            // Total match time measured from the wait start, so the part already waited is
-            // subtracted. Example: wait 30, duration 300 gives 330.
-            m_Time = roomInfo.duration_sec + roomInfo.waitTime_sec;
+            // Play starts now, so the whole match duration remains.
+            // Example: wait 30, duration 300 gives 300.
+            m_Time = roomInfo.duration_sec;
             isWaiting = false;
             StateLabel.text = "Play_https" + StringTable.GetStringTable((StringTable.TableData)3392);
             m_Time -= Time.deltaTime;
