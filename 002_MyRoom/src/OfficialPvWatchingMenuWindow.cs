@@ -202,16 +202,16 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
           // turns it into Unix seconds.
           for(int i = 0;i < arg1.Length;i++)convDate[i] = CommonUtilBase.UnixTimeStampToDateTime(arg1[i].start_date /1000);//日付のunixtimeをDateTimeに変換
           //ルーム作成済みの中で一番遅い日付を探す
-          var max = 0;
+          var max = -1;
           for (var b = 0; b < arg1.Length; b++)
           {
             if (!arg1[b].room_create_flg) continue;
             // Picks the latest start date among rooms with room_create_flg set. If none are set,
-            // max stays 0 and index 0 is shown even though its room is not created.
-            if (convDate[max].CompareTo(convDate[b]) == -1) max = b;
+            // max stays -1 and nothing is shown.
+            if (max < 0 || convDate[max].CompareTo(convDate[b]) == -1) max = b;
           }
           //値が入っていた場合、表示処理を行う
-          if (arg1.Length > 0) 
+          if (max >= 0) 
           {
             if(arg1[max].round_no > 0)
             {
