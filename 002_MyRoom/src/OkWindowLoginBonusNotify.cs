@@ -58,9 +58,8 @@ public class OkWindowLoginBonusNotify : OkWindowExec {
 		// found.
 		dispItemBar.ItemNone();
 
-		// Only the current bonus is tested; a null next bonus with a non-null current one is read
-		// without a check.
-		if ( m_nowBonus == null )
+		// The bonus passed for this bar is tested, so a missing bonus leaves the bar empty.
+		if ( bonus == null )
 			return;
 
 		int itemNo = bonus.item_no;
