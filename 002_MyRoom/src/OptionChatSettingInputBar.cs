@@ -124,8 +124,8 @@ public class OptionChatSettingInputBar : MonoBehaviour
             }
             else
             {
-                m_Label.text = invalidCharReplacedText;
-                m_FixedString = invalidCharReplacedText;
+                m_Label.text = result;
+                m_FixedString = result;
             }
         }
     }
