@@ -128,7 +128,7 @@ public class OptionChatSettingWindow : UiPanelControl
 		{
 			m_Setting.alpha = 1;
 		}
-		m_AlphaButton.transform.Find("Label").GetComponent<UILabel>().text = m_Setting.alpha.ToString();
+		m_AlphaButton.transform.Find("Value").GetComponent<UILabel>().text = m_Setting.alpha.ToString();
 	}
 
 	private void ClickChatEditButton()
@@ -264,7 +264,7 @@ public class OptionChatSettingWindow : UiPanelControl
 		try
 		{
 			formatter = new BinaryFormatter();
-			stream = File.OpenWrite(path);
+			stream = File.Create(path);
 			formatter.Serialize(stream, defaultData);
 		}
 		finally
