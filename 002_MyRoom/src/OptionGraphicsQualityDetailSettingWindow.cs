@@ -248,6 +248,7 @@ public class OptionGraphicsQualityDetailSettingWindow : UiPanelControl {
     obj.Add(m_MapButton);
     obj.Add(m_MonsterButton);
     obj.Add(m_ImageButton);
+    obj.Add(m_EffectButton);
     obj.Add(m_ReturnButton);
 
     return obj;
