@@ -150,12 +150,11 @@ public class OptionNameDispSettingWindow : UiPanelControl
 		// Cycles the other-name mode through values 0 to 3 and wraps, for example 3 + 1 = 4, and 4
 		// % 4 = 0. Adding a mode means changing the 4.
 		this.setting.name = (OptionGraphicSettingWindow.NameNum)(((int)this.setting.name + 1) % 4);
-		if (this.setting.name == OptionGraphicSettingWindow.NameNum.NON)
+		if (this.setting.name != OptionGraphicSettingWindow.NameNum.ALL && this.setting.name != OptionGraphicSettingWindow.NameNum.PARTY)
 		{
 			this.setting.name = OptionGraphicSettingWindow.NameNum.NON;
 		}
-		// SetDispOtherLabel only has text for NON, ALL and PARTY, so any other value leaves the
-		// previous label text showing.
+		// Only NON, ALL and PARTY are left here, the values SetDispOtherLabel has text for.
 		this.SetDispOtherLabel(this.setting.name);
 	}
 
