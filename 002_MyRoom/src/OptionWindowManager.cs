@@ -887,7 +887,7 @@ public class OptionWindowManager : MonoBehaviour
 		this.preScreenSizeType = this.m_GraphicCom.m_Setting.screenSizeType;
 		this.preGQuality = this.m_GraphicCom.m_Setting.gQuality;
 		this.preGQCustom = this.m_GraphicCom.m_Setting.gqCustomElements;
-		this.preEffQuality = SceneManager.inst.GetGraphicQualityDetailElements(this.m_GraphicCom.m_Setting.gQuality).effect;
+		this.preEffQuality = ( this.preGQuality == OptionGraphicSettingWindow.GraphicsQuality.CUSTOM )? this.preGQCustom.effect : SceneManager.inst.GetGraphicQualityDetailElements(this.preGQuality).effect;
 		this.m_SoundCom.LoadSetting();
 		this.m_voicePackId = this.m_SoundCom.m_Setting.voicePack;
 
