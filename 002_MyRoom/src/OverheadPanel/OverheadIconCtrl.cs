@@ -553,6 +553,9 @@ namespace OverheadPanel
 			if (!this || !parentCtrl)
 				yield break;
 
+			// Cleared again because another update may have added ranking icons while this one was
+			// waiting.
+			ClearIcon(IconType.ORDER);
 			AddPvPRankingIcon(parentCtrl);
 		}
 
