@@ -157,9 +157,9 @@ namespace PaidShop
                 string strDt = tmp.str;
                 // The date must match "yyyy-MM-dd HH:mm:ss" exactly, for example "2024-01-31
                 // 23:59:00". A 'T' separator or missing seconds fails the parse and leaves the
-                // date null. With a null provider the current culture's calendar is used. The
+                // date null. The invariant culture's calendar and separators are used. The
                 // parsed value is then converted for display by GetDispTime before it is stored.
-                if( System.DateTime.TryParseExact( strDt, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out dt))
+                if( System.DateTime.TryParseExact( strDt, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt))
                 {
                     sale_limit_date = PaidShopUtil.GetDispTime(dt);
                 }
