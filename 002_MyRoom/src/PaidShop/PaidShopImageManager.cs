@@ -240,7 +240,7 @@ namespace PaidShop
             }
 
             // The local copy is checked first; the web is asked only when this returns nothing.
-            texture = PaidShopUtil.LoadImage(string.Format("{0}{1}{2}", 
+            texture = PaidShopUtil.LoadImage(string.Format("{0}{2}{1}", 
                 PaidShopUtil.imageCacheRootPath, 
                 cacheImgPath, 
                 imageCacheSubPath));
@@ -285,7 +285,7 @@ namespace PaidShop
                     if ( islow == true )
                         UIUtil.ResizeTexture(texture, Mathf.CeilToInt(texture.width * 0.5f), Mathf.CeilToInt(texture.height * 0.5f));
 
-                    PaidShopUtil.SaveImage(texture, string.Format("{0}{1}{2}", 
+                    PaidShopUtil.SaveImage(texture, string.Format("{0}{2}{1}", 
                         PaidShopUtil.imageCacheRootPath, 
                         cacheImgPath, 
                         imageCacheSubPath));
