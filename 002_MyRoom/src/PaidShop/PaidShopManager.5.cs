@@ -71,9 +71,9 @@ namespace PaidShop
                     detailWindow.ReleaseInfo(imageManager);
                     window.interactable = true;
                 }
-                // This is reached even when icon is null, so the null case depends on how the icon
-                // reference behaves here.
-                icon.onClick.Invoke(icon);
+                // The click is invoked only when the icon exists.
+                if (icon)
+                    icon.onClick.Invoke(icon);
             }
             else
             {
