@@ -48,6 +48,7 @@ public partial class PaidShopManager : MonoBehaviour {
             );
             if (!result) 
             {
+                isBusy = false;
                 yield break;
             }
         }
@@ -104,7 +105,7 @@ public partial class PaidShopManager : MonoBehaviour {
         }
         // The draw stops if fewer prizes are loaded than the count expects, because the draw
         // animation needs the whole list.
-        if (spinData.info.gacha_prize.Length < spinData.info.gacha_prize_count)
+        if (spinData.info.gacha_prize == null || spinData.info.gacha_prize.Length < spinData.info.gacha_prize_count)
         {
             isBusy = false;
             yield break;
