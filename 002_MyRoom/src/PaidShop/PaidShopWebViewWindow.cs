@@ -189,9 +189,9 @@ namespace PaidShop
             // The review host takes priority over the per-platform plain-HTTP switch, so reviewed
             // builds ignore NotUseHttpsOnWebviewLogin.
             url = (GameSystemBase.isUnderReview ? GameConstants.WebAPIHttpsUnderReviewHost : ((TorrelixSetting.Instance.GetDataOnPlatform().NotUseHttpsOnWebviewLogin) ? GameConstants.WebAPIHttpHost : GameConstants.WebAPIHttpsHost)) + redirect_url;
-            // redirect_page_uri is appended without any escaping. Values containing '&' or '='
-            // would break the post parameters.
-            param = WWWUtil.GetWebAPIRequestParamBase() + "&app_version=" + appliVersion + "&redirect_page_uri=" + redirect_page_uri;
+            // redirect_page_uri is escaped before it is appended, so values containing '&' or '='
+            // stay within a single post parameter.
+            param = WWWUtil.GetWebAPIRequestParamBase() + "&app_version=" + appliVersion + "&redirect_page_uri=" + System.Uri.EscapeDataString(redirect_page_uri ?? string.Empty);
 
             return CreateAndOpenWebView(url, param);
         }
@@ -353,14 +353,14 @@ namespace PaidShop
             // The frame's offsets are in canvas units. Multiplying by r converts them to device
             // pixels before adding them to the pixel-based position and size.
             Vector2 edge = (rt.offsetMin + rt.offsetMax) * r;
-            Vector2 frameSize = frameRect.size * r;
+            Vector2 frameSize = rt.sizeDelta * r;
             // Screen coordinates are converted to a centre offset here. Doubling the safe-area
             // centre and subtracting the full device size gives zero when the safe area is
             // centred, and a nonzero shift when the area is inset unevenly.
             Vector2 framePos = rect.center * 2.0f - new Vector2(ScreenResolution.DeviceScreenWidth, ScreenResolution.DeviceScreenHeight);
             framePos = framePos + edge;
-            // The frame's rect size is added to the safe-area size. A frame that is stretched with
-            // negative offsets therefore shrinks the browser below the safe area.
+            // The frame's size delta is added to the safe-area size. A frame that is stretched with
+            // inset offsets has a negative size delta and so shrinks the browser below the safe area.
             webViewWindow.SetSize(new Vector2(rect.width + frameSize.x, rect.height + frameSize.y));
             webViewWindow.SetPos(framePos);
         }
