@@ -284,6 +284,7 @@ namespace PaidShop
             }
 
             int i;
+            pageScroll.hPageNum = pageList.Count;
             for (i = 0; i < pageList.Count; ++i)
             {
                 var category = (PaidShopCategory)i;
@@ -347,17 +348,23 @@ namespace PaidShop
 
                 // An empty category hides both its cell and page and shrinks the scroll page
                 // count, keeping the visible-page indices used in OnPageChanged in step.
+                var cell = System.Array.Find(categoryArea.categoryList, (cate) => cate.type == category);
                 if (gachaCount + productCount <= 0)
                 {
-                    var cell = System.Array.Find(categoryArea.categoryList, (cate) => cate.type == category);
                     cell.gameObject.SetActive(false);
                     page.gameObject.SetActive(false);
-                    // On a repeated SetInfo this decrements again from the already reduced count
-                    // and hidden pages are never shown again.
+                    // The page count is reset before the loop, so a repeated SetInfo counts
+                    // from the full number of pages.
                     pageScroll.hPageNum--;
                 }
+                else
+                {
+                    cell.gameObject.SetActive(true);
+                    page.gameObject.SetActive(true);
+                }
             }
-            // Appends without clearing, so calling SetInfo twice duplicates entries.
+            // Rebuilt on every call so it matches the visible pages.
+            activeCategories.Clear();
             activeCategories.AddRange(System.Array.FindAll(categoryArea.categoryList, (cate) => cate.gameObject.activeSelf));
 
             PaidShopCategoryCell paidShopPickupCell = System.Array.Find(categoryArea.categoryList, (cate) => cate.type == PaidShopCategory.Pickup);
