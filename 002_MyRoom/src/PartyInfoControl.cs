@@ -71,8 +71,8 @@ public class PartyInfoControl : UiPanelControl
     // Slots from the member count up to 3 are hidden; with 2 members, slots 2 and 3.
     for (; num < 4; num++)
     {
-      // Rows are shown by the PARTY_MENU_INFO_ name but hidden by the PARTY_MENU_ITEM_ name.
-      GameObject item_bg = gameObject.transform.Find("PARTY_MENU_ITEM_" + num).gameObject;
+      // Rows are shown and hidden by the same PARTY_MENU_INFO_ name.
+      GameObject item_bg = gameObject.transform.Find("PARTY_MENU_INFO_" + num).gameObject;
       CommonUtilBase.SetActiveRecursively(item_bg, false);
     }
   }
