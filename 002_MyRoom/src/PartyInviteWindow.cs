@@ -20,7 +20,7 @@ public class PartyInviteWindow : UiPanelControl
     [SerializeField]
     private UIDraggablePanel m_ParentDraggablePanel;
 
-    private readonly string SELECT_METHOD_NAME = "SelectMemberDisplay";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
 
     private List<GameObject> barList;
     
