@@ -116,7 +116,6 @@ public class PartyJoinCheckWindow : UiPanelControl
         CommentTextLabel.text = StringTable.GetStringTable((StringTable.TableData)537);
         CountTextLabel.text = StringTable.GetStringTable((StringTable.TableData)538);
         LimitTextLabel.text = StringTable.GetStringTable((StringTable.TableData)549);
-        PasswordTextLabel.text = StringTable.GetStringTable((StringTable.TableData)540);
         m_PasswordInput.m_placeholderText = StringTable.GetStringTable((StringTable.TableData)545);
     }
     Mode m_Mode = Mode.Join;
