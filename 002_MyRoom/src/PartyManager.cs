@@ -379,9 +379,9 @@ public class PartyManager : MonoBehaviour
             }
         }
             
-        // Any connection that did not come up after the join attempts is closed, so no half-open
-        // voice session is left behind.
-        if (!VoiceChatManager.Instance.IsConnected)
+        // Any connection that is neither up nor still opening after the join attempts is closed,
+        // so no half-open voice session is left behind.
+        if (!VoiceChatManager.Instance.IsConnected && !VoiceChatManager.Instance.IsConnecting)
         {
             VoiceChatManager.Instance.DisconnectServer();
         }
@@ -676,10 +676,10 @@ public class PartyManager : MonoBehaviour
     {
         m_partyBarDispEnable = b;
 
-        // Entries are not checked for null here, so a destroyed button left in the list is reached
-        // through PartyInfo.
+        // Destroyed buttons left in the list are skipped so PartyInfo is never read from them.
         foreach (var reBtn in m_RecruitButtonList)
         {
+            if (reBtn == null) continue;
             // The local player's own recruit button keeps its current visibility; only other
             // players' buttons follow this setting.
             if (isMyRecruit(reBtn.PartyInfo)) continue;
