@@ -136,10 +136,8 @@ public class PartyMemberSelectWindow : UiPanelControl
 	// 拒否タスク
 	IEnumerator RejectTask ()
 	{
-		// Any onward result (false) is sent before the confirmation opens, so the caller hears
-		// false even when the expel goes ahead; result (true) follows only after the request is
-		// sent.
-		result (false);
+		// The caller hears false only when the expel is declined; result (true) follows only
+		// after the request is sent.
 		bool yes_noFlag = false;
 		System.Action<bool>	res = (flag) =>
 		{
@@ -149,14 +147,17 @@ public class PartyMemberSelectWindow : UiPanelControl
 			res,
 			StringTable.GetStringTable(StringTable.TableData.ST_PartyDlgDecisionConfirmation),
 			string.Format(StringTable.GetStringTable(StringTable.TableData.ST_PartyDlgDecisionMemberExpel), tgt_name) + "\n\n" + StringTable.GetStringTable(StringTable.TableData.ST_CBil));
-		// Only a yes answer sends the expel request; a no answer still leaves the caller with the
-		// false from the start of this task.
+		// Only a yes answer sends the expel request; a no answer reports false to the caller.
 		if (yes_noFlag)
 		{
 			// 除名要求をサーバーに送る パラメータはプレイヤー番号を入れる 
 			NetManager.inst.SendPacket (new PartyExpelRequest (tgt_playerNo), true);
 
 			result (true);
+		}
+		else
+		{
+			result (false);
 		}
 	}
 
@@ -226,6 +227,7 @@ public class PartyMemberSelectWindow : UiPanelControl
 
 			// 自分を削除
 			DestroyImmediate(gameObject);
+			yield break;
 		}
 
 		if (component.name == "YesButton")
