@@ -45,7 +45,7 @@ public class PartySettingControl : UiPanelControl
         CommonUtilBase.FindUnityComponent<PartyManager>().memberInfoUiShowable = memberVisible;
         updateLabelText();
       }
-      else if (target == OBT.Ui.PICKUP_ITEM_MYTEAM_OFSET)
+      else if (target == OBT.Ui.PICKUP_ITEM_MYTEAM_OFSET || target == OBT.Ui.PARTY_EXPERIENCE_SHARE)
       {
         expShare = !expShare;
         updateLabelText();
