@@ -277,6 +277,8 @@ public class PetBoxWindow : UiPanelControl
 		// ペット表示
 		yield return this.m_PetViewer.InitTask(ele);
 
+		bool create_ok = true;
+
 		// 連れ歩き中のペットか
 		if (this.m_TakePetData.HasValue &&
 		    this.m_TakePetData.Value.pet_uid == data.pet_uid)
@@ -296,6 +298,7 @@ public class PetBoxWindow : UiPanelControl
 			this.m_StrollButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.NUM_3930);
 			this.StrollButtonEnable(false);
 			this.CreateButtonEnable(false);
+			create_ok = false;
 			this.SellButtonEnable(false);
 		}
 
@@ -304,13 +307,13 @@ public class PetBoxWindow : UiPanelControl
 		{
 			this.m_CreateButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.NUM_3972);
 			var next = GlobalResources.GLOBAL_RESOURCES.petsData.FindNextRankPet(ele);
-			this.CreateButtonEnable(next != null);
+			this.CreateButtonEnable(next != null && create_ok);
 			this.m_SynEvoMode = PetBoxWindow.SynEvoMode.Evolution;
 		}
 		else
 		{
 			this.m_CreateButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.NUM_3931);
-			this.CreateButtonEnable(true);
+			this.CreateButtonEnable(create_ok);
 			this.m_SynEvoMode = PetBoxWindow.SynEvoMode.Synthesis;
 		}
 
