@@ -303,11 +303,11 @@ public class PetEvolutionWindow : UiPanelControl
                             m_Result.Invoke(GameConstants.WindowResult.OK);
                             Destroy(state.gameObject);
                             // The player's pet controller is rebuilt with the evolved element only
-                            // when the pet is in taking mode 0 and belongs to the current field
-                            // player.
+                            // when the status window loaded it, the pet is in taking mode 0 and it
+                            // belongs to the current field player.
                             if (m_SelectPetData.taking_mode == 0)
                             {
-                                if (m_SelectPetData.taking_character_no == PlayerController.inst.fieldPlayer.playerNo)
+                                if (state.SelectPetEle != null && m_SelectPetData.taking_character_no == PlayerController.inst.fieldPlayer.playerNo)
                                 {
                                     PlayerController.inst.PetCtrl.Init(PlayerController.inst, state.SelectPetEle);
                                 }
