@@ -761,12 +761,14 @@ public class PetFoodChooseMenu
 		UpdateCurrentItemList();
 		if (m_CurrentItemList.Count > 0)
 		{
-			// A resize happens only on a jump of 2 or more, or when going from empty to one item.
+			// A resize happens on a jump of 2 or more, when going from empty to one item, or when
+			// fewer items remain than there are bars.
 			// Single-step changes are handled by the bar destroy/shrink in the move methods.
 			// Example: 10 to 9 gives no resize, while 10 to 7 after a category change rebuilds 7
 			// slots.
 			if (Mathf.Abs(prevCurrentItemCount - m_CurrentItemList.Count) >= 2
-				|| (prevCurrentItemCount == 0 && m_CurrentItemList.Count == 1))
+				|| (prevCurrentItemCount == 0 && m_CurrentItemList.Count == 1)
+				|| m_CurrentItemList.Count < m_LeftScrollBarList.listCount)
 			{
 				DestroyNotExistBar();
 				m_LeftScrollBarList.SetBarSpaceSize(PetFoodBar.resPath, m_CurrentItemList.Count);
