@@ -134,9 +134,9 @@ public class PetStatusWindow : UiPanelControl {
 		// alongside it and opens and closes its own dialog.
 		yield return m_PetViewer.InitTask( m_SelectPetEle );
 
-		// Model loading may finish after Start has already chosen the status mode, so the model is
+		// Model loading may finish after the status mode has already been chosen, so the model is
 		// hidden again here to keep it from showing over the status view.
-		if( m_DefaultMode == PetManageWindow.WindowMode.Status ) {
+		if( m_SelectMode == PetManageWindow.WindowMode.Status ) {
 			m_PetViewer.EnableModel = false;
 		}
 		CommonUtilBase.DeleteConnectDialog();
@@ -296,7 +296,7 @@ public class PetStatusWindow : UiPanelControl {
 
 			int ex = GetLvPer( data );
 
-			text = String.Format( "名前：{0}\n", data );
+			text = String.Format( "名前：{0}\n", ele.pet_name );
 			text += String.Format( "Lv：{0}\n", data.st_lv );
 		}
 		else
