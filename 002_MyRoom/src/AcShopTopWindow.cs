@@ -1164,6 +1164,7 @@ public class AcShopTopWindow : UiPanelControl
 			return texture;
 		}
 
+		Destroy(texture);
 		return null;
 	}
 
