@@ -1114,6 +1114,7 @@ public class ACShopMainWindow : UiPanelControl {
     	// and a failed decode returns null.
     	ret = new Texture2D( 256, 256, TextureFormat.RGB24, false );
     	if( !ret.LoadImage( data ) ) {
+      		Destroy( ret );
       		ret = null;
     	}
 
