@@ -2038,7 +2038,8 @@ public class ItemTests
 	/// <summary>
 	/// Bank: the gold warehouse NPC's choice closes by its close button; touched again, its
 	/// deposit shows what the bank holds and the player's money, as the server gives them, in the
-	/// pack's money text, with the fee and what may still be deposited.
+	/// pack's money text, with the fee and what may still be deposited (the shipped cap less what the
+	/// bank holds).
 	/// </summary>
 	[Fact]
 	public void GoldWarehouseDepositShowsTheAmountsWithTheirTexts()
@@ -2067,7 +2068,7 @@ public class ItemTests
 			Assert.Equal("1000 G", shown("depositLabel"));
 			Assert.Equal("Money held", shown("titleHaveMoneyLabel"));
 			Assert.Equal("2500 G", shown("haveMoneyLabel"));
-			Assert.Equal("Fee: 5%. You can deposit 50000000000 G more.", shown("messageLabel"));
+			Assert.Equal("Fee: 5%. You can deposit 49999999000 G more.", shown("messageLabel"));
 			Assert.True(notice == null);
 		}
 	}
