@@ -2039,7 +2039,7 @@ public class ItemTests
 	/// Bank: the gold warehouse NPC's choice closes by its close button; touched again, its
 	/// deposit shows what the bank holds and the player's money, as the server gives them, in the
 	/// pack's money text, with the fee and what may still be deposited (the shipped cap less what the
-	/// bank holds).
+	/// bank holds); a deposit the server refuses gives back the amount's window alone.
 	/// </summary>
 	[Fact]
 	public void GoldWarehouseDepositShowsTheAmountsWithTheirTexts()
@@ -2070,6 +2070,18 @@ public class ItemTests
 			Assert.Equal("2500 G", shown("haveMoneyLabel"));
 			Assert.Equal("Fee: 5%. You can deposit 49999999000 G more.", shown("messageLabel"));
 			Assert.True(notice == null);
+			// A deposit the server refuses: the refusal's OK gives back the amount's window alone, its
+			// confirmation hidden.
+			session.Server.Answer(PacketType.PACKET_TYPE_BANK_DEPOSIT, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL));
+			UIInput field = input.GetComponentInChildren<UIInput>(true);
+			field.text = "400";
+			field.Submit();
+			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseInputWindow>("EnterButton");
+			GoldWarehouse.UI.GoldWarehouseConfirmWindow confirm = null;
+			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseConfirmWindow>("Button_Yes", (window) => confirm = window);
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => input.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<OkWindowExec>() == null, 2000, 5));
+			Assert.False(confirm.gameObject.activeSelf);
 		}
 	}
 
