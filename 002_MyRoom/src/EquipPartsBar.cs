@@ -149,14 +149,15 @@ public class EquipPartsBar : MonoBehaviour
 			m_TimeCnt = 0;
 	    }else{
 	    	m_TimeCnt -= Time.deltaTime;
-			// TimeSpan.Hours leaves out whole days. For example, 90000 s shows as 01:00:00.
+			// Hours come from TotalHours, so whole days count as hours. For example, 90000 s shows
+			// as 25:00:00.
 			TimeSpan ts = System.TimeSpan.FromSeconds( m_TimeCnt );
 			// This is checked again after subtracting, so the last frame clears the label instead
 			// of showing a negative time.
 			if( m_TimeCnt <= 0 )
 				m_EffectLabel.text = string.Empty;
 			else
- 				m_EffectLabel.text = string.Format( StringTable.GetStringTable( StringTable.TableData.ST_2883 )+"{0:00}:{1:00}:{2:00}", ts.Hours, ts.Minutes, ts.Seconds );
+ 				m_EffectLabel.text = string.Format( StringTable.GetStringTable( StringTable.TableData.ST_2883 )+"{0:00}:{1:00}:{2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds );
 	    }
 	}
 
@@ -447,8 +448,8 @@ public class EquipPartsBar : MonoBehaviour
             // This clears the reused builder before writing the new text.
             this.stringBuilder.Remove(0, this.stringBuilder.Length);
 			// Unlike the jewel countdown, these parts are not zero-padded. For example, 3725 s
-			// shows as 1:2:5, not 01:02:05.
-			this.stringBuilder.Append(StringTable.GetStringTable(StringTable.TableData.ST_2883)).Append(ts.Hours).Append(":").Append(ts.Minutes).Append(":").Append(ts.Seconds);
+			// shows as 1:2:5, not 01:02:05; hours come from TotalHours, so 90000 s shows as 25:0:0.
+			this.stringBuilder.Append(StringTable.GetStringTable(StringTable.TableData.ST_2883)).Append((int)ts.TotalHours).Append(":").Append(ts.Minutes).Append(":").Append(ts.Seconds);
 			this.m_RemainingTimeLabel.text = this.stringBuilder.ToString();
         }
     }
