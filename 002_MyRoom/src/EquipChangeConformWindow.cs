@@ -180,8 +180,8 @@ public class EquipChangeConformWindow : UiPanelControl
 
     private string GetElapsedTimeString()
     {
-        // Hours come from TimeSpan.Hours, so a time of a day or more loses its days. Fields are
-        // not zero-padded, so 1:5:3 can appear.
+        // Hours come from TotalHours, so a time of a day or more counts its days as hours. Fields
+        // are not zero-padded, so 1:5:3 can appear.
         if (this.elapsedTime > 0f)
         {
             if (this.stringBuilder.Length > 0)
@@ -189,7 +189,7 @@ public class EquipChangeConformWindow : UiPanelControl
                 this.stringBuilder.Remove(0, this.stringBuilder.Length);
             }
             TimeSpan t = TimeSpan.FromSeconds(this.elapsedTime);
-            this.stringBuilder.Append(StringTable.GetStringTable(2883u)).Append(t.Hours).Append(":").Append(t.Minutes).Append(":").Append(t.Seconds).Append("\n");
+            this.stringBuilder.Append(StringTable.GetStringTable(2883u)).Append((int)t.TotalHours).Append(":").Append(t.Minutes).Append(":").Append(t.Seconds).Append("\n");
             return this.stringBuilder.ToString();
         }
         return string.Empty;
