@@ -391,7 +391,8 @@ public class LeagueMenuWindow : UiPanelControl {
         yield return CommonApi.LeagueStatusGetStart(leagueStatusGetResponseAction);
 
         // リーグマッチ結果取得
-        LeagueResultGetResponse resultRes = null;
+        // A request that gets no answer leaves an empty record, shown as no matches played.
+        LeagueResultGetResponse resultRes = new LeagueResultGetResponse();
 
         yield return CommonApi.LeagueResultGetStart(
             delegate (LeagueResultGetResponse response) { resultRes = response; });
