@@ -110,7 +110,12 @@ public class PvRoomCreateLimitLevel : MonoBehaviour
 		}
 		if (flag)
 		{
-			int num = int.Parse(this.m_HighLevelInput.text);
+			// A digit string past int range is taken as int.MaxValue and clamped below.
+			int num;
+			if (!int.TryParse(this.m_HighLevelInput.text, out num))
+			{
+				num = int.MaxValue;
+			}
 			num = Mathf.Clamp(num, this.m_limitLowLv, this.m_limitHighLv);
 			// The upper bound may never fall below the host's own value, so the host can always
 			// join the room.
@@ -150,7 +155,12 @@ public class PvRoomCreateLimitLevel : MonoBehaviour
 		}
 		if (flag)
 		{
-			int num = int.Parse(this.m_LowLevelInput.text);
+			// A digit string past int range is taken as int.MaxValue and clamped below.
+			int num;
+			if (!int.TryParse(this.m_LowLevelInput.text, out num))
+			{
+				num = int.MaxValue;
+			}
 			num = Mathf.Clamp(num, this.m_limitLowLv, this.m_limitHighLv);
 			// The lower bound may never rise above the host's own value; with host level 20,
 			// typing 35 gives 20.
