@@ -1459,12 +1459,13 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
+			int stamina = 3;
 			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_INIT, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK));
 			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (output) =>
 			{
 				// Stamina 3, recovery 90 s, month points, rank 2, week points, no rewards received,
 				// rank points 1500, total place 12, class place 4, no tickets used.
-				foreach (int value in new[] { 3, 90, 0, 2, 0 })
+				foreach (int value in new[] { stamina, 90, 0, 2, 0 })
 				{
 					output.WriteInt(value);
 				}
@@ -1564,6 +1565,13 @@ public class BattleTests
 			EngineLoop.Step(2);
 			CharacterTests.Tap<LeagueMenuWindow>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => league == null && UIManager.MainUIVisible, 2000, 5));
+			// With its stamina spent, its stamina recovery button still offers the shop's item.
+			stamina = 0;
+			FieldSession.Visit("League Clerk");
+			Assert.True(EngineLoop.StepUntil(() => (league = Shown<LeagueMenuWindow>()) != null && Label(league, "m_rankPointLabel") == "1500 rank points", 2000, 5));
+			EngineLoop.Step(2);
+			CharacterTests.Tap<LeagueMenuWindow>("StaminaRecoverButton");
+			ShopBuyEndsUnpaid("League Ticket");
 		}
 	}
 
