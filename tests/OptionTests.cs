@@ -542,11 +542,14 @@ public class OptionTests
 			Assert.True(EngineLoop.StepUntil(() => !daily, 2000, 5));
 			// The main menu's login bonus window, once it has its days: its total button ("Total")
 			// turns it to the total login days, its daily button ("Daily") back to the week's days.
+			// The server counts 10 days, past the shipped 7-day cycle, so the days go on from the 8th.
+			session.Server.Answer(PacketType.PACKET_TYPE_EVERYDAYLOGIN_INFO, (output) => { output.WriteBool(true); output.WriteInt(10); output.WriteInt(3); output.WriteInt(10); });
 			LoginBonus bonus = session.Open(MainMenuExec.UIManagerKind.BORNUS).GetComponent<LoginBonus>();
 			Assert.True(EngineLoop.StepUntil(() => bonus.GetComponentsInChildren<LoginBonusTotalChip>(true).Length == 30, 2000, 5));
 			Assert.Equal("Total", Label(bonus, "m_LoginTotalButtonLabel"));
 			FieldSession.Press("surface");
 			Assert.True(EngineLoop.StepUntil(() => Label(bonus, "m_RightTitleLabel") == "Total Login Bonus", 2000, 5));
+			Assert.Equal(new[] { "8", "9", "10" }, Array.ConvertAll(bonus.GetComponentsInChildren<LoginBonusTotalChip>()[0..3], (chip) => Label(chip, "m_DayLabel")));
 			Assert.Equal("Daily", Label(bonus, "m_LoginContinueButtonLabel"));
 			FieldSession.Press("reverse");
 			Assert.True(EngineLoop.StepUntil(() => Label(bonus, "m_RightTitleLabel") == "Daily Login Bonus", 2000, 5));
