@@ -673,7 +673,7 @@ public class ACShopWindowManager : MonoBehaviour
 
         if (_wwwText == null || _wwwError != null)
         {
-            result(false, _wwwError);
+            result(false, _wwwError ?? string.Empty);
             yield break;
         }
 
