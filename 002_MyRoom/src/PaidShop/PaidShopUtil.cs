@@ -264,7 +264,7 @@ namespace PaidShop
 
 			if (_wwwText == null || _wwwError != null)
 			{
-				result(false, _wwwError);
+				result(false, _wwwError ?? string.Empty);
 				yield break;
 			}
 
