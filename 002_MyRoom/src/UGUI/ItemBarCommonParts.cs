@@ -231,7 +231,7 @@ namespace UGUI
         #region SlotIcon
         public void SetSlotIcon(ItemDescription.ItemDescInfo dec)
         {
-            InternalSetSlotIcon(dec.slotCap, dec.slotCnt, dec.slotInfo.ToArray(), dec.raceType);
+            InternalSetSlotIcon(dec.slotCap, dec.slotCnt, dec.slotInfo != null ? dec.slotInfo.ToArray() : null, dec.raceType);
         }
 
         public void SetSlotIcon(ItemInfoClothingResponsePacket data, int raceType, int slotCap)
