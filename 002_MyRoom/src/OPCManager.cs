@@ -634,10 +634,8 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
 
     private int CompareDistance(FieldPlayerController a, FieldPlayerController b)
     {
-        // The float difference of squared distances is truncated to int, so players whose squared
-        // distances differ by less than 1 compare as equal and their relative order after Sort is
-        // not fixed; differences beyond int range do not convert to a usable int.
-        return (int)((m_playerTrans.position - a.transform.position).sqrMagnitude - (m_playerTrans.position - b.transform.position).sqrMagnitude);
+        // The squared distances are compared as floats, so the nearer player sorts first.
+        return (m_playerTrans.position - a.transform.position).sqrMagnitude.CompareTo((m_playerTrans.position - b.transform.position).sqrMagnitude);
     }
 
     #region PvPフィールドチェック
