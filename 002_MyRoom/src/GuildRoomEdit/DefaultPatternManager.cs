@@ -7,7 +7,7 @@ namespace GuildRoomEdit
 	{
 		/// <summary>
 		/// These built-in values stay in use when the configuration has no matching entry or its
-		/// value is empty.
+		/// value is empty or not a number.
 		/// </summary>
 		private int m_ceiling = 100011;
 
@@ -23,21 +23,22 @@ namespace GuildRoomEdit
 
 		public DefaultPatternManager()
 		{
+			int parsed;
 			ConstElement constElement = FindConstElement(GlobalResources.GLOBAL_RESOURCES.constData, Module.gxm<string>(2785769197u));
 			// Only the first value of the entry is used.
 			if (constElement != null && !IsEmpty(constElement.value[0]))
 			{
-				int.TryParse(constElement.value[0], out m_ceiling);
+				if (int.TryParse(constElement.value[0], out parsed)) m_ceiling = parsed;
 			}
 			constElement = FindConstElement(GlobalResources.GLOBAL_RESOURCES.constData, Module.gxn<string>(1099326339u));
 			if (constElement != null && !IsEmpty(constElement.value[0]))
 			{
-				int.TryParse(constElement.value[0], out m_wall);
+				if (int.TryParse(constElement.value[0], out parsed)) m_wall = parsed;
 			}
 			constElement = FindConstElement(GlobalResources.GLOBAL_RESOURCES.constData, Module.gxn<string>(2000685934u));
 			if (constElement != null && !IsEmpty(constElement.value[0]))
 			{
-				int.TryParse(constElement.value[0], out m_floor);
+				if (int.TryParse(constElement.value[0], out parsed)) m_floor = parsed;
 			}
 		}
 
