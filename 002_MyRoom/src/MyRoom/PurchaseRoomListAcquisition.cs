@@ -35,11 +35,14 @@ namespace MyRoom
             // Duplicates are harmless because the list is only searched for membership.
             List<int> selectable_room_types = new List<int>();
             yield return CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) => {
-                // The result code is not checked here, unlike the category request.
-                housing_level = my_room_base_info.HousingLevel;
-                // The player's current room type always counts as selectable, alongside the types
-                // returned next.
-                selectable_room_types.Add(my_room_base_info.MyRoomType);
+                // As in the category request, a failed request keeps level 1 and adds no room type.
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
+                {
+                    housing_level = my_room_base_info.HousingLevel;
+                    // The player's current room type always counts as selectable, alongside the
+                    // types returned next.
+                    selectable_room_types.Add(my_room_base_info.MyRoomType);
+                }
             }, PlayerController.inst.fieldPlayer.playerNo);
             yield return CommonApi.GetSelectableMyRoomTypes((result, room_types) => {
                 selectable_room_types.AddRange(room_types);
