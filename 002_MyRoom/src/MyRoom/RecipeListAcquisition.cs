@@ -36,14 +36,16 @@ namespace MyRoom
 		public IEnumerator UpdateTask(System.Action dst)
 		{
 			int[] delivery_infos;
-			// Stays 1 if the base info callback never assigns it.
+			// Stays 1 unless the base info request succeeds.
 			int housing_level = 1;
 			CompactDictionary<int, int> item_stacks = new CompactDictionary<int, int> ();
 			MyRoomDeliveryInfo[] delivery_infos_org=null;
 			// Balanced by MinusCount at the end; the count only drops if every step reaches it.
 			ConnectCounter.GetInstance ().PlusCount ();
 			var work = CommonApi.GetMyRoomBaseInfo ((result,info)=>{
-				housing_level = info.HousingLevel;
+				if (result == ServerApiResult.GAMEAPIRESULT_OK) {
+					housing_level = info.HousingLevel;
+				}
 			}
 				, PlayerController.inst.fieldPlayer.playerNo
 			);
