@@ -68,8 +68,13 @@ public class CreateCategoryListAcquisition : IFurnitureCategoryListAcquisition, 
     DateTime now_time = DateTime.Now;
     CompactDictionary<int, int> item_stacks = new CompactDictionary<int, int>();
     yield return CommonApi.GetServerTime((System.Action<DateTime>) (server_time => now_time = server_time));
-    // Housing level is stored before the category lookup, which filters recipes by it.
-    yield return CommonApi.GetMyRoomBaseInfo((System.Action<ServerApiResult, MyRoomBaseInfo>) ((result, info) => this.m_housing_level = info.HousingLevel), PlayerController.inst.fieldPlayer.playerNo);
+    // Housing level is stored before the category lookup, which filters recipes by it; a failed
+    // request keeps the previous level.
+    yield return CommonApi.GetMyRoomBaseInfo((System.Action<ServerApiResult, MyRoomBaseInfo>) ((result, info) =>
+    {
+      if (result == ServerApiResult.GAMEAPIRESULT_OK)
+        this.m_housing_level = info.HousingLevel;
+    }), PlayerController.inst.fieldPlayer.playerNo);
     // Stays empty if no result arrives, giving zero materials and an empty item-id filter.
     yield return CommonApi.GetItemStacksStart((System.Action<CompactDictionary<int, int>>) (result => item_stacks = result));
     yield return CommonApi.GetMyRoomDeliveryInfo((System.Action<MyRoomGetDeliveryInfoResponsePacket>) (response =>
