@@ -22,11 +22,14 @@ public class HousingStatusManager : IHousingStatusManager {
     /// values.
     /// </summary>
     public UnityEngine.Coroutine UpdateHousingStatus(Action dst) {
-    // The dst callback is invoked once the fields have been written.
+    // The dst callback is invoked once the fields have been written; a failed request keeps the
+    // previous values.
     return CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) => {
-            this.m_status.exp = my_room_base_info.HousingExp;
-            this.m_status.level = my_room_base_info.HousingLevel;
-            this.m_status.floor_obj_max = my_room_base_info.MaxObjCount;
+            if (result == ServerApiResult.GAMEAPIRESULT_OK) {
+                this.m_status.exp = my_room_base_info.HousingExp;
+                this.m_status.level = my_room_base_info.HousingLevel;
+                this.m_status.floor_obj_max = my_room_base_info.MaxObjCount;
+            }
             dst();
         }, PlayerController.inst.fieldPlayer.playerNo);
     }
