@@ -428,8 +428,12 @@ public class OptionTests
 				Assert.All(types, (bar) => Assert.True(bar.gameObject.activeInHierarchy));
 				Assert.Equal(new[] { "Say", "Guild", "Party", "Shout", "Alliance" }, Array.ConvertAll(types, (bar) => bar.GetComponentInChildren<UILabel>().text));
 				Assert.True(EngineLoop.StepUntil(() => list.scale.y == 1f && !list.enabled, 2000, 5));
+				// (the message's field takes no typing while the list is open, and takes it again once it has closed)
+				InputCheck field = check.GetComponentsInChildren<InputCheck>(true)[0];
+				Assert.False(field.enabled);
 				Taps.Press(types[3].gameObject);
 				Assert.True(EngineLoop.StepUntil(() => Label(check, "m_ChatType_Label") == "Shout" && list.scale.y == 0f && !list.enabled, 2000, 5));
+				Assert.True(field.enabled);
 				FieldSession.Press("SpeechButton");
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(GameSystem.inst.chatDatas.allLogDatas, (line) => line.message == "hello all" && line.chat_type.type == ChatType.SHOUT) && !check, 200, 5));
 
