@@ -1682,8 +1682,9 @@ public class HousingTests
 		using (var session = new FieldSession())
 		{
 			// The shipped material category (8) and its table (32) of three wolf fangs; the bag
-			// holds two.
-			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 77, itemNo = 6001, itemCount = 2 } }));
+			// holds two, behind an empty stack of them.
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 76, itemNo = 6001, itemCount = 0 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 77, itemNo = 6001, itemCount = 2 } }));
 			long[] delivered = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
 			{
