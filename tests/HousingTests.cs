@@ -1477,10 +1477,11 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			long[] shortened = null;
+			int refusals = 1;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
 			{
 				shortened = new[] { request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
-				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				return Result(refusals-- > 0 ? ServerApiResult.GAMEAPIRESULT_NOSUCH_BUILDUP_DATA : ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			var slot = Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1));
@@ -1501,7 +1502,12 @@ public class HousingTests
 			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
 			shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
 			Taps.Press(CharacterTests.Part(shortening, "UseButton"));
+			// The first use refused, its notice's OK, the menu's use button takes the tap again.
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			shortened = null;
+			Taps.Press(CharacterTests.Part(shortening, "UseButton"));
+			Assert.True(EngineLoop.StepUntil(() => shortened != null && shortening == null, 2000, 5));
 			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);
 			Assert.Equal(0, taken);
 		}
