@@ -212,9 +212,8 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
             {
                 m_TimeCountMode = TimeCountMode.Play;
                 // When the waiting phase runs out, the count switches to the match phase and
-                // restarts from duration plus wait time, e.g. duration_sec 600 and waitTime_sec 30
-                // give 630 seconds.
-                m_Time = m_RoomDeatilInfo.Value.duration_sec + m_RoomDeatilInfo.Value.waitTime_sec;
+                // restarts from the match duration, e.g. duration_sec 600 gives 600 seconds.
+                m_Time = m_RoomDeatilInfo.Value.duration_sec;
             }
         }
         else if (m_Time < 0f)
