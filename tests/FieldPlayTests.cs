@@ -227,7 +227,7 @@ public class FieldPlayTests
 
 	// The portal that the field entry places, walked into with the stick, asks the server
 	// to move the player to the portal's field (its command), and the server's move ends in the
-	// login to that field.
+	// login to that field; a server busy at the next field's entry ends the login after six tries.
 	[Fact]
 	public void WalkingIntoTheFieldEntrysPortalTakesThePlayerToItsField()
 	{
@@ -240,6 +240,18 @@ public class FieldPlayTests
 				{
 					WalkIntoPortal(() => Log(log).Contains("PACKET_TYPE_COMMAND"));
 					Assert.True(login.Entered(), Log(log));
+					// A server busy at the next field's entry is asked six times, a second apart; then
+					// the login gives up and tells the player.
+					int asked = 0;
+					session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (request) =>
+					{
+						System.Threading.Interlocked.Increment(ref asked);
+						return (output) => { output.WriteByte((int)MapApiResult.Busy); output.WriteInt(session.Server.Port); output.WriteBool(false); };
+					});
+					session.MoveTo(1);
+					EngineLoop.FixedFrameTime = 0.3f;
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 400, 5), "asked " + asked);
+					Assert.Equal(6, asked);
 				}
 			}
 			finally
