@@ -301,7 +301,7 @@ namespace MyRoomEdit
                         prefab = arg2;
 
                         // ロード中に削除してたら削除
-                        if (!gameObject)
+                        if (!this)
                         {
                             prefab = null;
                         }
