@@ -163,7 +163,7 @@ public class WebViewShopWindow : UiPanelControl {
 		string prefix = useHttps ? "https://" : "http://";
 		string url = prefix + GameConstants.WebAPIHttpHost + path;
 		string param = WWWUtil.GetWebAPIRequestParamBase();
-		param += "&redirect_page_uri=" + redirect_page_uri;
+		param += "&redirect_page_uri=" + System.Uri.EscapeDataString(redirect_page_uri ?? string.Empty);
 		if (GameSystemBase.isUnderReview)
 		{
 			param += "&app_version=" + GameSystemBase.appliVersion;
