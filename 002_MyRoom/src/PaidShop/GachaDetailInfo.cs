@@ -273,9 +273,9 @@ namespace PaidShop
             {
                 string str = tmp.str;
                 DateTime dt;
-                // Needs the exact "yyyy-MM-dd HH:mm:ss" form; with a null provider this parse
-                // follows the current culture, and any other layout gives null.
-                if( DateTime.TryParseExact( str, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out dt ) )
+                // Needs the exact "yyyy-MM-dd HH:mm:ss" form, read with the invariant culture's
+                // calendar and separators; any other layout gives null.
+                if( DateTime.TryParseExact( str, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt ) )
                 {
                     sale_limit_date = PaidShopUtil.GetDispTime( dt );
                 }
