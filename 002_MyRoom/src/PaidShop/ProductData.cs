@@ -149,11 +149,11 @@ namespace PaidShop
 
 				//日付時間の型でパースできるようにする
 				DateTime workDate;
-				// Parsed strictly against the table's format with the current culture; any other
+				// Parsed strictly against the table's format with the invariant culture; any other
 				// shape leaves the date null.
 				if (DateTime.TryParseExact(text,
 					StringTable.GetStringTable(StringTable.TableData.CommonElement_DateFormat),
-					null,
+					System.Globalization.CultureInfo.InvariantCulture,
 					System.Globalization.DateTimeStyles.None,
 					out workDate)) {
 
