@@ -17,7 +17,7 @@ public class OptionTests
 	/// graphics window and kept with its OK button are what the next start's SceneManager applies;
 	/// its cache delete button asks first, and the question's Cancel deletes nothing; its shadow
 	/// choice and the mini-map window's display, scale and alpha are kept, its name button's name
-	/// settings keep the icon choice, which the next start's overhead icons follow, its quality button's custom quality shows the quality detail,
+	/// settings keep the icon choice, which the next start's overhead icons follow, and turn the other names' choice over, its quality button's custom quality shows the quality detail,
 	/// whose choice is kept, and the quality changed asks whether to log in again, whose No keeps the
 	/// quality there was.
 	/// </summary>
@@ -75,6 +75,16 @@ public class OptionTests
 				Assert.True(EngineLoop.StepUntil(() => (names = UnityEngine.Object.FindObjectOfType<OptionNameDispSettingWindow>()) != null, 2000, 5));
 				FieldSession.Press("DispMyIconButton");
 				Assert.Equal(was.showLifeBarIconEnable ? "Hide" : "Show", Label(names, "dispMyIconButtonLabel"));
+				// its other names' button turns All to None, Party only and All again
+				string shown = null;
+				Assert.True(EngineLoop.StepUntil(() => (shown = Label(names, "dispOtherNameButtonLabel")) != "", 200, 5));
+				var others = new System.Collections.Generic.List<string> { shown };
+				for (int press = 0; press < 3; press++)
+				{
+					FieldSession.Press("DispOtherNameButton");
+					others.Add(Label(names, "dispOtherNameButtonLabel"));
+				}
+				Assert.Equal(new[] { "All", "None", "Party only", "All" }, others);
 				FieldSession.Press("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => !names && options.m_GraphicCom.gameObject.activeInHierarchy, 2000, 5));
 				Assert.Equal(!was.showLifeBarIconEnable, options.m_GraphicCom.m_Setting.showLifeBarIconEnable);
@@ -261,7 +271,7 @@ public class OptionTests
 	/// choices turned over (closed with their close button) and the control window's camera shake,
 	/// guide line, mission and emotion shortcut page choices (the profile inspection choice, sent to
 	/// the server; the blacklisted players hidden once its question is answered yes; the chat window's fixed phrases
-	/// closed by their close and by the back key); its voice pack button opens the voice pack choice. The chat
+	/// closed by their close and by the back key, its alpha button's number moved on); its voice pack button opens the voice pack choice. The chat
 	/// window's chat check and log tap kept by OK are what it shows at the next start, and the emotion shortcut
 	/// icon hidden on its icon settings is not on the HUD at the next start; the chat check window's
 	/// type list closes once a type is picked.
@@ -331,6 +341,10 @@ public class OptionTests
 				Assert.Equal("Off", Label(options.m_ChatCom, "m_ChatCheck_Button_Label"));
 				FieldSession.Press("ChatCheckButton");
 				Assert.True(EngineLoop.StepUntil(() => Label(options.m_ChatCom, "m_ChatCheck_Button_Label") == "On", 2000, 5));
+				// its alpha button moves the chat's alpha on by one (1 to 5), the number shown on the button
+				int alpha = options.m_ChatCom.m_Setting.alpha % 5 + 1;
+				FieldSession.Press("AlphaButton");
+				Assert.Equal(alpha.ToString(), options.m_ChatCom.transform.Find("AlphaButton/Value").GetComponent<UILabel>().text);
 				foreach (bool key in new[] { false, true })
 				{
 					FieldSession.Press("FixedChatEditButton");
