@@ -612,7 +612,8 @@ public class GrowthTests
 	/// <summary>
 	/// Pets: the pet counter NPC opens the pet window on the server's pets; its sale lists
 	/// the pets that may be sold, and the two chosen on their status, confirmed with OK,
-	/// are sent and shown as sold; its box and its synthesis and evolution menu are left by their back.
+	/// are sent and shown as sold; its box (where the pet another character takes along can't be put to
+	/// synthesis) and its synthesis and evolution menu are left by their back.
 	/// </summary>
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
@@ -636,8 +637,9 @@ public class GrowthTests
 					output.WriteBool(pet.Item2);
 					output.WriteShort(1);
 					output.WriteInt(0);
-					output.WriteByte(0);
-					output.WriteInt(0);
+					// (the locked pet taken along by another of the account's characters)
+					output.WriteByte(pet.Item2 ? 1 : 0);
+					output.WriteInt(pet.Item2 ? 99 : 0);
 				}
 			});
 			var sold = new System.Collections.Generic.List<long>();
@@ -704,6 +706,12 @@ public class GrowthTests
 					Assert.True(EngineLoop.StepUntil(() => Label(UnityEngine.Object.FindObjectOfType<PetBoxWindow>(), "m_LeftTitleLabel").StartsWith("Pet Box "), 2000, 5));
 					// (its preview and status tabs)
 					Assert.Equal(new[] { "Preview", "Status" }, Array.ConvertAll(new[] { "m_PreviewButtonLabel", "m_StatusButtonLabel" }, name => Label(UnityEngine.Object.FindObjectOfType<PetBoxWindow>(), name)));
+					// The pet taken along by another character, chosen on its bar (its favorite button then reads
+					// "Unfavorite"), can't be put to synthesis: the synthesis button takes no tap.
+					PetBoxWindow box = UnityEngine.Object.FindObjectOfType<PetBoxWindow>();
+					Assert.True(EngineLoop.StepUntil(() => { Taps.Press(Array.Find(box.GetComponentsInChildren<PetBar>(), bar => bar.PetData.pet_uid == 9L).gameObject);
+						return Label(box, "m_FavoriteButtonLabel") == "Unfavorite"; }, 2000, 5));
+					Assert.False(Taps.Press("Button_Evo"));
 				}
 				// (tapped until the box, loading its first pet, takes taps)
 				Assert.True(EngineLoop.StepUntil(() => { Taps.Press(back); return pets.gameObject.activeSelf; }, 2000, 5));
