@@ -78,57 +78,6 @@ public class BankDebug : MonoBehaviour
         // back into 0..1000000000 before any button uses it.
         money = Mathf.Clamp(money, 0, 1000000000);
         GUILayout.EndHorizontal();
-
-        GUILayout.BeginHorizontal();
-        if (GUILayout.Button("Add +1", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 1, 0, 1000000000);
-        }
-        if (GUILayout.Button("Dec -1", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 1, 0, 1000000000);
-        }
-        if (GUILayout.Button("Add +10", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 10, 0, 1000000000);
-        }
-        if (GUILayout.Button("Dec -10", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 10, 0, 1000000000);
-        }
-        GUILayout.EndHorizontal();
-
-        GUILayout.BeginHorizontal();
-        // RepeatButton reports true on each GUI event while it is held, so holding it keeps
-        // stepping the amount instead of adding 100 once.
-        if (GUILayout.RepeatButton("Add +100", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 100, 0, 1000000000);
-        }
-        if (GUILayout.RepeatButton("Dec -100", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 100, 0, 1000000000);
-        }
-        if (GUILayout.RepeatButton("Add +10000", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 10000, 0, 1000000000);
-        }
-        if (GUILayout.RepeatButton("Dec -10000", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 10000, 0, 1000000000);
-        }
-        GUILayout.EndHorizontal();
-
-        GUILayout.BeginHorizontal();
-        if (GUILayout.RepeatButton("Min 0", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = 0;
-        }
-        if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = 999999999;
-        }
-        GUILayout.EndHorizontal();
       }
       else if (state == 2)
       {
@@ -144,58 +93,60 @@ public class BankDebug : MonoBehaviour
           money = parsed2;
         money = Mathf.Clamp(money, 0, 1000000000);
         GUILayout.EndHorizontal();
-
-        GUILayout.BeginHorizontal();
-        if (GUILayout.Button("Add +1", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 1, 0, 1000000000);
-        }
-        if (GUILayout.Button("Dec -1", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 1, 0, 1000000000);
-        }
-        if (GUILayout.Button("Add +10", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 10, 0, 1000000000);
-        }
-        if (GUILayout.Button("Dec -10", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 10, 0, 1000000000);
-        }
-        GUILayout.EndHorizontal();
-
-        GUILayout.BeginHorizontal();
-        if (GUILayout.RepeatButton("Add +100", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 100, 0, 1000000000);
-        }
-        if (GUILayout.RepeatButton("Dec -100", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 100, 0, 1000000000);
-        }
-        if (GUILayout.RepeatButton("Add +10000", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money + 10000, 0, 1000000000);
-        }
-        if (GUILayout.RepeatButton("Dec -10000", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = Mathf.Clamp(money - 10000, 0, 1000000000);
-        }
-        GUILayout.EndHorizontal();
-
-        GUILayout.BeginHorizontal();
-        if (GUILayout.RepeatButton("Min 0", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = 0;
-        }
-        // This sets 999999999 directly, which is one below the clamp ceiling of 1000000000 used by
-        // the step buttons.
-        if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
-        {
-          money = 999999999;
-        }
-        GUILayout.EndHorizontal();
       }
+
+      GUILayout.BeginHorizontal();
+      if (GUILayout.Button("Add +1", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money + 1, 0, 1000000000);
+      }
+      if (GUILayout.Button("Dec -1", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money - 1, 0, 1000000000);
+      }
+      if (GUILayout.Button("Add +10", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money + 10, 0, 1000000000);
+      }
+      if (GUILayout.Button("Dec -10", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money - 10, 0, 1000000000);
+      }
+      GUILayout.EndHorizontal();
+
+      GUILayout.BeginHorizontal();
+      // RepeatButton reports true on each GUI event while it is held, so holding it keeps
+      // stepping the amount instead of adding 100 once.
+      if (GUILayout.RepeatButton("Add +100", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money + 100, 0, 1000000000);
+      }
+      if (GUILayout.RepeatButton("Dec -100", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money - 100, 0, 1000000000);
+      }
+      if (GUILayout.RepeatButton("Add +10000", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money + 10000, 0, 1000000000);
+      }
+      if (GUILayout.RepeatButton("Dec -10000", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = Mathf.Clamp(money - 10000, 0, 1000000000);
+      }
+      GUILayout.EndHorizontal();
+
+      GUILayout.BeginHorizontal();
+      if (GUILayout.RepeatButton("Min 0", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = 0;
+      }
+      // This sets 999999999 directly, which is one below the clamp ceiling of 1000000000 used by
+      // the step buttons.
+      if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
+      {
+        money = 999999999;
+      }
+      GUILayout.EndHorizontal();
     }
     GUILayout.EndArea();
   }
