@@ -138,10 +138,10 @@ public class PetSynEvoMenuWindow : UiPanelControl {
         m_SynthesisList.Clear();
         m_EvolutionList.Clear();
 
-        // The callback replaces m_EvolutionList with the fetched list object and then adds
-        // matching entries to that same list while iterating it.
+        // The callback starts m_EvolutionList as a new list and then adds matching entries
+        // from the fetched list to it while iterating the fetched list.
         var calltask = PetManageWindow.GetPetList((List<PetData> arg1, PetData? arg2) => {
-            m_EvolutionList = arg1;
+            m_EvolutionList = new List<PetData>();
 
             foreach (var data in arg1) {
                 // ペット情報を取得
