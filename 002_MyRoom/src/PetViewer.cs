@@ -179,8 +179,10 @@ public class PetViewer : UiPanelControl
             obj.SetActive( true );
         }
 
-        m_Model.transform.parent = m_ModelRoot.transform;
-        m_Model.transform.localPosition = Vector3.zero;
+        if( m_Model != null ){
+            m_Model.transform.parent = m_ModelRoot.transform;
+            m_Model.transform.localPosition = Vector3.zero;
+        }
 
         resObj = null;
         this.m_isLoadModel = true;
@@ -568,7 +570,7 @@ public class PetViewer : UiPanelControl
             float currentPinchDistance = distanceNew.magnitude;
 
             // 現在とピンチ距離取得.
-            pinchDistance = prevPinchDistance - currentPinchDistance;
+            pinchDistance = ( prevPinchDistance - currentPinchDistance ) / (float)Screen.height;
         }
 
         return pinchDistance;
@@ -582,7 +584,7 @@ public class PetViewer : UiPanelControl
             case "ButtonResetButton": {
                 // The reset applies only while the model is shown. It restores the load-time
                 // rotation and view size, but not the camera position.
-                if( m_Model.gameObject.activeInHierarchy ){
+                if( m_Model != null && m_Model.gameObject.activeInHierarchy ){
                     m_Model.transform.rotation = Quaternion.Euler( DefaultModelRotation );
                     m_ViewPort.fullSize = DefalutViewpotSize;
                 }
