@@ -295,6 +295,12 @@ public class PickupEventWindow : UiPanelControl
 		{
 			Destroy(bannerButton);
 			bannerButton = null;
+			//フォーカスオブジェクトを作り直す
+			if(focusCom)
+			{
+				Destroy(focusCom);
+				SetFocus();
+			}
 
 			yield break;
 		}
