@@ -458,16 +458,6 @@ public class PlayerCamera : MonoBehaviour
 			}
 		}
 
-		// スキルモード・前方移動中以外はエフェクトを掛ける
-		if (!inSkillMode && !movePlayerForward && !isDebugCamMode)
-		{
-			//保存一時退避
-			isUpdatedPrevEffect = cameraEffectController.IsZooming || cameraEffectController.IsShaking;
-			savedPosition = camTrans.position;
-			savedRotation = camTrans.rotation;
-			cameraEffectController.OnUpdate();
-		}
-
 		// 回転
 		camTrans.Rotate(0.0f, rotateY * Time.deltaTime, 0.0f, Space.Self);
 		// Yaw is applied before pitch so pitch uses the new local axis.
@@ -483,8 +473,18 @@ public class PlayerCamera : MonoBehaviour
 
 		// 座標の更新
 		camTrans.position = camLookAt;
-		// Position is set last, so the translation backwards follows this frame's final rotation.
+		// Position is set after rotation, so the translation backwards follows this frame's final rotation.
 		camTrans.Translate(Vector3.back * distance);
+
+		// スキルモード・前方移動中以外はエフェクトを掛ける
+		if (!inSkillMode && !movePlayerForward && !isDebugCamMode)
+		{
+			//保存一時退避
+			isUpdatedPrevEffect = cameraEffectController.IsZooming || cameraEffectController.IsShaking;
+			savedPosition = camTrans.position;
+			savedRotation = camTrans.rotation;
+			cameraEffectController.OnUpdate();
+		}
 	}
 
 	public void ResetRotation()
@@ -714,6 +714,7 @@ public class PlayerCamera : MonoBehaviour
 		float y = Camera.main.transform.localEulerAngles.y;
 		float z = Camera.main.transform.localEulerAngles.z;
 		angles.Set(x, y, z);
+		Camera.main.transform.localEulerAngles = angles;
 	}
 
 #endregion
@@ -868,7 +869,8 @@ public class PlayerCamera : MonoBehaviour
 		}
 		else
 		{	// 終了
-			// NowLength is not reset here; the last value from the fall phase stays near 0.
+			// NowLength is reset here so no leftover offset remains.
+			NowLength = 0f;
 			firstMoveTime = 0f;
 			moveLength = 0f;
 			reverceTime = 0f;
