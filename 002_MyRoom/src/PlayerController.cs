@@ -574,9 +574,9 @@ public partial class PlayerController : FieldPlayerController
 
 	void UpdateLvupEffect() {
 		if ( playingEffObj[(int)EffectType.LvUp] != null ) {
-			// Set every frame from the negated camera position while the level-up effect exists.
+			// Set every frame while the level-up effect exists.
 			// The result is a local offset under the player.
-			Vector3 pos = -Camera.main.transform.position;
+			Vector3 pos = Vector3.zero;
 			playingEffObj[(int)EffectType.LvUp].transform.localPosition = pos;
 		}
 	}
