@@ -170,8 +170,8 @@ public class PortalManager : MonoBehaviour
 	//! 破棄時呼び出されます.
 	private void OnDestroy()
 	{
-		// Only the quest event is unsubscribed here. The sceneLoaded handler added in Awake stays
-		// attached.
+		// The quest event and the sceneLoaded handler added in Awake are both unsubscribed here.
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnLoadedScene;
 		if (GameSystem.inst != null)
 		{
 			if (GameSystem.inst.questManager != null)
@@ -756,9 +756,8 @@ public class PortalManager : MonoBehaviour
 			PortalController obj = this.portalList[i];
 			if(obj != null)
 			{
-				// This destroys the PortalController component, not its GameObject, so the portal
-				// objects stay in the scene and only the list is emptied.
-				GameObject.Destroy( obj );
+				// This destroys the portal's GameObject together with its effect.
+				GameObject.Destroy( obj.gameObject );
 			}
 			this.portalList.RemoveAt( i );
 		}
@@ -828,10 +827,14 @@ public class PortalManager : MonoBehaviour
 	/// <returns></returns>
 	public IEnumerator PortalUnlockCheck()
 	{
-		// Each portal's check finishes before the next one starts. If the list changes during a
-		// yield, the foreach throws.
-		foreach (var portal in this.portalList)
+		// Each portal's check finishes before the next one starts. The loop walks a copy, so list
+		// changes during a yield do not break it.
+		foreach (var portal in new List<PortalController>(this.portalList))
 		{
+			if (portal == null)
+			{
+				continue;
+			}
 			yield return portal.UnlockCheck();
 		}
 	}
@@ -1002,14 +1005,17 @@ public class PortalManager : MonoBehaviour
 				}
 			}
 		}
-		// This is reached when an existing challenge portal was found. AddPortal runs again, so
-		// that portal ends up listed twice and onAdd fires again.
+		// This is reached when an existing challenge portal was found. It is added only if it is
+		// not already listed.
 		if(portal != null)
 		{
 			//ID更新
 			portal.ToFloorId = floor_id;
 			//リストに追加
-			this.AddPortal( portal );
+			if (!this.portalList.Contains(portal))
+			{
+				this.AddPortal( portal );
+			}
 		}
 	}
 	
