@@ -108,7 +108,7 @@ namespace PortraitChat
 				cell.SetData( data );
 				// New cells are placed after the existing ones so the newest message sits last
 				// under the shared parent.
-				cell.transform.SetSiblingIndex( startIndex + 1 );
+				cell.transform.SetAsLastSibling();
 
 				cellList.Add( cell );
 				startIndex++;
