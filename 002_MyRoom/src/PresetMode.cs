@@ -143,7 +143,8 @@ public class PresetMode : MonoBehaviour
 		UnregistEvent();
 
 		// 読み込んだオブジェクトを破棄する
-		Destroy(window.gameObject);
+		if (window != null)
+			Destroy(window.gameObject);
 	}
 
 	/// <summary>
