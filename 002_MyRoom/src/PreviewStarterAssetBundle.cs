@@ -16,6 +16,8 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 	private float dollyInLimit;
 	private float dollyOutLimit;
 	private bool m_change_preview_shader = true;
+	private static Coroutine m_task = null;
+	private static ModelViewer m_task_viewer = null;
 
 	public string resource_path
 	{
@@ -69,14 +71,18 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 
 	public void PreviewStart(Action<GameObject> dst, ModelViewer viewer)
 	{
-		// Stopping by name first means a second call before loading finishes leaves only the
-		// newest request to finish and report its model.
-		viewer.StopCoroutine("PreviewStartTask");
+		// Stopping the viewer's previous task first means a second call before loading finishes leaves
+		// only the newest request to finish and report its model. The handle is shared by all starters,
+		// since each preview comes with a new one.
+		if (m_task != null && m_task_viewer == viewer)
+			viewer.StopCoroutine(m_task);
+		m_task = null;
 		// With no resource path nothing is started and dst is never called.
 		if (string.IsNullOrEmpty(m_resource_path))
 			return;
 
-		viewer.StartCoroutine(PreviewStartTask(dst, viewer));
+		m_task_viewer = viewer;
+		m_task = viewer.StartCoroutine(PreviewStartTask(dst, viewer));
 	}
 
 	private IEnumerator PreviewStartTask(Action<GameObject> dst, ModelViewer viewer)
