@@ -146,6 +146,7 @@ public class ProductItemDetailWindow : UiPanelControl
 		ItemEffectLabel.text += ItemBagUIManager.ItemEffectGet(ele);
 
 		var descriprion = ele.jpDescription;
+		ItemDetailLabel.text = string.Empty;
 		// An empty description adds no text, and the status text is appended below it.
 		if (descriprion != string.Empty)
 		{
