@@ -194,9 +194,9 @@ namespace PvPRanking
             string feature_name = string.Empty;
             if (m_search_types.TryGetValue(search_type, out feature_name))
             {
-                if (feature_name != m_ranking_type_button.GetSelection())
+                if (feature_name != m_search_type_button.GetSelection())
                 {
-                    m_ranking_type_button.SelectBar(feature_name);
+                    m_search_type_button.SelectBar(feature_name);
                 }
             }
 
@@ -211,9 +211,9 @@ namespace PvPRanking
             string element_name = string.Empty;
             if (m_job_types.TryGetValue(job_id, out element_name))
             {
-                if (element_name != m_ranking_type_button.GetSelection())
+                if (element_name != m_job_type_button.GetSelection())
                 {
-                    m_ranking_type_button.SelectBar(element_name);
+                    m_job_type_button.SelectBar(element_name);
                 }
             }
         }
@@ -227,9 +227,9 @@ namespace PvPRanking
             string period_name = string.Empty;
             if (m_period_types.TryGetValue(period_type, out period_name))
             {
-                if (period_name != m_ranking_type_button.GetSelection())
+                if (period_name != m_period_type_button.GetSelection())
                 {
-                    m_ranking_type_button.SelectBar(period_name);
+                    m_period_type_button.SelectBar(period_name);
                 }
             }
         }
@@ -416,7 +416,7 @@ namespace PvPRanking
                     }
                 case 2:
                     {
-                        this.gameObject.SetActive(false);
+                        this.gameObject.SetActive(true);
                         break;
                     }
             }
