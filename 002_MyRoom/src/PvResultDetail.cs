@@ -163,12 +163,12 @@ public class PvResultDetail : UiPanelControl
         myRoomDetailInfo = in_info;
         // winTeamIndex 0 and 1 pick a win banner for one side and lose for the other; any other
         // value shows draw on both.
-        if (myRoomDetailInfo.winTeamIndex == 0)
+        if (myRoomDetailInfo.winTeamIndex == 1)
         {
             ResultSprite[0].spriteName = StringTable.GetString(StringTable.TableData.PVP_LOSE);
             ResultSprite[1].spriteName = StringTable.GetString(StringTable.TableData.PVP_RESULT_Blue);
         }
-        else if (myRoomDetailInfo.winTeamIndex == 1)
+        else if (myRoomDetailInfo.winTeamIndex == 0)
         {
             ResultSprite[0].spriteName = StringTable.GetString(StringTable.TableData.PVP_RESULT_White);
             ResultSprite[1].spriteName = StringTable.GetString(StringTable.TableData.PVP_LOSE);
