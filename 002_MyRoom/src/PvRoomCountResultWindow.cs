@@ -94,7 +94,7 @@ public class PvRoomCountResultWindow : UiPanelControl
         object starter = CommonApi.PvpCountResultGetStart(
             _obj =>
             {
-                _result = _obj.result;
+                if (_obj != null) _result = _obj.result;
                 // This loop runs at most once, because it clears _obj. It copies the score only
                 // when the callback is given an object.
                 while (_obj != null)
