@@ -128,7 +128,8 @@ public class PvRoomCreateLimitLevel : MonoBehaviour
 			// keep low <= high.
 			if (num < num2)
 			{
-				this.m_LowLevelInput.text = this.m_HighLevelInput.text;
+				this.m_LowLevelInput.text = num.ToString();
+				this.m_lowLv = num;
 			}
 			this.m_HighLv = num;
 			this.m_HighLevelInput.text = num.ToString();
@@ -173,6 +174,7 @@ public class PvRoomCreateLimitLevel : MonoBehaviour
 			if (num2 < num)
 			{
 				this.m_HighLevelInput.text = num.ToString();
+				this.m_HighLv = num;
 			}
 			this.m_lowLv = num;
 			this.m_LowLevelInput.text = num.ToString();
