@@ -689,6 +689,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	{
 		PvRoomWindowManager inst = PvRoomWindowManager.inst;
 
+		if(m_NowSelectBar == null) yield break;
 		var m_Settings = GetRoomSetting();
 
 		// ギルド無加入
