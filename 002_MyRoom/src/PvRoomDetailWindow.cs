@@ -112,6 +112,8 @@ public class PvRoomDetailWindow : UiPanelControl
 
 	private bool m_isBackKey;
 
+	private List<PacketRecieveHandler> m_ProfileHandlers = new List<PacketRecieveHandler>();
+
 	[SerializeField]
 	private UILabel m_RightTitleLabel;
 
@@ -159,6 +161,18 @@ public class PvRoomDetailWindow : UiPanelControl
 	private void Start()
 	{
 		SetText();
+	}
+
+	private void OnDisable()
+	{
+		if (NetManager.inst != null)
+		{
+			foreach (PacketRecieveHandler handler in m_ProfileHandlers)
+			{
+				NetManager.inst.packetRecieveEvent -= handler;
+			}
+		}
+		m_ProfileHandlers.Clear();
 	}
 
 	private void Update()
@@ -927,12 +941,14 @@ public class PvRoomDetailWindow : UiPanelControl
 			}
 		};
 		NetManager.inst.packetRecieveEvent += packetRecieveHandler;
+		m_ProfileHandlers.Add(packetRecieveHandler);
 		NetManager.inst.SendPacket(new GetCharacterProfileRequest(playerInfo.character_no), true);
 		while (res == null)
 		{
 			yield return null;
 		}
 		NetManager.inst.packetRecieveEvent -= packetRecieveHandler;
+		m_ProfileHandlers.Remove(packetRecieveHandler);
 		string guild_name = res.info.guild_name;
 		bar.Label.text = string.Concat(guild_name, "《", playerInfo.name, "》 LV.", playerInfo.base_lv, " ", GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(playerInfo.feature_no));
 	}
