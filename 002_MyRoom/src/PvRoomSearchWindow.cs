@@ -135,6 +135,7 @@ public class PvRoomSearchWindow : UiPanelControl
         LOCK,
         FREE,
         CURRENT_JOIN_ZERO,
+        TEAM_TYPE,
     }
 
     delegate bool PvRoomFilter(PvpRoomInfo info);
@@ -177,6 +178,17 @@ public class PvRoomSearchWindow : UiPanelControl
             }
 
             return true;
+        };
+
+        m_filters[(int)FILTERS.TEAM_TYPE] = (PvpRoomInfo info) =>
+        {
+            if (m_NowCategory != ROOM_SEARCH_CATEGORY.PARTY
+                && m_NowCategory != ROOM_SEARCH_CATEGORY.GUILD)
+            {
+                return true;
+            }
+
+            return info.teamType == GetSeachTeamType(m_NowCategory);
         };
     }
 
@@ -786,10 +798,10 @@ public class PvRoomSearchWindow : UiPanelControl
 
         CreateRoomInfoList(0, roomInfo);
 
-        if (page_reset_flag)
-        {
-            m_MaxPage = m_RoomInfoList.Count;
+        m_MaxPage = m_RoomInfoList.Count;
 
+        if (page_reset_flag || m_MaxPage <= m_NowPage)
+        {
             m_NowPage = 0;
         }
 
@@ -826,7 +838,9 @@ public class PvRoomSearchWindow : UiPanelControl
 
                     var info_b = rule.isPermitLocale();
 
-                    if (info_b)
+                    if (info_b
+                        && detail_info.Value.limit_lv_min <= m_max_level
+                        && detail_info.Value.limit_lv_max >= m_min_level)
                     {
                         temp.Add(info);
 
