@@ -202,7 +202,7 @@ public class QuestAcceptListWindow : UiPanelControl
         m_progressLabel.transform.parent.gameObject.SetActive(PlayerPrefs.GetInt(QUEST_PROGRESS_PANEL_KEY) != 0 && GameSystem.inst.mainUISetting.questProgressPanelEnable);
 
         // 進行中かどうかをチェック、状態によって文字を変更
-        if (m_questAcceptArray.Length > 0 && SceneManager.questProgressManager.progressQuestId == m_questAcceptArray[0].quest_id)
+        if (m_barList.Count > 0 && SceneManager.questProgressManager.progressQuestId == m_barList[0].QuestElement.quest_id)
         {
             m_progressLabel.text = StringTable.GetStringTable(StringTable.TableData.quest_manager3);
             m_progressLabel.color = UnityEngine.Color.green;
