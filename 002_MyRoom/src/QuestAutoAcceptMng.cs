@@ -258,9 +258,10 @@ public class QuestAutoAcceptMng : MonoBehaviour
 
         if (!result)
         { /// 未達成
-            // The quest is not yet complete, so its current progress is registered with the
-            // progress manager before returning.
-            SceneManager.questProgressManager.SetQuestData(m_AcceptQuest, questAcceptInfo[qaiIndex], m_Bag, m_EqInfo);
+            // The quest is not yet complete, so its current progress, when found, is registered
+            // with the progress manager before returning.
+            if (qaiIndex >= 0)
+                SceneManager.questProgressManager.SetQuestData(m_AcceptQuest, questAcceptInfo[qaiIndex], m_Bag, m_EqInfo);
             res(false, result);
             yield break;
         }
