@@ -34,8 +34,8 @@ public class QuestAutoStopMenu : UiPanelControl
 
     /// <summary>
     /// Builds one line from the quest ids. The label is seeded with entry 2891 and each found quest
-    /// appends its name formatted by 2890, then 2891 again if it is the final list entry, otherwise
-    /// a separator. Ids with no quest data are skipped.
+    /// appends its name formatted by 2890, then 2891 again if it is the final list entry; quests
+    /// after the first are prefixed with a separator. Ids with no quest data are skipped.
     /// </summary>
     public void InitInfo(List<int> _stopSuccsessList)
     {
@@ -59,7 +59,7 @@ public class QuestAutoStopMenu : UiPanelControl
             m_autoStopLabel.text = m_autoStopLabel.text +
                 (isDisp ? "" : "、") +
                 string.Format(StringTable.GetStringTable((StringTable.TableData)2890), questData.quest_name) +
-                (isLast ? StringTable.GetStringTable((StringTable.TableData)2891) : "、");
+                (isLast ? StringTable.GetStringTable((StringTable.TableData)2891) : "");
 
             // After the first shown quest, every later one is prefixed with a separator.
             isDisp = false;
