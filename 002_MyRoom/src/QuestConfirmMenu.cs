@@ -487,6 +487,7 @@ public class QuestConfirmMenu : UiPanelControl
 		ServerApiResult transmissionResult = ServerApiResult.GAMEAPIRESULT_OK;
 		//	受注または中止
 		yield return this.QuestTransmission((_result) => { transmissionResult = _result; });
+		CommonUtilBase.DeleteConnectDialog();
 		// On failure the error dialog's OK handler closes the window, so this path returns without
 		// closing anything itself.
 		if (transmissionResult != ServerApiResult.GAMEAPIRESULT_OK)
@@ -504,6 +505,7 @@ public class QuestConfirmMenu : UiPanelControl
 			// 7 quests are never made the tracked quest.
 			if (SceneManager.questProgressManager.progressQuestId < 0)
 			{
+				CommonUtilBase.CreateConnectDialog();
 				yield return CommonApi.QuestAcceptListStart((_obj) =>
 				{
 					QuestAcceptInfo[] orderQuestInfo = _obj.infoS;
@@ -728,10 +730,9 @@ public class QuestConfirmMenu : UiPanelControl
 			//	クリア情報が無いなら変更出来ない
 			return false;
 		}
-		// Where never returns null, so that null check never passes; an empty match skips the loop
-		// and returns false.
+		// An empty match means the field has no unlock conditions, so the move is allowed.
 		var targetFields = GlobalResources.GLOBAL_RESOURCES.mainTowerTransportData.elements.Where(m => m.mapId == transferMap);
-		if (targetFields == null)
+		if (!targetFields.Any())
 		{
 			//	該当フィールドが無いなら変更出来る
 			return true;
@@ -848,9 +849,12 @@ public class QuestConfirmMenu : UiPanelControl
 				},
 				m_questElement.quest_id,
 				true);
-			// The quest is marked suspended locally even when the stop request fails, before the
+			// The quest is marked suspended locally only when the stop request succeeds, before the
 			// result is reported.
-			SceneManager.questProgressManager.SuspendQuest(m_questElement.quest_id);
+			if (_result == ServerApiResult.GAMEAPIRESULT_OK)
+			{
+				SceneManager.questProgressManager.SuspendQuest(m_questElement.quest_id);
+			}
 		}
 		if (res != null)
 		{
