@@ -290,11 +290,10 @@ public partial class QuestDetailMenu : UiPanelControl
             }
 
             // 指定のクエストをクリアしているか
-            if (targetField.unlock_quest_id2 > 0 && isFinished == true)
+            if (targetField.unlock_quest_id2 > 0 && (targetField.unlock_quest_id1 <= 0 || isFinished == true))
             {
                 // Quest 2 is checked only when quest 1 passed or has no id. If quest 1 has no id,
-                // isFinished keeps its value from the previous element, or stays false on the
-                // first one.
+                // quest 2 alone decides the result for this element.
                 isFinished = m_questClearInfo.Any(info => info.quest_id == targetField.unlock_quest_id2);
             }
         }
