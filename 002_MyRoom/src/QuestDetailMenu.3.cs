@@ -161,8 +161,8 @@ public partial class QuestDetailMenu : UiPanelControl
     }
 
     /// <summary>
-    /// The guerrilla layout also resets the fetch timestamp, so DpTimeUpdate counts elapsed time
-    /// from the moment this view opens.
+    /// The guerrilla layout also takes the whole seconds elapsed off the stored time to full and
+    /// resets the fetch timestamp, so DpTimeUpdate counts elapsed time from the moment this view opens.
     /// </summary>
     private void ChangeGuerrillaDetailView()
     {
@@ -175,6 +175,11 @@ public partial class QuestDetailMenu : UiPanelControl
         m_questDetailScrBarFore.transform.localScale = new Vector3(20F, 300F, 1F);
         // This must be set before UpdateGuerrillaUI, which reads the elapsed time through
         // DpTimeUpdate.
+        if (isFetchingDpStatus == false)
+        {
+            int elapsed = (int)(Time.unscaledTime - dpStatusFetchedTime);
+            timeToFullDp = timeToFullDp - new TimeSpan(0, 0, 0, elapsed);
+        }
         dpStatusFetchedTime = Time.unscaledTime;
 
         UpdateGuerrillaUI();
