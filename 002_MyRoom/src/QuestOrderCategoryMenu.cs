@@ -260,15 +260,16 @@ public class QuestOrderCategoryMenu : UiPanelControl
 	//----------------------------------------------------
 	void Update()
 	{
-		// The shop was opened from this window. Once its object is destroyed, the board reloads,
-		// moves back on screen and hides the main UI again. The flag is cleared so this runs once.
+		// The shop was opened from this window. Once its object is destroyed, the board moves back
+		// on screen before it reloads (the reload saves the position it finds), and hides the main
+		// UI again. The flag is cleared so this runs once.
 		if( m_acShopActive )
 		{
 			if( m_AcShopObj == null )
 			{
-				InitStart(m_menuType, m_shopNo);
-
 				WindowFrameIn();
+
+				InitStart(m_menuType, m_shopNo);
 
 				m_acShopActive		= false;
 
@@ -480,12 +481,11 @@ public class QuestOrderCategoryMenu : UiPanelControl
 
 		yield return GetQuestAcceptList();
 
-		// The connect dialog is opened even when isReInit is false, and only the isReInit branch
-		// closes it.
-		CommonUtilBase.CreateConnectDialog();
-
+		// The connect dialog is opened and closed only in the isReInit branch.
 		if( isReInit )
 		{
+			CommonUtilBase.CreateConnectDialog();
+
 			m_backEventSkip		= false;
 
 			m_serverTime	= DateTime.Now;
@@ -1069,7 +1069,7 @@ public class QuestOrderCategoryMenu : UiPanelControl
 		{
 			int		ind			= Array.FindIndex( m_bag, _info => ( _info.locked == false && _info.itemNo == _target_quest.trig_item_id && _info.itemCount >= _target_quest.trig_item_num ) );
 			
-			if( ind < 0 )
+			if( ind < 0 && m_garage != null )
 			{
 				ind				= Array.FindIndex( m_garage, _info => ( _info.locked == false && _info.itemNo == _target_quest.trig_item_id && _info.itemCount >= _target_quest.trig_item_num ) );
 			}
