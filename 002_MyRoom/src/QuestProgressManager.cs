@@ -139,6 +139,8 @@ public class QuestProgressManager : MonoBehaviour
 		}
 
 		isCheckNow = true;
+		CheckQuestProgressTask task = CheckTask;
+		RESERVE_TYPE type = reserveType;
 
 		// The list is emptied before the request. If the callback never fires, the result is
 		// treated as "no accepted quests".
@@ -152,7 +154,7 @@ public class QuestProgressManager : MonoBehaviour
 
 		if (currentQuestAcceptList.Count > 0)
 		{
-			yield return CheckTask(currentQuestAcceptList, reserveType);
+			yield return task(currentQuestAcceptList, type);
 		}
 		else
 		{
@@ -162,7 +164,10 @@ public class QuestProgressManager : MonoBehaviour
 			GameSystem.inst.menuIconDatas.onIconImageSwitch.Invoke(MenuIconDatas.IconKind.Quest, MenuIconDatas.IconKind.Quest);
 		}
 
-		CheckTask = null;
+		if (ReferenceEquals(CheckTask, task))
+		{
+			CheckTask = null;
+		}
 		isCheckNow = false;
 	}
 
@@ -508,8 +513,8 @@ public class QuestProgressManager : MonoBehaviour
                     
                     if(currentQuestProgressInfo.itemCollectCounts[i].Key.itemNo == bags[j].itemNo)
                     {
-                        // Sets, not adds, so each matching stack replaces the previous value.
-                        SetTargetItemInfo(bags[j].itemNo, bags[j].itemCount);
+                        // Adds, so each matching stack is summed into the count.
+                        AddTargetItemInfo(bags[j].itemNo, bags[j].itemCount);
                     }
                 }
             }
