@@ -248,7 +248,7 @@ public sealed partial class QuestUtil : QuestUtilBase
             achieveWork.Add(targetQuest.targetMob3.id);
         }
 
-        maxCnt = achieveWork.Count;
+        maxCnt += achieveWork.Count;
         for (int workIndex = 0; workIndex < achieveWork.Count; workIndex++)
         {
             for (int idIndex = 0; idIndex < achieveList.Length; idIndex++)
