@@ -148,8 +148,8 @@ namespace RecyclePoint
             nonSelectBar = CommonApiBase.CreateUi(rightScrollBarPanel.BarRoot.gameObject, null, "ui/RecyclePoint/RecyclePointBar", true).GetComponent<RecyclePointBar>();
             nonSelectBar.NoItemMode();
 
-            // ResetRightBar destroys all right bars, and nonSelectBar is among them, so
-            // UpdateRightBar checks it for being destroyed before use.
+            // ResetRightBar destroys only the selected bars and keeps nonSelectBar; UpdateRightBar
+            // still checks it for being destroyed before use.
             rightScrollBarPanel.AddBar(nonSelectBar.gameObject);
         }
 
@@ -243,8 +243,9 @@ namespace RecyclePoint
 
         private void ResetRightBar()
         {
+            foreach (var selectedBar in selectedbarList)
+                rightScrollBarPanel.DestroyBar(selectedBar.gameObject); //作った右バーのオブジェクトを削除
             selectedbarList.Clear();
-            rightScrollBarPanel.AllBarDestroy(); //作った右バーのオブジェクトを削除
         }
 
         /*---Click関数---*/
@@ -342,6 +343,7 @@ namespace RecyclePoint
                 if ((int)selectType >= RecyclePointManager.instance.BagKindLength)
                     selectType = RecyclePointManager.instance.DefaultBagKind;
                 choicesItemArray = RecyclePointManager.instance.GetFilteringList(selectType, filterSetting);
+                barPageControl.NowPage = 1;
                 SetChangeListState(selectType);
             } while (false);
 
@@ -370,10 +372,10 @@ namespace RecyclePoint
 
                         choicesItemArray = RecyclePointManager.instance.GetFilteringList(selectType, filterSetting);
 
-                        UpdateBar();
-                        // NowPage is set to 1 after UpdateBar, so the bars just drawn use the old
-                        // page offset until the next update.
+                        // NowPage is set to 1 before UpdateBar, so the bars are drawn from the
+                        // first page.
                         barPageControl.NowPage = 1;
+                        UpdateBar();
                         leftScrollBarPanel.ScrollReset();
                     }
                     while (false);
@@ -721,7 +723,7 @@ namespace RecyclePoint
                         choiceBarList[j].SetDisableSelectReason(StringTable.GetStringTable(StringTable.TableData.OVER_SELECT_LIMIT));
                         choiceBarList[j].ChangeDark();
                     }
-                    else
+                    else if (!choiceBarList[j].KeySprite.enabled && !choiceBarList[j].Emark.enabled)
                         choiceBarList[j].ChangeNormal();
 
                     j++;
@@ -860,7 +862,7 @@ namespace RecyclePoint
         private void UpdateRightBar()
         {
             // Unity's overloaded bool check treats a destroyed object as false, which covers the
-            // placeholder being removed by AllBarDestroy.
+            // placeholder having been destroyed.
             if (!nonSelectBar)
                 return;
             if (!rightScrollBarPanel.ScrollBar)
