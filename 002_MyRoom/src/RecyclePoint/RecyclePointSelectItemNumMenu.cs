@@ -67,7 +67,7 @@ namespace RecyclePoint {
             // kept to mean cancel.
             countInput.MinCnt = 1;
             countInput.MaxCnt = selectMax;
-            countInput.NowCnt = selectMax;
+            countInput.NowCnt = initNum;
             
             //itemProductElementのインフォを見て、武器装備品Listから探す
             if (selectItem.itemElement.isEquipUniqueInfo) {
