@@ -205,12 +205,12 @@ namespace RecyclePoint
 				UpdateRecyclePointText();
 			};
 			InitViewers();
+			UpdateBar();
 			isClickTask = true;
 			// The guard is set before the first bar is clicked so bar and page input waits for
 			// that click to finish. ClickBar clears the guard.
 			StartCoroutine(ClickBar(barList[0].gameObject));
 			SetFocus();
-			UpdateBar();
 		}
 
 		private void SetText()
@@ -323,10 +323,13 @@ namespace RecyclePoint
 				gameObject.SetActive(true);
 				dispComparTime = SceneManager.serverTimeManager.SeverTime;
 				UpdateBar();
-				SetNumInputInfo(ref selectedBar);
-				if (!isDetailMode)
+				if (selectedBar != null)
 				{
-					SetViewer(selectedBar.item);
+					SetNumInputInfo(ref selectedBar);
+					if (!isDetailMode)
+					{
+						SetViewer(selectedBar.item);
+					}
 				}
 			}, selectedBar.ShopElement, tradeNumInput.NowCnt, selectedBar.item));
 			// The guard is cleared only after the trade coroutine finishes, whatever the outcome.
@@ -480,9 +483,9 @@ namespace RecyclePoint
 						RecycleShopElement element = choiceShopElementArray[elementIdx];
 						elementIdx++;
 						// The visibility test must match the one in GetBuyItemNum, or the page
-						// count will not match the bars that get filled. This loop does not check
+						// count will not match the bars that get filled. This loop checks
 						// itemID != 0 the way the count does.
-						if (!element.CheckBuy(ref dispComparTime))
+						if (!element.CheckBuy(ref dispComparTime) || element.itemID == 0)
 						{
 							continue;
 						}
@@ -591,11 +594,11 @@ namespace RecyclePoint
 				furnitureViewer.is_enabled_preview = false;
 			}
 			DateTime nowTime = SceneManager.serverTimeManager.SeverTime;
-			// Limited-time labels on every bar are refreshed on each click, so countdowns stay
-			// current without a timer.
+			// Limited-time labels on every filled bar are refreshed on each click, so countdowns
+			// stay current without a timer.
 			for (int i = 0; i < barList.Count; i++)
 			{
-				if (barList[i].ShopElement.isLimitedTime)
+				if (barList[i].ShopElement != null && barList[i].ShopElement.isLimitedTime)
 				{
 					barList[i].UpdateLimitedLabel(nowTime);
 				}
