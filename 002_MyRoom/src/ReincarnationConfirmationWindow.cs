@@ -105,7 +105,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl
 		// OKボタン
 		m_okButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_OK_BUTTON);
 		// アイテムショップボタン
-		m_shopButtonLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.TEXTMESSAGE_REINCARNATION_ITEM_ACSHOP_BUTTON), m_costItemEle.jpName);
+		m_shopButtonLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.TEXTMESSAGE_REINCARNATION_ITEM_ACSHOP_BUTTON), m_costItemEle != null ? m_costItemEle.jpName : string.Empty);
 		// 消すボタン
 		m_cancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_CANCEL);
 	}
@@ -131,17 +131,18 @@ public class ReincarnationConfirmationWindow : UiPanelControl
 	{
 		var playerStatus = PlayerController.inst.playerStatus;
 		InventoryListResponsePacket.Bag? bagCostItem = null;
+		haveConstItem = default(InventoryListResponsePacket.Bag);
 		yield return CommonApi.GetInventoryItemListStart((obj) =>
 		{
 			// Only the first matching stack is taken from the bag. The garage lookup below does
 			// the same.
-			var index = System.Array.FindIndex(obj.inBag, item => item.itemNo == m_costItemEle.itemNo);
+			var index = System.Array.FindIndex(obj.inBag, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
 			bagCostItem = index >= 0 ? obj.inBag[index] : (InventoryListResponsePacket.Bag?)null;
 		});
 		InventoryListResponsePacket.Bag? garageCostItem = null;
 		yield return CommonApi.ListupGarageStart((arg1, arg2) =>
 		 {
-			 var index = System.Array.FindIndex(arg1, item => item.itemNo == m_costItemEle.itemNo);
+			 var index = System.Array.FindIndex(arg1, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
 			 garageCostItem = index >= 0 ? arg1[index] : (InventoryListResponsePacket.Bag?)null;
 		 });
 		// Locked stacks are left out and never count toward the required item.
