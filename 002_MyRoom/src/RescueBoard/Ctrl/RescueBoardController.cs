@@ -19,6 +19,7 @@ namespace RescueBoard.Ctrl
 
 		RescueBoardWindow boardWindow;
 		bool doProcess;
+		int barUpdateId;
 
 		List<RescueInfoBar> rescueInfoBarList = new List<RescueInfoBar>();
 		List<ReliefListResponsePacket.ReliefInfo> rescuePacketList = new List<ReliefListResponsePacket.ReliefInfo>();
@@ -154,6 +155,7 @@ namespace RescueBoard.Ctrl
 		{
 			// The first entry of the page is found from the zero-based page index; index 2 with 10
 			// per page starts at entry 20.
+			int updateId = ++barUpdateId;
 			int StartIdx = boardWindow.BarPageCtrl.NowPageAsIdx * BAR_MAX;
 			for (int i = 0; i < BAR_MAX; i++, StartIdx++)
 			{
@@ -182,8 +184,16 @@ namespace RescueBoard.Ctrl
 				// ※キャラクタープロフィール
 				yield return CommonApi.GetCharacterProfileStart(dst =>
 				{
-					barInfo.RoomCreateNameLabel.text = dst.character_name;
+					if (updateId == barUpdateId)
+					{
+						barInfo.RoomCreateNameLabel.text = dst.character_name;
+					}
 				}, temp.createCharacterNo);
+
+				if (updateId != barUpdateId)
+				{
+					yield break;
+				}
 
 				barInfo.gameObject.SetActive(true);
 			}
@@ -243,13 +253,13 @@ namespace RescueBoard.Ctrl
 
 			CommonUtilBase.CreateConnectDialog();
 
-			CommonUtilBase.DeleteConnectDialog();
-
 			// パケット送信
 			var packet = new ReliefMoveMapRequestPacket(info.crossFieldNo, info.baseFieldNo, info.portNo, info.room_uid);
 			yield return NetManager.inst.ExchangePacket<ReliefMoveMapResponsePacket>(response =>
 			{			
 			}, packet, 10f);
+
+			CommonUtilBase.DeleteConnectDialog();
 
 			if(result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
