@@ -27,7 +27,7 @@ namespace RescueBoard.UI {
 		private NoneBar m_noneBar;
 
 		public static RescueBoardWindow Create() {
-			var obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UI/Window/RescueBoardWindow.prefab"));
+			var obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UI/Window/RescueBoardWindow"));
 			obj.transform.SetParent(GameSystemBase.UIRoot.transform, false);
 
 			return obj.GetComponent<RescueBoardWindow>();
