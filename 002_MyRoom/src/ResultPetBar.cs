@@ -94,12 +94,17 @@ public class ResultPetBar : MonoBehaviour {
 			PetLevelsElement petLevelElementMax = GlobalResources.GLOBAL_RESOURCES.petLevelsData.find(Element.exp_table_no, (short)(petData.st_lv + 1));
 			PetLevelsElement petLevelElementNow = GlobalResources.GLOBAL_RESOURCES.petLevelsData.find(Element.exp_table_no, (short)(petData.st_lv));
 
-			int totalExp = petLevelElementMax.total_exp - petLevelElementNow.total_exp;
-			int playerNowExp = petData.st_exp;
-			// Truncated to a whole percent before the slider is set, so bar and text show the same
-			// number. Example: 45 of 120 gives 37, and the slider gets 0.37. A zero span gives
-			// infinity and the int cast does not yield a usable percent.
-			int playerNowExpDispValue = (int)((float)playerNowExp / (float)totalExp * 100);
+			// Without a next level row the pet is at its top level; the percent then stays 0.
+			int playerNowExpDispValue = 0;
+			if(petLevelElementMax != null)
+			{
+				int totalExp = petLevelElementMax.total_exp - petLevelElementNow.total_exp;
+				int playerNowExp = petData.st_exp;
+				// Truncated to a whole percent before the slider is set, so bar and text show the
+				// same number. Example: 45 of 120 gives 37, and the slider gets 0.37. A zero span
+				// gives infinity and the int cast does not yield a usable percent.
+				playerNowExpDispValue = (int)((float)playerNowExp / (float)totalExp * 100);
+			}
 			sliderExp.sliderValue = playerNowExpDispValue / 100.0f;
 
 			var statusStr = string.Empty;
