@@ -248,7 +248,7 @@ public class ReturnHomePointDialogControl : UiPanelControl
         UILabel label = returnButton2.transform.Find(reviveButtonName).GetComponent<UILabel>();
         label.text = StringTable.GetStringTable(StringTable.TableData.BACK_FIELD);
 
-        UILabel label2 = returnButton.transform.Find(returnButtonName).GetComponent<UILabel>();
+        UILabel label2 = returnButton.transform.Find(reviveButtonName).GetComponent<UILabel>();
         label2.text = StringTable.GetStringTable(StringTable.TableData.SURRENDER);
 
         label2.transform.localScale = new Vector3(20, 32, 1);
