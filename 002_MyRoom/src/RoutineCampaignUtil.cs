@@ -99,7 +99,7 @@ public static class RoutineCampaignUtil
         {
             return baseVal.ToString("#,0");
         }
-        return baseVal.ToString("0") + "[-] <color=#FF8C00> + " + ((campaignVal <= 0) ? string.Empty : "<b>+") + campaignVal.ToString("0") + "</b>[-]</color>";
+        return baseVal.ToString("#,0") + "[-] <color=#FF8C00> + " + ((campaignVal <= 0) ? string.Empty : "<b>+") + campaignVal.ToString("0") + "</b>[-]</color>";
     }
 
     /// <summary>
@@ -108,8 +108,8 @@ public static class RoutineCampaignUtil
     /// </summary>
     public static string GetEXPValue(int baseVal, RoutineCampaignElement element)
     {
-        float num = (element == null) ? 0f : (element.expMagnification - 1f);
-        int campaignVal = Mathf.CeilToInt((float)baseVal * num);
+        decimal num = (element == null) ? 0m : ((decimal)element.expMagnification - 1m);
+        int campaignVal = (int)Math.Ceiling((decimal)baseVal * num);
         return RoutineCampaignUtil.GetEXPValue(baseVal, campaignVal);
     }
 
@@ -124,15 +124,15 @@ public static class RoutineCampaignUtil
 
     public static string GetJEXPValue(int baseVal, RoutineCampaignElement element)
     {
-        float num = (element == null) ? 0f : (element.jexpMagnification - 1f);
-        int campaignVal = Mathf.CeilToInt((float)baseVal * num);
+        decimal num = (element == null) ? 0m : ((decimal)element.jexpMagnification - 1m);
+        int campaignVal = (int)Math.Ceiling((decimal)baseVal * num);
         return RoutineCampaignUtil.GetJEXPValue(baseVal, campaignVal);
     }
 
     public static string GetMoneyValue(int baseVal, RoutineCampaignElement element, bool moneyAmountColor = false)
     {
-        float num = (element == null) ? 0f : (element.moneyMagnification - 1f);
-        int campaignVal = Mathf.CeilToInt((float)baseVal * num);
+        decimal num = (element == null) ? 0m : ((decimal)element.moneyMagnification - 1m);
+        int campaignVal = (int)Math.Ceiling((decimal)baseVal * num);
         return RoutineCampaignUtil.GetMoneyValue(baseVal, campaignVal, moneyAmountColor);
     }
 
@@ -202,11 +202,11 @@ public static class RoutineCampaignUtil
     {
         if (element == null)
         {
-            return minVal.ToString("#,0") + "～" + maxVal.ToString("0");
+            return minVal.ToString("#,0") + "～" + maxVal.ToString("#,0");
         }
         if (element.moneyMagnification == 1f)
         {
-            return minVal.ToString("#,0") + "～" + maxVal.ToString("0");
+            return minVal.ToString("#,0") + "～" + maxVal.ToString("#,0");
         }
         return minVal.ToString("#,0") + "～" + maxVal.ToString("#,0") + "<size=18>(" + RoutineCampaignUtil.GetMinMaxValue(minVal, maxVal, element.moneyMagnification);
     }
@@ -218,15 +218,15 @@ public static class RoutineCampaignUtil
     {
         // Subtracting 1 turns the multiplier into the bonus fraction, so magnification 1 yields
         // +0～0.
-        magnification -= 1f;
-        int num = Mathf.CeilToInt((float)minVal * magnification);
-        int num2 = Mathf.CeilToInt((float)maxVal * magnification);
+        decimal bonus = (decimal)magnification - 1m;
+        int num = (int)Math.Ceiling((decimal)minVal * bonus);
+        int num2 = (int)Math.Ceiling((decimal)maxVal * bonus);
         return string.Concat(new string[]
         {
             "<color=#FF8C00>+",
             num.ToString("#,0"),
             "～",
-            num2.ToString("0"),
+            num2.ToString("#,0"),
             "[-]</color>"
         });
     }
