@@ -25,6 +25,6 @@ public class SafeAreaCamera : MonoBehaviour
 
         cam.rect = rect;
 
-        cam.orthographicSize = orthoSize;
+        cam.orthographicSize *= orthoSize;
     }
 }
