@@ -91,13 +91,10 @@ public class ScreenshotAndroid : Screenshot {
             using (var classUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             using (AndroidJavaObject currentActivity = classUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getApplicationContext"))
-            using (AndroidJavaClass classEnvironment = new AndroidJavaClass("android.os.Environment"))
-            using (AndroidJavaObject externalStorageDirectory = classEnvironment.CallStatic<AndroidJavaObject>("getExternalStorageDirectory"))
             {
-                // The scanned path is built from external storage, not from the persistentDataPath
-                // folder the file was written to, so only the save directory and file name are
-                // shared between the two.
-                string savePath = externalStorageDirectory.Call<string>("getAbsolutePath") + "/" + this.m_save_directory + "/" + file_name;
+                // The scanned path is the same path the file was written to under the
+                // persistentDataPath folder.
+                string savePath = path;
                 classMediaScanner.CallStatic("scanFile", context, new string[] { savePath }, new string[] { "image/png" }, null);
             }
         }
