@@ -65,9 +65,9 @@ public class ScrollBarBase : MonoBehaviour {
 
         //中心のワールドに置ける位置
         Vector3 uiPos = gameObject.transform.localPosition;
-        Vector3 target = gameObject.transform.parent.parent.localPosition;
+        Vector3 target = gameObject.transform.parent.localPosition;
 
-        // The entry's y is summed through its grandparent and the panel to match the space of the
+        // The entry's y is summed through its parent and the panel to match the space of the
         // limits.
         float myPointZ = uiPos.y +target.y;
         float mypoint = myPointZ + m_Panel.transform.localPosition.y;
