@@ -107,9 +107,12 @@ public class ScrollBarList<T> : UiPanelControl where T : MonoBehaviour
 
         // The spacer is sized for the whole item count, not just the bars created, so the scroll
         // range matches the full list.
-        m_BarSpace.Height = barNum * barSize;
+        if (panel.isHorizontal)
+            m_BarSpace.Width = barNum * barSize;
+        else
+            m_BarSpace.Height = barNum * barSize;
         // The spacer only takes part when the items outnumber the bars that fit the view.
-        m_BarSpace.gameObject.SetActive(m_BarSpace.Height / barSize > maxViewBarCount);
+        m_BarSpace.gameObject.SetActive(barNum > maxViewBarCount);
         this.ScrollReset();
     }
 
