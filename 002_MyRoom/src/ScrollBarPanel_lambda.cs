@@ -364,7 +364,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
         moveBarIdx = 1;
         // Rows near the end close the gap by moving the rows before them down (-1); otherwise the
         // rows after move up (+1). With 10 rows and threshold 3, only indices 8 and 9 use -1.
-        if(BarList.Count - scrollThreshold < removeTargetBarIdx)
+        if(BarList.Count - scrollThreshold < removeTargetBarIdx || removeTargetBarIdx == BarList.Count - 1)
         {
             moveBarIdx = -1;
         }
