@@ -182,7 +182,7 @@ public class SecondJobChangeMenu : UiPanelControl {
     // nothing.
     if(jobBar.JobState == SecondJobChangeMenuBar.SecondJobState.Hide) return;
     jobBar.Select();
-    m_NowSelectBar.NonSelect();
+    if(m_NowSelectBar != null) m_NowSelectBar.NonSelect();
     m_NowSelectBar = jobBar;
     SetJobInfo(jobBar.JobState, jobBar.JobInfo);
   }
