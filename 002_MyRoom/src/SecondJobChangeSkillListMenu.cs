@@ -258,14 +258,14 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
     SkillItemElement GetSkillLearningMaxLevel(int skillNodeID)
     {
         // Walks the learned list and replaces the current element with learned entries on the same
-        // skill node that have a lower skill_level. It returns null when no learned entry matched,
+        // skill node that have an equal or higher skill_level. It returns null when no learned entry matched,
         // and callers treat null as "not learned": the bar is skipped and the OK button is hidden.
         SkillItemElement nowSelectElement = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(skillNodeID);
         bool available = false;
         foreach (int skillItemNo in SecondJobChangeMenuManager.Inst.LearningSkillList)
         {
             SkillItemElement skillItemDataElement = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(skillItemNo);
-            if (nowSelectElement.skill_level > skillItemDataElement.skill_level
+            if (nowSelectElement.skill_level <= skillItemDataElement.skill_level
                     && GlobalResources.GLOBAL_RESOURCES.skillItemData.CompareSkill_Node(skillItemDataElement.skill_item_no, nowSelectElement.skill_item_no))
             {
                 available = true;
