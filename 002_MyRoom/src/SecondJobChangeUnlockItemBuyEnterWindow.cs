@@ -144,9 +144,8 @@ public class SecondJobChangeUnlockItemBuyEnterWindow : UiPanelControl
 		// mailInfo is only read after the list load finishes, because the callback fills it in.
 		yield return response;
 
-		// With no matching mail the notice is shown, but execution continues below, so OK is
-		// reported and the object destroyed at once; Close is reported later from the notice
-		// callback.
+		// With no matching mail the notice is shown and the task ends here; Close is reported
+		// and the object destroyed from the notice callback.
 		if (mailInfo == null)
 		{
 			CommonUtilBase.DeleteConnectDialog();
@@ -162,6 +161,8 @@ public class SecondJobChangeUnlockItemBuyEnterWindow : UiPanelControl
 
 				Destroy(gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.COMMON_INFO_NOTICE), StringTable.GetStringTable(StringTable.TableData.Common_App01_22), true, false);
+
+			yield break;
 		}
 		else
 		{
