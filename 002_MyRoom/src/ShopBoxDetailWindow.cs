@@ -179,7 +179,8 @@ public class ShopBoxDetailWindow : UiPanelControl {
 						StartCoroutine(shopBoxWindow.InfoUpdate());
 					},
 					StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_SHOP_2571),
-					string.Format(StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_MESSAGE_MES_0_37), m_ItemInfo.element.jpName, false, true));
+					string.Format(StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_MESSAGE_MES_0_37), m_ItemInfo.element.jpName),
+					false, true);
 			} else {
 				// 受け取りへの目安アイテムを設定.
 				SceneManager.questProgressManager.SetTargetItemInfo(m_ItemInfo.element.itemNo, m_CountInput.NowCnt);
