@@ -28,6 +28,8 @@ public class ShopBoxItemBar : MonoBehaviour
 				this.m_ItemNameLabel.text = element.jpName;
 				this.m_ItemNumLabel.text = this.m_ShopItemInfo.item_count.ToString();
 				this.m_ItemEffectLabel.text = ItemBagUIManager.ItemEffectGet(element);
+				this.m_ItemNumLabel.enabled = true;
+				this.m_ItemEffectLabel.enabled = true;
 				this.m_RankRoot.gameObject.SetActive(true);
 				this.CommonParts.SetInfo(element, true);
 				// The element icon is hidden first and shown again only when a fixed element icon
@@ -97,8 +99,8 @@ public class ShopBoxItemBar : MonoBehaviour
 	{
 		this.ChangeColor(false);
 		this.m_ItemNameLabel.text = StringTable.GetStringTable(StringTable.TableData.eHYPHEN);
-		// Off mode disables the count and effect labels, but the populated branch only sets their
-		// text, so they stay disabled after a row is refilled.
+		// Off mode disables the count and effect labels; the populated branch enables them again
+		// when a row is refilled.
 		this.m_ItemNumLabel.enabled = false;
 		this.m_ItemEffectLabel.enabled = false;
 		this.m_ElementIcon.enabled = false;
