@@ -299,9 +299,9 @@ public class ShopBoxWindow : UiPanelControl
 			for( int addCount = 0; addCount < mail.appended_item_count; ++addCount )
 			{
 				// Non-stackable items become one entry per unit, with ids like "123_0", "123_1" so
-				// each bar can be told apart when restoring the selection. They still go through
-				// the merge by item number, so only the first unit of a given item survives.
-				RegistNewArrivalsItem( ref newArrivals, 
+				// each bar can be told apart when restoring the selection. They are added directly,
+				// without the merge by item number, so every unit is kept.
+				newArrivals.Add( 
 					new ShopBoxItemInfo( element, 1, mail.mail_no, mail.mail_no + "_" + addCount, mail.create_time ) );
 			}
 		}
