@@ -499,7 +499,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
                     // shortcuts before the result window is awaited.
                     if (m_ItemInfo.itemKind == 1)
                     {
-                        windowCom.DispBar.CommonParts.SetSlotIcon(m_ItemInfo.slot_cap, 0);
+                        m_DispBar.CommonParts.SetSlotIcon(m_ItemInfo.slot_cap, 0);
                     }
                     else if (m_ItemInfo.itemKind == 2 || m_ItemInfo.itemKind == 3 || m_ItemInfo.itemsubKind == 42)
                     {
@@ -620,7 +620,8 @@ public class ShopBuyCountInputWindow : UiPanelControl
         m_ItemEffectText = effect_text;
         // Integer division runs before the cast, so Math.Ceiling never rounds up; this is the
         // floor of money over unit price. Example: 1000 money at 300 each gives 3. A zero price
-        // leaves the cap at 0, which OnSubmit then clamps any typed count down to.
+        // leaves the cap at 0, which OnSubmit then clamps any typed count down to before raising
+        // it to 1.
         m_MaxBuyCount = ((m_Price != 0) ? Convert.ToInt32(Math.Ceiling((double)(m_MyMoney / m_Price))) : 0);
         isEquipment = true;
         // isEquipment ends up true only for items that can be shown on the avatar. Kind 1
@@ -728,15 +729,19 @@ public class ShopBuyCountInputWindow : UiPanelControl
             for (int i = 0; i < array.Length; i++)
             {
                 // Any non-digit makes the whole entry "0", which keeps int.Parse from throwing on
-                // letters or a sign. A string of digits too long for int can still overflow
-                // int.Parse.
+                // letters or a sign. A string of digits too long for int is read as int.MaxValue
+                // and then clamped below.
                 if (array[i] < '0' || '9' < array[i])
                 {
                     m_KeyInput.GetComponent<InputCheck>().text = "0";
                     break;
                 }
             }
-            int num = int.Parse(m_KeyInput.GetComponent<InputCheck>().text);
+            int num;
+            if (!int.TryParse(m_KeyInput.GetComponent<InputCheck>().text, out num))
+            {
+                num = int.MaxValue;
+            }
             m_KeyInput.GetComponent<InputCheck>().text = num.ToString();
             // The count is clamped first by stack size and then by affordability, so the stricter
             // limit wins. Example: max stack 99 with 5 affordable gives 5.
@@ -752,7 +757,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
             }
             if (num == 0)
             {
-                m_KeyInput.GetComponent<InputCheck>().text = "0";
+                m_KeyInput.GetComponent<InputCheck>().text = "1";
             }
             // The count is re-read from the field so the shown text and m_NowCount agree after
             // clamping. An empty entry skips this block and just redisplays the current count.
