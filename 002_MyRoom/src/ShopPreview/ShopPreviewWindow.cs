@@ -147,6 +147,7 @@ namespace ShopPreview
         private void PreviewSetting()
         {
             isAvatarChange = false;
+            isDefaultAva = false;
             avatarViewer.LightsActive = true;
             if (NetManager.inst.isLogin)
             {
@@ -165,8 +166,7 @@ namespace ShopPreview
                 else
                 {
                     privateCanvas.PlayerNameText.text = GetGenderText(avatarPreviewPack.sexNo);
-                    // isDefaultAva is never set back to false in the shown code. After this,
-                    // ModelChange always toggles the gender.
+                    // Until the next PreviewSetting, ModelChange toggles the gender.
                     isDefaultAva = true;
                     avatarViewer.BaseAvatar = AvatarUtil.CreateDefaultAvatar(avatarPreviewPack.sexNo);
                 }
@@ -636,12 +636,17 @@ namespace ShopPreview
             {
                 ItemElement itemEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(gachaInfo.gacha_prize[i].game_id);
 
+                if (itemEle == null)
+                {
+                    continue;
+                }
+
                 int[] set = avatarItemSetList[setNum].setData.itemNo;
 
                 for (int j = 0; j < set.Length; j++)
                 {
                     // If the same item fills two slots of the set, the prize is added once for
-                    // each slot. A prize that has no item data causes an error here.
+                    // each slot.
                     if(set[j] != itemEle.itemNo)
                     {
                         continue;
