@@ -466,7 +466,11 @@ public class ShopSellItemCountWindow : UiPanelControl
         }
 
         //文字列を数値に変換
-        int _inputItemCount = int.Parse(_message);
+        int _inputItemCount;
+        if (!int.TryParse(_message, out _inputItemCount))
+        {
+            _inputItemCount = int.MaxValue;
+        }
 
         // Zero typed in is raised to 1; the count never drops below 1.
         if (_inputItemCount <= 0)
