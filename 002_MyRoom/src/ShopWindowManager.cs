@@ -858,8 +858,8 @@ public partial class ShopWindowManager : MonoBehaviour
 			{
 				int sellMoney = 0;
 				List<long> noEquipItemList = new List<long>();
-				// m_EquipListPacket is set only when the new filter sort is off, so with it on
-				// this line needs a packet from an earlier load; otherwise it is null here.
+				// m_EquipListPacket is set by the load started in BulkSale_Init, also when the new
+				// filter sort is on.
 				noEquipItemList.AddRange(m_EquipListPacket.avatarItemList);
 				noEquipItemList.AddRange(m_EquipListPacket.inEquipItemList);
 				List<SellItemInfo> sellItemInfoList = new List<SellItemInfo>();
@@ -905,7 +905,7 @@ public partial class ShopWindowManager : MonoBehaviour
 					}
 
 					// 売却額算出
-					sellMoney += itemElement.sellPrice;
+					sellMoney += itemElement.sellPrice * item.itemCount;
 
 					sellItemInfoList.Add(new SellItemInfo(item.itemNo, item.itemUniqueNo, item.itemCount, item.released_character_no != 0));
 				}
@@ -996,7 +996,7 @@ public partial class ShopWindowManager : MonoBehaviour
 
 					bulkSellExecOkWindow.ClickAction += () =>
 					{
-						m_State = eState.SelectBuySell_Init;
+						m_State = !m_GuildPointGet ? eState.SelectBuySell_Init : eState.Close;
 					};
 					m_State = eState.BulkSale_Wait;
 				}
@@ -1274,6 +1274,8 @@ public partial class ShopWindowManager : MonoBehaviour
 		ChrStatResponsePacket		_chrResPacket		= null;
 		GarageListResponsePacket	_garageResPacket	= null;
 
+		bool requestEquipList = !m_useNewFilterSort || m_State == eState.BulkSale_Init;
+
 		// フラグ設定(取得中)
 		m_IsLoadPacket		= true;
 		m_IsEndLoadPacket	= false;
@@ -1305,7 +1307,7 @@ public partial class ShopWindowManager : MonoBehaviour
 		}
 
 		// 装備情報入れ替え
-		if (!m_useNewFilterSort)
+		if (requestEquipList)
 		{
 			yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
 					   delegate(EquipListResponsePacket obj)
@@ -1332,8 +1334,8 @@ public partial class ShopWindowManager : MonoBehaviour
 			{
 				// Only slot 0 of m_EquipItemNoAry is ever filled, by matching the first equipped
 				// unique number against the bag; slots 1 to 9 stay 0. When the new filter sort is
-				// on, the equip list is not requested here, so this block runs only if an earlier
-				// load already set m_EquipListPacket.
+				// on, the equip list is requested here only for a bulk sale, so otherwise this block
+				// runs only if an earlier load already set m_EquipListPacket.
 				if (m_EquipListPacket.inEquipItemList[0] == _resPacket.inBag[i].itemUniqueNo)
 				{
 					m_EquipItemNoAry[0] = _resPacket.inBag[i].itemNo;
