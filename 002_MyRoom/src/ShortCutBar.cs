@@ -157,6 +157,8 @@ public class ShortCutBar : MonoBehaviour {
 
 				// 表示はオフ
 				m_skillUseSp.enabled = false;
+				m_skillLevelLabel.enabled = true;
+				m_skillLevel.enabled = true;
 
 				if( itemData != null )
 				{
