@@ -246,11 +246,10 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
 
                         if (product.item_no == bag.itemNo)
                         {
-                            // The stack check adds the product's max_num once and does not scale
-                            // it by the batch size.
+                            // The stack check adds the product's max_num scaled by the batch size.
                             int maxStack = FindItem(GlobalResources.GLOBAL_RESOURCES.itemData, bag.itemNo).maxStack;
 
-                            if (bag.itemCount + product.max_num > maxStack)
+                            if (bag.itemCount + product.max_num * this.bmja.maxCreateCount > maxStack)
                             {
                                 res(ShortCutManager.CreateSkillResult.Stack_Over, 0, 0, (long[])null);
                                 return false;
