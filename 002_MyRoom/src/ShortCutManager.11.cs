@@ -124,6 +124,10 @@ public partial class ShortCutManager : MonoBehaviour
 						}
 					}
 				}
+				else
+				{
+					isOwned = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(skillNo) != null;
+				}
 				// Stops at the first learned match, whether or not it was judged owned.
 				break;
 			}
