@@ -13,12 +13,12 @@ public partial class ShortCutManager : MonoBehaviour
             return false;
 
         // A settings entry for the field takes priority over the isFixedShortcutField flag. Its
-        // layout uses every fixed shortcut element, not the ones for the field's fixedShortcutNo.
+        // layout uses the fixed shortcut elements for the field's fixedShortcutNo.
         FixedShortcutSettingsElement? settingEle = GlobalResources.GLOBAL_RESOURCES.fixedShortcutSettingsData.GetData(SceneManager.currentField.field_no);
         if (settingEle != null)
         {
             //フィールド設定がある場合の固定ショートカットをセット
-            FixedShortcutElement[] settingEles = GlobalResources.GLOBAL_RESOURCES.fixedShortcutData.GetElements();
+            FixedShortcutElement[] settingEles = GlobalResources.GLOBAL_RESOURCES.fixedShortcutData.GetElements(SceneManager.currentField.fixedShortcutNo);
             if (settingEles == null)
                 return false;
 
