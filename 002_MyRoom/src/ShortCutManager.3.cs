@@ -150,14 +150,15 @@ public partial class ShortCutManager : MonoBehaviour
 
 	public void AllItemUpdate(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipInfo)
 	{
-		// Walks every slot, not just the visible page. Non-item slots and items no longer in the
-		// bag are reset, so skill slots do not survive this pass.
+		// Walks every slot, not just the visible page. Items no longer in the bag are reset;
+		// non-item slots such as skills are left as they are.
 		for (int i = 0; i < myCharaShortcut.shortcutData.Length; i++)
 		{
 			var itemShortcutData = myCharaShortcut.shortcutData[i] as ItemShortcutData;
 			if (itemShortcutData == null)
 			{
-				ShortcutReset(i);
+				if (myCharaShortcut.shortcutData[i] == null)
+					ShortcutReset(i);
 				continue;
 			}
 
@@ -199,7 +200,8 @@ public partial class ShortCutManager : MonoBehaviour
 			var itemShortcutData = myCharaShortcut.shortcutData[i] as ItemShortcutData;
 			if (itemShortcutData == null)
 			{
-				ShortcutReset(i);
+				if (myCharaShortcut.shortcutData[i] == null)
+					ShortcutReset(i);
 				continue;
 			}
 
