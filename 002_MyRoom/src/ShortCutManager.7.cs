@@ -6,7 +6,7 @@ public partial class ShortCutManager : MonoBehaviour
 {
 	/// <summary>
 	/// Refreshes every shortcut slot holding a bag entry of item number in_itemNo with fresh count,
-	/// icon and name. Slots still indexed by in_itemNo after that are cleared, then the buttons are
+	/// icon and name. Other slots still indexed by in_itemNo after that are cleared, then the buttons are
 	/// redrawn.
 	/// </summary>
 	public IEnumerator ApplyAllItemShortCutPacket(int in_itemNo)
@@ -21,6 +21,7 @@ public partial class ShortCutManager : MonoBehaviour
 		// Equipment is fetched before the redraw because ShortCutButtonUpdate takes m_EqListPacket
 		// together with the bags.
 		yield return GetEquipList();
+		List<int> refreshedIndexs = new List<int>();
 		for (int j = 0; j < bags.Length; j++)
 		{
 			if (bags[j].itemNo != in_itemNo)
@@ -44,6 +45,7 @@ public partial class ShortCutManager : MonoBehaviour
 				ItemShortcutData itemShortcutData = (ItemShortcutData)myCharaShortcut.shortcutData[itemIndexs2[k]];
 				itemShortcutData.itemInfo = itemInfo;
 				myCharaShortcut.ShortcutSet(itemIndexs2[k], itemShortcutData);
+				refreshedIndexs.Add(itemIndexs2[k]);
 			}
 		}
 		// This lookup passes the item number, not a unique number, and returns a List<int>, unlike
@@ -53,6 +55,10 @@ public partial class ShortCutManager : MonoBehaviour
 		{
 			for (int i = 0; i < itemIndexs.Count; i++)
 			{
+				if (refreshedIndexs.Contains(itemIndexs[i]))
+				{
+					continue;
+				}
 				ShortcutReset(itemIndexs[i]);
 			}
 		}
