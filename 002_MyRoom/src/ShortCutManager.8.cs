@@ -110,6 +110,10 @@ public partial class ShortCutManager : MonoBehaviour
                     {
                         shortcutControllers[i].ShortCutSet(sdata.kind, sdata.ele, m_sealed_skill_manager.IsSealdSkill(sdata.ele.skill_item_no));
                     }
+                    else
+                    {
+                        shortcutControllers[i].ButtonReset();
+                    }
                 }
                 index++;
             }
@@ -177,10 +181,16 @@ public partial class ShortCutManager : MonoBehaviour
                 {
                     ItemShortcutData iData = null;
                     // Only slots on the page currently shown have a button; slots on other pages
-                    // keep their data and are skipped, so i - index stays within 0 to
+                    // get their data updated and are then skipped, so i - index stays within 0 to
                     // POKET_ITEM_COUNT - 1.
                     if (i < index || i >= index + POKET_ITEM_COUNT)
                     {
+                        if (myCharaShortcut.shortcutData[i] is ItemShortcutData)
+                        {
+                            iData = (ItemShortcutData)myCharaShortcut.shortcutData[i];
+                            iData.itemInfo = itemInfo;
+                            myCharaShortcut.ShortcutSet<ItemShortcutData>(i, iData);
+                        }
                         continue;
                     }
 
