@@ -185,7 +185,7 @@ public class ShortCutRegistExec : UiPanelControl
 		for(int i = 0; i < ShortCutManager.POKET_ITEM_COUNT; i++)
 		{
 			// Key buttons 1..POKET_ITEM_COUNT map to slot positions on the current page.
-			// ShortcutPressExec subtracts 1 to index barList.
+			// ShortcutPressExec picks the bar made for that slot.
 			var button = (TouchButtonManager.ButtonType)(1 + i);
 			if(TouchButtonManager.On(button))
 			{
@@ -605,8 +605,17 @@ public class ShortCutRegistExec : UiPanelControl
 		// ShortCutChange (0) is the one button without a slot.
 		if(type != TouchButtonManager.ButtonType.ShortCutChange)
 		{
-			int i = (int)type - 1;
-			SelectExec(barList[i]);
+			int i = numPage * ShortCutManager.POKET_ITEM_COUNT + (int)type;
+			foreach (ShortCutBar bar in barList)
+			{
+				int barIndex = 0;
+				bar.GetShortcutData((k, d, idx, n) => { barIndex = idx; });
+				if (barIndex == i)
+				{
+					SelectExec(bar);
+					break;
+				}
+			}
 			return ;
 		}
 		else
@@ -773,6 +782,12 @@ public class ShortCutRegistExec : UiPanelControl
 	private void init_focus_items_link()
 	{
 		// Needs at least one bar on the page, since the first and last bars are read directly.
+		if (this.barList.Count == 0)
+		{
+			this.barlist_count = 0;
+			this.m_FocusCom.ResetItemLinkElem();
+			return;
+		}
 		GameObject first_bar = this.barList[0].gameObject;
 		GameObject last_bar = this.barList[this.barList.Count - 1].gameObject;
 		// Bars come first in focusList, so indices at or past this count are the page buttons and
