@@ -319,8 +319,10 @@ public class Shortcut
             if (sData.skill != in_skillInstance)
                 continue;
             
-            // Assumes a slot with a skill also has skillInfo; the single-argument
-            // SkillShortcutData constructor leaves skillInfo null.
+            // The single-argument SkillShortcutData constructor leaves skillInfo null;
+            // such slots are skipped.
+            if (sData.skillInfo == null)
+                continue;
             return sData.skillInfo.skillItemNo;
         }
 
