@@ -20,13 +20,15 @@ public class SimpleDebugControl : UiPanelControl
             "ExecBoostUE",
             "btn_summon_ghost",
             "ExecMigrationStart",
-            "Force_Crash"
+            "Force_Crash",
+            "Start",
+            "Update"
         };
         int num = 0;
         Type type = base.GetType();
-        // Every instance non-public method passes the filter, including inherited ones, so each
-        // needs a "BtnN" child. Find returns null past the last one and .gameObject then throws.
-        MethodInfo[] methods = type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic);
+        // Every instance non-public method declared on this type that is not skipped passes the
+        // filter, so each needs a "BtnN" child. Find returns null past the last one and .gameObject then throws.
+        MethodInfo[] methods = type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
         MethodInfo[] array2 = methods;
         for (int i = 0; i < array2.Length; i++)
         {
