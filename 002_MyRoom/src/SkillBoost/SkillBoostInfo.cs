@@ -77,11 +77,6 @@ namespace SkillBoost
 		/// </summary>
 		public void SetSkillBoostInfo(SkillBoostInfoResponsePacket info)
 		{
-			if (this.state != info.SkillBoostState)
-			{
-				this.state = info.SkillBoostState;
-				SetUpdate(info.SkillBoostState);
-			}
 			this.startTime           = Time.time;
 			this.boostLimitTime      = info.RemainingEnableTime;
 			this.coolLimitTime       = info.RemainingCoolTime;
@@ -91,6 +86,11 @@ namespace SkillBoost
 			this.boostSkillBuffList  = GetBuffList(info.SkillNoList); 
 			this.boostTime           = info.EnableTime;
 			this.coolTime            = info.CoolTime;
+			if (this.state != info.SkillBoostState)
+			{
+				this.state = info.SkillBoostState;
+				SetUpdate(info.SkillBoostState);
+			}
 		}
 
 		/// <summary>A boost already granted (its state read from the server) runs its boost-state handlers.</summary>
@@ -229,7 +229,7 @@ namespace SkillBoost
 
 			dst(res2);
 
-			return (res2 != null);
+			return (res2.Count > 0);
 		}
 
 		public float GetStartTime()
