@@ -102,12 +102,9 @@ public class SkillBoostWindow : UiPanelControl
 
             if (res_packet.Result == ServerApiResult.GAMEAPIRESULT_OK)
             {
-                if (ClientBoostTask())
-                {
-                    // Job experience is taken from the server response only when ClientBoostTask
-                    // finds the buff table. Otherwise the cached value is left unchanged.
-                    PlayerController.inst.playerStatus.jobExperience = res_packet.JobExp;
-                }
+                ClientBoostTask();
+                // Job experience is taken from the server response whenever the server reports success.
+                PlayerController.inst.playerStatus.jobExperience = res_packet.JobExp;
 
                 titleMsg = string.Format(StringTable.GetStringTable(StringTable.TableData.SkillBoostWindow_SuccessMessage), titleMsg);
             }
