@@ -255,7 +255,7 @@ public class SkillControler
 			return;
 		}
 		AvatarUtilBase.GraphicsQualityType quality;
-		if (this.playerController != null) {
+		if (this.playerController != null && SceneManager.inst != null) {
 			quality = SceneManager.inst.GetEffectQualityType (this.playerController.fieldPlayer.playerNo);
 		} else {
 			quality = AvatarUtilBase.GraphicsQualityType.INVALID;
@@ -609,7 +609,7 @@ public class SkillControler
 
 		float num4 = forCount;
 		float num2 = 90f;
-		float num3 = (float)System.Math.Cos ((double)(num2 / 2f));
+		float num3 = (float)System.Math.Cos ((double)(num2 / 2f * Mathf.Deg2Rad));
 		List<GameObject> list;
 		if (forceList != null) {
 			list = new List<GameObject> (forceList);
