@@ -831,6 +831,11 @@ public class SkillDetailWindow : UiPanelControl {
             m_SkillMenuWindow.gameObject.SetActive(false);
 
             var skillElement = GlobalResources.GLOBAL_RESOURCES.skillData.find(m_SelectSkill.charge0_normal_skill_id);
+            if (skillElement == null) {
+                gameObject.SetActive(true);
+                m_SkillMenuWindow.gameObject.SetActive(true);
+                yield break;
+            }
             var skillInfo = new SkillInfo(m_SelectSkill.japanese_name, m_SelectSkill.limitLv, skillElement.consume_skill_point, skillElement.consume_jobexp, m_SelectSkill.icon_texture_name);
             skillInfo.skillName = m_SelectSkill.japanese_name;
             skillInfo.skillLevel = m_SelectSkill.skill_level;
