@@ -74,7 +74,7 @@ public class SkillItemBar : MonoBehaviour
 	}
 
 	//灰色テキスト
-	private readonly string GRAY_TEXT_COLOR = "909090";
+	private readonly string GRAY_TEXT_COLOR = "[909090]";
 
 	void Update()
 	{
