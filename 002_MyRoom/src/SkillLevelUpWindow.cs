@@ -373,10 +373,10 @@ public class SkillLevelUpWindow : UiPanelControl
             var nodeSkis = SkillWindowManager.m_inst.GetSkillTreeNodeSkill(skillEle.skill_item_no);
             List<int> indexes = ShortCutManager.m_inst.myCharaShortcut.GetSkillIndexs(nodeSkis);
             
-            if( indexes.Count > 0 )
+            SkillElement skilldata = GlobalResources.GLOBAL_RESOURCES.skillData.find(m_SelectSkill.charge0_normal_skill_id);
+            if( indexes.Count > 0 && skilldata != null )
             {
-                // skilldata is dereferenced without a null check here, unlike in InfoUpdate.
-                SkillElement skilldata = GlobalResources.GLOBAL_RESOURCES.skillData.find(m_SelectSkill.charge0_normal_skill_id);
+                // skilldata may be null, as in InfoUpdate. In that case the shortcuts are not re-registered.
                 SkillInfo skill = new SkillInfo(
                     m_SelectSkill.japanese_name,
                     m_SelectSkill.limitLv,
