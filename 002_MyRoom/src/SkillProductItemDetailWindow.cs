@@ -200,11 +200,14 @@ public class SkillProductItemDetailWindow : UiPanelControl
 
         ItemNameLabel.text = ele.jpName;
         string itemText = ele.jpDescription;
-        // An empty description leaves the previous item's text in the label before the status text
-        // is appended.
+        // An empty description clears the label before the status text is appended.
         if (itemText != "")
         {
             ItemDetailLabel.text = itemText + "";
+        }
+        else
+        {
+            ItemDetailLabel.text = "";
         }
         ItemInfo infoIcon = new ItemInfo(0, ele.itemNo, 1);
         ItemDetailLabel.text += "" + ItemBagUIManager.ItemStatusText(ele, infoIcon, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData(), null);
