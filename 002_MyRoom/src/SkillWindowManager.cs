@@ -167,12 +167,12 @@ public class SkillWindowManager : MonoBehaviour
                 continue;
             }
 
-            // Integer division: the rate is computed in int before widening to float, so a charge
-            // max smaller than the rest max gives a rate of 0 and any fractional part is dropped.
+            // The rate is computed in float, so a charge max smaller than the rest max, or not an
+            // exact multiple of it, keeps its fractional part.
             // For example, charge max 600 and rest max 300 give a rate of 2, and 100 seconds
-            // already charged leaves 600 - 100 * 2 = 400 seconds. A rest max of 0 throws
-            // DivideByZeroException.
-            float rate = m_RefreshSkillChargeTimeMax / m_RefreshSkillRestTimeMax;
+            // already charged leaves 600 - 100 * 2 = 400 seconds. A rest max of 0 gives a
+            // non-finite rate.
+            float rate = (float)m_RefreshSkillChargeTimeMax / m_RefreshSkillRestTimeMax;
             double restSkillCharge = m_RefreshSkillChargeTimeMax - m_LearnSkills[i].charged_time.TotalSeconds * rate;
             if (restSkillCharge < 0)
             {
@@ -292,9 +292,9 @@ public class SkillWindowManager : MonoBehaviour
             {
                 if (skillitem_no == nodeSkillEle.skill_item_no)
                 {
-                    // This compares against the base skill's level, not the best found so far, so
-                    // the last matching learned node in list order wins.
-                    if (nodeSkillEle.skill_level > base_skillEle.skill_level)
+                    // This compares against the best found so far, starting from the base skill, so
+                    // the highest-level matching learned node wins.
+                    if (nodeSkillEle.skill_level > skillEle.skill_level)
                         skillEle = nodeSkillEle;
                 }
             }
