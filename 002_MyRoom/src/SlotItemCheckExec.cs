@@ -281,7 +281,7 @@ public class SlotItemCheckExec : UiPanelControl
         }
         else
         {
-            m_itemNameLabel.text = "<color=red>" + m_itemInfo.m_itemName + "/e></color>";
+            m_itemNameLabel.text = "<color=red>" + m_itemInfo.m_itemName + "</color>";
         }
 
         m_itemEffectLabel.text = ItemBagUIManager.ItemEffectGet(m_itemInfo);
@@ -610,10 +610,12 @@ public class SlotItemCheckExec : UiPanelControl
                         result(GameConstants.WindowResult.Cancel);
                     }
 
-                    // The panel is destroyed on both answers right after EnterTask is started.
-                    // Since EnterTask is launched through CommonUtilBase rather than this
-                    // MonoBehaviour, the coroutine keeps running after this object is gone.
-                    Destroy(this.gameObject);
+                    // The panel is destroyed here only on a no answer. On yes, EnterTask still
+                    // uses this object and destroys it after the OK window closes.
+                    if (!res)
+                    {
+                        Destroy(this.gameObject);
+                    }
                 }, okText, checkText);
             }
             else
