@@ -203,6 +203,9 @@ public class SlotItemSelectExec : UiPanelControl {
 				m_result(GameConstants.WindowResult.Cancel);
 				UnityEngine.GameObject.Destroy(this.gameObject);
 			} else if (buttonName.Equals("EnterButton")) {
+				if (m_windowMode == ItemDetailWindow.ItemDetailWindowMode.SlotDetachItem && m_selectItemInfo == null) {
+					return;
+				}
 				// The panel is hidden, not destroyed, while the weight warning or confirmation
 				// step is open; those callbacks destroy it.
 				Exec(false);
