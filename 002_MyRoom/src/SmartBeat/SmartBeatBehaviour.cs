@@ -12,7 +12,7 @@ namespace SmartBeat
       if (pref == null) {
         return;
       }
-      SmartBeatPreference current = pref.Find(Application.platform, false);
+      SmartBeatPreference current = pref.Find(Application.platform, UnityEngine.Debug.isDebugBuild) ?? pref.Find(Application.platform, false);
       if (current == null) {
         return;
       }
