@@ -295,7 +295,7 @@ public sealed class SortFilterUtil
 		// dereference null without this check.
 		if (obj1.itemElement == null)
 		{
-			return -1;
+			return (obj2.itemElement == null) ? 0 : (-1);
 		}
 		if (obj2.itemElement == null)
 		{
@@ -310,11 +310,10 @@ public sealed class SortFilterUtil
 	{
 		ItemElementBase item = obj1.itemElement;
 		ItemElementBase item2 = obj2.itemElement;
-		// A null itemElement sorts first. When both are null this returns -1 both ways round, so
-		// the order among null entries is not defined.
+		// A null itemElement sorts first. When both are null they compare as equal.
 		if (item == null)
 		{
-			return -1;
+			return (item2 == null) ? 0 : (-1);
 		}
 		if (item2 == null)
 		{
