@@ -327,7 +327,7 @@ public class SoundManager : MonoBehaviour
 				// 同じもの、または近い場所で流れているSEを省きます.
 				{
 					// 決まった数以上SEログが残ってるときは、処理をやめる.
-					if (m_SoundCtrlList.Count > MAX_SE_NUM) 
+					if (m_SoundCtrlList.Count >= MAX_SE_NUM) 
 					{
 						if(dst != null)
 						{
@@ -472,7 +472,7 @@ public class SoundManager : MonoBehaviour
 			// 新規ログを追加.
 			this.m_SoundCtrlList.Add( sc );
 			
-			return null;
+			return go;
 		}
 	}
 	
