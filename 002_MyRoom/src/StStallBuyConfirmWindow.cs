@@ -170,12 +170,12 @@ public class StStallBuyConfirmWindow : UiPanelControl {
     /// </summary>
     /// <param name="component">フォーカスを受けた子のコンポーネント</param>
     public override void OnChildClick(GameObject component) {
-        // Button names are matched against fetched strings; two separate ifs, so a name equal to
-        // both would fire No then Yes on a destroyed window.
+        // Button names are matched against fetched strings; the Yes check is skipped once No has
+        // destroyed the window.
         if (component.name == Module.gxp<string>(2941136568U)) {
             ClickNoButton();
         }
-        if (component.name == Module.gxl<string>(2472861490U)) {
+        else if (component.name == Module.gxl<string>(2472861490U)) {
             ClickYesButton();
         }
     }
