@@ -528,7 +528,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 				{
 					if (in_Item.build_count != 0)
 					{
-						strLabel = strLabel + "【第" + in_Item.build_count;
+						strLabel = strLabel + "【第" + in_Item.build_count + "世代】";
 					}
 				}
 
