@@ -53,6 +53,9 @@ public class StStallBuySearchPageWindow : UiPanelControl
 
     private int m_UniqueSetCount = 0;
 
+    // 装備レベル絞込みで受信した行数（除外分を含む）
+    private int m_EqLvReceiveCount = 0;
+
     public bool IsUpdateTask { get { return m_isPushButton; } }
 
     //更に過去のアイテムを読み込むかどうか
@@ -736,7 +739,10 @@ public class StStallBuySearchPageWindow : UiPanelControl
     /// </summary>
     public void ChangeCheckMarketMode()
     {
-        m_ShopButton.gameObject.SetActive(false);
+        if (m_ShopButton != null)
+        {
+            m_ShopButton.gameObject.SetActive(false);
+        }
         m_BackButton.transform.SetLocalPosX(backButtonMarketModePosX);
     }
 
@@ -745,7 +751,10 @@ public class StStallBuySearchPageWindow : UiPanelControl
     /// </summary>
     public void ChangeNormalMode()
     {
-        m_ShopButton.gameObject.SetActive(true);
+        if (m_ShopButton != null)
+        {
+            m_ShopButton.gameObject.SetActive(true);
+        }
         m_BackButton.transform.SetLocalPosX(backbuttonNormalModePosX);
     }
 
@@ -1230,10 +1239,11 @@ public class StStallBuySearchPageWindow : UiPanelControl
             List<AuctionDisplayInfo> aucList = new List<AuctionDisplayInfo>();
 
             m_isNextPageLoad = true;
+            m_EqLvReceiveCount = 0;
             while (m_isNextPageLoad)
             {
-                // aucList.Count is the offset for the next request within this chunk. It counts
-                // only rows that passed the duplicate and blocked-seller filters.
+                // m_EqLvReceiveCount is the offset for the next request within this chunk. It counts
+                // every row received, including ones filtered out.
                 yield return GetAuctionItemByEquipLevel((list) =>
                 {
                     tmpList = list;
@@ -1241,7 +1251,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                 },
                 searchItemNoS.ToArray(),
                 order,
-                aucList.Count);
+                m_EqLvReceiveCount);
 
                 ///ページに分けるためにページ単位での配列にする
                 int pageIdx = m_AuctionItemPageList.Count - 1;
@@ -1286,6 +1296,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
             // The server's "more available" flag drives the caller's while loop through
             // m_isNextPageLoad.
             m_isNextPageLoad = isNext;
+            m_EqLvReceiveCount += ary.Length;
 
             for (int i = 0; i < ary.Length; i++)
             {
@@ -1318,9 +1329,11 @@ public class StStallBuySearchPageWindow : UiPanelControl
     {
         List<AuctionDisplayInfo> tmpList = new List<AuctionDisplayInfo>();
 
+        int receiveCount = 0;
         System.Action<AuctionDisplayInfo[], bool> onReceive = delegate (AuctionDisplayInfo[] arg1, bool arg2)
         {
             m_isNextPageLoad = arg2;
+            receiveCount += arg1.Length;
 
             //ブラックリストにのっているものを除いたリスト
             for (int i = 0; i < arg1.Length; i++)
@@ -1355,7 +1368,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                     StreetStallManager.inst.m_NowSearchCategory,
                     StreetStallManager.inst.m_NowSearchSubCategory,
                     order, // 要求ソート順
-                    m_CheckAllItemList.Count, // 取得要求開始ソート順
+                    receiveCount, // 取得要求開始ソート順
                     StreetStallManager.inst.SearchMinMoney,
                     StreetStallManager.inst.SearchMaxMoney,
                     StreetStallManager.inst.IgnoreNeedTicketItem,
@@ -1367,7 +1380,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                     (byte)PAGE_MAX_BAR,
                     StreetStallManager.inst.m_NowSearchCategory,
                     order, // 要求ソート順
-                    m_CheckAllItemList.Count, // 取得要求開始ソート順
+                    receiveCount, // 取得要求開始ソート順
                     StreetStallManager.inst.SearchMinMoney,
                     StreetStallManager.inst.SearchMaxMoney,
                     StreetStallManager.inst.IgnoreNeedTicketItem,
@@ -1542,7 +1555,8 @@ public class StStallBuySearchPageWindow : UiPanelControl
             //データ取得
             NetManager.inst.SendPacket(new AuctionItemDetailRequest(UniqueNo), true);
             // データの受け取りを受けるように設定
-            PacketRecieveHandler recvHandle = delegate (PacketType packetType, ResponsePacket packet)
+            PacketRecieveHandler recvHandle = null;
+            recvHandle = delegate (PacketType packetType, ResponsePacket packet)
             {
                 // 武器のパラメータ情報のパケットになるまで回す
                 if (packet is ItemInfoWeaponResponsePacket)
@@ -1551,6 +1565,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                     if (res.inUniqueNo == UniqueNo)
                     {
                         weaponRes = res;
+                        NetManager.inst.packetRecieveEvent -= recvHandle;
                     }
                 }
             };
@@ -1583,7 +1598,8 @@ public class StStallBuySearchPageWindow : UiPanelControl
             //データ取得
             NetManager.inst.SendPacket(new AuctionItemDetailRequest(UniqueNo), true);
             // データの受け取りを受けるように設定
-            PacketRecieveHandler recvHandle = delegate (PacketType packetType, ResponsePacket packet)
+            PacketRecieveHandler recvHandle = null;
+            recvHandle = delegate (PacketType packetType, ResponsePacket packet)
             {
                 // 防具のパラメータ情報のパケットになるまで回す
                 if (packet is ItemInfoClothingResponsePacket)
@@ -1593,6 +1609,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                         if (res.inUniqueNo == UniqueNo)
                         {
                             clothRes = res;
+                            NetManager.inst.packetRecieveEvent -= recvHandle;
                         }
                     }
                 }
