@@ -188,7 +188,6 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 	private void OnSubmitPriceMin()
 	{
 		long originalMax = StreetStallManager.inst.SearchMaxMoney;
-		m_PriceMinKeyInput.text = originalMax.ToString();
 		StreetStallManager.inst.SearchMinMoney = int.Parse(m_PriceMinKeyInput.text);
 
 		string tSampleStr = m_PriceMinKeyInput.text;
@@ -216,7 +215,6 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 	private void OnSubmitPriceMax()
 	{
 		long originalMin = StreetStallManager.inst.SearchMinMoney;
-		m_PriceMaxKeyInput.text = originalMin.ToString();
 		StreetStallManager.inst.SearchMaxMoney = int.Parse(m_PriceMaxKeyInput.text);
 
 		string tSampleStr = m_PriceMaxKeyInput.text;
