@@ -294,17 +294,26 @@ public class StStallInputWindow : UiPanelControl
             }
             num++;
         }
-        // After rejected text the sell button keeps its earlier state and m_Price keeps its last
-        // accepted value.
+        // A digit string beyond int range is rejected the same way as a non-digit.
+        int num2 = 0;
+        if (!flag && !int.TryParse(m_PriceKeyInput.text, out num2))
+        {
+            m_PriceKeyInput.text = string.Empty;
+            flag = true;
+        }
+        // After rejected text the sell button is disabled and m_Price is reset to zero.
         if (flag)
         {
+            m_Price = 0;
+            m_SellOKCol.enabled = false;
+            m_SellOKLabel.color = Color.gray;
+            m_SellOKSprite.color = Color.gray;
+            m_MoneyInputMsg.enabled = true;
             m_TapMessage.SetActive(value: true);
             m_GLabel.SetActive(value: false);
             return;
         }
-        // Round-tripping through int drops leading zeros, so "007" becomes "7". A digit string
-        // beyond int range makes int.Parse throw.
-        int num2 = int.Parse(m_PriceKeyInput.text);
+        // Round-tripping through int drops leading zeros, so "007" becomes "7".
         m_PriceKeyInput.text = num2.ToString();
         m_GLabel.SetActive(value: true);
         m_Price = int.Parse(m_PriceKeyInput.text);
