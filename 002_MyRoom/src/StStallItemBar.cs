@@ -26,6 +26,9 @@ public class StStallItemBar : MonoBehaviour
 	private CompactDictionary<long, ItemInfoClothingResponsePacket> m_ClothDict;
 	private EquipListResponsePacket m_EquipList;
 
+	private Coroutine m_InfoRoutine;
+	private PacketRecieveHandler m_InfoHandler;
+
 	[SerializeField] private UILabel m_SlashLabel;
 	[SerializeField] private UIGrid m_RankRoot;
 
@@ -131,6 +134,8 @@ public class StStallItemBar : MonoBehaviour
 
 	public void SetItemInfo(InventoryListResponsePacket.Bag in_Item)
 	{
+		StopInfoFetch();
+
 		// アイテム情報保存
 		m_Item = in_Item;
 		m_isEquip = false;
@@ -168,17 +173,18 @@ public class StStallItemBar : MonoBehaviour
 		//名前設定
 		m_NameInput.text = item_element.jpName;
 		m_CountInput.text = m_Item.itemCount.ToString();
+		CommonUtilBase.SetActiveRecursively(m_CountInput.gameObject, true);
 		CommonParts.Reset();
 
 		// The stat text is filled by a coroutine, so for uncached items the label and name change
 		// some frames after this method returns.
 		if (item_element.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 		{
-			StartCoroutine(SetWeaponInfo());
+			m_InfoRoutine = StartCoroutine(SetWeaponInfo());
 		}
 		else if (item_element.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 		{
-			StartCoroutine(SetClothingInfo());
+			m_InfoRoutine = StartCoroutine(SetClothingInfo());
 		}
 
 		if (item_element.isTrade != 1)
@@ -253,9 +259,8 @@ public class StStallItemBar : MonoBehaviour
 
 				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo));
 
-				// The lambda reads m_Item when each packet arrives, so if SetItemInfo switches
-				// this row to another item mid-wait, the old request's reply no longer matches and
-				// the wait goes on for the new number.
+				// The lambda reads m_Item when each packet arrives; SetItemInfo stops this wait
+				// and removes the handler before switching this row to another item.
 				PacketRecieveHandler weaponItemHandler = (PaketType, packet) =>
 				{
 					if (PaketType == PacketType.PACKET_TYPE_WEAPON_ITEM_INFO)
@@ -270,10 +275,11 @@ public class StStallItemBar : MonoBehaviour
 				};
 
 				NetManager.inst.packetRecieveEvent += weaponItemHandler;
+				m_InfoHandler = weaponItemHandler;
 
 				// Spins until the handler stores a reply whose unique number matches this row's
-				// item; if no matching packet ever arrives, the coroutine never ends and the
-				// handler stays subscribed.
+				// item; if no matching packet ever arrives, the handler stays subscribed until the
+				// row is reused or destroyed.
 				while ((object)wepPacket == null)
 				{
 					yield return null;
@@ -284,6 +290,7 @@ public class StStallItemBar : MonoBehaviour
 				m_WeaponDict.Add(m_Item.itemUniqueNo, wepPacket);
 
 				NetManager.inst.packetRecieveEvent -= weaponItemHandler;
+				m_InfoHandler = null;
 
 				SetWeaponUniqueInfo(wepPacket);
 			}
@@ -327,9 +334,10 @@ public class StStallItemBar : MonoBehaviour
 				};
 
 				NetManager.inst.packetRecieveEvent += handler;
+				m_InfoHandler = handler;
 
 				// Spins until a clothing reply for this row's unique number arrives; with no reply
-				// the coroutine keeps waiting and the handler is never removed.
+				// the handler stays until the row is reused or destroyed.
 				while ((object)clothPacket == null)
 				{
 					yield return null;
@@ -338,6 +346,7 @@ public class StStallItemBar : MonoBehaviour
 				m_ClothDict.Add(m_Item.itemUniqueNo, clothPacket);
 
 				NetManager.inst.packetRecieveEvent -= handler;
+				m_InfoHandler = null;
 
 				SetClothingUniqueInfo(clothPacket);
 			}
@@ -374,6 +383,25 @@ public class StStallItemBar : MonoBehaviour
 
 	private void OnEnable()
 	{
+	}
+
+	private void OnDestroy()
+	{
+		StopInfoFetch();
+	}
+
+	private void StopInfoFetch()
+	{
+		if (m_InfoRoutine != null)
+		{
+			StopCoroutine(m_InfoRoutine);
+			m_InfoRoutine = null;
+		}
+		if (m_InfoHandler != null)
+		{
+			NetManager.inst.packetRecieveEvent -= m_InfoHandler;
+			m_InfoHandler = null;
+		}
 	}
 
 	/// <summary>
@@ -463,8 +491,7 @@ public class StStallItemBar : MonoBehaviour
 
 		//名前設定
 		m_NameInput.text = m.m_TextDict[132];
-		// The count label is hidden here, and SetItemInfo only writes its text without turning it
-		// back on.
+		// The count label is hidden here, and SetItemInfo turns it back on.
 		CommonUtilBase.SetActiveRecursively(m_CountInput.gameObject, false);
 		m_EffectInputLabel.text = string.Empty;
 		// This writes into the stored Bag, so the change can be seen through Item and GetItem.
