@@ -109,8 +109,9 @@ public class StStallSellCancelWindow : UiPanelControl
         {
             // 閉じるボタン
             case "Button_Cancel":
-				// The panel is hidden before PushCancel runs; PushCancel still returns early
-				// without clearing when the panel is not yet initialized.
+				// Taps on Cancel before the description has loaded are ignored; otherwise the
+				// panel is hidden before PushCancel runs.
+				if (!isInitialized) break;
 				this.gameObject.SetActive(false);
 				PushCancel();
                 break;
@@ -142,7 +143,7 @@ public class StStallSellCancelWindow : UiPanelControl
     {
         // PushOK is started on StreetStallManager, not on this panel, so the withdrawal keeps
         // running after this panel is deactivated.
-        yield return StartCoroutine(ItemReturn(m_AucInfo));
+        yield return StreetStallManager.inst.StartCoroutine(ItemReturn(m_AucInfo));
     }
 
     /// <summary>
