@@ -304,7 +304,7 @@ public class StStallSellSelectWindow : UiPanelControl
 				}
 				m_ItemBarList[0].NoItemMode();
 
-				yield break;
+				continue;
 			}
 			else
 			{
@@ -314,6 +314,7 @@ public class StStallSellSelectWindow : UiPanelControl
 
 		m_ScrollBarPanel.ScrollReset();
 		m_FocusCom.SetParts(GetFocusObjList(), false);
+		yield break;
 	}
 
 	public IEnumerator Init()
