@@ -51,15 +51,15 @@ public class StandardBar : BarBase
     }
 
     /// <summary>
-    /// The collider keeps its current world-space depth, and the sprites keep their z scale, while
-    /// width and height change.
+    /// The collider keeps its current depth, and the sprites keep their z scale, while width and
+    /// height change.
     /// </summary>
     public override void SetSize( float width, float hight )
     {
         var collider = GetComponent<BoxCollider>();
         if( collider != null )
         {
-            collider.size = new Vector3( width, hight, collider.bounds.size.z );
+            collider.size = new Vector3( width, hight, collider.size.z );
         }
         if( m_Background != null )
         {
