@@ -47,7 +47,7 @@ public class StatusEffectIcon : MonoBehaviour
 
     /// <summary>
     /// Removes the icon once dispTime seconds have passed since SetDispTime or when the target
-    /// dies. isExist stops a second destroy within the same frame.
+    /// dies, destroying it once when both happen in the same frame.
     /// </summary>
     private void Update()
     {
@@ -58,7 +58,7 @@ public class StatusEffectIcon : MonoBehaviour
                 UnityEngine.Object.DestroyImmediate(base.gameObject, true);
                 this.isExist = false;
             }
-            if (this.target.isDead)
+            else if (this.target.isDead)
             {
                 UnityEngine.Object.DestroyImmediate(base.gameObject, true);
                 this.isExist = false;
