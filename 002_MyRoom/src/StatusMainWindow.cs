@@ -642,13 +642,12 @@ public class StatusMainWindow : UiPanelControl
 	}
 
 	/// <summary>
-	/// Off greys the "Off" child sprite, while On whitens the "On" child sprite, so the two methods
-	/// touch different sprites.
+	/// Off greys the "On" child sprite, while On whitens the same "On" child sprite.
 	/// </summary>
 	private void StatusUpButtonOff()
 	{
 		m_StatusUpButton.GetComponent<BoxCollider>().enabled = false;
-		GameObject gameObject = m_StatusUpButton.transform.Find("Off").gameObject;
+		GameObject gameObject = m_StatusUpButton.transform.Find("On").gameObject;
 		if (m_StatusUpButtonLabel != null)
 		{
 			m_StatusUpButtonLabel.color = Color.gray;
