@@ -156,8 +156,8 @@ public class StatusUpBar : UiPanelControl
                 // The float accumulator keeps fractional hold steps, and only whole points move
                 // between the pool and this row. At 30 per second and 60 fps each frame adds 0.5,
                 // so one point moves every second frame. Min keeps a step from taking more than
-                // the pool holds.
-                m_AddNowValue += Mathf.Min(StUpWindow.currentStatusPt, value);
+                // the pool holds or going past the cap.
+                m_AddNowValue += Mathf.Min(Mathf.Min(StUpWindow.currentStatusPt, StUpWindow.STATUS_CAP - m_AddNowValue), value);
                 StUpWindow.currentStatusPt -= (short)(m_AddNowValue - m_NowValue);
                 m_NowValue = (short)m_AddNowValue;
                 StUpWindow.UpdateStatusPt();
