@@ -179,8 +179,9 @@ public class StatusWindowManager : MonoBehaviour
             CloseAll();
         }
 
-        // Hides the main UI only when the window is shown. CloseAll sets it visible again.
-        if (isNoWindowMode == false)
+        // Hides the main UI only when the window is shown, not after CloseAll, which has set it
+        // visible again.
+        if (isNoWindowMode == false && (!TutorialFlowManager.instance || TutorialFlowManager.instance.IsViewStatusUp == false))
         {
             UIManager.MainUIVisible = false;
             // no tutorial manager outside the tutorial's fields
