@@ -60,8 +60,8 @@ public class SwitchActionFactory
 						if (element.angle != null)
 							result.transform.eulerAngles = new Vector3(0, element.angle.Value, 0);
 
-						// Only effects without a clear condition are registered; persistent or
-						// timed effects stay unregistered and cannot be cleared by id.
+						// Every effect is registered; persistent or timed effects are registered
+						// together with their settings so they can be cleared by id.
 						if (element.clear_condition <= 0)
 						{
 							// 挙動を決める為のスクリプトを追加する
@@ -78,6 +78,10 @@ public class SwitchActionFactory
 							if (element.clear_condition == 2)
 								result.gameObject.AddComponent<SwitchActionTimer>().SetRestTime(
 									new System.TimeSpan(0, 0, element.clear_value));
+							SwitchActionEffect action_effect = result.gameObject.AddComponent<SwitchActionEffect>();
+							// IDを記憶させて解除をやりやすくする
+							action_effect.id = element.id;
+							dst(action_effect);
 						}
 					}
 				}, element.action_value, effect_delay, 0f);
@@ -126,8 +130,8 @@ public class SwitchActionFactory
 
 				SoundManager.inst.AddSound((result) =>
 				{
-					// Looped sounds with a clear condition get no SwitchActionSE, so they are not
-					// registered.
+					// Sounds with a clear condition loop and are registered so they can be
+					// cleared by id.
 					if (element.clear_condition > 0)
 					{
 						// 解除条件があるならループするようにする
@@ -136,6 +140,10 @@ public class SwitchActionFactory
 						if (element.clear_condition == 2)
 							result.gameObject.AddComponent<SwitchActionTimer>().SetRestTime(
 								new System.TimeSpan(0, 0, element.clear_value));
+						SwitchActionSE action_se = result.gameObject.AddComponent<SwitchActionSE>();
+						// IDを記憶させて解除をやりやすくする
+						action_se.id = element.id;
+						dst(action_se);
 					}
 					else
 					{
