@@ -19,13 +19,13 @@ public class SwitchActionTimer : MonoBehaviour
 		// 終了時刻になったら
 		if(m_finish_time <= System.DateTime.Now)
 		{
-			// Runs every frame after the deadline until the object is gone, calling ClearAction
-			// again each time.
+			// Runs after the deadline; once ClearAction has been called, this timer removes itself.
 			ISwitchAction action = gameObject.GetComponent<ISwitchAction>();
 			if (action != null)
 			{
 				// 消しに行く
 				action.ClearAction();
+				Destroy(this);
 			}
 		}
 	}
