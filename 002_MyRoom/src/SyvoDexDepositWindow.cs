@@ -396,7 +396,7 @@ public class SyvoDexDepositWindow : UiPanelControl
 			num = m_SelectBagPegeNum % MAX_BAR_COUNT;
 
 			// 選択していたアイテムが無くなった場合、ページの最後のアイテムを選択
-			if( m_SelectList.Count - 1 < m_SelectBagPegeNum )
+			if( m_SelectList.Count - 1 < m_SelectBagPegeNum || m_SelectList.Count - 1 < page_top_index + num )
 			{
 				// Remainder 0 means the lost selection was at the top of a page, so the scroll
 				// jumps to the bottom, where the new last bar is.
@@ -765,7 +765,22 @@ public class SyvoDexDepositWindow : UiPanelControl
 				// The deposit runs as its own coroutine, so isTaskRun is released before it
 				// finishes. The list is re-read and the bars are redrawn only in its callback.
 				StartCoroutine( manager.ItemDepositTask( m_SelectBag.Value, () => {
-					m_SelectList = manager.GetItemBagInfos( m_NowDispKind );
+					if( m_useNewFilterSort && m_NowDispKind == SyvoDexUIManager.ItemKind.SORT_FILTER )
+					{
+						CreateFilterList();
+					}
+					else
+					{
+						m_SelectList = manager.GetItemBagInfos( m_NowDispKind );
+						SortFilterUtil.ExecSortItem( ref m_SelectList, m_NowSortKind );
+					}
+
+					m_BarPageCtrl.CalcMaxPage( m_SelectList.Count, MAX_BAR_COUNT );
+
+					if( m_BarPageCtrl.NowPage > m_BarPageCtrl.MaxPage )
+					{
+						m_BarPageCtrl.NowPage = m_BarPageCtrl.MaxPage;
+					}
 
 					UpdateBar();
 				} ) );
