@@ -443,9 +443,9 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 
 		focusCom.onSubmitKeyAction = delegate (GameObject obj)
 		{
-			// Submitting on this bar moves focus into the description panel, which is otherwise
+			// Submitting on a bar moves focus into the description panel, which is otherwise
 			// kept disabled.
-			if (obj != null && obj.name == "CreateSyvoDexBar_2(Clone)")
+			if (obj != null && obj.GetComponent<SyvoDexInfoBar>() != null)
 			{
 				detailFocusCom.enabled = true;
 				detailFocusCom.SelectReset();
@@ -587,8 +587,22 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 				// retrieve.
 				yield return StartCoroutine(manager.ItemRetrieveTask(_data.serialCode, () => {
 					selectList = manager.GetSyvoDexData();
+					barPageCtrl.CalcMaxPage(selectList.Count, MAX_BAR_COUNT);
+					if (barPageCtrl.NowPage > barPageCtrl.MaxPage)
+					{
+						barPageCtrl.NowPage = barPageCtrl.MaxPage;
+					}
 
+					if (selectBar != null)
+					{
+						selectBar.ChangeColor(false);
+					}
+					selectBar = null;
+					selectBag = null;
+
+					isTaskRun = false;
 					UpdateBar();
+					isTaskRun = true;
 				}));
 			}
 
