@@ -27,6 +27,13 @@ public class TargetCameraWork : MonoBehaviour
         player.attackCollisionManager.onHitEvent += onHitEvent;
     }
 
+    void OnDestroy()
+    {
+        if (player != null) {
+            player.attackCollisionManager.onHitEvent -= onHitEvent;
+        }
+    }
+
     void LateUpdate()
     {
         Vector2 analog;
