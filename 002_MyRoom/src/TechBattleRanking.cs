@@ -468,7 +468,10 @@ public class TechBattleRanking : UiPanelControl
 
 			// This is the last shown list slot; UpdateLinks uses it as the bar that focus returns
 			// to from the page controls.
-			m_ActiveMax = i;
+			if (index != 0)
+			{
+				m_ActiveMax = i;
+			}
 
 			// A party bar shows its first member's name and level.
 			bar.NameLabel.text = single != null ? single.Value.name : multi != null ? multi.Value.memberS[0].name : guild != null ? guild.Value.guild_name : string.Empty;
