@@ -96,7 +96,7 @@ public class TechBattleResultWindow : UiPanelControl
         if (m_TechBattleElement != null)
         {
             // 目標スコアの設定
-            var targetScoreMS = TechBattleManager.GetTargetScore(m_TechBattleElement.id) * 1000;
+            var targetScoreMS = TechBattleManager.GetTargetScore(m_TechBattleElement.id) * (IsRankingScoreAscendingOrder() ? 1000 : 1);
 
             m_TargetValueLabel.text = GetString_Score(targetScoreMS);
         }
