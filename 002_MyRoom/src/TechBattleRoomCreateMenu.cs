@@ -299,10 +299,12 @@ public class TechBattleRoomCreateMenu : UiPanelControl
             if (this.m_RankingMode == TechBattleRoomCreateMenu.RankingMode.Now)
             {
                 this.m_RankingMode = TechBattleRoomCreateMenu.RankingMode.Past;
+                yield return TechBattleManager.Inst.StartCoroutine(TechBattleManager.Inst.UpdatePastBestScoreInfo());
             }
             else
             {
                 this.m_RankingMode = TechBattleRoomCreateMenu.RankingMode.Now;
+                yield return TechBattleManager.Inst.StartCoroutine(TechBattleManager.Inst.UpdateBestScoreInfo());
             }
         }
         CommonUtilBase.DeleteConnectDialog();
