@@ -229,7 +229,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 		if ( type == TechnicalBattleElement.Type.Rush ) {
 			targetScoreTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_HIGH );
 			targetScoreLabel.text = StringTable.GetStringTable( StringTable.TableData.VERSUS ) + targetScoreLabel.text;
-			bestscoreTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_LOW ) + StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_BEST_SCORE );
+			bestscoreTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_HIGH ) + StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_BEST_SCORE );
 		} else {
 			targetScoreTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_LOW );
 			targetScoreLabel.text = StringTable.GetStringTable( StringTable.TableData.UNDER ) + targetScoreLabel.text;
