@@ -255,9 +255,9 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 	/// </summary>
 	void InitBarPageControl()
 	{
-		// Integer division plus one, so 0 to 9 players give 1 page and 10 players give 2 pages,
-		// the second of them empty.
-		barPageControl.MaxPage = (romDetailInfo.playerInfoS.Length / MAX_BAR + 1);
+		// Integer division of one less than the count, plus one, so 0 to 10 players give 1 page and
+		// 11 players give 2 pages.
+		barPageControl.MaxPage = ((romDetailInfo.playerInfoS.Length - 1) / MAX_BAR + 1);
 		barPageControl.NowPage = 1;
 	}
 
