@@ -335,8 +335,8 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
 			return;
 		}
 
-		//決定ボタンは非表示にしておく
-		m_OKButton.SetActive(false);
+		//決定ボタンを表示する
+		m_OKButton.SetActive(true);
 	}
 
 
