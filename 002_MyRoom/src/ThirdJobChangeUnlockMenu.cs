@@ -182,6 +182,10 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         {
             m_ConditionResultLabels[3].text = StringTable.GetStringTable((StringTable.TableData)5903);
         }
+        else
+        {
+            m_ConditionResultLabels[3].text = StringTable.GetStringTable((StringTable.TableData)5904);
+        }
         return isActive;
     }
 
