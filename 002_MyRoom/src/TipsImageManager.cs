@@ -97,12 +97,16 @@ public class TipsImageManager
 
 		if( string.IsNullOrEmpty( www.error ) == false )
 		{
+			www.Dispose();
+
 			dst.Invoke( null );
 
 			yield break;
 		}
 
 		texture = www.texture;
+
+		www.Dispose();
 
 		if( Directory.Exists( dirpath ) == false )
 		{
