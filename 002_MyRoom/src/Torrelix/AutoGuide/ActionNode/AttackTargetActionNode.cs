@@ -36,10 +36,10 @@ namespace Torrelix.AutoGuide.ActionNode
                 return;
             }
 
-            ConstElement melee_min  = GlobalResources.GLOBAL_RESOURCES.constData.Find("Max_Melee_Attack_Range");
-            ConstElement melee_max  = GlobalResources.GLOBAL_RESOURCES.constData.Find("Min_Melee_Attack_Range");
-            ConstElement ranged_min = GlobalResources.GLOBAL_RESOURCES.constData.Find("Max_Ranged_Attack_Range");
-            ConstElement ranged_max = GlobalResources.GLOBAL_RESOURCES.constData.Find("Min_Ranged_Attack_Range");
+            ConstElement melee_min  = GlobalResources.GLOBAL_RESOURCES.constData.Find("Min_Melee_Attack_Range");
+            ConstElement melee_max  = GlobalResources.GLOBAL_RESOURCES.constData.Find("Max_Melee_Attack_Range");
+            ConstElement ranged_min = GlobalResources.GLOBAL_RESOURCES.constData.Find("Min_Ranged_Attack_Range");
+            ConstElement ranged_max = GlobalResources.GLOBAL_RESOURCES.constData.Find("Max_Ranged_Attack_Range");
             ConstElement consume_interval = GlobalResources.GLOBAL_RESOURCES.constData.Find("Consume_Skill_Interval");
 
             if (melee_min  != null) CONST_MELEE_TYPE_MIN_DISTANCE  = float.Parse(melee_min.value[0]);
