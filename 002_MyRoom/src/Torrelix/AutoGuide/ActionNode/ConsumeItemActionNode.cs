@@ -40,6 +40,7 @@ namespace Torrelix.AutoGuide.ActionNode
             // Walks the shortcut buttons in index order and acts on at most one item button per
             // call.
             int shortcutCount = AutoGuideStatus.Current.Owner.ShortcutButtonCount;
+            bool matchedUnusable = false;
             for (int shortcutIndex = 0; shortcutIndex < shortcutCount; ++shortcutIndex)
             {
                 SkillTouchButtonController button = AutoGuideStatus.Current.Owner.GetShortcutButton(shortcutIndex);
@@ -71,11 +72,12 @@ namespace Torrelix.AutoGuide.ActionNode
                     continue;
                 }
 
-                // When the recovery item is not usable at the current HP and SP state, this still
-                // returns true, counting the work as done without queueing any use.
+                // When the recovery item is not usable at the current HP and SP state, later buttons
+                // are still checked; if none is usable, the work is counted as done without queueing any use.
                 if (!ItemUtil.UseCheckRecoveryItem(button.itemElement, PlayerController.inst.isHPMax, PlayerController.inst.isSPMax))
                 {
-                    return true;
+                    matchedUnusable = true;
+                    continue;
                 }
 
                 // ボタンを押下
@@ -86,7 +88,7 @@ namespace Torrelix.AutoGuide.ActionNode
 
                 return true;
             }
-            return false;
+            return matchedUnusable;
         }
 
         /// <summary>
