@@ -68,9 +68,9 @@ namespace Torrelix.AutoGuide.ActionNode
             this.refreshDelay -= Time.deltaTime;
             if(this.refreshDelay > 0.0f)
                 return;
-            // refreshTimeouCount starts at 3 in OnStart and only ever increases here, so the
+            // refreshTimeouCount starts at 3 in OnStart and decreases here, so the
             // checks below depend on that starting value.
-            this.refreshTimeouCount++;
+            this.refreshTimeouCount--;
             if(this.refreshTimeouCount >= 0.0f)
             {
                 this.CheckSpecialDefeatQuest();
@@ -132,7 +132,7 @@ namespace Torrelix.AutoGuide.ActionNode
                 }
             }
             // クエスト受注したので次に移る
-            if(this.lastGuidelineId != this.targetGuideLineManager.ProcessingGuideLine.guideID)
+            if(this.targetGuideLineManager.ProcessingGuideLine != null && this.lastGuidelineId != this.targetGuideLineManager.ProcessingGuideLine.guideID)
             {
                 // The destination is set to the current field before the preset is built.
                 GlobalParameter.Set(ParameterType.DestinationFieldNo, (object) SceneManager.currentField.field_no);
@@ -151,7 +151,7 @@ namespace Torrelix.AutoGuide.ActionNode
             if(this.NextNode!=null)
             {
                 // The switch message appears only when a next node exists. isSwitchQuest is
-                // cleared in OnStart and is not set anywhere in this class.
+                // cleared in OnStart and set when CheckSpecialDefeatQuest switches the quest.
                 if(this.isSwitchQuest)
                 {
                     UGUI.InformTextWindow.ShowText(StringTable.GetStringTable(StringTable.TableData.AUTOGUIDE_QUEST_SWITCH), false);
@@ -207,6 +207,7 @@ namespace Torrelix.AutoGuide.ActionNode
                 {
                     SceneManager.questProgressManager.SuspendQuest(-1);
                     SceneManager.questProgressManager.SetQuestData(questElement, questAcceptInfo, (InventoryListResponsePacket.Bag[])null, (EquipListResponsePacket)null, (int[])null);
+                    this.isSwitchQuest = true;
                     break;
                 }
             }
