@@ -56,6 +56,7 @@ namespace Torrelix.AutoGuide.ActionNode
         public virtual void OnStart()
         {
             IsFinish = false;
+            conditionResult = false;
 
             switch (DialogType)
             {
