@@ -52,6 +52,7 @@ namespace Torrelix.AutoGuide.ActionNode
         public void OnStart()
         {
             IsFinish = false;
+            findTimeout = 3f;
             // Found objects are kept by index, and nextTargetIndex stays as it was from any
             // earlier run.
             targetGameObjectList = new GameObject[TargetDialogList.Length];
