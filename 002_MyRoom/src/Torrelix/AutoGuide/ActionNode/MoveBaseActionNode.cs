@@ -25,6 +25,10 @@ namespace Torrelix.AutoGuide.ActionNode
 
     private int currentPathCount;
 
+    // The corner steered at; kept until the next path search, so a corner already reached is not
+    // steered back to.
+    private int currentPathIndex = 1;
+
     private float inputDelay;
 
     private float refindPathDelay;
@@ -330,7 +334,7 @@ namespace Torrelix.AutoGuide.ActionNode
           isPassThrough = true;
           passThroughCount = 0;
 
-          var passThroughDirection = (UnityEngine.Vector2)(destinationPos - currentPos);
+          var passThroughDirection = destinationPos - currentPos;
           passThroughDirection.y = 0f;
           passThroughVector = passThroughDirection.normalized;
 
@@ -388,33 +392,34 @@ namespace Torrelix.AutoGuide.ActionNode
 
         // The corner buffer holds four points, so a longer path is cut to its first four corners.
         currentPathCount = currentNavPath.GetCornersNonAlloc(currentPaths);
+        currentPathIndex = 1;
       }
       else
       {
         refindPathDelay -= UnityEngine.Time.deltaTime;
       }
 
-      // With two or fewer corners, or when the path was not recalculated this frame, the target
-      // itself is used as the far point.
+      // With two or fewer corners, the target itself is used as the far point.
       if (currentPathCount <= 2)
       {
         currentPaths[0] = currentPos;
         currentPaths[1] = destinationPos;
+        currentPathCount = 2;
       }
       else
       {
         currentPaths[0] = currentPos;
-        // Only the last corner of the mesh path is kept, so the steering aims straight at the
-        // path's end rather than at intermediate corners.
-        currentPaths[1] = currentPaths[currentPathCount - 1];
+        // The corners of the mesh path are kept, so the steering follows intermediate corners
+        // rather than aiming straight at the path's end.
       }
 
-      // From here on only two points are used: the current position and one steering point.
-      currentPathCount = 2;
+      // The first corner at least 1 unit away on x, z, from the one steered at last, is used as
+      // the steering point.
       Vector3 destinationVector = UnityEngine.Vector3.zero;
       Vector3 mergedVector = UnityEngine.Vector3.zero;
-      for (int i = 1; i < currentPathCount; i++)
+      for (int i = currentPathIndex; i < currentPathCount; i++)
       {
+        currentPathIndex = i;
         destinationVector = currentPaths[i];
         mergedVector = destinationVector - currentPos;
         mergedVector.y = 0f;
