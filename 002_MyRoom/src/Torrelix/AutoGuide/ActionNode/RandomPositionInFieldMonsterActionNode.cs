@@ -38,8 +38,8 @@ namespace Torrelix.AutoGuide.ActionNode
 		
 		public void OnStart ()
 		{
-			// targetRandomPosition is never reset, so a failed search still delivers the previous
-			// run's position.
+			// targetRandomPosition is reset, so a failed search delivers nothing.
+			targetRandomPosition = null;
 			IsFinish = false;
 		}
 
