@@ -17,7 +17,7 @@ namespace Torrelix.AutoGuide
         private static readonly byte[] ENCRYPT_VECTOR = ENCRYPT_KEY;
 
         public static Regex GLOBAL_PARAMETER_PATTERN = new Regex(@"\[ap:.*]");
-        public static Regex GLOBAL_PARAMETER_PATTERN_GREP = new Regex(@"(?<=\[ap:)\S+(?=])");
+        public static Regex GLOBAL_PARAMETER_PATTERN_GREP = new Regex(@"(?<=\[ap:)\S+?(?=])");
         public static string GLOBAL_PARAMETER_FORMAT = @"[ap:{0}]";
 
         public struct ActionNodeSet
