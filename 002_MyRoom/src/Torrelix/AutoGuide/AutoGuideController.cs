@@ -237,7 +237,7 @@ namespace Torrelix.AutoGuide
 		{
 			// A new main chain replaces any running one. All old statuses are stopped before the
 			// list is rebuilt.
-			if (IsRunning)
+			if (actionNodeList.Count > 0)
             {
 				ResetActionNode();
             }
