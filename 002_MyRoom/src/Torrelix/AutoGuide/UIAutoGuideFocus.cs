@@ -42,6 +42,7 @@ namespace Torrelix.AutoGuide
             // Resets per-use state so a reused panel does not keep flags or time from before;
             // Duration is not reset here.
             DestroyWhenHidden = false;
+            shownOnce = false;
             
             transform.localRotation = Quaternion.identity;
             
