@@ -128,9 +128,9 @@ namespace Torrelix.AutoGuide
 				//対象が移動していない間は位置を更新しない。
 				if (prevPosition == focusTargetTransform.position)
 				{
-					// This return also skips SetActive(true), so the icon only reappears after the
-					// target moves. A target that is hidden and shown again at the same spot
-					// leaves the icon hidden.
+					// The icon is still activated here, so a target that is hidden and shown again
+					// at the same spot shows the icon again.
+					focusIcon.gameObject.SetActive(true);
 					return;
 				}
 				prevPosition = focusTargetTransform.position;
