@@ -12,7 +12,7 @@ namespace Torrelix {
         /// Seconds are since the Unix epoch in UTC and are shown in the device's local time zone.
         /// </summary>
         public static string DateTextFromSeconds(long seconds) {
-            return DateTextFromSeconds(seconds, "M月d日 h:mm");
+            return DateTextFromSeconds(seconds, "M月d日 H:mm");
         }
 
         public static string DateTextFromSeconds(long seconds, string format) {
