@@ -47,7 +47,7 @@ namespace Torrelix {
                         // 引き継ぎ中にネットワークエラーが起きた場合など、引き継ぎ終了時にキャッシュを削除しないとエラーが起きてしまう。
                         PaidShopUtil.DeleteCache();
                         // アプリケーションを終了します。
-                        DialogUtil.ApplicationCloseDialog();
+                        yield return DialogUtil.ApplicationCloseDialog();
                     }
 
                     dest( false );
