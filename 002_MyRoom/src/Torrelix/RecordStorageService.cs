@@ -30,7 +30,7 @@ namespace Torrelix
                 /// </summary>
                 public override void DeleteAll() => PlayerPrefs.DeleteAll();
 
-                public override void Delete(string key) => PlayerPrefs.DeleteKey(key);
+                public override void Delete(string key) => PlayerPrefs.DeleteKey(ToFullKey(key));
 
                 public override void Save() => PlayerPrefs.Save();
 
@@ -165,17 +165,17 @@ namespace Torrelix
             /// Enums are stored as their int value; the stored value is used only when HasKey finds
             /// the key, otherwise defaultValue is converted to T.
             /// </summary>
-            public virtual T Get<T>(string key, Enum defaultValue) => (T)Enum.ToObject(typeof(T), HasKey(key) ? Get(key, Convert.ToInt32(defaultValue)) : Convert.ToInt32(defaultValue));
+            public virtual T Get<T>(string key, Enum defaultValue) => (T)Enum.ToObject(typeof(T), HasKey(ToFullKey(key)) ? Get(key, Convert.ToInt32(defaultValue)) : Convert.ToInt32(defaultValue));
             public virtual void Set(string key, Enum value) => Set(key, Convert.ToInt32(value));
 
             /// <summary>
             /// The deserializer runs only when the key exists, so it never has to handle a missing
             /// entry.
             /// </summary>
-            public virtual T Get<T>(string key, Func<string, T> deserializer, T defaultValue) => HasKey(key) ? deserializer(Get(key, string.Empty)) : defaultValue;
+            public virtual T Get<T>(string key, Func<string, T> deserializer, T defaultValue) => HasKey(ToFullKey(key)) ? deserializer(Get(key, string.Empty)) : defaultValue;
             public virtual void Set<T>(string key, T value, Func<T, string> serializer) => Set(key, serializer(value));
 
-            public virtual T Get<T>(string key, Func<int, T> deserializer, T defaultValue) => HasKey(key) ? deserializer(Get(key, 0)) : defaultValue;
+            public virtual T Get<T>(string key, Func<int, T> deserializer, T defaultValue) => HasKey(ToFullKey(key)) ? deserializer(Get(key, 0)) : defaultValue;
             public virtual void Set<T>(string key, T value, Func<T, int> serializer) => Set(key, serializer(value));
 
             protected virtual RecordBlock GetRecordBlock(string key) => new RecordBlock(ToFullKey(key));
