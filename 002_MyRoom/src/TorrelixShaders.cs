@@ -85,6 +85,7 @@ public class TorrelixShaders
         }
         else
         {
+            Reset();
             shaderDictionary.Clear();
         }
         if (previewShaderDictionary == null)
@@ -121,7 +122,7 @@ public class TorrelixShaders
 
         // The three entries below register load closures instead of loading now; GetShaderFromDic
         // runs one when its key is requested, and the null check inside makes repeat requests
-        // cheap. Each adds the shader under its own .name, which need not equal the closure key,
+        // cheap. Most add the shader under its own .name, which need not equal the closure key,
         // so a lookup by the key finds it only if the two match.
         loadActionDictionary.Add("Standard", () =>
         {
@@ -153,14 +154,14 @@ public class TorrelixShaders
             if (!hqNpcSkinShader)
             {
                 hqNpcSkinShader = Shader.Find("Hashelexa/HQShader/NPCSkin");
-                shaderDictionary.Add(hqNpcSkinShader.name, hqNpcSkinShader);
+                shaderDictionary.Add("StandardNPCSkin", hqNpcSkinShader);
             }
         });
         unloadActionList.Add(() =>
         {
             if (hqNpcSkinShader)
             {
-                shaderDictionary.Remove(hqNpcSkinShader.name);
+                shaderDictionary.Remove("StandardNPCSkin");
                 Resources.UnloadAsset(hqNpcSkinShader);
                 hqNpcSkinShader = null;
             }
