@@ -437,6 +437,10 @@ public class TotalPointRankingEventDebug : MonoBehaviour
                 CommonUtilBase.DeleteConnectDialog();
                 CommonApi.PvpEnterMap(room_uid);
             }
+            else
+            {
+                CommonUtilBase.DeleteConnectDialog();
+            }
         }
     }
 
@@ -495,20 +499,14 @@ public class TotalPointRankingEventDebug : MonoBehaviour
             {
                 text += dataS[i].ToString() + "\n";
 
-                // The accumulated text is cleared after every 10 entries. For example, entries 10,
-                // 20 and so on end a chunk.
+                // The accumulated text is sent and cleared after every 10 entries. For example,
+                // entries 10, 20 and so on end a chunk. A chunk ending at the last entry is marked
+                // "(end)" and sets isSent, so the message below is skipped.
                 if (0 == (i + 1) % DELIMITER)
                 {
+                    isSent = (i == dataS.Length - 1);
+                    Chat.AddMessage("TotalPointRankingEvent", text + (isSent ? "(end)" : "..."), ChatType.ANNOUNCE);
                     text = string.Empty;
-                }
-
-                // A message is sent only at the first entry: the title, the first entry, then
-                // "...". This sets isSent, so the "(end)" message below is skipped for any
-                // non-empty array.
-                if (i < 1)
-                {
-                    isSent = true;
-                    Chat.AddMessage("TotalPointRankingEvent", text + "...", ChatType.ANNOUNCE);
                 }
             }
 
