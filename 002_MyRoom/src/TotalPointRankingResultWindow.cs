@@ -104,13 +104,12 @@ public class TotalPointRankingResultWindow : UiPanelControl
             }
 
             m_getRewardLabel.enabled = true;
-            // When shop coin is above zero, the coin text replaces the item list built above
-            // instead of adding to it.
+            // When shop coin is above zero, the coin text is appended after the item list built above.
             if (result.info.pointRewardShopCoin > 0)
             {
                 string string_stamina = string.Format("{0}{1}", result.info.pointRewardShopCoin.ToString(), StringTable.GetStringTable(StringTable.TableData.Stamina));
 
-                message = string_stamina;
+                message = string.Format("{0}{1}", message, string_stamina);
             }
             m_getRewardLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.ResultReward), pointReward.ToString(), message);
         }
