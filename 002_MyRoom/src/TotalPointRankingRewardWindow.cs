@@ -101,7 +101,7 @@ public class TotalPointRankingRewardWindow : UiPanelControl
         {
             if (!m_scrolled)
             {
-                int ID = GetIsGetID();
+                int ID = m_barList != null ? GetIsGetID() : -1;
 
                 if (ID != -1)
                 {
