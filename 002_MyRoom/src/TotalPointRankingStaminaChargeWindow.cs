@@ -34,6 +34,7 @@ public class TotalPointRankingStaminaChargeWindow : UiPanelControl
     {
         base.Awake();
         SetText();
+        SetFocus();
     }
 
     private void SetText()
