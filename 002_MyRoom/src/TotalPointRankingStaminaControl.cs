@@ -236,9 +236,9 @@ public class TotalPointRankingStaminaControl : MonoBehaviour
 		// 選択したアイテムをセット.
 		window.SetItem(isSelect ? selectItem : null);
 
-		// This takes the item even when the result is false, while the window shows null then, so
-		// Charge may still use an item the window is not showing.
-		selectedItem = selectItem;
+		// The item is taken only when the result is true, matching what the window shows, so
+		// Charge uses only an item the window is showing.
+		selectedItem = isSelect ? selectItem : null;
 
 		window.gameObject.SetActive(true);
 
