@@ -143,8 +143,8 @@ public class TouchButton : MonoBehaviour {
 			isReleased = true;
 			// For a key-up or a vanished finger, releasedFingerId is -1, so ownership is cleared
 			// to -1.
-			touchFingerId = releasedFingerId;
 			TouchManager.RemoveUsedFingerId(touchFingerId);
+			touchFingerId = releasedFingerId;
 			isActive = true;
 		}
 		
@@ -243,7 +243,7 @@ void OnGUI()
                     // The fill grows upward from the bottom, using the lower fraction of the
                     // texture; e.g. 40% charge on a 100-pixel button draws 40 pixels starting 60
                     // down.
-                    inner = new Rect(0, upheight, 1, tickChargeTime);
+                    inner = new Rect(0, 0, 1, tickChargeTime);
                     outer = new Rect(scRect.x, scRect.y + upheight, scRect.width ,cheight);
 
                     Graphics.DrawTexture(outer, chargeTexture, inner, 0, 0, 0, 0, col_def);
@@ -255,7 +255,7 @@ void OnGUI()
                     int cheight= (int) (scRect.height*tickCoolTime);
                     int upheight = (int) scRect.height - cheight;
 
-                    inner = new Rect(0 , upheight, 1, tickCoolTime);
+                    inner = new Rect(0 , 0, 1, tickCoolTime);
                     outer = new Rect(scRect.x, scRect.y + upheight, scRect.width, cheight);
 
                     Graphics.DrawTexture(outer, coolTexture, inner, 0, 0, 0, 0, col_def);
