@@ -9,7 +9,7 @@ public class TouchManager : MonoBehaviour
     public const string PrefabName = "TouchManager";
 
     static private int[] fingerIds;
-    public Vector3? oldMousePos = Vector3.zero;
+    public Vector3? oldMousePos = null;
     public Vector3 deltaMousePos = Vector3.zero;
 
     void Awake()
