@@ -140,6 +140,11 @@ public class TradeItemDetailWindow : UiPanelControl {
 	private Action<GameConstants.WindowResult> result = null;
 
 	/**
+	 *	詳細情報受信ハンドラ
+	 */
+	private PacketRecieveHandler m_PacketHandler = null;
+
+	/**
 	 *	表示モード
 	 */
 	private Mode dispMode;
@@ -239,6 +244,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 			}
 		};
 		NetManager.inst.packetRecieveEvent += handler;
+		m_PacketHandler = handler;
 
 		// This waits with no timeout: if no weapon info packet with a matching unique number
 		// arrives, the coroutine never resumes and the connect dialog stays up.
@@ -324,6 +330,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 			if( name == "BackPanel" ) {
 				// The callback runs before the window is destroyed; result must be non-null, which
 				// Create ensures.
+				NetManager.inst.packetRecieveEvent -= m_PacketHandler;
 				this.result(GameConstants.WindowResult.Close);
 				Destroy(this.gameObject);
 			}
@@ -344,6 +351,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 		if(OverlayUiPanelControl.isExist) {
 			return;
 		}
+		NetManager.inst.packetRecieveEvent -= m_PacketHandler;
 		result(GameConstants.WindowResult.Close);
 		Destroy(this.gameObject);
 	}
