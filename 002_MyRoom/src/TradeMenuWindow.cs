@@ -286,8 +286,8 @@ public class TradeMenuWindow : UiPanelControl
 
     protected virtual IEnumerator OnClickTask(GameObject component)
     {
-        // This flag stays set until the end of the task, so every branch that leaves early also
-        // leaves the window locked against further clicks.
+        // This flag stays set until the task finishes, and a branch that leaves early clears it
+        // before leaving.
         m_isPushButton = true;
         string componentname = component.name;
 
@@ -339,12 +339,13 @@ public class TradeMenuWindow : UiPanelControl
         else if (componentname == "BackButton")
         {
             // Closing is refused while the send view holds trade content; the lock flag is then
-            // left set, so later clicks are ignored.
+            // cleared, so later clicks are still handled.
             if (!SendState.isTradeContent)
             {
                 m_close = true;
                 Destroy(this.gameObject);
             }
+            m_isPushButton = false;
             yield break;
         }
 
