@@ -179,6 +179,7 @@ public class TradePartnerContentWindow : UiPanelControl
                 {
                     gameObject.SetActive(true);
                     partnerObj.SetActive(true);
+                    StartCoroutine(this.InfoUpdate());
                 }
                 , (InventoryListResponsePacket.Bag)bag);
         }
