@@ -104,10 +104,11 @@ public class TradeReadinessWindow : UiPanelControl
 			bag.locked = false;
 
 
-			// For weapons the unique number is not stored in the bag; only the weapon type from
-			// the lookup is kept. A missing item definition counts as a non-weapon.
+			// For weapons the unique number is stored in the bag together with the weapon type
+			// from the lookup. A missing item definition counts as a non-weapon.
 			if (itemElement?.isWeapon ?? false)
 			{
+				bag.itemUniqueNo = itemS[i].item_uid;
 				// The callback writes into the local struct bag. This works because the lambda
 				// captures the variable, and SetBag runs only after the yield returns.
 				yield return CommonUtil.GetWeaponUniqueInfoInAuction(itemS[i].item_uid, 0, (uid, res) => bag.uneven_reduce = res.weapon_type);
