@@ -154,10 +154,10 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                 Owner = info.owner_player_no;
             } else if(RequestTradeInfos.ContainsKey(info.request_display_no) && RequestTradeInfos.ContainsKey(info.display_no) == false) {
                 // The owner is read from the Reply record only when the request number is known
-                // and the record's own number is not; in every other case the lookup is by
-                // display_no, which throws if that key is absent.
+                // and the record's own number is not; otherwise it is read by display_no when
+                // that key is present, and stays 0 when neither key is known.
                 Owner = RequestTradeInfos[info.request_display_no].owner_player_no;
-            } else {
+            } else if(RequestTradeInfos.ContainsKey(info.display_no)) {
                 Owner = RequestTradeInfos[info.display_no].owner_player_no;
             }
 
@@ -405,9 +405,8 @@ public class TradeReceiveStateWindow : MonoBehaviour {
             }
             case ReceiveState.Complete: {
                 TradeListResponse.TradeDisplayInfo completeInfo = tradeInfo;
-                // This indexer throws if the exchange record was never loaded, because the key is
-                // not checked before the lookup.
-                TradeListResponse.TradeDisplayInfo exchangeInfo = RequestTradeInfos[tradeInfo.exchange_display_no];
+                // If the exchange record was never loaded, the offer itself stands in for it.
+                TradeListResponse.TradeDisplayInfo exchangeInfo = RequestTradeInfos.ContainsKey(tradeInfo.exchange_display_no) ? RequestTradeInfos[tradeInfo.exchange_display_no] : tradeInfo;
 
                 // When the other player owns the exchange record, its contents are what this
                 // player receives; when this player owns it, the Reply record under display_no is
