@@ -95,6 +95,7 @@ public class TransporterNpcMenu : UiPanelControl, IAutoGuideFocusable
 
         if (m_helpBookElement == null)
         {
+            m_helpBookButton.SetActive(false);
             return;
         }
     }
