@@ -905,6 +905,7 @@ def system_dat():
 		(15, "attack_msg1", "Press the attack button to strike the monster in front of you."),
 		(16, "shortcut_msg1", "Put skills and items on the shortcut bar."),
 		(17, "shortcut_msg2", "Press them to use them."),
+		(18, "tutorial_try_2", "Then try it yourself: you will be taken to the lobby to practise moving."),
 		(12, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
 		(2, "FIELD_IN_2_002", "Talk to me again when you are ready to fight."),
 		(3, "FIELD_IN_3_001", "That is all I can teach you. Go on to the town."),

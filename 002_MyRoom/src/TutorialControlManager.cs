@@ -111,7 +111,7 @@ public class TutorialControlManager : MonoBehaviour {
 
                 // 操作メッセージを手前に表示
                 message_window = TutorialPagedMessageWindow.Create();
-                message_window.SetMessage( "tutorial_try_2" );
+                message_window.SetMessage( GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find( "tutorial_try_2" ).text );
                 // Places the message 10 units in front of this manager on z so it draws above the
                 // other windows.
                 message_window.transform.localPosition = new Vector3( message_window.transform.localPosition.x , message_window.transform.localPosition.y , gameObject.transform.localPosition.z - 10 );
