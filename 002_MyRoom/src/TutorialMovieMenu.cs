@@ -53,6 +53,11 @@ public class TutorialMovieMenu : UiPanelControl
     private bool m_isClick = false;
 
     /// <summary>
+    /// Set while an outside app plays a movie with the session timeout extended.
+    /// </summary>
+    private bool m_isAppPlaying = false;
+
+    /// <summary>
     /// PlayStyle values outside this enum fall through to Local in PlayMovie.
     /// </summary>
     public enum MovieStyle
@@ -166,6 +171,13 @@ public class TutorialMovieMenu : UiPanelControl
 
         for (int i = 0; i < MAX_BAR_COUNT; i++)
         {
+            // Entries at or past the element count keep their bar but hide it.
+            if ((i + barNo) >= m_MaxElement)
+            {
+                m_barList[i].bar.gameObject.SetActive(false);
+                continue;
+            }
+
             // A null element stops the loop and leaves the remaining bars as they were.
             TutorialMovieElement element = data.find(m_DataList[i + barNo]);
             if (element == null)
@@ -177,13 +189,6 @@ public class TutorialMovieMenu : UiPanelControl
             bar.bar.CategoryNo = element.Id;
             bar.bar.CategoryName = element.Name;
             bar.bar.UILableColor = Color.white;
-
-            // Entries at or past the element count keep their bar but hide it.
-            if ((i + barNo) >= m_MaxElement)
-            {
-                m_barList[i].bar.gameObject.SetActive(false);
-                continue;
-            }
 
             m_barList[i].bar.gameObject.SetActive(true);
         }
@@ -349,8 +354,36 @@ public class TutorialMovieMenu : UiPanelControl
         // Webで再生
         WebViewShopWindow.MovieWeb(data.Path);
 
-        // タイムアウト時間を戻す
-        CommonApi.SetServerSessionTimeOut(0);
+        // The outside app plays while the game is in the background, so the timeout goes back
+        // when the game resumes, or else when the menu closes.
+        m_isAppPlaying = true;
+    }
+
+    private void OnApplicationPause(bool pause)
+    {
+        if (pause == false)
+        {
+            RestoreAppTimeOut();
+        }
+    }
+
+    private void OnDestroy()
+    {
+        RestoreAppTimeOut();
+    }
+
+    /// <summary>
+    /// Gives back, once, the timeout that PlayApp extended.
+    /// </summary>
+    private void RestoreAppTimeOut()
+    {
+        if (m_isAppPlaying)
+        {
+            m_isAppPlaying = false;
+
+            // タイムアウト時間を戻す
+            CommonApi.SetServerSessionTimeOut(0);
+        }
     }
 
     /// <summary>
@@ -408,7 +441,7 @@ public class TutorialMovieMenu : UiPanelControl
                 {
                     CommonUtilBase.StartCoroutine(WWWUtil.LoadWWWInterruption((bool complete) =>
                     {
-                        loadFlag = complete;
+                        loadFlag = false;
                     }, url, fileName, true, 0));
                 }
                 else
@@ -435,7 +468,7 @@ public class TutorialMovieMenu : UiPanelControl
         }
 
         // Waits for the full screen player to finish before restoring the timeout and the menu.
-        yield return Handheld.PlayFullScreenMovie(url, Color.black, controlMode);
+        yield return Handheld.PlayFullScreenMovie("file://" + fileName, Color.black, controlMode);
 
         // タイムアウト時間を戻す
         CommonApi.SetServerSessionTimeOut(0);
