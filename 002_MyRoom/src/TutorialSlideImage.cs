@@ -86,6 +86,7 @@ public class TutorialSlideImage : MonoBehaviour {
 		// Checked in the same step so the objects are destroyed as soon as DELETE is set.
 		if(m_State == SLIDE_STATE.DELETE) {
 			Destroy(m_Image);
+			Destroy(m_Atlas.spriteMaterial);
 			Destroy(m_AtlasObj);
 			Destroy(gameObject);
 		}
@@ -100,9 +101,11 @@ public class TutorialSlideImage : MonoBehaviour {
 	public IEnumerator SetPath(string path) {
 		WWW www = CommonApi.LoadWWWResource(path);
 		yield return www;
-		// A null result skips SetTexture, leaving the state at PRE so nothing moves.
-		if(www != null) {
+		// A load error slides nothing in and closes the slide, so the window waiting on it goes on.
+		if(string.IsNullOrEmpty(www.error)) {
 			SetTexture(www.texture);
+		} else {
+			Destroy(gameObject);
 		}
 		yield break;
 	}
@@ -158,10 +161,11 @@ public class TutorialSlideImage : MonoBehaviour {
 		atlas.spriteMaterial = material;
 		atlas.coordinates = UIAtlas.Coordinates.TexCoords;
 		atlas.spriteList = spriteList;
+		m_Atlas = atlas;
 		
 		// uisprite のほうにも適用
 		uisprite.atlas = atlas;
-		uisprite.spriteName = "clipping_UIMask";
+		uisprite.spriteName = "test_sprite";
 
         // Sizes the tap collider to the full UI root so a tap anywhere fires OnClick.
         gameObject.GetComponent<BoxCollider>().size = new Vector3(GameSystemBase.UIRootWidth, GameSystemBase.UIRootHeight, 1.0f);
