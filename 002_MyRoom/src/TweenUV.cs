@@ -35,9 +35,8 @@ public class TweenUV : MonoBehaviour
                 // Time starts at zero and grows by the frame delta, so the curve is sampled in
                 // seconds since start or last wrap.
                 float f = animationCurve.Evaluate(deltaTime);
-                // Only the to vector is scaled; from is never read, so the offset runs from zero
-                // toward to.
-                Vector2 offset = to * f;
+                // The offset runs from the from vector toward the to vector.
+                Vector2 offset = from + (to - from) * f;
                 targetMat.mainTextureOffset = offset;
             }
 
