@@ -59,12 +59,10 @@ namespace UGUI
             {
                 m_ParamText.text = value;
 
-                // Trailing line breaks are stripped one character at a time so the text does not
-                // end in a blank line. Removing only the last character means a CRLF newline is
-                // never matched as a whole, so with a two-character Environment.NewLine the loop
-                // stops after one pass.
+                // Trailing line breaks are stripped one whole newline at a time so the text does not
+                // end in a blank line.
                 while(m_ParamText.text.EndsWith(Environment.NewLine)){
-                    m_ParamText.text = m_ParamText.text.Remove(m_ParamText.text.Length - 1);
+                    m_ParamText.text = m_ParamText.text.Remove(m_ParamText.text.Length - Environment.NewLine.Length);
                 }//end loop
 
                    
