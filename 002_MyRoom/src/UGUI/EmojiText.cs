@@ -26,7 +26,7 @@ namespace UGUI
         private static readonly Regex richStyleMatcher = new Regex(@"<i>|</i>|<b>|</b>");
 
         //Regex matches unicode escape chars e.g. /uE56F
-        private static readonly Regex unicodeEscapeMatcher = new Regex(@"/u[0-9A-Fa-f]{4}");
+        private static readonly Regex unicodeEscapeMatcher = new Regex(@"/u([0-9A-Fa-f]{4})");
 
         /// <summary>
         /// emoji font
