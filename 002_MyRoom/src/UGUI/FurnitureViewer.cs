@@ -167,7 +167,8 @@ namespace UGUI
 
 		protected virtual void ResetModelTransform()
 		{
-			// This needs a loaded model. It assumes PreviewStart has already delivered one.
+			// This needs a loaded model. It does nothing until PreviewStart has delivered one.
+			if (PreviewModelObj == null) return;
 			PreviewModelObj.transform.localPosition = modelInitialInfo.position;
 			PreviewModelObj.transform.eulerAngles = modelInitialInfo.eulerAngle;
 			PreviewModelObj.transform.localScale = modelInitialInfo.scale;
