@@ -156,9 +156,8 @@ namespace UGUI
                 this.slashText.enabled = enabled;
             }
 
-            // rankRoot is used here before the null check below, so a missing root fails on this
-            // line.
-            Transform transform = rankRoot.transform.Find("arosal_rank_anchor");
+            // A missing root leaves the awakening icon unset.
+            Transform transform = rankRoot != null ? rankRoot.transform.Find("arosal_rank_anchor") : null;
             this.arosalIcon = transform != null ? transform.GetComponent<AtlasImage>() : null;
 
             // The awakening icon is created once, only when it is needed, and found again by name
