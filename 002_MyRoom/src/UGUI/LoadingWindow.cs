@@ -206,13 +206,14 @@ public class LoadingWindow : UIPanel
 
     this.fullscreenImage.gameObject.SetActive( true );
 
-    // The earlier texture is destroyed first, so switching images repeatedly does not leave unused
-    // textures behind.
-    DestroyRandomLoadingTexture();
-    this.randomBackgroundTexture = data.LoadTexture();
+    // The earlier texture is destroyed once a new one has loaded, so switching images repeatedly
+    // does not leave unused textures behind.
+    var newTexture = data.LoadTexture();
     // If loading fails, the image is still switched on but its texture is left unchanged.
-    if( this.randomBackgroundTexture )
+    if( newTexture )
     {
+      DestroyRandomLoadingTexture();
+      this.randomBackgroundTexture = newTexture;
       this.fullscreenImage.texture = this.randomBackgroundTexture;
     }
   }
