@@ -355,7 +355,7 @@ namespace UGUI
             int guideIndex = (int)parameter;
             int type = guideIndex / 10;
             int index = guideIndex % 10;
-            if (type >= 0)
+            if (guideIndex >= 0)
             {
                 // Maps the tens digit onto Type with an offset of 2, so the first category is
                 // Menu1. For example, 23 gives type 2, which is 2 + 3 - 1 = 4 (Menu2), and button
@@ -386,25 +386,24 @@ namespace UGUI
         }
 
         /// <summary>
-        /// The button index is reset only when a focus object exists, while the category is always
-        /// reset. SetAutoGuideFocus may therefore keep an earlier index when the new parameter's
-        /// units digit is 0.
+        /// The button index and the category are always reset, so SetAutoGuideFocus never keeps
+        /// an earlier index when the new parameter's units digit is 0.
         /// </summary>
         public void DestroyTutorialGuideFocus()
         {
             if (this.savedFocusObject)
             {
                 UnityEngine.Object.Destroy(this.savedFocusObject.gameObject);
-                tutorialTargetMenuButtonIndex = null;
             }
+            tutorialTargetMenuButtonIndex = null;
             tutorialTargetCategoryType = null;
         }
 
         /// <summary>
         /// Picks a single target from the current state. A closed drawer points at its own open
-        /// button; the menu page points at the chat page's change button. Otherwise it points at
-        /// the target category's button until that category is open, and then at the chosen content
-        /// button.
+        /// button; a page that does not hold the target category points at its own change button.
+        /// Otherwise it points at the target category's button until that category is open, and
+        /// then at the chosen content button.
         /// </summary>
         UIAutoGuideFocus_UGUI CreateFinger(Categoty.Type? category, int? buttonIndex) 
         {
@@ -417,9 +416,10 @@ namespace UGUI
             }
 
             var type = lastOpenPage;
-            if (type.drawerControl == menuPage.drawerControl)
+            bool onMenuPage = type.drawerControl == menuPage.drawerControl;
+            if (onMenuPage != (category >= Categoty.Type.Menu1))
             {
-                UIAutoGuideFocus_UGUI pageFocus = UIAutoGuideFocus_UGUI.Create(chatPage.mainMenuButton.RectTransform(), UIAutoGuideFocus_UGUI.DockType.Center);
+                UIAutoGuideFocus_UGUI pageFocus = UIAutoGuideFocus_UGUI.Create(type.mainMenuButton.RectTransform(), UIAutoGuideFocus_UGUI.DockType.Center);
                 pageFocus.DestroyWhenHidden = false;
                 pageFocus.Duration = -1;
                 return pageFocus;
