@@ -317,7 +317,7 @@ namespace UGUI
             // 通知の除名
             icon.notifyMarkEnable = false;
 
-            if (notifyMarkType == InformMarkType.Normal && iconList.TrueForAll(ico => !ico.notifyMarkEnable || ico.type != MenuIconDatas.IconKind.LoginBonus))
+            if (notifyMarkType == InformMarkType.Normal && iconList.TrueForAll(ico => !ico.notifyMarkEnable))
             {
                 notifyMarkType = InformMarkType.None;
             }
