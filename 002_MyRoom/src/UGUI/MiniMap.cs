@@ -456,6 +456,7 @@ namespace UGUI
                 {
                     bool ict = Time.unscaledTime > nextIconTypeUpdateTime;
                     UpdateList(opcIconList, ict);
+                    UpdateList(raderIconList, false);
                     UpdateList(mobIconList, ict);
                     // NPC, portal and field object kinds are fixed, so their type check is
                     // skipped.
@@ -935,6 +936,7 @@ namespace UGUI
             if (!isOpen)
             {
                 mapScaleTween.Sample(0, true);
+                scaleRatio = baseMapScale;
             }
         }
 
