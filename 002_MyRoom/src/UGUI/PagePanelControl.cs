@@ -102,16 +102,14 @@ namespace UGUI {
 				t.contentCanvasGroup.blocksRaycasts = false;
 				t.contentPanel.SetActive(false);
 			}
-			// Clamping to pages.Length, not Length - 1, lets the index land one past the end, and
-			// currentPage would then throw on it. With alwaysOpen off, a default below -1 becomes
-			// -1, so the panel starts with every page closed.
-			currentIndex = Mathf.Clamp(defaultIndex, alwaysOpen ? 0 : -1, pages.Length);
+			// Clamping to pages.Length - 1 keeps the index on an existing page. With alwaysOpen
+			// off, a default below -1 becomes -1, so the panel starts with every page closed.
+			currentIndex = Mathf.Clamp(defaultIndex, alwaysOpen ? 0 : -1, pages.Length - 1);
 			if(plusButton)
 				plusButton.onClick.AddListener(OnClickPlus);
 			if(minusButton)
 				minusButton.onClick.AddListener(OnCliskMinus);
-			// Awake has already hidden every page, so before is null here and only the open step
-			// runs.
+			// Awake has already hidden every page, so the immediate change opens the default page.
 			PageChangeImmediate(currentIndex);
 		}
 
@@ -192,7 +190,7 @@ namespace UGUI {
 			// forceOpen is set.
 			if (!forceOpen && animationing) return;
 			var before = currentPage;
-			currentIndex = Mathf.Clamp(pageIndex, alwaysOpen ? 0 : -1, pages.Length);
+			currentIndex = Mathf.Clamp(pageIndex, alwaysOpen ? 0 : -1, pages.Length - 1);
 			onPageChangeStarted.Invoke(currentIndex);
 			// Both finish handlers check this flag, and the first to run clears it. So
 			// onPageChanged fires once per change, carrying the new index, even when one page
@@ -206,11 +204,11 @@ namespace UGUI {
 		}
 		public void PageChangeImmediate(int pageIndex) {
 			var before = currentPage;
-			currentIndex = Mathf.Clamp(pageIndex, alwaysOpen ? 0 : -1, pages.Length);
+			currentIndex = Mathf.Clamp(pageIndex, alwaysOpen ? 0 : -1, pages.Length - 1);
 			onPageChangeStarted.Invoke(currentIndex);
 			endEventRequest = true;
 			if (before != null) OnCloseImmediate(before);
-			if(before != currentPage)OnOpenImmediate(currentPage);
+			OnOpenImmediate(currentPage);
 		}
 
 		protected virtual void	OnOpenImmediate(Page page) {
