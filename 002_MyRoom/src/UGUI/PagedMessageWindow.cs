@@ -139,6 +139,7 @@ namespace UGUI
           PagedMessageWindow.NEXT_TAG
         }, StringSplitOptions.None);
         this.defaultNpcName = npcName;
+        this.StopAllCoroutines();
         this.StartCoroutine(this.InitSetting());
       }
       else
@@ -151,7 +152,10 @@ namespace UGUI
     {
       this.nowPage = 0;
       this.currectImagePath = string.Empty;
+      this.cellList.Clear();
+      this.backGroundButton.onClick.RemoveListener(new UnityAction(this.OnBackGroundButton));
       this.backGroundButton.onClick.AddListener(new UnityAction(this.OnBackGroundButton));
+      this.skipButton.onClick.RemoveListener(new UnityAction(this.OnSkipButton));
       this.skipButton.onClick.AddListener(new UnityAction(this.OnSkipButton));
       this.skipButtonText.text = StringTable.GetStringTable(StringTable.TableData.TEXT_SKIP);
       this.SetNPCName(this.defaultNpcName);
@@ -452,12 +456,13 @@ namespace UGUI
       this.SetMessageText(cellList[index].message);
       PagedMessageWindow.Cell cell = this.cellList[index];
       this.SetNPCName(cell.npcName);
-      // SwitchImageTask runs before the checks below because it sets currectImagePath; when an
+      // The switch check runs before SwitchImageTask because that sets currectImagePath; when an
       // image was actually started, a running tween is left alone.
+      bool isSwitch = this.IsSwitchImage(index);
       bool flag = this.SwitchImageTask(cell.imagePath);
       if (cell.isEmpty)
         this.EmptyTagTask();
-      else if (!this.IsSwitchImage(index))
+      else if (!isSwitch)
         this.NoSwitchImageTask();
       else if (!flag)
         this.NoSwitchImageTask();
