@@ -44,16 +44,27 @@ namespace UGUI
 
         public void PreviewStart(Action<GameObject> dst, FurnitureViewer viewer)
         {
-            // Stops the earlier load by name, but coroutines started from an IEnumerator cannot be
-            // stopped by name, so an earlier load may still finish and hand over its model too.
+            // Stops the viewer's earlier load through its stored handle so only the latest load
+            // hands over a model. The handle is shared by all starters, since each preview comes
+            // with a new one.
             viewer.StopCoroutine("PreviewStartTask");
+            if (m_task != null && m_task_viewer == viewer)
+            {
+                viewer.StopCoroutine(m_task);
+            }
+            m_task = null;
+            m_task_viewer = null;
             // With no path nothing is loaded and dst is never called.
             if (string.IsNullOrEmpty(m_resource_path))
             {
                 return;
             }
-            viewer.StartCoroutine(PreviewStartTask(dst, viewer));
+            m_task_viewer = viewer;
+            m_task = viewer.StartCoroutine(PreviewStartTask(dst, viewer));
         }
+
+        private static Coroutine m_task = null;
+        private static FurnitureViewer m_task_viewer = null;
 
         private IEnumerator PreviewStartTask(Action<GameObject> dst, FurnitureViewer viewer)
         {
