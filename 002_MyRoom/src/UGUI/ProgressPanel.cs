@@ -40,7 +40,7 @@ namespace UGUI
         private Page _questPage;
 
         private readonly string CLEAR_COLOR = "#66CAFF";
-        private readonly string NORMAL_COLOR = "C0BFBD";
+        private readonly string NORMAL_COLOR = "#C0BFBD";
 
         //-----------------------------------------------------------
 
