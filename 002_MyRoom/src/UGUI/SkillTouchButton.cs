@@ -132,11 +132,11 @@ namespace UGUI
         {
             if (string.IsNullOrEmpty(itemNum))
             {
-                itemCountText.enabled = true;
+                itemCountText.enabled = false;
             }
             else
             {
-                itemCountText.enabled = false;
+                itemCountText.enabled = true;
                 itemCountText.color = ITEM_COUNT_COLOR;
                 itemCountText.GetOrAddComponent<Outline>().effectColor = ITEM_COUNT_OUTLINE_COLOR;
 
@@ -153,12 +153,13 @@ namespace UGUI
         {
             if (string.IsNullOrEmpty(itemNum))
             {
-                itemCountText.enabled = true;
+                itemCountText.enabled = false;
                 itemCountText.text = itemNum;
             }
             else
             {
-                itemCountText.enabled = false;
+                itemCountText.enabled = true;
+                itemCountText.text = itemNum;
                 itemCountText.color = ITEM_COUNT_COLOR;
                 itemCountText.GetOrAddComponent<Outline>().effectColor = ITEM_COUNT_OUTLINE_COLOR;
 
@@ -193,11 +194,11 @@ namespace UGUI
         {
             if (string.IsNullOrEmpty(itemNum))
             {
-                itemCountText.enabled = true;
+                itemCountText.enabled = false;
             }
             else
             {
-                itemCountText.enabled = false;
+                itemCountText.enabled = true;
                 itemCountText.color = ITEM_COUNT_COLOR;
                 itemCountText.GetOrAddComponent<Outline>().effectColor = ITEM_COUNT_OUTLINE_COLOR;
 
@@ -369,7 +370,10 @@ namespace UGUI
                 }
             }
 
-            boostEffect.SetActive(true);
+            if (boostEffect)
+            {
+                boostEffect.SetActive(true);
+            }
         }
 
         /// <summary>
