@@ -275,12 +275,12 @@ namespace UGUI
 						continue;
 					}
 
-					// Once the tracked finger ends, the search falls through to look for a newly
-					// began touch in the same frame.
+					// Once the tracked finger ends, tracking is released and the ended touch is
+					// returned so its end is reported.
 					if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
 					{
 						this.enableTouchId = null;
-						break;
+						return touch;
 					}
 
 
