@@ -139,11 +139,11 @@ namespace UGUI
 			    // clamp edge, matching a full drag.
 			    prevInputPos = touchPos = analog * GlowRadius;			
 		    }
-		    else
+		    else if( prevInputPos.sqrMagnitude > 0.0f )
 		    {
                 isTouch = false;                
-                // A zero input clears touch state, so a held finger is dropped each frame while a
-                // source is subscribed.
+                // A zero input clears the state once when the source releases, so a held finger
+                // is kept while a source is subscribed.
                 prevInputPos = touchPos = Vector2.zero;						
 		    }
 	    }    
