@@ -163,7 +163,7 @@ public class UIManager : MonoBehaviour
 
         // Hiding the UI also clears gamepad focus and re-enables the control pad, so no hidden
         // button stays selected.
-        if (!value)
+        if (!value && inst.mainUI != null)
         {
             inst.VisibleFocus(false);
         }
