@@ -246,9 +246,11 @@ public class WarehouseCountOnlyWindow : UiPanelControl
 		int inputCount = 1;
 		if(_message.Length != 0)
 		{
-			// A long string of digits can be too big for an int, and int.Parse throws when that
-			// happens.
-			inputCount = int.Parse(_message);
+			// A string of digits too big for an int counts as the largest int, clamped below.
+			if(!int.TryParse(_message, out inputCount))
+			{
+				inputCount = int.MaxValue;
+			}
 		}
 
 		// The typed value is clamped to the range 1 to m_maxStack. For example, 500 with a limit
