@@ -1596,7 +1596,8 @@ public class ItemTests
 	/// lists the bag (sorted by name when chosen) and drawer window the garage. With the
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
-	/// one and then two typed, withdraws two fangs; in detail mode, the count window's down arrow
+	/// one, typed with more digits than a number holds (which comes to the four) and then two typed,
+	/// withdraws two fangs; in detail mode, the count window's down arrow
 	/// withdraws one, and three typed in the deposit count window, lowered by its down arrow, deposit two.
 	/// Both windows list what the server holds after each move; the bag's sort and filter window, its
 	/// usable items ticked off, leaves the fangs listed; the back closes the garage.
@@ -1681,6 +1682,10 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => count.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("4", counted.text);
 			for (int i = 0; i < 4; i++) Taps.Press("MinusButton");
+			// (more digits typed than a number holds come to the four there are)
+			counted.text = "99999999999";
+			counted.Submit();
+			Assert.Equal("4", counted.text);
 			counted.text = "2";
 			counted.Submit();
 			CharacterTests.Tap<WarehouseCountOnlyWindow>("SelectButton");
