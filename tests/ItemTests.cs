@@ -1600,7 +1600,8 @@ public class ItemTests
 	/// withdraws two fangs; in detail mode, the count window's down arrow
 	/// withdraws one, and three typed in the deposit count window, lowered by its down arrow, deposit two.
 	/// Both windows list what the server holds after each move; the bag's sort and filter window, its
-	/// usable items ticked off, leaves the fangs listed; the back closes the garage.
+	/// usable items ticked off, leaves the fangs listed; the back closes the garage, the shortcut bar
+	/// keeping its emotion and attack.
 	/// </summary>
 	[Fact]
 	public void WarehouseDepositsAndWithdrawsTheCountChosen()
@@ -1742,6 +1743,10 @@ public class ItemTests
 			Assert.Equal("Back", Array.Find(deposit.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text);
 			CharacterTests.Tap<WarehouseDrawerWindow>("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => warehouse == null && deposit == null && drawer == null, 2000, 5));
+			// The shortcut bar, its items refreshed as the garage closes, keeps what is not an item:
+			// the wave emotion first, the attack fourth.
+			Assert.Equal(ShortcutKind.Emotion, ShortCutManager.m_inst.shortcutControllers[0].kind);
+			Assert.Equal(ShortcutKind.Attack, ShortCutManager.m_inst.shortcutControllers[3].kind);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
