@@ -38,8 +38,9 @@ public class MenuTests
 	/// pet collected, the channel's own number, the information page's login), which its own close
 	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
 	/// achievement windows' too); the menu opens the next after it. A knight's skill menu shows the
-	/// former job's skills by its job button; with no guild, the guild entry says so. The shop box's
-	/// item, tapped and received, is asked for and shown received by its name and count. The HUD's
+	/// former job's skills by its job button; with no guild, the guild entry says so. The shop box
+	/// lists each sword of a mail on a bar of its own (swords do not stack); its potions' bar, tapped
+	/// and received, is asked for and shown received by its name and count. The HUD's
 	/// return home icon asks to go to the home field; the return's count-down stops at its cancel and
 	/// at the back key, and run out it reaches the home field. The logout's yes tells the server and
 	/// closes the game.
@@ -49,7 +50,8 @@ public class MenuTests
 	{
 		var log = new System.IO.StringWriter();
 		// Each mail box as the server gives it from the login on (the login asks for the unread):
-		// the system box (the shop box) holding a mail of two potions until they are received, the others empty.
+		// the system box (the shop box) holding a mail of two potions and one of two swords until the
+		// potions are received, the others empty.
 		string gained = null;
 		using (var session = new MenuSession((server) =>
 		{
@@ -62,18 +64,26 @@ public class MenuTests
 				return (output) =>
 				{
 					output.WriteByte(box);
-					output.WriteShort(box == (int)MailGroup.SYSTEM && gained == null ? 1 : 0);
+					output.WriteShort(box == (int)MailGroup.SYSTEM && gained == null ? 2 : 0);
 					if (box != (int)MailGroup.SYSTEM || gained != null) return;
-					output.WriteLongLong(900L);
-					output.WriteInt(0);
-					output.WriteStdString("GM", false);
-					output.WriteStdString("Your purchase", true);
-					output.WriteBool(false);
-					output.WriteBool(true);
-					output.WriteInt(6003);
-					output.WriteShort(2);
-					output.WriteStdString("Potions", false);
-					output.WriteBool(false);
+					var mails = new[] { (900L, 6003, "Potions"), (901L, 1001, "Swords") };
+					foreach (var mail in mails)
+					{
+						output.WriteLongLong(mail.Item1);
+						output.WriteInt(0);
+						output.WriteStdString("GM", false);
+						output.WriteStdString("Your purchase", true);
+						output.WriteBool(false);
+						output.WriteBool(true);
+						output.WriteInt(mail.Item2);
+						output.WriteShort(2);
+					}
+					// (then each one's title, unread)
+					foreach (var mail in mails)
+					{
+						output.WriteStdString(mail.Item3, false);
+						output.WriteBool(false);
+					}
 				};
 			});
 		}))
@@ -138,6 +148,8 @@ public class MenuTests
 				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show the server's content");
 				if (menu.Item1 == MainMenuExec.UIManagerKind.SHOP_MAIL_BOX)
 				{
+					// (each of the mail's two swords, which do not stack, on a bar of its own)
+					Assert.Equal(2, Array.FindAll(UnityEngine.Object.FindObjectsOfType<ShopBoxItemBar>(), (bar) => bar.gameObject.activeInHierarchy && bar.ItemNameLabel.text == "Bronze Sword").Length);
 					Taps.Press(UnityEngine.Object.FindObjectOfType<ShopBoxItemBar>().gameObject);
 					FieldSession.Press("ReceiptButton");
 					Assert.True(EngineLoop.StepUntil(() => shown("m_MessageLbel", "Received Potion×2."), 2000, 5));
