@@ -2220,7 +2220,8 @@ public class ItemTests
 	/// SyvoDex: where the SyvoDex is offered (a Windows player), its clerk touched on the
 	/// field offers the deposit, which lists the bag's items that the server flags for it (the
 	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit; its
-	/// inventory button lists the garage's instead, and its close goes back to the SyvoDex menu, whose
+	/// inventory button lists the garage's instead, and again the bag's, where a deposit that empties the
+	/// last page shows the first; its close goes back to the SyvoDex menu, whose
 	/// retrieve button opens the retrieve window, where the fangs that the SyvoDex holds, tapped and
 	/// retrieved, send their retrieval; its close goes back to the menu.
 	/// </summary>
@@ -2241,6 +2242,7 @@ public class ItemTests
 				session.Server.Answer(PacketType.PACKET_TYPE_SYVODEX_DEPOSIT, (BinaryInputStream request) =>
 				{
 					deposited = request.ReadLongLong();
+					bag.RemoveAll(each => each.itemUniqueNo == deposited);
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
 
@@ -2264,6 +2266,30 @@ public class ItemTests
 				FieldSession.Press("SyvoDexWindow");
 				Assert.True(EngineLoop.StepUntil(() => label(deposit, "m_InventoryChageButtonLabel") == "Bag" && !ConnectingDialogBase.IsExist
 					&& Array.TrueForAll(deposit.GetComponentsInChildren<ItemInfoBar>(), bar => bar.IsOffMode), 2000, 5));
+				// Back on the bag, now with eleven flagged items (two pages): the first page's first deposited, then the
+				// second page's only one; the list, one shorter by then, shows its first page, its last bar chosen.
+				for (long no = 301; no <= 311; no++)
+				{
+					bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = no, itemNo = 6001, itemCount = 1, enable_syvodex = true });
+				}
+				FieldSession.Press("SyvoDexWindow");
+				Assert.True(EngineLoop.StepUntil(() => label(deposit, "m_InventoryChageButtonLabel") == "Garage" && !ConnectingDialogBase.IsExist, 2000, 5));
+				foreach (long item in new long[] { 301, 311 })
+				{
+					if (item == 311)
+					{
+						Taps.Press(CharacterTests.Part(deposit, "m_BarPageCtrl/m_RightArrow"));
+					}
+					Taps.Press(Array.Find(deposit.GetComponentsInChildren<ItemInfoBar>(), bar => bar.gameObject.activeInHierarchy && bar.Bag.itemUniqueNo == item).gameObject);
+					FieldSession.Press("GuestWindow_Destroy");
+					CharacterTests.Tap<YesNoExec>("Button_Yes");
+					Assert.True(EngineLoop.StepUntil(() => deposited == item, 2000, 5));
+					CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
+				}
+				ItemInfoBar[] shown = Array.FindAll(deposit.GetComponentsInChildren<ItemInfoBar>(), bar => bar.gameObject.activeInHierarchy);
+				Assert.Equal(10, shown.Length);
+				Assert.Equal(311L, shown[9].Bag.itemUniqueNo);
 				// Its close button ("Cancel") goes back to the SyvoDex menu, whose retrieve button ("Retrieve") opens the retrieve window; its close goes back to the menu.
 				Assert.Equal("Cancel", CharacterTests.Part(deposit, "GuestWindow/m_CloseButtonLabel").GetComponent<UILabel>().text);
 				FieldSession.Press("GuestWindow");
