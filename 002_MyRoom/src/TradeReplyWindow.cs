@@ -112,9 +112,13 @@ public class TradeReplyWindow : UiPanelControl
     if (!bag.HasValue)
       return;
     // The reply window is hidden while the detail window is open and shown again whichever result
-    // the detail window returns.
+    // the detail window returns; hiding stops the slots' fill, so it runs again.
     this.gameObject.SetActive(false);
-    TradeItemDetailWindow.Create((System.Action<GameConstants.WindowResult>) (res => this.gameObject.SetActive(true)), bag.Value);
+    TradeItemDetailWindow.Create((System.Action<GameConstants.WindowResult>) (res =>
+    {
+      this.gameObject.SetActive(true);
+      this.StartCoroutine(this.InfoUpdate());
+    }), bag.Value);
   }
 
   public override void OnChildClick(GameObject component)
