@@ -249,6 +249,7 @@ public class TradeReadinessWindow : UiPanelControl
 		{
 			gameObject.SetActive(true);
 			partnerContent.gameObject.SetActive(true);
+			StartCoroutine(InfoUpdate());
 		}, selectItem.Value);
 	}
 
