@@ -432,6 +432,7 @@ public class TradeEstablishedWindow : UiPanelControl
         TradeItemDetailWindow.Create(delegate (GameConstants.WindowResult res) {
             this.gameObject.SetActive(true);
             this.partnerContent.gameObject.SetActive(true);
+            base.StartCoroutine(this.InfoUpdate());
         }, bag.Value);
     }
 
