@@ -242,15 +242,16 @@ public class TutorialTests
 				FieldPlayTests.Skip();
 				Assert.False(SceneManager.invalidGamePlay);
 
-				// The trainer's first words read, the movement lesson not listened to and its try taken:
-				// the trainer's move (FieldMove) lands the player on the lobby's field.
+				// The trainer's first words read, the movement lesson not listened to and its try taken: its
+				// words (the tutorial's text table) tell of the lobby, and the trainer's move (FieldMove)
+				// lands the player on the lobby's field.
 				FieldSession.Touch("Trainer");
 				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated() && FieldPlayTests.PagedText("messageText") != "", 200));
 				FieldPlayTests.Skip();
 				Assert.True(EngineLoop.StepUntil(() => TutorialManager.inst.m_Progress == TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE && !SceneManager.invalidGamePlay, 100));
 				NotListenedTo();
 				FieldSession.Press("Button_OK");
-				Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
+				Assert.Equal("Then try it yourself: you will be taken to the lobby to practise moving.", Words());
 				Read();
 				Assert.True(new FieldPlayTests.MapLogin(FieldSpecialInfo.SystemFieldLoby.fieldId).Entered());
 
