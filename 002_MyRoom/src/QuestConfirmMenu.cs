@@ -750,7 +750,7 @@ public class QuestConfirmMenu : UiPanelControl
 			{
 				isChange = (this.m_questClearInfo.Any(m => m.quest_id == targetField.unlock_quest_id1));
 			}
-			if (targetField.unlock_quest_id2 > 0 && isChange)
+			if (targetField.unlock_quest_id2 > 0 && (targetField.unlock_quest_id1 <= 0 || isChange))
 			{
 				isChange = (this.m_questClearInfo.Any(m => m.quest_id == targetField.unlock_quest_id2));
 			}
