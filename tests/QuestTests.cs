@@ -16,7 +16,7 @@ public class QuestTests
 	// room, and its not-taken quests button lists the two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
 	// the server hears the accept, and the quest manager holds the quest as taken; the player's own
 	// board (the menu's quest entry) lists it under its taken quests button, and its AC shop quest
-	// button opens the AC shop. Once the server holds it as cleared, the next field entry's full
+	// button opens the AC shop, whose back gives the board back on screen. Once the server holds it as cleared, the next field entry's full
 	// refresh replaces the manager's lists with the server's: the quest is cleared, no longer taken.
 	// The mine's quest, then open, is opened with a Quest Key held and finished by its finish dialog,
 	// after that dialog left by its Cancel and by the back key gave the board back.
@@ -88,9 +88,17 @@ public class QuestTests
 			QuestBar mine = null;
 			Assert.True(EngineLoop.StepUntil(() => (mine = System.Array.Find(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)) != null, 200, 5));
 			Assert.Equal(new[] { 3 }, mine.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).ToArray());
-			// its AC shop quest button opens the AC shop
+			// its AC shop quest button opens the AC shop, whose back gives the board back on screen,
+			// listing again; its close ends it
+			Vector3 onScreen = board.transform.localPosition;
 			FieldSession.Press("bt_acshop_quest");
 			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<AcShopManager>() != null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst._AcShopTopWindow != null && ConnectingDialogBase.Inst == null && !AcShopManager.Inst.IsClick, 3000, 5));
+			FieldSession.Press("BackFlame");
+			FieldSession.Press("ButtonYes");
+			Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst == null && board.transform.localPosition == onScreen && !ConnectingDialogBase.IsExist && Object.FindObjectsOfType<QuestBar>().Length > 0, 2000, 5), board.transform.localPosition.ToString());
+			FieldSession.Press("bt_close_1");
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 200, 5));
 
 			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
 			{
