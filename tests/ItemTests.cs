@@ -1524,7 +1524,8 @@ public class ItemTests
 	/// and avatar storage; with its count choice ticked, its convert menu lists the bag, and two of the
 	/// three fangs tapped there (taken by the count menu's down arrow and OK), converted and
 	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen. The result
-	/// closed, its list button lists the garage; its close and the top menu's close end the recycling.
+	/// closed, its chosen list shows its nothing-chosen bar again and its list button lists the garage;
+	/// its close and the top menu's close end the recycling.
 	/// </summary>
 	[Fact]
 	public void RecycleConvertsTheItemsChosenFromTheBag()
@@ -1574,6 +1575,8 @@ public class ItemTests
 				FieldSession.Press("OKButton");
 				RecyclePoint.RecyclePointConvertMenu convert = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConvertMenu>();
 				Assert.True(EngineLoop.StepUntil(() => result == null && Array.Exists(convert.GetComponentsInChildren<Transform>(), part => part.name == "Close"), 2000, 5));
+				// Its chosen list, emptied by the conversion, shows its nothing-chosen bar again.
+				Assert.Contains(CharacterTests.Part(convert, "rightScrollBarPanel").GetComponentsInChildren<RecyclePoint.RecyclePointBar>(), bar => bar.IsNoneBar);
 				// (the menu takes taps again once its conversion has ended)
 				EngineLoop.Step(2);
 				FieldSession.Press("ChangeListButton");
