@@ -324,7 +324,7 @@ public class FieldPlayTests
 						// The panel tells of the defeat, its button of the surrender, and its count-down the
 						// seconds left of the VS field's 180.
 						Assert.Equal("You were defeated.", panel.transform.Find("Message").GetComponent<UILabel>().text);
-						Assert.Equal("Surrender", panel.transform.Find("ReturnButton/ReturnButton").GetComponent<UILabel>().text);
+						Assert.Equal("Surrender", panel.transform.Find("ReturnButton/ReviveButton").GetComponent<UILabel>().text);
 						UILabel count = panel.transform.Find("MessageRemainTime").GetComponent<UILabel>();
 						Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(count.text), 200));
 						System.Text.RegularExpressions.Match seconds = System.Text.RegularExpressions.Regex.Match(count.text, "^Back to the field in ([0-9]+) seconds$");
