@@ -1525,7 +1525,8 @@ public class ItemTests
 	/// three fangs tapped there (taken by the count menu's down arrow and OK), converted and
 	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen. The result
 	/// closed, its chosen list shows its nothing-chosen bar again and its list button lists the garage;
-	/// its close and the top menu's close end the recycling.
+	/// its close returns to the top menu, whose exchange button opens the exchange menu with the
+	/// shipped product chosen; the exchange's close and the top menu's close end the recycling.
 	/// </summary>
 	[Fact]
 	public void RecycleConvertsTheItemsChosenFromTheBag()
@@ -1584,6 +1585,16 @@ public class ItemTests
 				FieldSession.Press("Close");
 				Assert.True(EngineLoop.StepUntil(() => convert == null && (top = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointTopMenu>()) != null && top.gameObject.activeInHierarchy, 2000, 5));
 				Assert.Equal("Close", label(top, "closeButtonLable"));
+				// Its exchange button opens the exchange menu with the shipped product, the healing
+				// herb, chosen; its close returns to the top menu.
+				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_exchange");
+				RecyclePoint.RecyclePointTradeMenu trade = null;
+				Assert.True(EngineLoop.StepUntil(() => (trade = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointTradeMenu>()) != null
+					&& trade.GetComponentInChildren<DispItemBarBase>().NameLabel.text == "Healing Herb", 2000, 5));
+				// (the menu takes taps once its choice is shown)
+				EngineLoop.Step(2);
+				CharacterTests.Tap<RecyclePoint.RecyclePointTradeMenu>("closeButton");
+				Assert.True(EngineLoop.StepUntil(() => trade == null && top.gameObject.activeInHierarchy, 2000, 5));
 				FieldSession.Press("bt_close");
 				Assert.True(EngineLoop.StepUntil(() => top == null, 2000, 5));
 			}
