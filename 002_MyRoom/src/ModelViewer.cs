@@ -184,8 +184,8 @@ public class ModelViewer : UiPanelControl {
     }
 
     protected virtual void ResetModelTransform() {
-        // This requires a preview object to have been set by PreviewStart. It is called without a
-        // null check.
+        // This needs a preview object. It does nothing until PreviewStart has delivered one.
+        if (!m_preview_object) return;
         m_preview_object.transform.localPosition = previewModelInitialInfo.position;
         m_preview_object.transform.eulerAngles = previewModelInitialInfo.eulerAngle;
         m_preview_object.transform.localScale = previewModelInitialInfo.scale;
