@@ -1519,8 +1519,19 @@ public class BattleTests
 			CharacterTests.Tap<LeagueRewardWindow>("close");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
 			// Its ranking button lists the league's overall ranking in its place, which its title names; the
-			// player, not in the list the server gives, has its own bar of the standing: place 12 and
-			// 1500 rank points. Its Back gives the menu back.
+			// player, not in the list the server gives (Ben, character 5, first with 1800 rank points), has its
+			// own bar of the standing: place 12 and 1500 rank points. A tap on Ben's row leaves the ranking
+			// shown; its Back gives the menu back.
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_PVP_RANKING, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1800);
+				output.WriteInt(5);
+				output.WriteByte(1);
+				output.WriteShort(10);
+				output.WriteStdString("Ben", false);
+				output.WriteInt(1);
+			});
 			EngineLoop.Step(2);
 			CharacterTests.Tap<LeagueMenuWindow>("RankingButton");
 			RankingWindow ranking = null;
@@ -1529,6 +1540,11 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => own.MetaData is RankingBar.BarMetaData row && row.ranking_type == 2, 2000, 5));
 			Assert.Equal("Overall League Ranking", Label(ranking, "m_right_title_label"));
 			Assert.Equal(new[] { "12", "1500 pt" }, new[] { Label(own, "m_ranking_label"), Label(own, "m_score_label") });
+			BarBase ben = null;
+			Assert.True(EngineLoop.StepUntil(() => (ben = Array.Find(ranking.GetComponentsInChildren<BarBase>(), bar => bar.MetaData is RankingBar.BarMetaData row && row.name == "Ben")) != null, 2000, 5));
+			Taps.Press(ben.gameObject);
+			EngineLoop.Step(5);
+			Assert.Same(ranking, Shown<RankingWindow>());
 			CharacterTests.TapWords<RankingWindow>("Back");
 			Assert.True(EngineLoop.StepUntil(() => ranking == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
 			// Its ranked match button enters the ranked match (its rule sent) and shows the matching
