@@ -1079,8 +1079,8 @@ public class BattleTests
 	/// Rooms: the PvP room NPC opens the room window, whose search lists the rooms the
 	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule), asking
 	/// for the PvP rooms, or on a sport server (the international world, chosen on the channel
-	/// select) for the sport rooms, its categories the sport ones. First the PvP transfer clerk's Go
-	/// takes the player to the PvP reception.
+	/// select) for the sport rooms, its categories the sport ones; its Party category lists the party
+	/// room alone. First the PvP transfer clerk's Go takes the player to the PvP reception.
 	/// </summary>
 	[Theory]
 	[InlineData(false)]
@@ -1104,8 +1104,8 @@ public class BattleTests
 					output.WriteLongLong(0);
 					output.WriteShort(2);
 					WriteRoomRow(output, 42, "duel");
-					// (a party room on a sport server, whose category the test chooses below)
-					WriteRoomRow(output, 43, "brawl", 0, sport ? PvRuleElement.TeamType.PARTY : PvRuleElement.TeamType.FREE);
+					// (a party room, whose category the test chooses below)
+					WriteRoomRow(output, 43, "brawl", 0, PvRuleElement.TeamType.PARTY);
 				};
 			});
 			// The PvP transfer clerk tells that the move to the world is not available here, with Go and
@@ -1127,22 +1127,19 @@ public class BattleTests
 			Assert.Contains("Room name: brawl", bars[1].Label.text);
 			Assert.Equal(sport ? PvpRoomMode.Sport : PvpRoomMode.Pvp, asked);
 			Assert.Equal(GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo), sport);
-			if (sport)
-			{
-				UIPopupList category = search.GetComponentInChildren<UIPopupList>(true);
-				Assert.Equal(new[] { "All", "Party", "Guild" }, category.items);
-				// A tap on the category opens its list; a tap on its "Party" line chooses it, and the list
-				// asked for again shows the party room alone.
-				int asks = lists;
-				Taps.Press(category.gameObject);
-				Transform party = Array.Find(search.GetComponentsInChildren<UILabel>(), (label) => label.text == "Party" && label.GetComponent<Collider>() != null)?.transform;
-				Assert.NotNull(party);
-				Taps.Press(party.gameObject);
-				Assert.True(EngineLoop.StepUntil(() => Array.FindAll(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0).Length == 1, 2000, 5));
-				Assert.Equal(43, Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0).RoomID);
-				Assert.Equal(asks + 1, lists);
-				Assert.Equal("Party", category.textLabel.text);
-			}
+			UIPopupList category = search.GetComponentInChildren<UIPopupList>(true);
+			Assert.Equal(sport ? new[] { "All", "Party", "Guild" } : new[] { "All", "Free battle", "Party", "Guild", "Team death match" }, category.items);
+			// A tap on the category opens its list; a tap on its "Party" line chooses it, and the list
+			// asked for again shows the party room alone.
+			int asks = lists;
+			Taps.Press(category.gameObject);
+			Transform party = Array.Find(search.GetComponentsInChildren<UILabel>(), (label) => label.text == "Party" && label.GetComponent<Collider>() != null)?.transform;
+			Assert.NotNull(party);
+			Taps.Press(party.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Array.FindAll(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0).Length == 1, 2000, 5));
+			Assert.Equal(43, Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0).RoomID);
+			Assert.Equal(asks + 1, lists);
+			Assert.Equal("Party", category.textLabel.text);
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
