@@ -13,7 +13,8 @@ public class QuestTests
 	// its quest menu, which lists the shipped quests of that NPC's shop that the player may take:
 	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
 	// cleared; its taken quests button lists none yet, its map quest button the server's map quest
-	// room, and its not-taken quests button lists the two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
+	// room, and its not-taken quests button lists the two again. The herbs' accept, which the server
+	// refuses, is told of and leaves the herbs not taken. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
 	// the server hears the accept, and the quest manager holds the quest as taken; the player's own
 	// board (the menu's quest entry) lists it under its taken quests button, and its AC shop quest
 	// button opens the AC shop, whose back gives the board back on screen. Once the server holds it as cleared, the next field entry's full
@@ -72,6 +73,28 @@ public class QuestTests
 			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 
+			// The herbs' accept refused (the server holds too many quests): the confirmation's OK tells so,
+			// with no connecting notice left over it; the board, back, is closed and opened anew.
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				return command == GameCommandConsts.QUEST_ACCEPT
+					? (output) => { output.WriteStdString(command, false); output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_MAXNUM_ACCEPT_QUEST).ToString(), true); }
+					: StandIn(session, command, request.ReadStdString(true));
+			});
+			Taps.Press(genre.gameObject);
+			QuestBar herbs = null;
+			Assert.True(EngineLoop.StepUntil(() => (herbs = System.Array.Find(Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == 2)) != null, 200, 5));
+			Taps.Press(herbs.gameObject);
+			FieldSession.Press("hidden3289292817");
+			CharacterTests.Tap<QuestConfirmMenu>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<OkWindowExec>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", (notice) => Assert.Contains("You cannot accept any more quests.", System.Array.ConvertAll(notice.GetComponentsInChildren<UILabel>(), (label) => label.text)));
+			Assert.True(EngineLoop.StepUntil(() => System.Array.Exists(Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == 2), 2000, 5));
+			Assert.False(GameSystem.inst.questManager.ContainsAcceptedQuest(2));
+			FieldSession.Press("bt_close_1");
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 200, 5));
+			genre = OpenTheBoard();
 			Take(session, genre, 3);
 			// the board closed, the player's own board (the menu's quest entry) lists it under its taken
 			// quests button, after its cleared quests button
@@ -217,9 +240,7 @@ public class QuestTests
 					output.WriteBool(false);
 				});
 			}
-			ByteArrayOutputStream body = new ByteArrayOutputStream();
-			new CommandRequestPacket(command, args).WriteRequestBody(new BinaryOutputStream(new DataOutputStream(body)));
-			return GameServer.Replies.Answer(PacketType.PACKET_TYPE_COMMAND, body.toByteArray(), session.Server.Account)[0].Value;
+			return StandIn(session, command, args);
 		});
 		Taps.Press(genre.gameObject);
 		QuestBar chosen = null;
@@ -245,5 +266,13 @@ public class QuestTests
 		});
 		Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.questManager.ContainsAcceptedQuest(questId), 2000, 5));
 		Assert.Equal(questId.ToString(), accepted?.Split(' ')[0]);
+	}
+
+	// The stand-in server's own answer to that command.
+	static System.Action<BinaryOutputStream> StandIn(FieldSession session, string command, string args)
+	{
+		ByteArrayOutputStream body = new ByteArrayOutputStream();
+		new CommandRequestPacket(command, args).WriteRequestBody(new BinaryOutputStream(new DataOutputStream(body)));
+		return GameServer.Replies.Answer(PacketType.PACKET_TYPE_COMMAND, body.toByteArray(), session.Server.Account)[0].Value;
 	}
 }
