@@ -578,7 +578,8 @@ public class ShopTests
 	// (the bag button's other store), its four silk cloths (the shipped tradable item), a price of
 	// 120 typed, the sale and its confirmation send the listing of the four cloths at 120 each,
 	// which the sell button's list then names. On the way, the sell type's back and the price
-	// input's cancel each return to the step before (the list refreshed with its three bars only).
+	// input's cancel each return to the step before (the list refreshed with its three bars only), and
+	// a price edited to hold a letter is cleared and leaves the sale no tap.
 	// Its listing withdrawn, refused and then taken, each notice's OK answers; its hours run out,
 	// the sell button withdraws it, and the stall's Close gives the field back.
 	[Fact]
@@ -705,6 +706,15 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => input.gameObject.activeInHierarchy, 2000, 5));
 			// The price typed; the field hands it to its window as the prefab wires it.
 			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "Diction_Input");
+			// A price of 90, then edited to "9x": the field is cleared and the sell button takes no tap.
+			typed.text = "90";
+			typed.Submit();
+			typed.text = "9x";
+			typed.Submit();
+			EngineLoop.Step(10);
+			Taps.Press(CharacterTests.Part(input, "SellOKButton"));
+			EngineLoop.Step(5);
+			Assert.True(input.gameObject.activeInHierarchy && typed.text == string.Empty);
 			typed.text = "120";
 			typed.Submit();
 			// (the window takes taps once it has described the item)
