@@ -446,10 +446,11 @@ public class ShopTests
 	// player's listing (three wolf fangs, listing 401, under a password), among thirteen whose two
 	// pages its arrows turn, each page showing its own listings alone; back from there, the
 	// category search (the first category, usable items, as it opens) asks for that category's
-	// items, and back twice, the name search (its match pull-down set to the exact match) asks for the
-	// items of the name typed. The buy button of the listing shown, confirmed and its password typed,
-	// buys the listing: the request names it, its count and the password, and the result names the
-	// fangs bought.
+	// items and shows the listing past a first page all of a black-listed seller's, and back twice,
+	// the name search (its match pull-down set to the exact match) asks for the items of the name
+	// typed. The buy button of the listing shown, confirmed and its password typed, buys the
+	// listing: the request names it, its count and the password, and the result names the fangs
+	// bought.
 	[Fact]
 	public void StallBuysAListing()
 	{
@@ -472,13 +473,18 @@ public class ShopTests
 				for (int i = 0; i < items; i++) searched.Add(request.ReadInt());
 				categoryMin = request.ReadShort();
 				categoryMax = request.ReadShort();
+				request.ReadByte();
+				int start = request.ReadInt();
+				// the category search's first page: ten listings of player 52 (on the black list), more to come
+				bool blocked = categoryMin != 0 && start == 0;
+				int rows = blocked ? 10 : own ? 0 : listings;
 				return (output) =>
 				{
-					output.WriteInt(own ? 0 : listings);
-					for (int n = 0; n < (own ? 0 : listings); n++)
+					output.WriteInt(rows);
+					for (int n = 0; n < rows; n++)
 					{
-						output.WriteLongLong(401L + n);
-						output.WriteInt(7);
+						output.WriteLongLong((blocked ? 601L : 401L) + n);
+						output.WriteInt(blocked ? 52 : 7);
 						output.WriteInt(6001);
 						output.WriteLongLong(801L + n);
 						output.WriteInt(0);
@@ -492,7 +498,7 @@ public class ShopTests
 						output.WriteBool(false);
 						output.WriteStdString(string.Empty, false);
 					}
-					output.WriteInt(0);
+					output.WriteInt(blocked ? 1 : 0);
 				};
 			});
 			long bought = 0;
@@ -507,8 +513,16 @@ public class ShopTests
 				// the result and the return code
 				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
 			});
+			// Player 52 is on the black list, which its menu entry loads.
+			session.Server.Answer(PacketType.PACKET_TYPE_BLACKLIST_LOAD, (output) => { output.WriteShort(1); output.WriteInt(52); output.WriteStdString("Pawn", false); output.WriteShort(30); output.WriteByte(2); });
+			OpenMenu(MainMenuExec.UIManagerKind.BLACK_LIST);
+			Assert.True(EngineLoop.StepUntil(() => BlackListManager.Contains(52), 2000, 5));
+			FieldSession.Press(Module.gxp<string>(422951569u));
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 200, 5));
 			FieldSession.Visit("Stall Keeper");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Buy");
+			// (the list is kept for the process; the stall has read it)
+			BlackListManager.BlackList = new BlackListElement[0];
 			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_New");
 			Func<bool> listed = () => UnityEngine.Object.FindObjectOfType<StStallBuyDetailWindow>() is StStallBuyDetailWindow detail && detail.gameObject.activeInHierarchy
 				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.Item.display_no == (AuctionDisplayNo)401L);
