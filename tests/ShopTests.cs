@@ -588,12 +588,13 @@ public class ShopTests
 
 	// Street stall: the stall keeper's sell button shows the player's listings, none; the
 	// first free bar, the normal sale (the premium one, no ticket held, taking no tap; the appointed
-	// premium one, no course held, opening the course page and back), the garage
-	// (the bag button's other store), its four silk cloths (the shipped tradable item), a price of
-	// 120 typed, the sale and its confirmation send the listing of the four cloths at 120 each,
-	// which the sell button's list then names. On the way, the sell type's back and the price
-	// input's cancel each return to the step before (the list refreshed with its three bars only), and
-	// a price edited to hold a letter is cleared and leaves the sale no tap.
+	// premium one, no course held, opening the course page and back), the garage (the bag button's
+	// other store; the empty bag shown again from there shows its empty row alone), its four silk
+	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
+	// the listing of the four cloths at 120 each, which the sell button's list then names. On the
+	// way, the sell type's back and the price input's cancel each return to the step before (the
+	// list refreshed with its three bars only), and a price edited to hold a letter is cleared and
+	// leaves the sale no tap.
 	// Its listing withdrawn, refused and then taken, each notice's OK answers; its hours run out,
 	// the sell button withdraws it, and the stall's Close gives the field back.
 	[Fact]
@@ -601,7 +602,8 @@ public class ShopTests
 	{
 		using (var session = new FieldSession())
 		{
-			var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6012, itemCount = 4 } };
+			var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6012, itemCount = 4 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 303, itemNo = 6012, itemCount = 1 } };
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.GarageReply(garage));
 			bool fromGarage = false;
 			long listed = 0;
@@ -698,6 +700,11 @@ public class ShopTests
 			CharacterTests.TapWords<StStallSellTypeSelectWindow>("Normal Sale");
 			StStallSellSelectWindow select = null;
 			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>()) != null && select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			// The garage's two stacks, and the bag again: the empty bag shows its empty row alone.
+			CharacterTests.Tap<StStallSellSelectWindow>("button_bag");
+			Assert.True(EngineLoop.StepUntil(() => Array.FindAll(select.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar).Length == 2, 2000, 5));
+			CharacterTests.Tap<StStallSellSelectWindow>("button_bag");
+			Assert.True(EngineLoop.StepUntil(() => select.GetComponentsInChildren<ItemBarBase>() is ItemBarBase[] shown && shown.Length == 1 && shown[0].IsNoneBar, 2000, 5));
 			CharacterTests.Tap<StStallSellSelectWindow>("button_bag");
 			ItemBarBase cloths = null;
 			Assert.True(EngineLoop.StepUntil(() => (cloths = Array.Find(select.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 301)) != null, 2000, 5));
