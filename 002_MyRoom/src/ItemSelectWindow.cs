@@ -234,9 +234,8 @@ public class ItemSelectWindow : UiPanelControl
             else
             {
                 // This branch runs only when m_EqListPacket is null, as it always is after
-                // InitMsgWnd, so avatarItemList is read only if a packet is present.
-                var idx = m_EqListPacket != null ? Array.FindIndex(m_EqListPacket.avatarItemList, uniqueNo => { return uniqueNo == m_DispItemList[dispListidx].itemUniqueNo; }) : -1;
-                bar.Emark.enabled = idx >= 0;
+                // InitMsgWnd, so no item is marked as equipped.
+                bar.Emark.enabled = false;
                 bar.gameObject.SetActive(true);
 
                 ItemElement newItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_DispItemList[dispListidx].itemNo);

@@ -371,8 +371,7 @@ public class OfficialPvController : DungeonControllerSuperClass
                 return;
             }
             flag = true;
-            myRoomDetailInfo = info.Value;
-            RoomTeamInfoSetUp(ref myRoomDetailInfo);
+            myRoomDetailInfo = detail;
             BattleStartUICreate();
             beforeRoomPlayerInfoS = myRoomDetailInfo.playerInfoS;
             NetManager.inst.isDamageAnnul = false;

@@ -460,7 +460,6 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 		{
 			yield return null;
 		}
-		NetManager.inst.packetRecieveEvent -= recieveEvt;
 		bar.SetInfo(gameObject, SELECT_METHOD_NAME, resPacket.info, 420f);
 		if (resPacket.info.character_no == PlayerController.inst.fieldPlayer.playerNo)
 		{

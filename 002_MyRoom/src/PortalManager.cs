@@ -1005,17 +1005,12 @@ public class PortalManager : MonoBehaviour
 				}
 			}
 		}
-		// This is reached when an existing challenge portal was found. It is added only if it is
-		// not already listed.
+		// This is reached when an existing challenge portal was found; GetNear took it from the
+		// list, so it is not added again.
 		if(portal != null)
 		{
 			//ID更新
 			portal.ToFloorId = floor_id;
-			//リストに追加
-			if (!this.portalList.Contains(portal))
-			{
-				this.AddPortal( portal );
-			}
 		}
 	}
 	

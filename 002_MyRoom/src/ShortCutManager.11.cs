@@ -101,32 +101,25 @@ public partial class ShortCutManager : MonoBehaviour
 				{
 					continue;
 				}
-				if (jobStrageInfos != null)
+				skillItemElement = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(skillNo);
+				if (skillItemElement != null)
 				{
-					skillItemElement = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(skillNo);
-					if (skillItemElement != null)
+					isOwned = true;
+					// Without job storage a learned skill is owned. Skills with isMasterRegist of 2
+					// stay owned even when job storage holds them.
+					if (jobStrageInfos != null && skillItemElement.isMasterRegist != 2)
 					{
-						isOwned = true;
-						// Skills with isMasterRegist of 2 stay owned even when job storage holds
-						// them.
-						if (skillItemElement.isMasterRegist != 2)
+						foreach (var info in jobStrageInfos)
 						{
-							foreach (var info in jobStrageInfos)
+							// A learned skill also held in job storage counts as not owned
+							// while the job rank is below 2.
+							if (info.master_skillitem_no == skillNo && jobElement.jobRank < 2)
 							{
-								// A learned skill also held in job storage counts as not owned
-								// while the job rank is below 2.
-								if (info.master_skillitem_no == skillNo && jobElement.jobRank < 2)
-								{
-									isOwned = false;
-									break;
-								}
+								isOwned = false;
+								break;
 							}
 						}
 					}
-				}
-				else
-				{
-					isOwned = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(skillNo) != null;
 				}
 				// Stops at the first learned match, whether or not it was judged owned.
 				break;

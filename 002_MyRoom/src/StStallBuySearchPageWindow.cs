@@ -1236,8 +1236,6 @@ public class StStallBuySearchPageWindow : UiPanelControl
                 searchItemNoS.Add(itemNoSAry[j]);
             }
 
-            List<AuctionDisplayInfo> aucList = new List<AuctionDisplayInfo>();
-
             m_isNextPageLoad = true;
             m_EqLvReceiveCount = 0;
             while (m_isNextPageLoad)
@@ -1247,7 +1245,6 @@ public class StStallBuySearchPageWindow : UiPanelControl
                 yield return GetAuctionItemByEquipLevel((list) =>
                 {
                     tmpList = list;
-                    aucList.AddRange(tmpList);
                 },
                 searchItemNoS.ToArray(),
                 order,
@@ -1576,7 +1573,6 @@ public class StStallBuySearchPageWindow : UiPanelControl
             {
                 yield return null;
             }
-            NetManager.inst.packetRecieveEvent -= recvHandle;
 
             //ユニーク情報をBarに追加
             bar.SetWeaponUniqueInfo(weaponRes);
@@ -1621,7 +1617,6 @@ public class StStallBuySearchPageWindow : UiPanelControl
             {
                 yield return null;
             }
-            NetManager.inst.packetRecieveEvent -= recvHandle;
 
             //ユニーク情報をBarに追加
             bar.SetClothingUniqueInfo(clothRes);

@@ -303,8 +303,6 @@ public class StStallSellSelectWindow : UiPanelControl
 					CommonUtilBase.SetActiveRecursively(m_ItemBarList[0].gameObject, true);
 				}
 				m_ItemBarList[0].NoItemMode();
-
-				continue;
 			}
 			else
 			{

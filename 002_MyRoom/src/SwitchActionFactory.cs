@@ -60,17 +60,9 @@ public class SwitchActionFactory
 						if (element.angle != null)
 							result.transform.eulerAngles = new Vector3(0, element.angle.Value, 0);
 
-						// Every effect is registered; persistent or timed effects are registered
-						// together with their settings so they can be cleared by id.
-						if (element.clear_condition <= 0)
-						{
-							// 挙動を決める為のスクリプトを追加する
-							SwitchActionEffect action_effect = result.gameObject.AddComponent<SwitchActionEffect>();
-							// IDを記憶させて解除をやりやすくする
-							action_effect.id = element.id;
-							dst(action_effect);
-						}
-						else
+						// Every effect is registered, so it can be cleared by id; persistent or timed
+						// effects get their settings first.
+						if (element.clear_condition > 0)
 						{
 							// エフェクトを消さないように設定にする
 							result.autoDestroy = false;
@@ -78,11 +70,12 @@ public class SwitchActionFactory
 							if (element.clear_condition == 2)
 								result.gameObject.AddComponent<SwitchActionTimer>().SetRestTime(
 									new System.TimeSpan(0, 0, element.clear_value));
-							SwitchActionEffect action_effect = result.gameObject.AddComponent<SwitchActionEffect>();
-							// IDを記憶させて解除をやりやすくする
-							action_effect.id = element.id;
-							dst(action_effect);
 						}
+						// 挙動を決める為のスクリプトを追加する
+						SwitchActionEffect action_effect = result.gameObject.AddComponent<SwitchActionEffect>();
+						// IDを記憶させて解除をやりやすくする
+						action_effect.id = element.id;
+						dst(action_effect);
 					}
 				}, element.action_value, effect_delay, 0f);
 			}
@@ -130,7 +123,7 @@ public class SwitchActionFactory
 
 				SoundManager.inst.AddSound((result) =>
 				{
-					// Sounds with a clear condition loop and are registered so they can be
+					// Sounds with a clear condition loop; every sound is registered so it can be
 					// cleared by id.
 					if (element.clear_condition > 0)
 					{
@@ -140,18 +133,11 @@ public class SwitchActionFactory
 						if (element.clear_condition == 2)
 							result.gameObject.AddComponent<SwitchActionTimer>().SetRestTime(
 								new System.TimeSpan(0, 0, element.clear_value));
-						SwitchActionSE action_se = result.gameObject.AddComponent<SwitchActionSE>();
-						// IDを記憶させて解除をやりやすくする
-						action_se.id = element.id;
-						dst(action_se);
 					}
-					else
-					{
-						SwitchActionSE action_se = result.gameObject.AddComponent<SwitchActionSE>();
-						// IDを記憶させて解除をやりやすくする
-						action_se.id = element.id;
-						dst(action_se);
-					}
+					SwitchActionSE action_se = result.gameObject.AddComponent<SwitchActionSE>();
+					// IDを記憶させて解除をやりやすくする
+					action_se.id = element.id;
+					dst(action_se);
 				}, element.action_value, sound_position, 0f);
 			}
 			break;

@@ -102,20 +102,16 @@ public class TradeReadinessWindow : UiPanelControl
 			bag.itemNo = itemS[i].item_no;
 			bag.itemCount = itemS[i].item_amount;
 			bag.locked = false;
+			bag.itemUniqueNo = itemS[i].item_uid;
 
 
-			// For weapons the unique number is stored in the bag together with the weapon type
-			// from the lookup. A missing item definition counts as a non-weapon.
+			// For weapons the weapon type from the lookup is stored in the bag too. A missing item
+			// definition counts as a non-weapon.
 			if (itemElement?.isWeapon ?? false)
 			{
-				bag.itemUniqueNo = itemS[i].item_uid;
 				// The callback writes into the local struct bag. This works because the lambda
 				// captures the variable, and SetBag runs only after the yield returns.
 				yield return CommonUtil.GetWeaponUniqueInfoInAuction(itemS[i].item_uid, 0, (uid, res) => bag.uneven_reduce = res.weapon_type);
-			}
-			else
-			{
-				bag.itemUniqueNo = itemS[i].item_uid;
 			}
 
 

@@ -412,11 +412,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                 // player receives; when this player owns it, the Reply record under display_no is
                 // used instead.
                 if(exchangeInfo.owner_player_no != PlayerController.inst.fieldPlayer.playerNo) {
-                    if(RequestTradeInfos.ContainsKey(tradeInfo.exchange_display_no)) {
-                        completeInfo = RequestTradeInfos[tradeInfo.exchange_display_no];
-                    } else {
-                        completeInfo = tradeInfo;
-                    }
+                    completeInfo = exchangeInfo;
                 } else {
                     if(RequestTradeInfos.ContainsKey(tradeInfo.display_no)) {
                         completeInfo = RequestTradeInfos[tradeInfo.display_no];

@@ -841,13 +841,8 @@ namespace GuildRoomEdit
 		// すべての床家具を撤去する
 		public void ClearFloorFurniture()
 		{
-			// The keys are copied first, since each call removes a key from m_floors.
-			var uids = new List<long>();
+			// CompactDictionary.Keys gives a copy of the keys, so each call may remove a key from m_floors.
 			foreach(var uid in m_floors.Keys)
-			{
-				uids.Add(uid);
-			}
-			foreach(var uid in uids)
 			{
 				RemovalFloorFurniture(uid);
 			}

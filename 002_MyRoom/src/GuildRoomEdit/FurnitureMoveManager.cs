@@ -381,11 +381,10 @@ namespace GuildRoomEdit
                         m_controller.Rotate90();
 
                         //壁にめり込んだら戻す
+                        // The piece is pushed back inside the walls and keeps its new angle.
                         if (m_world.IsOverWall(m_controller.grid_block, out out_x, out out_y))
                         {
                             m_controller.Move(-out_x, -out_y);
-                            // The piece is pushed back inside the walls and keeps its new angle.
-                            return;
                         }
 
                         return;

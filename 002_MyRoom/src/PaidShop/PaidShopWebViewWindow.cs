@@ -349,7 +349,6 @@ namespace PaidShop
             float r = CanvasManager.instance.canvasToDeviceScreenScale;
 
             RectTransform rt = frameObject.RectTransform();
-            Rect frameRect = rt.rect;
             // The frame's offsets are in canvas units. Multiplying by r converts them to device
             // pixels before adding them to the pixel-based position and size.
             Vector2 edge = (rt.offsetMin + rt.offsetMax) * r;

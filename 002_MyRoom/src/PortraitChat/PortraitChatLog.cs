@@ -98,8 +98,6 @@ namespace PortraitChat
 				cellList.RemoveRange( 0, removeCount );
 			}
 			
-			int startIndex = cellList.Count;
-
 			for( int i = 0; i < tempDatas.Count; i++ )
 			{
 				var data = tempDatas[i];
@@ -111,7 +109,6 @@ namespace PortraitChat
 				cell.transform.SetAsLastSibling();
 
 				cellList.Add( cell );
-				startIndex++;
 			}
 			
 			tempDatas.Clear();

@@ -723,8 +723,6 @@ namespace RecyclePoint
                         choiceBarList[j].SetDisableSelectReason(StringTable.GetStringTable(StringTable.TableData.OVER_SELECT_LIMIT));
                         choiceBarList[j].ChangeDark();
                     }
-                    else if (!choiceBarList[j].KeySprite.enabled && !choiceBarList[j].Emark.enabled)
-                        choiceBarList[j].ChangeNormal();
 
                     j++;
                     skipNum++;

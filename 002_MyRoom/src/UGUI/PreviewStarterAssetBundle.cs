@@ -47,7 +47,6 @@ namespace UGUI
             // Stops the viewer's earlier load through its stored handle so only the latest load
             // hands over a model. The handle is shared by all starters, since each preview comes
             // with a new one.
-            viewer.StopCoroutine("PreviewStartTask");
             if (m_task != null && m_task_viewer == viewer)
             {
                 viewer.StopCoroutine(m_task);
