@@ -124,30 +124,10 @@ public static class GuidelineUtils
         target.TargetPosition = toPosition;
 
         // フィールドデータにあるポータルから探索
-        var fieldPortalList = GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFieldIDList(fromFieldNo);
-        for (var f = 0; f < fieldPortalList.Count; ++f)
-        {
-            var fieldPortal = fieldPortalList[f];
-            // Each portal out of the start field is seeded with the walk distance from the player
-            // to it, plus the walk to the goal when it leads into the target field.
-            var seedCost = (fieldPortal.position - fromPosition).magnitude;
-            if (fieldPortal.to_field_no == toFieldNo && toPosition.HasValue)
-            {
-                var seedArrival = fieldPortal.to_position;
-                if (fieldPortal.to_spwan_no >= 0)
-                {
-                    var seedEntrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(fieldPortal.to_field_no, (byte)fieldPortal.to_spwan_no);
-                    if (seedEntrance != null)
-                    {
-                        seedArrival = new Vector3(seedEntrance.position_x, seedEntrance.position_y, seedEntrance.position_z);
-                    }
-                }
-                seedCost += (toPosition.Value - seedArrival).magnitude;
-            }
-            if (costMap.ContainsKey(fieldPortal.to_field_no) && costMap[fieldPortal.to_field_no].TotalCost <= seedCost) continue;
-            costMap[fieldPortal.to_field_no] = new LinkedPortalCost { LinkedPortal = fieldPortal, TotalCost = seedCost };
-            CalculateFieldPathCost(ref costMap, fieldPortal, target);
-        }
+        // The start field is entered at the player's position, so each portal out of it costs the
+        // walk from the player to it, plus the walk to the goal when it leads into the target field.
+        var startPortal = new FieldPortalElement { to_field_no = fromFieldNo, to_spwan_no = -1, to_position = fromPosition };
+        CalculateFieldPathCost(ref costMap, startPortal, target);
 
         if(SceneManager.currentField!=null) {
             // 現在のフィールドに配置されているポータルから探索

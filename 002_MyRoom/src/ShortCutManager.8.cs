@@ -180,21 +180,6 @@ public partial class ShortCutManager : MonoBehaviour
                 foreach (int i in btnIndexs)
                 {
                     ItemShortcutData iData = null;
-                    // Only slots on the page currently shown have a button; slots on other pages
-                    // get their data updated and are then skipped, so i - index stays within 0 to
-                    // POKET_ITEM_COUNT - 1.
-                    if (i < index || i >= index + POKET_ITEM_COUNT)
-                    {
-                        if (myCharaShortcut.shortcutData[i] is ItemShortcutData)
-                        {
-                            iData = (ItemShortcutData)myCharaShortcut.shortcutData[i];
-                            iData.itemInfo = itemInfo;
-                            myCharaShortcut.ShortcutSet<ItemShortcutData>(i, iData);
-                        }
-                        continue;
-                    }
-
-                    // A slot in the list that does not hold item data resets its button.
                     if (myCharaShortcut.shortcutData[i] is ItemShortcutData)
                     {
                         iData = (ItemShortcutData)myCharaShortcut.shortcutData[i];
@@ -204,6 +189,14 @@ public partial class ShortCutManager : MonoBehaviour
                         myCharaShortcut.ShortcutSet<ItemShortcutData>(i, iData);
                     }
 
+                    // Only slots on the page currently shown have a button; slots on other pages
+                    // are skipped, so i - index stays within 0 to POKET_ITEM_COUNT - 1.
+                    if (i < index || i >= index + POKET_ITEM_COUNT)
+                    {
+                        continue;
+                    }
+
+                    // A slot in the list that does not hold item data resets its button.
                     if (iData != null)
                     {
                         shortcutControllers[i - index].ShortCutSet(iData.itemInfo, iData.coolStartTime, iData.coolEndTime);
