@@ -38,7 +38,7 @@ public class UVScroller : MonoBehaviour
 
 				// Matches Unity's naming of material copies, e.g. "Water" becomes "Water
 				// (Instance)"; entries without a match keep the shared material.
-				var data = MaterialScrollDatas.Find(scrollData => material.name == (scrollData.TargetMaterial.name + " (Instance)"));
+				var data = MaterialScrollDatas.Find(scrollData => scrollData.TargetMaterial && material.name == (scrollData.TargetMaterial.name + " (Instance)"));
 
 				if (data != null)
 				{
