@@ -420,7 +420,8 @@ public class UnitCampaignControl : MonoBehaviour {
 		mainWindow.SetElements(datas);
 		// The first entry is reselected after every list refresh so the detail panel matches the
 		// new data; when the list is empty, null is selected.
-		OnClickBar(datas.Length > 0 ? datas[0] : null);
+		selectedData = datas.Length > 0 ? datas[0] : null;
+		mainWindow.SetDetailElement(selectedData);
 
 		mainWindow.SetFocus();
 	}
