@@ -89,13 +89,14 @@ namespace UnityEngine.UI
 			// reused list has an item to lay out.
 			var escapeItem = dropdownList.GetComponentInChildren<DropdownItem>(true);
 			escapeItem.gameObject.SetActive(true);
-			var templateItem = template.GetComponentInChildren<DropdownItem>();
+			var templateItem = template.GetComponentInChildren<DropdownItem>(true);
 			var templateItemRectTransform = (RectTransform)templateItem.rectTransform.parent;
 
 			var rectTransform = (RectTransform)escapeItem.rectTransform.parent;
-			// The item container gets the template's size again, undoing any resize made while the
-			// list was open.
+			// The item container and the list get the template's sizes again, undoing any resize
+			// made while the list was open.
 			rectTransform.sizeDelta = templateItemRectTransform.sizeDelta;
+			((RectTransform)dropdownList.transform).sizeDelta = template.sizeDelta;
 
 			dropdownList.transform.SetParent(transform, false);
 			dropdownList.gameObject.SetActive(false);
