@@ -32,6 +32,8 @@ namespace UnityEngine.UI
 
 		protected virtual bool OnBeginDragExec( UnityEngine.EventSystems.PointerEventData eventData )
 		{
+			if ( enablePointerId.HasValue && enablePointerId != eventData.pointerId ) return false;
+
 			enablePointerId = eventData.pointerId;
 
 			base.OnBeginDrag( eventData );
