@@ -113,22 +113,22 @@ public class UpgradeFilterSettingWindow : UiPanelControl
         equipLevelBarList = new List<StStallCatBar>();
         itemRankBarList = new List<StStallCatBar>();
 
-        // Each tween calls EventFinished on this object when it ends. The tweens stay disabled
+        // Each tween calls ScaleAnimationFinish on this object when it ends. The tweens stay disabled
         // until toggled.
         this.mainCategoryTween.eventReceiver = gameObject;
-        this.mainCategoryTween.callWhenFinished = $"EventFinished";
+        this.mainCategoryTween.callWhenFinished = $"ScaleAnimationFinish";
         this.mainCategoryTween.enabled = false;
 
         this.subCategoryTween.eventReceiver = gameObject;
-        this.subCategoryTween.callWhenFinished = $"EventFinished";
+        this.subCategoryTween.callWhenFinished = $"ScaleAnimationFinish";
         this.subCategoryTween.enabled = false;
 
         this.equipLevelTween.eventReceiver = gameObject;
-        this.equipLevelTween.callWhenFinished = $"EventFinished";
+        this.equipLevelTween.callWhenFinished = $"ScaleAnimationFinish";
         this.equipLevelTween.enabled = false;
 
         this.itemRankTween.eventReceiver = gameObject;
-        this.itemRankTween.callWhenFinished = $"EventFinished";
+        this.itemRankTween.callWhenFinished = $"ScaleAnimationFinish";
         this.itemRankTween.enabled = false;
 
         CreateList();
@@ -691,6 +691,10 @@ public class UpgradeFilterSettingWindow : UiPanelControl
         if (idx == 0)
         {
             this.itemRankButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST1871_ELEM_NO_CATEGORY);
+        }
+        else if (idx > 10)
+        {
+            this.itemRankButtonLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.ST2299_FORMAT_NUM_OVER_ONE), idx);
         }
         else
         {
