@@ -90,11 +90,19 @@ public class UserRaidTransfer : MonoBehaviour {
 
 		// Wait for complete.
 		CommonUtilBase.CreateConnectDialog();
-		// Stays 0 if the callback never runs, and the room lookup result is not checked before
-		// entering.
+		// Stays 0 if the callback never runs or no room is found; that is treated as a failure
+		// before entering.
 		long room_uid = 0L;
 		yield return CommonApi.UserRaidListRoomStart((arg1, arg2) => room_uid = arg1, 0);
 		CommonUtilBase.DeleteConnectDialog();
+
+		// Error screen (Room).
+		if( room_uid == 0L ) {
+			OkWindowExec.Create(_ret => {
+				WindowClose();
+			}, StringTable.GetStringTable(StringTable.TableData.ST4330), StringTable.SystemUI1);
+			yield break;
+		}
 
 		// Transmit to game.
 		CommonApi.PvpEnterMap(room_uid);
