@@ -100,8 +100,8 @@ public class VoiceChatManager : Photon.MonoBehaviour
 
     public virtual void OnDisconnectedFromPhoton()
     {
-        // retry to connect server when connection fail
-        if (retryConnect)
+        // retry to connect server when connection fail, unless a failure callback already did
+        if (retryConnect && !IsConnecting && !IsConnected)
             ConnectServer();
     }
 
