@@ -60,7 +60,7 @@ public class VoiceConfig
 	public void Save()
 	{
 		PlayerPrefs.SetInt(PlayerPrefsDefine.IS_MUTE_VOICE, isMuteVoice ? 1 : 0);
-		PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_VOLUME, (int)(voiceVolume * 100));
+		PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_VOLUME, Mathf.RoundToInt(voiceVolume * 100));
 		PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_LIMIT_TYPE, (int)voiceLimitType);
 		PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_EARSHOT, (int)earshot);
 
