@@ -175,16 +175,15 @@ public class VoiceSoundManager
 			ResourceData data = m_Resource[i];
 			if (data.key == key)
 			{
-				// A key already present is only added again for a pack not yet in m_LoadedPackId,
+				// A key already present is only added again for a different pack,
 				// so one key can hold an entry per pack but a repeat of the same pair is dropped.
-				if (m_LoadedPackId.Contains(packId))
+				if (data.packId == packId)
 				{
 					return;
 				}
-				else
+				else if (!m_LoadedPackId.Contains(packId))
 				{
 					m_LoadedPackId.Add(packId);
-					break;
 				}
 			}
 		}
@@ -281,8 +280,7 @@ public class VoiceSoundManager
 			if (resource.packId == packId)
 			{
 				resource.source.volume = volume;
-				// Only the first entry of the pack is changed.
-				break;
+				// Every entry of the pack is changed.
 			}
 		}
 	}
@@ -378,13 +376,13 @@ public class VoiceSoundManager
 				probability[i].probability = probabilityCount;
 				probability[i].excess = 0;
 			}
-			// Random.Range on ints excludes the upper bound, so index runs 0..probabilityCount and
-			// the first entry whose running total is >= index wins. Example: weights 3 and 1 give
-			// totals 3 and 4; index 0..3 picks the first, 4 picks the second.
-			index = UnityEngine.Random.Range(0, probabilityCount + 1);
+			// Random.Range on ints excludes the upper bound, so index runs 0..probabilityCount-1 and
+			// the first entry whose running total is > index wins. Example: weights 3 and 1 give
+			// totals 3 and 4; index 0..2 picks the first, 3 picks the second.
+			index = UnityEngine.Random.Range(0, probabilityCount);
 			for (int i = 0; i < count; i++)
 			{
-				if(index > probability[i].probability)
+				if(index >= probability[i].probability)
 				{
 					continue;
 				}
@@ -742,8 +740,8 @@ public class VoiceSoundManager
 		if (id == NONE_VOICEPACK) { yield break; }
 
 		// Past MAX_RESOURCE_COUNT cached entries no further downloads start.
-		if (m_Resource.Count > MAX_RESOURCE_COUNT) { yield break; }
 		if (!m_isAvailable) { yield break; }
+		if (m_Resource.Count > MAX_RESOURCE_COUNT) { yield break; }
 
 		yield return AssetBundleManager.LoadResourceCacheOrDownload(
 			(err, _obj) =>
