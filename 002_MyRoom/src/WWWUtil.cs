@@ -291,9 +291,9 @@ public class WWWUtil {
 		// resultWindow is null and this returns at once.
 		yield return new WaitWhile(() => resultWindow != null);
 
-		// dst is always called with false, whether the file was saved, cancelled or failed, so
-		// callers cannot read the outcome from it.
-		dst(false);
+		// dst is called with true only when the file was saved, and with false when cancelled or
+		// failed.
+		dst(!interruption && error == null);
 	}
 
 	/// <summary>
@@ -463,9 +463,10 @@ public class WWWUtil {
 					if(timeoutTime < elapsedTime.TotalSeconds) {
 						// When the platform setting asks to ignore timeouts, dst is called with
 						// all three values null, so the caller sees neither text nor error; uwr is
-						// not disposed on this path.
+						// disposed before returning.
 						var platformData = TorrelixSetting.Instance.GetDataOnPlatform();
 						if(platformData != null && platformData.IgnoreWebApiOnTimeout) {
+							if(uwr != null) uwr.Dispose();
 							dst(callbackText, callbackError, callbackStatus);
 							yield break;
 						}
@@ -622,9 +623,9 @@ public class WWWUtil {
 
 					// A refresh that fails or returns the same token leaves default_garnorex_token
 					// unchanged, so the loop stops instead of retrying the 401 forever; each
-					// successful refresh allows another attempt with no upper bound other than the
-					// server accepting the new token.
-					if(oldToken != AccountInfo.default_garnorex_token) {
+					// successful refresh allows another attempt while the elapsed time stays within
+					// timeoutTime.
+					if(oldToken != AccountInfo.default_garnorex_token && (System.DateTime.Now - startTime).TotalSeconds <= timeoutTime) {
 						// 取得したトークンを付与
 						if(string.IsNullOrEmpty(postParam) == false && postParam.IndexOf(oldToken) >= 0) {
 							postParam = postParam.Replace(oldToken, AccountInfo.default_garnorex_token);
