@@ -210,6 +210,8 @@ public class WarehouseDepositWindow : UiPanelControl
 			{
 				// Index is 1-based in the order the server returned the bag, before any sorting.
 				int i = 1;
+				frame = obj.inBagFrameCount;
+				itemCnt = obj.inBagItemCount;
 
 				//情報をセットしていく
 				for (int j = 0; j < obj.inBag.Length; j++)
@@ -221,10 +223,6 @@ public class WarehouseDepositWindow : UiPanelControl
 					// Bag entries are written back after editing a copy, so the stored entry
 					// carries index and itemElement.
 					obj.inBag[j] = tmp;
-					// Frame and item counts are only assigned inside the loop, so an empty bag
-					// leaves both labels at 0.
-					frame = obj.inBagFrameCount;
-					itemCnt = obj.inBagItemCount;
 
 					//アイテムの種類ごとにリストを保存していく
 					m_ItemDic[WarehouseWindowManager.ItemKind.ALL].Add(obj.inBag[j]);
