@@ -435,6 +435,7 @@ public class WarehouseItemBar : MonoBehaviour
             CommonParts.Reset();
             m_isDeposit = true;
             m_EMark.SetActive(false);
+            m_KeySprite.enabled = false;
             break;
         }
     }
