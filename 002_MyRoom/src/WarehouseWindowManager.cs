@@ -462,7 +462,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		var win = obj.AddComponent<OKWindow>();
 		win.SetModal();
 
-		// Results not listed here, such as Failed, leave the OK window without text set.
+		// Results not listed here, such as Failed, show the same failure message as None.
 		switch (result)
 		{
 			case ServerApiResult.GAMEAPIRESULT_OK:
@@ -496,6 +496,7 @@ public class WarehouseWindowManager : MonoBehaviour
 				win.SetText(m_TextDict[(int)TEXT_KEY.DRCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_FULL_MSG]);
 				break;
 			case ServerApiResult.None:
+			default:
 				win.SetText(m_TextDict[(int)TEXT_KEY.DRCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_STACKOVER_MSG]);
 				break;
 		}
