@@ -10,9 +10,11 @@ public class WeaponRegister : UiPanelControl
 {
 	/// <summary>
 	/// Set in Awake and cleared in OnDestroy, so it tells other code whether any instance is alive.
-	/// With two instances open, destroying one clears it while the other remains.
+	/// With two instances open, it stays set until the last one is destroyed.
 	/// </summary>
 	public static bool existFlag = false;
+
+	private static int instanceCount = 0;
 
 	[SerializeField]
 	private UILabel titleLabel;
@@ -73,12 +75,14 @@ public class WeaponRegister : UiPanelControl
 		leftButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_YES);
 		rightButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_NO);
 		cancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_CANCEL);
+		instanceCount++;
 		existFlag = true;
 	}
 
 	private void OnDestroy()
 	{
-		existFlag = false;
+		instanceCount--;
+		existFlag = instanceCount > 0;
 	}
 
 	public override void OnChildClick(GameObject component)
