@@ -389,6 +389,7 @@ public class WebViewShopWindow : UiPanelControl {
 				enable = false;
 			}
 		}
+		IsBackEnabled = enable;
 	}
 	void Update()
 	{
