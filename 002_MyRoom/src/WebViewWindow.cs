@@ -89,7 +89,7 @@ public class WebViewWindow : MonoBehaviour
 			OpenWebView(m_URL);
 		}
 	}
-	private void OnDestory()
+	private void OnDestroy()
 	{
 		CommonUtilBase.DeleteConnectDialog();
 		CloseWebView();
@@ -320,6 +320,17 @@ public class WebViewWindow : MonoBehaviour
 		// left 0.3 and right 0.1 give size 0.6 and pos.x 0.2.
 		m_pos.x = left - right;
 		m_pos.y = bottom - top;
+		// The margins are in the size unit, so pos is converted when the position unit differs.
+		if (m_isPosParCtrl && m_isSizeParCtrl == false)
+		{
+			m_pos.x = m_pos.x / (float)ScreenResolution.GetScreenWidthForWebView();
+			m_pos.y = m_pos.y / (float)ScreenResolution.GetScreenHeightForWebView();
+		}
+		else if (m_isPosParCtrl == false && m_isSizeParCtrl)
+		{
+			m_pos.x = m_pos.x * (float)ScreenResolution.GetScreenWidthForWebView();
+			m_pos.y = m_pos.y * (float)ScreenResolution.GetScreenHeightForWebView();
+		}
 		if (m_webViewObject != null)
 		{
 			rectOffset = GetMargins();
