@@ -3393,7 +3393,7 @@ JOB_TEXTS = [
 	# The whisper window's sort choices and the friend search's title, message and sort choices, each choice
 	# named for the order its place in the list sorts the players in
 	("UIPANEL_SOLDIER_SORT_LOGIN_DATE", "Last Login"), ("UIPANEL_SOLDIER_SORT_NAME", "Name"),
-	("COMMON_LV", "Level (Low to High)"), ("UIPANEL_SOLDIER_SORT_JOB", "Level (High to Low)"), ("UIPANEL_SOLDIER_SORT_LEV", "Job"),
+	("COMMON_LV", "Level (Low to High)"), ("UIPANEL_SOLDIER_SORT_JOB", "Job"), ("UIPANEL_SOLDIER_SORT_LEV", "Level (High to Low)"),
 	("UI_REACH_CHARACTER", "Players Nearby"), ("UI_REACH_CHARACTER_MESSAGE", "Players near you. Tap one to see their profile."),
 	("UI_RANGECHAT_NAME_SORT", "Name"), ("UI_RANGECHAT_LEVEL_DESORDER", "Level (High to Low)"),
 	("UI_RANGECHAT_LEVEL_ORDER", "Level (Low to High)"), ("UI_JOB", "Job"),

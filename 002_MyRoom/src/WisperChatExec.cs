@@ -9,8 +9,8 @@ public class WisperChatExec : UiPanelControl
     private const int SORT_LAST_LOGIN = 0;
     private const int SORT_NAME = 1;
     private const int SORT_LV_ASCENDING = 2;
-    private const int SORT_LV_DESCENDING = 3;
-    private const int SORT_JOB = 4;
+    private const int SORT_LV_DESCENDING = 4;
+    private const int SORT_JOB = 3;
     string m_text = string.Empty;
     int maxBarCount = 10;				// ２ページ目以降に表示するバーの数
     int pageMax = 1;					// ページの最大数
@@ -135,11 +135,11 @@ public class WisperChatExec : UiPanelControl
 	private IEnumerator Start()
 	{
 		CreatePullDownSortBar();
-		yield return InfoUpdate();
-		// The default panel position and clip are captured only after the first InfoUpdate.
+		// The default panel position and clip are captured before the first InfoUpdate.
 		// PageUpdate resets the panel to these values.
 		DefaultPanelPosition = parentDraggablePanel.transform.localPosition;
 		DefaultPanelCliprange = parentDraggablePanel.GetComponent<UIPanel>().clipRange;
+		yield return InfoUpdate();
 	}
 
 	/// <summary>
@@ -224,14 +224,7 @@ public class WisperChatExec : UiPanelControl
 			else
 			{
 				numPage = selectIndex / maxBarCount;
-				if (selectIndex % maxBarCount == 0)
-				{
-					numPage--;
-				}
-				else
-				{
-					numPage++;
-				}
+				numPage++;
 				if (numPage == 0)
 				{
 					numPage++;
@@ -302,6 +295,7 @@ public class WisperChatExec : UiPanelControl
 		{
 			CreateBar(friendInfo[i]);
 		}
+		m_noneBar.gameObject.SetActive(friendNum<=0);
 		m_Grid.Reposition();
 		// Bars are rebuilt on every page change, so the focus list is refreshed to include the new
 		// bar objects.
@@ -338,7 +332,7 @@ public class WisperChatExec : UiPanelControl
 		// ボタン作成、乗せる
 		int setMinValue = (numPage - 1) * maxBarCount;				// 表示する配列の最小値
 		// The existing bars are reused with new data and are not recreated. The bar count stays as
-		// it was before the sort.
+		// it is.
 		for (int i = 0; i < friendNum && i < m_barList.Count; i++)
 		{
 			int barNo = setMinValue + i;
@@ -413,6 +407,8 @@ public class WisperChatExec : UiPanelControl
 		// A new order makes the old page meaningless, so the view returns to page 1.
 		numPage = 1;
 		friendInfo = buf.ToArray();
+		LabelUpdate();
+		CreateExec();
 		UpdateBar();
 	}
 
