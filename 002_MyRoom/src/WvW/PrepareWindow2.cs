@@ -485,7 +485,7 @@ namespace WvW {
 				yield break;
 			}
 
-			CommonApi.WorldOverCharacterInfoSetStart( delegate ( ServerApiResult res ) {
+			yield return CommonApi.WorldOverCharacterInfoSetStart( delegate ( ServerApiResult res ) {
 				return_ironment = res;
 			}, null, null );
 
