@@ -235,7 +235,9 @@ namespace WvWBuildWeapon {
 			// The first pooled bar is selected so that the info, cost and build button state start
 			// filled in. This runs in Start, after Awake has created the bars through
 			// InitScrollBarCon.
-			ClickBar (barList [0].gameObject);
+			if (WvWBuildWeaponManager.inst.buildWeaponList.Count > 0) {
+				ClickBar (barList [0].gameObject);
+			}
 			SetFocus ();
 		}
 
@@ -486,10 +488,10 @@ namespace WvWBuildWeapon {
 			// 選択バー更新
 			selectedBar = bar;
 			UpdateDispSelectedWeaponInfo (selectedBar.Data);
-			// isDispDetail true means the preview is showing, so the 3D model is reloaded only
+			// isDispDetail false means the preview is showing, so the 3D model is reloaded only
 			// while it is visible. SwitchDetailOrPreview loads it for the current selection when
 			// the preview is opened again.
-			if (isDispDetail) {
+			if (!isDispDetail) {
 				SetPreviewInfo (selectedBar.Data);
 			}
 			// The build button state is recomputed per selection from the crystals held against
@@ -541,9 +543,12 @@ namespace WvWBuildWeapon {
 				++idx;
 			}
 
-			// 選択中のバーは選択色にする
+			// 選択中のバーは選択を解除する
 			if (selectedBar != null) {
-				selectedBar.ChangeSelectColor ();
+				selectedBar = null;
+				NoneSelectedWeaponBar ();
+				descPanel.DescText = string.Empty;
+				SetBuildButtonEnable (false);
 			}
 		}
 
@@ -584,12 +589,12 @@ namespace WvWBuildWeapon {
 		/// <summary>
 		/// 詳細かプレビューか表示を切り替える
 		/// </summary>
-		/// <param name="isDetail">プレビューを表示するならtrue</param>
+		/// <param name="isDetail">詳細を表示するならtrue</param>
 		private void SwitchDetailOrPreview(bool isDetail) {
-			// Despite the parameter name, true hides detailRoot and shows the preview and model
-			// viewer, and false shows the detail panel. isDispDetail follows the same meaning, so
-			// true in this class always means the preview is visible.
-			if (isDetail) {
+			// false hides detailRoot and shows the preview and model viewer, and true shows the
+			// detail panel. isDispDetail follows the same meaning, so true in this class always
+			// means the detail panel is visible.
+			if (!isDetail) {
 				detailRoot.SetActive (false);
 				previewRoot.SetActive (true);
 				viewer.gameObject.SetActive (true);
