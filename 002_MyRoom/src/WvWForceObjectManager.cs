@@ -108,16 +108,19 @@ public class WvWForceObjectManager {
 		WvWForceObject[] list = m_force_objects;
 
 		for( int i = 0 ; i < list.Length ; i++ ) {
-			list[ i ].Delete();
+			if( list[ i ] != null ) {
+				list[ i ].Delete();
+			}
 		}
 
 		WvWForceObjectElement[] items = GlobalResources.GLOBAL_RESOURCES.wvwForceObjectData.FindAll( field_no );
 
-		m_force_objects = new WvWForceObject[ items.Length ];
+		WvWForceObject[] objects = new WvWForceObject[ items.Length ];
+		m_force_objects = objects;
 
 		for( int i = 0 ; i < items.Length ; i++ ) {
 			WvWForceObject        copy = new WvWForceObject();
-			m_force_objects[ i ] = copy;
+			objects[ i ] = copy;
 			WvWForceObjectElement item = items[ i ];
 
 			copy.force_type = item.force_type;
@@ -126,7 +129,10 @@ public class WvWForceObjectManager {
 			copy.SetActive( force_type == item.force_type );
 
 			if( item.force_type == force_type ) {
-				yield return m_force_objects[ i ].CreateForceObjectStart( item.resource_path , item.position , item.rotation );
+				yield return objects[ i ].CreateForceObjectStart( item.resource_path , item.position , item.rotation );
+				if( m_force_objects != objects ) {
+					yield break;
+				}
 			}
 		}
 
@@ -156,7 +162,9 @@ public class WvWForceObjectManager {
 
 		for( int i = 0 ; i < list.Length ; i++ ) {
 			WvWForceObject item = list[ i ];
-			item.Delete();
+			if( item != null ) {
+				item.Delete();
+			}
 		}
 		m_force_objects = new WvWForceObject[ 0 ];
 	}
