@@ -93,8 +93,7 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 			areaInfos = res;	
 		});
 
-		// These loops only skip entries and change nothing, so the area info does not affect which
-		// destinations are listed.
+		// Destinations whose field the player's force does not hold are removed from the list.
 		if ( areaInfos != null )
 		{
 			for ( int i = 0; i < wvwTransData.Length; i++ )
@@ -106,10 +105,13 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 						continue;
 					}
 
-					if ( (int) NetManager.inst.mainPlayer.teamType != areaInfos[j].force_no )
+					if ( (int) NetManager.inst.mainPlayer.teamType == areaInfos[j].force_no )
 					{
 						continue;
 					}
+
+					transportList.Remove( wvwTransData[i] );
+					break;
 				}
 			}
 		}
