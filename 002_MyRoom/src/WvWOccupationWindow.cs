@@ -71,6 +71,8 @@ public partial class WvWOccupationWindow : UiPanelControl
 	private UIFocusableComponent m_FocusCom = null;					// フォーカスコンポーネント
 
 	private readonly int BattlePcNum = 50;							// 接触陣地対象個数
+
+	private List<GameObject> m_CreatedIconObjects = new List<GameObject>();	// SetFieldInfoで生成したアイコン
 	
 	// フィールド上のオブジェクトアイコンと自陣POPに対するポジションの論理値
 	private readonly Vector3 BattleIconPos = new Vector3(15f, -15f, 0f);		// 接触陣地のアイコン位置
@@ -152,8 +154,15 @@ public partial class WvWOccupationWindow : UiPanelControl
 	public void SetFieldInfo(WvWOccupationControler opccupation)
 	{
 		// Cleared before rebuilding so a repeated call does not throw on duplicate field numbers.
-		// Icons already attached to the map objects are not removed here, so a second call adds
-		// more of them.
+		// Icons created by a previous call are destroyed here before new ones are added.
+		foreach (GameObject createdIcon in m_CreatedIconObjects)
+		{
+			if (createdIcon != null)
+			{
+				Destroy(createdIcon);
+			}
+		}
+		m_CreatedIconObjects.Clear();
 		m_MapIconObjects_FieldNoTable.Clear();
 
 		// マップアイコン作成とメンバー加算
@@ -161,9 +170,12 @@ public partial class WvWOccupationWindow : UiPanelControl
 		for ( int i = 0; i < m_MapIconObjects.Count; ++i)
 		{
 			// Icon i is paired with the i-th field, so the icon list order must match the order
-			// the controller returns fields in; the controller must also hold at least as many
-			// fields as there are icons.
+			// the controller returns fields in; an icon with no field is left out of the table.
 			var wvfield = opccupation.GetWvWField(i);
+			if (null == wvfield)
+			{
+				continue;
+			}
 
 			// populate_fieldno_table作成
 			m_MapIconObjects_FieldNoTable.Add(wvfield.AreaInfo.Value.field_no, m_MapIconObjects[i]);
@@ -183,6 +195,7 @@ public partial class WvWOccupationWindow : UiPanelControl
 			GameObject battleIconObject = CommonApiBase.CreateUi("ui/WvW/WvWMapBattleIcon","WvWMapBattleIcon");
 			battleIconObject.transform.parent = m_MapIconObjects_FieldNoTable[fieldNo].transform;
 			battleIconObject.transform.localPosition = BattleIconPos;
+			m_CreatedIconObjects.Add(battleIconObject);
 		}
 
 		// プレイヤーアイコン
@@ -196,6 +209,7 @@ public partial class WvWOccupationWindow : UiPanelControl
 		 	playerIconObject.GetComponent<UISprite>().depth++;
 			playerIconObject.transform.parent = m_MapIconObjects_FieldNoTable[channelFieldNo].transform;
 			playerIconObject.transform.localPosition = PlayerIconPos;
+			m_CreatedIconObjects.Add(playerIconObject);
 		}
 
 		// 拠点堡砦を表示
@@ -216,6 +230,7 @@ public partial class WvWOccupationWindow : UiPanelControl
 			GameObject iconObject = CommonApiBase.CreateUi(MAP_STATE_ICON_RESOURCE_PATH, "WvWMapForceIcon");
 			iconObject.transform.parent = m_MapIconObjects_FieldNoTable[pop.field_no].transform;
 			iconObject.transform.localPosition = ForceIconPos;
+			m_CreatedIconObjects.Add(iconObject);
 			iconObject.GetComponent<UISprite>().spriteName = iconName;
 		}
 	}
