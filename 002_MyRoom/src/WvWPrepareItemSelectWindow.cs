@@ -648,6 +648,7 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 		{
 			m_garageSortFilterSettings = settings;
 		}
+		m_CategoryKind = CATEGORY.SORT_FILTER;
 		m_PullDownButton.ButtonLabel.text = SortFilterUtil.GetCategoryLabelText(settings);
 		ItemBarUpdate();
 	}
