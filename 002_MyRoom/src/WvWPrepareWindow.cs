@@ -331,8 +331,7 @@ public class WvWPrepareWindow : UiPanelControl
 
 		if( name == Module.gxm<string>(3803067795u) )
 		{
-			// The step advances through the enum order. Prepare03 + 1 is Prepare04, which has no
-			// case in StateChangeInit, so the previous handlers and labels stay in place.
+			// The step advances through the enum order.
 			State = State + 1;
 		}
 		else if( name == Module.gxo<string>(225775593u) )
@@ -462,7 +461,7 @@ public class WvWPrepareWindow : UiPanelControl
 
 		ServerApiResult	result = ServerApiResult.GAMEAPIRESULT_OK;
 		// The server calls run in a fixed order: copy, info get, item copy, info set. A failure in
-		// the first three shows the error dialog and stops, with the connect dialog deleted only
+		// any of them shows the error dialog and stops, with the connect dialog deleted only
 		// when that dialog closes, so later steps never run after a failed one.
 		yield return CommonApi.WorldOverCharacterCopy2Start( (res) => result = res );
 		if( result != ServerApiResult.GAMEAPIRESULT_OK )
@@ -511,9 +510,15 @@ public class WvWPrepareWindow : UiPanelControl
 
 		// フィールドIDはグループIDから取得する
 		int		fieldNo = GlobalResources.GLOBAL_RESOURCES.wvwFieldData.GetLobbyRoomFieldNo( (int)m_GroupKind );
-		// The result of this last call is stored but not checked. The session is reconnected and
-		// the window deleted whatever it returns.
+		// The session is reconnected and the window deleted only when this last call succeeds.
 		yield return CommonApi.WorldOverCharacterInfoSetStart( (res) => result = res, (int)m_GroupKind, fieldNo );
+		if( result != ServerApiResult.GAMEAPIRESULT_OK )
+		{
+			OkWindowExec.Create( (res) => CommonUtil.DeleteConnectDialog(),
+				StringTable.GetStringTable( StringTable.TableData.UI_WVW_TITLE_LAST ),
+				StringTable.GetStringTable( StringTable.TableData.CMNU_SERVER_ERROR ) );
+			yield break;
+		}
 
 		CommonUtil.DeleteConnectDialog();
 
@@ -647,6 +652,7 @@ public class WvWPrepareWindow : UiPanelControl
 				break;
 			}
 			
+		case eState.Prepare04:		// this window has no step 4: it is the confirmation
 		case eState.PrepareConfirm:	// 状態がPrepareConfirmのとき
 			{
 				Prepare01Label.color = Color.white;
