@@ -209,7 +209,7 @@ namespace WvWRank
 
             // The help button is hidden when the window has no entry, the entry is disabled, or
             // the help book id is not found.
-            if (m_helpBookElement == null)
+            if (m_helpBookElement == null && m_helpBookButton != null)
             {
                 m_helpBookButton.SetActive(false);
             }
