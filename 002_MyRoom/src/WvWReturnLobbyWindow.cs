@@ -152,6 +152,7 @@ public class WvWReturnLobbyWindow : UiPanelControl {
       this.m_YesButtonCol.enabled = false;
       this.m_FrameLabel.text = StringTable.GetStringTable( StringTable.TableData.HaveCristal ) + Constant.GOLD_COLOR + this.m_MyCristal + Constant.COLOR_END;
     } else {
+      this.m_Msg1Label.text = string.Format( StringTable.GetStringTable( StringTable.TableData.WvWReturnLobbyMessage1 ), this.m_Cost );
       this.m_YesButtonSprite.color = Color.white;
       this.m_YesButtonLabel.color = Color.white;
       this.m_YesButtonCol.enabled = true;
