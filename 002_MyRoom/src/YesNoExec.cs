@@ -52,7 +52,7 @@ public class YesNoExec : OverlayUiPanelControl
 
 	public static YesNoExec Create(Action<bool> res, string title, string message, bool opacity)
 	{
-		var branch = CommonApiBase.CreateUi("CommonYesNo", "YesNoDialog");
+		var branch = CommonApiBase.CreateUi("YesNoDialog", "CommonYesNo");
 		var obj = branch.GetComponent<YesNoExec>();
 		obj.yes_noFlag = res;
 		obj.SetLabel(title, message);
