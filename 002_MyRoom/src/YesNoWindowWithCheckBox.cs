@@ -58,7 +58,7 @@ public class YesNoWindowWithCheckBox : UiPanelControl
 
 	public UISprite BackSprite => m_BackSprite;
 
-	public UISprite TitleBack => m_BackSprite;
+	public UISprite TitleBack => m_TitleBack;
 
 	/// <summary>
 	/// Stores the callback only after the UI object exists; call this before showing, since the
