@@ -62,7 +62,7 @@ public class YesNoWindowWithFrame : UiPanelControl
 
 	public UISprite FrameSprite => m_FrmaeSprite;
 
-	public UISprite TitleBack => m_BackSprite;
+	public UISprite TitleBack => m_TitleBack;
 
 	public static YesNoWindowWithFrame Create(Action<bool> buttonAction)
 	{
