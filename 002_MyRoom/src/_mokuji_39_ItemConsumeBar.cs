@@ -113,9 +113,8 @@ public class ItemConsumeBar : BarBase {
     /// 作業数  nullableが削除されるのは別の問題が発生するので
     /// </summary>
     protected int? ItemWorkCount {
-        // The getter parses the stack-count label, not the work-count label, so it returns the
-        // owned amount; non-numeric or empty text gives null.
-        get { int v; return int.TryParse(this.m_StackCount.text, out v) ? v : (int?)null; }
+        // The getter parses the work-count label; non-numeric or empty text gives null.
+        get { int v; return int.TryParse(this.m_WorkCount.text, out v) ? v : (int?)null; }
         set
         {
             // A null value clears the label and stores zero as the work amount, so the label and
