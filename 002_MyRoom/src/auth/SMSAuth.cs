@@ -265,11 +265,11 @@ namespace auth {
             alvotoAuthLog("OpenAccountWebview: m_webview:" + m_webview);
             alvotoAuthLog("getParam: " + getParam);
 
-            // When a webview already exists, only the URL is loaded, with no POST body, and the
+            // When a webview already exists, the parameters are posted to the URL again, and the
             // callbacks registered on creation are reused.
             if (m_webview != null) {
                 m_webview.SetFullScreen();
-                m_webview.LoadURL(postUrl);
+                m_webview.PostURL(postUrl, getParam);
                 m_webview.SetVisibility(true);
                 return;
             }
@@ -400,11 +400,14 @@ namespace auth {
         private string pharserParameterString(string _original, string _key) {
             var _findKey = _key + "=";
             int _startIndex;
-            // Matching is plain substring search, so a key that is a suffix of another key can
-            // match inside it, for example "at=" inside "prev_at=..." when that parameter comes
-            // first.
-            if (_original.IndexOf(_findKey) != -1) {
-                _startIndex = _original.IndexOf(_findKey) + _findKey.Length;
+            // A match directly after a letter, digit or underscore is skipped, so a key that is a
+            // suffix of another key, for example "at=" inside "prev_at=...", is not taken.
+            int _pos = _original.IndexOf(_findKey);
+            while (_pos > 0 && (char.IsLetterOrDigit(_original[_pos - 1]) || _original[_pos - 1] == '_')) {
+                _pos = _original.IndexOf(_findKey, _pos + 1);
+            }
+            if (_pos != -1) {
+                _startIndex = _pos + _findKey.Length;
             } else {
                 return null;
             }
