@@ -742,19 +742,21 @@ public class avatargen {
 			// CombineMeshes concatenates in the same order. A missing renderer bone falls back to
 			// a fixed name, and any name not found in the cache resolves to index 0 because
 			// TryGetValue leaves the out value at 0.
-			for (int k = 0, j = renderer.sharedMesh.bindposes.Length; k < j; k++) {
-				string boneName = k < renderer.bones.Length ? renderer.bones[k].name : Module.gxn<string>(4024947004u);
-				int boneIndex = 0;
-				boneNameDic.TryGetValue(boneName, out boneIndex);
-				boneTransformList.Add(baseGOBones[boneIndex]);
-			}
+			for (int s = 0; s < renderer.sharedMesh.subMeshCount; s++) {
+				for (int k = 0, j = renderer.sharedMesh.bindposes.Length; k < j; k++) {
+					string boneName = k < renderer.bones.Length ? renderer.bones[k].name : Module.gxn<string>(4024947004u);
+					int boneIndex = 0;
+					boneNameDic.TryGetValue(boneName, out boneIndex);
+					boneTransformList.Add(baseGOBones[boneIndex]);
+				}
 
-			CombineInstance combine = new CombineInstance();
-			combine.mesh = renderer.sharedMesh;
-			// Only submesh 0 of each part is combined, while materials below are taken for every
-			// submesh.
-			combine.subMeshIndex = 0;
-			combine_instances.Add(combine);
+				CombineInstance combine = new CombineInstance();
+				combine.mesh = renderer.sharedMesh;
+				// Every submesh of each part is combined, matching the materials taken below for
+				// every submesh.
+				combine.subMeshIndex = s;
+				combine_instances.Add(combine);
+			}
 		}
 
 		//------------------------------------
@@ -895,12 +897,15 @@ public class avatargen {
 	}
 
 	/// <summary>
-	/// Records the item's model group and reports a duplicate only when the item is unknown. The
-	/// group list is filled but never read here, so two accessories of the same group both load.
+	/// Records the item's model group and reports a duplicate when the item is unknown or its
+	/// group was already recorded.
 	/// </summary>
 	private static bool IsDuplicateModelGroupId(int itemId, List<int> modelGroupIdList) {
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemId);
 		if (itemElement == null) {
+			return true;
+		}
+		if (modelGroupIdList.Contains(itemElement.modelGroupID)) {
 			return true;
 		}
 		modelGroupIdList.Add (itemElement.modelGroupID);
