@@ -222,6 +222,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 
 		List<long> uidList = new List<long>();
 		List<PvpRoomInfo> pvpRoomInfoList = new List<PvpRoomInfo>();
+		m_RoomList.Clear ();
 
         //先に、自動マッチング（転生回数 == テクニカル開催時の転生回数）を表示させる
 		yield return CommonApi.TechnicalBattleListRoomStart ((long id, PvpRoomInfo[] infos) => {
