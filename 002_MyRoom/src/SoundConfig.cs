@@ -99,9 +99,9 @@ public class SoundConfig
 	{
 		PlayerPrefs.SetInt(PlayerPrefsDefine.IS_MUTE_BGM, isMuteBgm ? 1 : 0);
 		PlayerPrefs.SetInt(PlayerPrefsDefine.IS_MUTE_SE, isMuteSe ? 1 : 0);
-		// Truncates toward zero, so 0.357 saves as 35.
-		PlayerPrefs.SetInt(PlayerPrefsDefine.BGM_VOLUME, (int)(bgmVolume * 100));
-		PlayerPrefs.SetInt(PlayerPrefsDefine.SE_VOLUME, (int)(seVolume * 100));
+		// Rounds to the nearest percent, so 0.357 saves as 36.
+		PlayerPrefs.SetInt(PlayerPrefsDefine.BGM_VOLUME, Mathf.RoundToInt(bgmVolume * 100));
+		PlayerPrefs.SetInt(PlayerPrefsDefine.SE_VOLUME, Mathf.RoundToInt(seVolume * 100));
 	}
 
 	/// <summary>
