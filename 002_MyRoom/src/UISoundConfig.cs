@@ -47,7 +47,7 @@ public class UISoundConfig{
 	public void Save()
 	{
 		PlayerPrefs.SetInt(PlayerPrefsDefine.IS_MUTE_UI, isMuteUi ? 1 : 0);
-		PlayerPrefs.SetInt(PlayerPrefsDefine.UI_VOLUME, (int)(uiVolume * 100));
+		PlayerPrefs.SetInt(PlayerPrefsDefine.UI_VOLUME, Mathf.RoundToInt(uiVolume * 100));
 	}
 
 	/// <summary>
