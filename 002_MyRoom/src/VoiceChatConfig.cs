@@ -135,7 +135,7 @@ public class VoiceChatConfig
 	public void Save()
 	{
         PlayerPrefs.SetInt(PlayerPrefsDefine.IS_MUTE_VOICE_CHAT, isMuteVoiceChat ? 1 : 0);
-        PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_CHAT_VOLUME, (int)(voiceChatVolume * 100));
+        PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_CHAT_VOLUME, Mathf.RoundToInt(voiceChatVolume * 100));
         PlayerPrefs.SetInt(PlayerPrefsDefine.IS_SEND_VOICE_CHAT, isSendVoiceChat ? 1 : 0);
         PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_CHAT_SEND_CONFIRM,isShownSendWarning ? 1 :0);
         PlayerPrefs.SetInt(PlayerPrefsDefine.VOICE_CHAT_MUTE_CONFIRM, isShownSilentModeWarning ? 1 : 0);
