@@ -39,6 +39,8 @@ namespace UGUI
 
 		protected override bool OnBeginDragExec( PointerEventData eventData )
 		{
+			if ( enablePointerId.HasValue && enablePointerId != eventData.pointerId ) return false;
+
 			var parent = GetParentScrollRect();
 			var dx = Mathf.Abs( eventData.delta.x );
 			var dy = Mathf.Abs( eventData.delta.y );
