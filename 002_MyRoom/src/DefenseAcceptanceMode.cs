@@ -475,6 +475,9 @@ public class DefenseAcceptanceMode : MonoBehaviour
 				{
 					room_uid = arg1;
 				}, 0);
+				// No room found is a failure, not a room to enter.
+				if (room_uid == 0)
+					mapResult = MapApiResult.None;
 			}
 		}
 		CommonUtilBase.DeleteConnectDialog();
