@@ -1176,7 +1176,8 @@ public class ShopTests
 					output.WriteInt(campaign);
 					output.WriteInt(1);
 					output.WriteInt(7);
-					output.WriteInt(campaign - 1);
+					// the first one's sets applied for, once applied for
+					output.WriteInt(campaign == 1 ? sets : campaign - 1);
 					output.WriteStdString("2020/01/01", true);
 					output.WriteStdString("2099/12/31", true);
 				}
@@ -1225,6 +1226,8 @@ public class ShopTests
 			// The campaign list, shown again, ends by its close ("Close").
 			UnitCampaignWindow list = null;
 			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<UnitCampaignWindow>()) != null && Label(list, "_closeButtonLabel").text == "Close", 2000, 5));
+			// Its details show the refreshed list's first campaign: applied for by Aki with 3 sets.
+			Assert.Contains("Applied by\nAki\n\nSets applied\n3", Label(list, "_detailLabel").text.Replace("\r", ""));
 			FieldSession.Press("_closeButton");
 			Assert.True(EngineLoop.StepUntil(() => list == null, 2000, 5));
 		}
