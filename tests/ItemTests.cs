@@ -1611,7 +1611,8 @@ public class ItemTests
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
 	/// one, typed with more digits than a number holds (which comes to the four) and then two typed,
-	/// withdraws two fangs; in detail mode, the count window's down arrow
+	/// withdraws two fangs; in detail mode, a withdrawal the server refuses tells that the item could
+	/// not be moved, and the count window's down arrow
 	/// withdraws one, and three typed in the deposit count window, lowered by its down arrow, deposit two.
 	/// Both windows list what the server holds after each move; the bag's sort and filter window, its
 	/// usable items ticked off, leaves the fangs listed; the back closes the garage, the shortcut bar
@@ -1636,10 +1637,12 @@ public class ItemTests
 			// A move: the item, the count (less than 0 into the garage), the garage and the bag; the
 			// server's lists follow it.
 			var moves = new List<KeyValuePair<long, int>>();
+			bool refused = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_MOVE_TOBAG_KBN, (BinaryInputStream request) =>
 			{
 				long uid = request.ReadLongLong();
 				int amount = request.ReadInt();
+				if (refused) return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL);
 				moves.Add(new KeyValuePair<long, int>(uid, amount));
 				if (uid == 102)
 				{
@@ -1711,6 +1714,15 @@ public class ItemTests
 			// shown; the two offered, lowered to one by its down arrow, are withdrawn by its OK.
 			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && bar(drawer, 301) != null, 2000, 5));
 			Taps.Press(Array.Find(drawer.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_detailCheckBox").gameObject);
+			// (a withdrawal the server refuses first: its notice says the item could not be moved)
+			refused = true;
+			Taps.Press(bar(drawer, 301).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDrawerCountWindow>()?.gameObject.activeInHierarchy == true, 2000, 5));
+			CharacterTests.Tap<WarehouseDrawerCountWindow>("Button2");
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindow>(), ok => ok.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text == "The item could not be moved."), 2000, 5));
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			refused = false;
+			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && drawer.IsInit && bar(drawer, 301) != null, 2000, 5));
 			Taps.Press(bar(drawer, 301).gameObject);
 			WarehouseDrawerCountWindow detail = null;
 			Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<WarehouseDrawerCountWindow>()) != null && detail.gameObject.activeInHierarchy, 2000, 5));
