@@ -141,9 +141,13 @@ public class WvWCircumstancesWindow : MonoBehaviour
     /// 制圧状況の地図情報：マップアイコンから
     private void OccupationMapIcon()
     {
-        // Uses the map icon index the occupation window last selected; AreaInfo is read with
-        // .Value, so the field must have area data.
+        // Uses the map icon index the occupation window last selected; an icon with no area data
+        // (fewer areas than icons) changes nothing.
         var wvwField = m_Occupation.GetWvWField(m_OccupationWindow.SelectMapIconObjectIndex);
+        if (wvwField == null)
+        {
+            return;
+        }
         m_OccupationWindow.SetForce(wvwField.AreaInfo.Value.force_no);
         var fieldData = GlobalResources.GLOBAL_RESOURCES.fieldData.find(wvwField.AreaInfo.Value.field_no);
 
