@@ -128,19 +128,30 @@ public class ChatTests
 			Assert.EndsWith(" received.", notices()[2]);
 
 			// In the whisper type (the chat menu's whisper button) the say button opens the whisper
-			// window on the friends that the server gives; the message typed and a friend picked, its
+			// window on the friends that the server gives (with none, its bar saying so); its job
+			// choice lists them by job; the message typed and a friend picked, its
 			// send button whispers the message to that friend and closes it.
+			FieldSession.Press("_remarkTypeButtons3");
+			FieldSession.Press("_sayButton");
+			NoneBar none = null;
+			Assert.True(EngineLoop.StepUntil(() => (none = Object.FindObjectOfType<NoneBar>()) != null && none.gameObject.activeSelf, 200, 5));
+			FieldSession.Press("CloseButton01");
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<WisperChatExec>() == null, 200, 5));
 			session.Server.Answer(PacketType.PACKET_TYPE_FRIENDINFO, (output) =>
 			{
-				output.WriteByte(1);
-				output.WriteInt(61);
-				output.WriteStdString("Ann", false);
-				output.WriteShort(12);
-				output.WriteByte(1);
-				output.WriteByte(0);
-				// logged in
+				output.WriteByte(2);
+				foreach (var (no, name, level, job) in new[] { (61, "Ann", 12, 2), (62, "Bob", 5, 1) })
+				{
+					output.WriteInt(no);
+					output.WriteStdString(name, false);
+					output.WriteShort((short)level);
+					output.WriteByte((byte)job);
+					output.WriteByte(0);
+				}
+				// Ann logged in, Bob not
 				output.WriteBool(true);
 				output.WriteBool(true);
+				output.WriteBool(false);
 			});
 			string whispered = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_CHAT, (request) =>
@@ -150,11 +161,14 @@ public class ChatTests
 				whispered = (ChatType)request.ReadByte() + " " + request.ReadInt() + " " + message;
 				return null;
 			});
-			FieldSession.Press("_remarkTypeButtons3");
 			FieldSession.Press("_sayButton");
 			WisperChatExec whisper = null;
-			WisperFriendBar ann = null;
-			Assert.True(EngineLoop.StepUntil(() => (whisper = Object.FindObjectOfType<WisperChatExec>()) != null && (ann = Object.FindObjectOfType<WisperFriendBar>()) != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => (whisper = Object.FindObjectOfType<WisperChatExec>()) != null && whisper.GetComponentsInChildren<WisperFriendBar>().Length == 2, 200, 5));
+			CharacterTests.Pick(Assert.Single(CharacterTests.Part(whisper, "m_SortPullDownButton").GetComponents<PullDownListButton>()), "Job");
+			EngineLoop.Step(2);
+			System.Func<WisperFriendBar, string> name = (bar) => System.Array.Find(bar.GetComponentsInChildren<UILabel>(true), (label) => label.name == "m_NameLabel").text;
+			Assert.Equal(new[] { "Bob", "Ann" }, System.Array.ConvertAll(whisper.GetComponentsInChildren<WisperFriendBar>(), (bar) => name(bar)));
+			WisperFriendBar ann = System.Array.Find(whisper.GetComponentsInChildren<WisperFriendBar>(), (bar) => name(bar) == "Ann");
 			System.Array.Find(whisper.GetComponentsInChildren<InputCheck>(true), (input) => input.name == "m_Input").text = "see you";
 			Taps.Press(ann.gameObject);
 			Assert.Equal("Send", System.Array.Find(whisper.GetComponentsInChildren<UILabel>(true), (label) => label.name == "SpeechLabel").text);
