@@ -951,6 +951,13 @@ public class BattleTests
 			UILabel cost = menu.transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>();
 			Assert.True(EngineLoop.StepUntil(() => cost.text == "250/100 C", 2000, 5));
 			Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
+			// It opens on the details; its Preview button shows the preview, its Details button the details.
+			GameObject detail = menu.transform.Find("detailRoot").gameObject, preview = menu.transform.Find("previewRoot").gameObject;
+			Assert.True(detail.activeSelf && !preview.activeSelf);
+			FieldSession.Press("PreviewButton");
+			Assert.True(EngineLoop.StepUntil(() => preview.activeSelf && !detail.activeSelf, 200, 5));
+			FieldSession.Press("DetailButton");
+			Assert.True(EngineLoop.StepUntil(() => detail.activeSelf && !preview.activeSelf, 200, 5));
 
 			FieldSession.Press("BuildButton");
 			// The question's notice button (its label "Details") shows the building's details, whose OK
