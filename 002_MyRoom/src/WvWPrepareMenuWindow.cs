@@ -275,6 +275,7 @@ public class WvWPrepareMenuWindow : MonoBehaviour
                     (bool res) =>
                     {
                         CommonUtilBase.DeleteConnectDialog();
+                        this.SetWindowType(WindowType.Information);
                     },
                 StringTable.GetStringTable(StringTable.TableData.steFvWWrongMap),
                 StringTable.GetStringTable(StringTable.TableData.steFvWStateJumpBtn));
