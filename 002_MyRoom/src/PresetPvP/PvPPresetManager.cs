@@ -197,7 +197,7 @@ namespace PresetPvP
 					yield break;
 				}
 
-				CommonApi.WorldOverCharacterInfoSetStart((res) =>
+				yield return CommonApi.WorldOverCharacterInfoSetStart((res) =>
 				{
 					result = res;
 				}, null, null);
