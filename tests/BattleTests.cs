@@ -796,7 +796,9 @@ public class BattleTests
 
 	/// <summary>
 	/// Reception: the WvW receptionist asks the server for the player's WvW copy; the
-	/// server holding none, the reception closes and play is given back.
+	/// server holding none, the reception closes and play is given back. With the copy on a field
+	/// other than its force's lobby, the front return, confirmed, is refused with a notice; its OK
+	/// gives the menu back, whose Close ends it.
 	/// </summary>
 	[Fact]
 	public void WvwReceptionistClosesWhenTheServerHoldsNoCopy()
@@ -808,6 +810,34 @@ public class BattleTests
 			FieldSession.Visit("WvW Receptionist");
 			// (The server writes its log under the log's lock, from its own thread.)
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("WORLDOVER_INFO_GET"); }, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWPrepareMenuWindow>() == null && !SceneManager.invalidGamePlay, 2000, 5));
+			// The copy: player 5 of the red force (1), on field 801, one team change left.
+			session.Server.Answer(PacketType.PACKET_TYPE_WORLDOVER_INFO_GET, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteBool(true);
+				foreach (int value in new[] { 5, 1, 801 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteByte(1);
+			});
+			// The three forces' scores (number, total, today's).
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_FORCE_INFO, (output) =>
+			{
+				output.WriteShort(3);
+				for (int force = 1; force <= 3; force++)
+				{
+					output.WriteInt(force);
+					output.WriteInt(0);
+					output.WriteInt(0);
+				}
+			});
+			FieldSession.Visit("WvW Receptionist");
+			CharacterTests.Tap<WvWLeftMenuWindow>("Button1");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<WvWLeftMenuWindow>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWPrepareMenuWindow>() == null && !SceneManager.invalidGamePlay, 2000, 5));
 		}
 	}
