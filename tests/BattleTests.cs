@@ -1874,6 +1874,8 @@ public class BattleTests
 					FieldSession.Press("ComfirmationButton");
 					Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() == null && Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 					Assert.Equal(0L, reserved);
+					// The reloaded menu lists each room once.
+					Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(Array.FindAll(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo.HasValue), bar => bar.RoomInfo.Value.room_uid));
 				}
 			}
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null
