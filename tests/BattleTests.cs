@@ -3520,7 +3520,8 @@ public class BattleTests
 	/// Preparation and crystals: the WvW preparation NPC opens the preparation window;
 	/// past its first three steps (its OK button) the crystal exchange buys the bundle of 5 chosen
 	/// with the money the server gives (at the constant's rate of 10 each) and, on its way back,
-	/// the window shows the 5 crystals to take along.
+	/// the window shows the 5 crystals to take along; confirmed, a copy whose settings the server
+	/// refuses to set is told of.
 	/// </summary>
 	[Fact]
 	public void WvwPrepareNpcBuysCrystalsWithTheMoneyHeld()
@@ -3584,6 +3585,18 @@ public class BattleTests
 			EngineLoop.Step(2);
 			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_ok_button_label").transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && crystals.text == "005", 2000, 5));
+			// Confirmed, a copy whose settings the server refuses to set is told of, and the copy's
+			// info is not asked for on the way to the WvW server.
+			session.Server.Answer(PacketType.PACKET_TYPE_WORLDOVER_INFO_SET, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL));
+			foreach (string button in new[] { "ConfirmButton", "ConfirmButton" })
+			{
+				EngineLoop.Step(2);
+				FieldSession.Press(button);
+			}
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			string asked;
+			lock (log) asked = log.ToString();
+			Assert.DoesNotContain("WORLDOVER_INFO_GET", asked.Substring(asked.IndexOf("WORLDOVER_INFO_SET")));
 		}
 		finally
 		{
