@@ -143,8 +143,8 @@ public class WvWReturnLobbyWindow : UiPanelControl {
     CommonUtilBase.DeleteConnectDialog();
 
     // 残表示.
+    this.m_Msg1Label.text = string.Format( StringTable.GetStringTable( StringTable.TableData.WvWReturnLobbyMessage1 ), this.m_Cost );
     if ( this.m_Cost > this.m_MyCristal ) {
-      this.m_Msg1Label.text = string.Format( StringTable.GetStringTable( StringTable.TableData.WvWReturnLobbyMessage1 ), this.m_Cost );
       this.m_YesButtonSprite.color = new Color32( 121, 121, 121, byte.MaxValue );
       this.m_YesButtonLabel.color = new Color32( 121, 121, 121, byte.MaxValue );
       // Disabling the collider, not just greying the button, is what stops YES from being clicked
@@ -152,7 +152,6 @@ public class WvWReturnLobbyWindow : UiPanelControl {
       this.m_YesButtonCol.enabled = false;
       this.m_FrameLabel.text = StringTable.GetStringTable( StringTable.TableData.HaveCristal ) + Constant.GOLD_COLOR + this.m_MyCristal + Constant.COLOR_END;
     } else {
-      this.m_Msg1Label.text = string.Format( StringTable.GetStringTable( StringTable.TableData.WvWReturnLobbyMessage1 ), this.m_Cost );
       this.m_YesButtonSprite.color = Color.white;
       this.m_YesButtonLabel.color = Color.white;
       this.m_YesButtonCol.enabled = true;
