@@ -109,14 +109,20 @@ namespace GameServer
 			return Default;
 		}
 
+		// A reply with no result field is not read: its body taken as a count could ask for an
+		// array of billions of entries.
 		private static bool ReadsSuccess(Type reply, byte[] body)
 		{
+			FieldInfo result = reply.GetField("result", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (result == null)
+			{
+				return false;
+			}
 			try
 			{
 				var packet = (ResponsePacket)Activator.CreateInstance(reply);
 				packet.ReadResponse(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)));
-				FieldInfo result = reply.GetField("result", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				return result != null && Convert.ToInt32(result.GetValue(packet)) == (int)ServerApiResult.GAMEAPIRESULT_OK;
+				return Convert.ToInt32(result.GetValue(packet)) == (int)ServerApiResult.GAMEAPIRESULT_OK;
 			}
 			catch (Exception)
 			{
