@@ -110,7 +110,7 @@ namespace GameServer
 		}
 
 		// A reply with no result field is not read: its body taken as a count could ask for an
-		// array of billions of entries.
+		// array of hundreds of millions of entries.
 		private static bool ReadsSuccess(Type reply, byte[] body)
 		{
 			FieldInfo result = reply.GetField("result", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
