@@ -79,9 +79,9 @@ public class FieldObjectManager
 			{
 				yield return CommonApi.QuestClearCheckStart(
 					(int check_result) => {
-						// A check result of 16 is stored as cleared; any other value counts as not
+						// An OK check result is stored as cleared; any other value counts as not
 						// cleared.
-						m_quest_clear_states.Add(quest_id,check_result == 16);
+						m_quest_clear_states.Add(quest_id,check_result == (int)ServerApiResult.GAMEAPIRESULT_OK);
 					},
 					quest_id
 				);

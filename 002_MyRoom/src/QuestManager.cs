@@ -362,9 +362,9 @@ public class QuestManager : MonoBehaviour
     {
         yield return CommonApi.QuestClearCheckStart(_result =>
         {
-            // Only a result of 16 counts as cleared; any other value removes the quest from the
+            // Only an OK result counts as cleared; any other value removes the quest from the
             // cleared cache.
-            var isCleared = _result == 16;
+            var isCleared = _result == (int)ServerApiResult.GAMEAPIRESULT_OK;
             if (isCleared && !clearedQuestCacheList.Contains(questId))
             {
                 AddClearedQuest(questId);

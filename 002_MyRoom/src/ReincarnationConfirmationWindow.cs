@@ -168,9 +168,9 @@ public class ReincarnationConfirmationWindow : UiPanelControl
 		m_triggerElement = GlobalResources.GLOBAL_RESOURCES.reincarnationTriggerData.find(playerStatus.reincarnationCount);
 		yield return CommonApi.QuestClearCheckStart((_result) =>
 		{
-			// Only a result of exactly 16 counts as cleared. Any other value counts as not
+			// Only an OK result counts as cleared. Any other value counts as not
 			// cleared.
-			isClearedTargetQuest = _result == 16;
+			isClearedTargetQuest = _result == (int)ServerApiResult.GAMEAPIRESULT_OK;
 		}, m_triggerElement.quest_no);
 		CheckReincarnationCondition();
 		res.Invoke();

@@ -129,7 +129,7 @@ public class StStallSellCheckWindow : UiPanelControl
 		yield return CommonApi.GuildStyleUseCheckStart((int _result, int _style_no, float _effect_value1, float _effect_value2) =>
 		{
 			//ギルドスタイルを装備しているか。
-			StreetStallManager.inst.IsUsingGuildStyleMerchant = (_result == 16);
+			StreetStallManager.inst.IsUsingGuildStyleMerchant = (_result == (int)ServerApiResult.GAMEAPIRESULT_OK);
 			StreetStallManager.inst.UseGuildStyleEffect1 = _effect_value1;
 			StreetStallManager.inst.UseGuildStyleEffect2 = _effect_value2;
 		}, 2);

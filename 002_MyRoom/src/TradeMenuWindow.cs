@@ -236,9 +236,9 @@ public class TradeMenuWindow : UiPanelControl
         yield return CommonApi.GuildStyleUseCheckStart(
         (int _result, int _style_no, float _effect_value1, float _effect_value2) =>
         {
-            // Only a result code of 16 counts as the merchant style being in use; any other code
+            // Only an OK result code counts as the merchant style being in use; any other code
             // stores false, along with the effect values given.
-            m_guild_style_merchant_use = (_result == 16);
+            m_guild_style_merchant_use = (_result == (int)ServerApiResult.GAMEAPIRESULT_OK);
             m_effect_value1 = _effect_value1;
             m_effect_value2 = _effect_value2;
         }
