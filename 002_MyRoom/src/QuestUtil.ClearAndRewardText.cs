@@ -27,11 +27,11 @@ public sealed partial class QuestUtil : QuestUtilBase
 				{
 					if (!_questElement.isGldQuest)
 					{
-						int num = _acceptQuestInfo.HasValue ? _acceptQuestInfo.Value.world_accept_info.accept_cnt : 0;
+						int acceptCount = _acceptQuestInfo.HasValue ? _acceptQuestInfo.Value.world_accept_info.accept_cnt : 0;
 						int world_start_num = _questElement.world_start_num;
 						// Shortfall shown is start number minus accepted count; with a start
 						// number of 5 and 3 accepted, 2 is shown.
-						text = "(" + string.Format(StringTable.GetStringTable((StringTable.TableData)2788), world_start_num - num) + ")";
+						text = "(" + string.Format(StringTable.GetStringTable((StringTable.TableData)2788), world_start_num - acceptCount) + ")";
 						return text;
 					}
 				}
@@ -121,7 +121,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 			text = text + RoutineCampaignUtil.GetMoneyValue(_rewardInfo.add_money, _rewardInfo.addCampaignReward.money, false) + "　";
 		}
 		// アイテム報酬.
-		QuestUtil.RewardItemGetInfo[] array = new QuestUtil.RewardItemGetInfo[3]
+		QuestUtil.RewardItemGetInfo[] rewardItems = new QuestUtil.RewardItemGetInfo[3]
 		{
 			new QuestUtil.RewardItemGetInfo(_questElement.rewardItem1, _rewardInfo.item1_get, _rewardInfo.item1_send_bag),
 			new QuestUtil.RewardItemGetInfo(_questElement.rewardItem2, _rewardInfo.item2_get, _rewardInfo.item2_send_bag),
@@ -132,15 +132,15 @@ public sealed partial class QuestUtil : QuestUtilBase
 		{
 			// For world, space and guild quests the first item slot is overwritten with the
 			// ranking prize, keeping that slot's get and send_bag flags from item1.
-			array[0].reward.id = _questElement.rankingReward.itemID;
-			array[0].reward.num = _questElement.rankingReward.num;
+			rewardItems[0].reward.id = _questElement.rankingReward.itemID;
+			rewardItems[0].reward.num = _questElement.rankingReward.num;
 		}
-		string text2 = string.Empty;
-		bool flag = true;
-		QuestUtil.RewardItemGetInfo[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		string unsentItemText = string.Empty;
+		bool isFirstUnsent = true;
+		QuestUtil.RewardItemGetInfo[] rewardItemList = rewardItems;
+		for (int i = 0; i < rewardItemList.Length; i++)
 		{
-			QuestUtil.RewardItemGetInfo rewardItemGetInfo = array2[i];
+			QuestUtil.RewardItemGetInfo rewardItemGetInfo = rewardItemList[i];
 			if (!rewardItemGetInfo.get)
 			{
 				continue;
@@ -160,10 +160,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 				continue;
 			}
 			// Items with send_bag unset are also gathered into a second, coloured list that is
-			// shown under its own heading after the main line; flag keeps a separator off the
-			// first entry.
-			text2 = text2 + (flag ? string.Empty : "　") + string.Format("<color=#edd38a>{0}</color>x{1}", itemElement.jpName, rewardItemGetInfo.reward.num);
-			flag = false;
+			// shown under its own heading after the main line; isFirstUnsent keeps a separator off
+			// the first entry.
+			unsentItemText = unsentItemText + (isFirstUnsent ? string.Empty : "　") + string.Format("<color=#edd38a>{0}</color>x{1}", itemElement.jpName, rewardItemGetInfo.reward.num);
+			isFirstUnsent = false;
 		}
 		if (_questElement.rewardShopCoin > 0)
 		{
@@ -175,10 +175,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 		}
 		// The heading and coloured list are added only when at least one got item was not sent to
 		// the bag.
-		if (text2 != string.Empty)
+		if (unsentItemText != string.Empty)
 		{
 			string text3 = text;
-			text = text3 + "<br>" + StringTable.GetStringTable((StringTable.TableData)2857) + "<br>" + text2;
+			text = text3 + "<br>" + StringTable.GetStringTable((StringTable.TableData)2857) + "<br>" + unsentItemText;
 		}
 		return text;
 	}
@@ -312,11 +312,11 @@ public sealed partial class QuestUtil : QuestUtilBase
 				stringBuilder.Append(text);
 			}
 		}
-		string text2 = stringBuilder.ToString();
+		string rewardText = stringBuilder.ToString();
 		// The heading, and the campaign text when a campaign is given, are put in front only when
 		// some reward text was built; otherwise empty is returned. The buffer is cleared and
 		// refilled so the heading comes before the rewards.
-		if (!string.IsNullOrEmpty(text2))
+		if (!string.IsNullOrEmpty(rewardText))
 		{
 			stringBuilder.Length = 0;
 			stringBuilder.AppendLine(StringTable.GetStringTable((StringTable.TableData)2842));
@@ -326,7 +326,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 			}
 			stringBuilder.AppendLine();
 			stringBuilder.AppendLine();
-			stringBuilder.Append(text2);
+			stringBuilder.Append(rewardText);
 		}
 		return stringBuilder.ToString();
 	}

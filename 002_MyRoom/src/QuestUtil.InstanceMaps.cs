@@ -100,9 +100,9 @@ public sealed partial class QuestUtil : QuestUtilBase
 		if (_room_uid == 0L)
 		{
 			CommonUtilBase.CreateConnectDialog();
-			yield return CommonApi.WorldBossQuestListRoomStart(delegate(long arg1, PvpRoomInfo[] arg2)
+			yield return CommonApi.WorldBossQuestListRoomStart(delegate(long _reserve_map_uid, PvpRoomInfo[] _infoS)
 			{
-				_room_uid = arg1;
+				_room_uid = _reserve_map_uid;
 			}, 0);
 			CommonUtilBase.DeleteConnectDialog();
 		}

@@ -166,7 +166,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		_questElement.targetItem3,
 		};
 
-		// Keeps the same order as the targets above, so index num pairs each target with its
+		// Keeps the same order as the targets above, so slotIndex pairs each target with its
 		// collected count. With no accept info every collected count is 0.
 		int[] _alreadyCnt = new int[3]
 		{
@@ -175,18 +175,18 @@ public sealed partial class QuestUtil : QuestUtilBase
 		(_acceptQuestInfo.HasValue) ? _acceptQuestInfo.Value.world_item3_total_col : 0
 		};
 
-		int num = 0;
-		foreach (QuestTargetInfo tmp in _target)
+		int slotIndex = 0;
+		foreach (QuestTargetInfo targetInfo in _target)
 		{
-			if (_itemElement.itemNo == tmp.id)
+			if (_itemElement.itemNo == targetInfo.id)
 			{
 				// Subtracts the count already collected for the matching slot, e.g. a need of 10
 				// with 4 already collected gives 6. The result can go negative if more were
 				// collected. An item in none of the three slots leaves the result at 0.
-				remain = tmp.num - _alreadyCnt[num];
+				remain = targetInfo.num - _alreadyCnt[slotIndex];
 				break;
 			}
-			num++;
+			slotIndex++;
 		}
 		return remain;
 	}
@@ -213,11 +213,11 @@ public sealed partial class QuestUtil : QuestUtilBase
 		// nothing matches.
 		if (_questAcceptInfo != null)
 		{
-			foreach(QuestAcceptInfo tmp in _questAcceptInfo)
+			foreach(QuestAcceptInfo acceptInfo in _questAcceptInfo)
 			{
-				if(_quest_id == tmp.quest_id)
+				if(_quest_id == acceptInfo.quest_id)
 				{
-					return tmp;
+					return acceptInfo;
 				}
 			}
 		}
@@ -229,11 +229,11 @@ public sealed partial class QuestUtil : QuestUtilBase
 	{
 		if (_questSvrStatusInfo != null)
 		{
-			foreach (QuestWorldServerStatusInfo tmp in _questSvrStatusInfo)
+			foreach (QuestWorldServerStatusInfo statusInfo in _questSvrStatusInfo)
 			{
-				if (_quest_id == tmp.quest_id)
+				if (_quest_id == statusInfo.quest_id)
 				{
-					return tmp;
+					return statusInfo;
 				}
 			}
 		}

@@ -85,23 +85,23 @@ public sealed partial class QuestUtil : QuestUtilBase
 
 	public static GameObject CreateQuestMenu(QuestOrderCategoryMenu.MenuType _menu_type, bool _debug, params int[] _shop_no)
 	{
-        GameObject gameObject;
+        GameObject menuObject;
 		// Only one quest order menu exists at a time. If it is already open, the existing object
 		// is returned and the menu type, debug flag and shop numbers passed in are not applied.
 		if (QuestOrderCategoryMenu.instance == null)
 		{
-			gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestOrderCategoryMenu");
-			QuestOrderCategoryMenu component = gameObject.GetComponent<QuestOrderCategoryMenu>();
+			menuObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestOrderCategoryMenu");
+			QuestOrderCategoryMenu menu = menuObject.GetComponent<QuestOrderCategoryMenu>();
 			// ProtoDebug is set before InitStart so that initialisation already sees the debug
 			// mode.
-			component.ProtoDebug = _debug;
-			component.InitStart(_menu_type, _shop_no);
+			menu.ProtoDebug = _debug;
+			menu.InitStart(_menu_type, _shop_no);
 		}
         else
         {
-            gameObject = QuestOrderCategoryMenu.instance.gameObject;
+            menuObject = QuestOrderCategoryMenu.instance.gameObject;
 		}
-		return gameObject;
+		return menuObject;
 	}
 	public static void ForceAllDeleteQuestMenu()
 	{
@@ -205,7 +205,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		{
 			if (_questElement.accept_npc != 0)
 			{
-				string text2 = StringTable.GetStringTable(StringTable.TableData.NPCLink);
+				string npcLinkFormat = StringTable.GetStringTable(StringTable.TableData.NPCLink);
 				// The giver line is added only when both the NPC and its field are found in the
 				// tables.
 				NPCElement nPCElement = GlobalResources.GLOBAL_RESOURCES.npcData.find(_questElement.accept_npc);
@@ -214,45 +214,45 @@ public sealed partial class QuestUtil : QuestUtilBase
 					FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(nPCElement.fieldNo);
 					if (fieldElement != null)
 					{
-						text = text + string.Format(text2, fieldElement.field_jname, nPCElement.name) + "\n";
+						text = text + string.Format(npcLinkFormat, fieldElement.field_jname, nPCElement.name) + "\n";
 					}
 				}
 			}
 		}
 		// Clear info is always included, whatever the category.
-		string text6 = ConvertClearInfoString(_questElement, _category, _acceptQuestInfo, _bag, _eqinfo) + "：";
-		text += text6;
+		string clearInfo = ConvertClearInfoString(_questElement, _category, _acceptQuestInfo, _bag, _eqinfo) + "：";
+		text += clearInfo;
 		if (_questElement.isFeatureCheck)
 		{
-			string text3 = string.Empty;
+			string featureJobNames = string.Empty;
 			byte[] feature_nos = _questElement.feature_nos;
 			for (int i = 0; i < feature_nos.Length; i++)
 			{
-				byte b = feature_nos[i];
+				byte featureNo = feature_nos[i];
 				// Jobs missing from the job table are skipped without adding a line.
-				JobElement jobElement = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(b);
+				JobElement jobElement = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(featureNo);
 				if (jobElement != null)
 				{
-					text3 = text3 + "、" + jobElement.name + "\n";
+					featureJobNames = featureJobNames + "、" + jobElement.name + "\n";
 				}
 			}
-			string text4 = string.Empty;
+			string requiredJobText = string.Empty;
 			if (_questElement.is_job_master)
 			{
-				string text5 = text4;
-				text4 = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.JobMasterOnly) + "：" + text3 + "\n";
+				string text5 = requiredJobText;
+				requiredJobText = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.JobMasterOnly) + "：" + featureJobNames + "\n";
 			}
 			if (_questElement.is_rein_job)
 			{
-				string text5 = text4;
-				text4 = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.ReinJobModeOnly) + string.Empty + text3;
+				string text5 = requiredJobText;
+				requiredJobText = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.ReinJobModeOnly) + string.Empty + featureJobNames;
 			}
 			// The required-job block appears only if the job-master or rein-job flag added text. A
 			// feature list alone adds nothing.
-			if (text4.Length != 0)
+			if (requiredJobText.Length != 0)
 			{
 				text = text + StringTable.GetStringTable(StringTable.TableData.NecessaryFeature) + string.Empty;
-				text += text4;
+				text += requiredJobText;
 			}
 		}
 		text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.CompleteConditionLink), ConvertQuestRewardString(_questElement, _campaignElement));
@@ -266,7 +266,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		{
 			if (_questElement.isGuerrillaRaidQuest && _questElement.graid_capacity > 0)
 			{
-				int num = 0;
+				int joinNum = 0;
 				// Without accept info, the current raid count shows as 0.
 				if (_acceptQuestInfo.HasValue)
 				{
@@ -274,9 +274,9 @@ public sealed partial class QuestUtil : QuestUtilBase
 					// Clamping keeps the shown join count within 0..capacity. For example, 12
 					// joined with a capacity of 10 shows as 10/10, and a negative count shows as
 					// 0.
-					num = Mathf.Clamp(value.world_server_info.graid_join_num, 0, _questElement.graid_capacity);
+					joinNum = Mathf.Clamp(value.world_server_info.graid_join_num, 0, _questElement.graid_capacity);
 				}
-				text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.MapRaidCurrentLink), num, _questElement.graid_capacity) + "\n";
+				text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.MapRaidCurrentLink), joinNum, _questElement.graid_capacity) + "\n";
 			}
 		}
 		text = text + StringTable.GetStringTable(StringTable.TableData.CompleteCondition) + string.Empty;
