@@ -428,23 +428,23 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestConfirmMenu OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType confirmType)
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_CONFIRM);
-        QuestConfirmMenu questConfirmMenu = gameObject.GetComponent<QuestConfirmMenu>();
+        GameObject dialogObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_CONFIRM);
+        QuestConfirmMenu questConfirmMenu = dialogObject.GetComponent<QuestConfirmMenu>();
         questConfirmMenu.InitInfo(confirmType, m_questElement, campaignElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_titleLabel.text, achieve, m_questClearInfo);
         return questConfirmMenu;
     }
 
     QuestFinishMenu OpenQuestFinishDialog()
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_FINISH);
-        QuestFinishMenu questFinishMenu = gameObject.GetComponent<QuestFinishMenu>();
+        GameObject dialogObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_FINISH);
+        QuestFinishMenu questFinishMenu = dialogObject.GetComponent<QuestFinishMenu>();
         return questFinishMenu;
     }
 
     QuestTargetItemSelectMenu OpenQuestTargetItemSelectDialog()
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_QUEST_TARGET_ITEM_SELECT);
-        QuestTargetItemSelectMenu questTargetItemSelectMenu = gameObject.GetComponent<QuestTargetItemSelectMenu>();
+        GameObject dialogObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_QUEST_TARGET_ITEM_SELECT);
+        QuestTargetItemSelectMenu questTargetItemSelectMenu = dialogObject.GetComponent<QuestTargetItemSelectMenu>();
         questTargetItemSelectMenu.InitStart(m_questElement, Bag, Garage, EqInfo, m_acceptQuestInfo);
         return questTargetItemSelectMenu;
     }

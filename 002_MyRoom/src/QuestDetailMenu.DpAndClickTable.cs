@@ -234,22 +234,22 @@ public partial class QuestDetailMenu : UiPanelControl
             // map to code 4.
             if (s_clickTaskTable == null)
             {
-                Dictionary<string, int> dictionary = new Dictionary<string, int>(14);
-                dictionary.Add(Module.gxo<string>(22597675u), 4);
-                dictionary.Add(Module.gxo<string>(2850082234u), 4);
-                dictionary.Add(Module.gxp<string>(2440874414u), 5);
-                dictionary.Add(Module.gxm<string>(746942331u), 6);
-                dictionary.Add(Module.gxp<string>(2614427909u), 7);
-                dictionary.Add(Module.gxl<string>(1412113777u), 8);
-                dictionary.Add(Module.gxm<string>(3838916709u), 9);
-                dictionary.Add(Module.gxo<string>(3289292817u), 1);
-                dictionary.Add(Module.gxo<string>(55578444u), 3);
-                dictionary.Add(Module.gxp<string>(62607469u), 2);
-                dictionary.Add(Module.gxp<string>(220890470u), 0);
-                dictionary.Add(Module.gxo<string>(807070512u), 11);
-                dictionary.Add(Module.gxo<string>(3043547881u), 12);
-                dictionary.Add(Module.gxp<string>(3679173484u), 10);
-                s_clickTaskTable = dictionary;
+                Dictionary<string, int> table = new Dictionary<string, int>(14);
+                table.Add(Module.gxo<string>(22597675u), 4);
+                table.Add(Module.gxo<string>(2850082234u), 4);
+                table.Add(Module.gxp<string>(2440874414u), 5);
+                table.Add(Module.gxm<string>(746942331u), 6);
+                table.Add(Module.gxp<string>(2614427909u), 7);
+                table.Add(Module.gxl<string>(1412113777u), 8);
+                table.Add(Module.gxm<string>(3838916709u), 9);
+                table.Add(Module.gxo<string>(3289292817u), 1);
+                table.Add(Module.gxo<string>(55578444u), 3);
+                table.Add(Module.gxp<string>(62607469u), 2);
+                table.Add(Module.gxp<string>(220890470u), 0);
+                table.Add(Module.gxo<string>(807070512u), 11);
+                table.Add(Module.gxo<string>(3043547881u), 12);
+                table.Add(Module.gxp<string>(3679173484u), 10);
+                s_clickTaskTable = table;
             }
             int task;
             // Names that are not in the table do nothing.

@@ -82,8 +82,8 @@ public partial class QuestDetailMenu : UiPanelControl
 			
 			// isYesNoSelect stays true while SetQuestData runs and is reset only after it
 			// finishes; the button turns on only when the callback reports true.
-			yield return SceneManager.questProgressManager.SetQuestData( (arg1) => {
-				if ( arg1 ) {
+			yield return SceneManager.questProgressManager.SetQuestData( (isStored) => {
+				if ( isStored ) {
 					ChangeViewProgressButtonState( true );
 				}
 			}, m_questElement , m_acceptQuestInfo , Bag , EqInfo);

@@ -26,9 +26,9 @@ public partial class QuestDetailMenu : UiPanelControl
     public IEnumerator TransferStart()
     {
         bool success = false;
-        yield return QuestUtil.MakeInstanceMap((_location) =>
+        yield return QuestUtil.MakeInstanceMap((_result) =>
         {
-            success = _location == ServerApiResult.GAMEAPIRESULT_OK;
+            success = _result == ServerApiResult.GAMEAPIRESULT_OK;
         }, m_questElement);
 
         if(success)
