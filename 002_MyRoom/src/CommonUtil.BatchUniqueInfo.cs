@@ -13,29 +13,29 @@ public partial class CommonUtil : CommonApiBase
 		var clothDic = new CompactDictionary<long,CommonUtilBase.ClothUniqueInfos>();
 		foreach(var item in itemList)
 		{
-			var v = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
-			if(v.isWeapon)
+			var itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
+			if(itemElement.isWeapon)
 			{
-				coroutineObj.StartCoroutine(GetWeaponUniqueInfo(item,ob =>
+				coroutineObj.StartCoroutine(GetWeaponUniqueInfo(item,uniqueInfo =>
 				{
 					CommonUtilBase.WeaponUniqueInfos info = new CommonUtilBase.WeaponUniqueInfos();
 					// Only the first record for a uid is stored; a later callback with the same
 					// uid is ignored rather than overwriting it.
-					if(!wepDic.TryGetValue(ob.uid,out info))
+					if(!wepDic.TryGetValue(uniqueInfo.uid,out info))
 					{
-						wepDic.Add(ob.uid,ob);
+						wepDic.Add(uniqueInfo.uid,uniqueInfo);
 					}
 				}));
 				++serverInfoNum;
 			}
-			else if( v.isArmor || v.isJewel)
+			else if( itemElement.isArmor || itemElement.isJewel)
 			{
-				coroutineObj.StartCoroutine(GetClothUniqueInfo(item,ob =>
+				coroutineObj.StartCoroutine(GetClothUniqueInfo(item,uniqueInfo =>
 				{
 				CommonUtilBase.ClothUniqueInfos info = new CommonUtilBase.ClothUniqueInfos();
-				if(!clothDic.TryGetValue(ob.uid,out info))
+				if(!clothDic.TryGetValue(uniqueInfo.uid,out info))
 				{
-					clothDic.Add(ob.uid,ob);
+					clothDic.Add(uniqueInfo.uid,uniqueInfo);
 				}
 				}));
 				++serverInfoNum;

@@ -32,8 +32,8 @@ public partial class CommonUtil : CommonApiBase {
 		string Status = null;
 
 		JSONObject resultJson = null;
-		JSONObject subJson = null;
-		JSONObject subJson2 = null;
+		JSONObject statusJson = null;
+		JSONObject itemListJson = null;
 		string[] serverData_keys = null;
 		JSONObject[,] serverData = null;
 		int serverData_count = 0;
@@ -120,28 +120,28 @@ public partial class CommonUtil : CommonApiBase {
 
 		if(!isError) {
 			resultJson = new JSONObject(serverData_wwwsText);
-			subJson = resultJson.GetField(Module.gxn<string>(797267904u));
+			statusJson = resultJson.GetField(Module.gxn<string>(797267904u));
 			// A response with no status field is treated as failure with the generic message,
 			// because Status stays null and matches none of the error codes.
-			if(subJson == null) {
+			if(statusJson == null) {
 				isError = true;
 			} else {
-				Status = subJson.str;
+				Status = statusJson.str;
 			}
 
 			// Only the success status shows items; every other status, including an unknown one,
 			// sets isError and picks a specific message, falling back to CoinCodeError6.
 			if(Status == statusSuccess) {
-				subJson2 = resultJson.GetField(Module.gxm<string>(4274106915u));
-				if(subJson2 != null) {
+				itemListJson = resultJson.GetField(Module.gxm<string>(4274106915u));
+				if(itemListJson != null) {
 					serverData_keys = new string[]{Module.gxl<string>(1162037999u), Module.gxm<string>(1630454452u), Module.gxo<string>(3136023221u), Module.gxm<string>(677825720u), Module.gxp<string>(2436288782u)};
 					// Each entry must supply all five keys; a null result is treated as a failed
 					// response rather than an empty grant.
-					serverData = CommonUtilBase.GetJSONObjects(subJson2, serverData_keys);
+					serverData = CommonUtilBase.GetJSONObjects(itemListJson, serverData_keys);
 					if(serverData != null) {
 						// Row count is taken from the list itself, so serverData is assumed to
 						// have at least that many rows.
-						serverData_count = subJson2.list.Count;
+						serverData_count = itemListJson.list.Count;
 						aryCoinChargeData = new string[serverData_count, 5];
 						for(i = 0;i < serverData_count;i++) {
 							aryCoinChargeData[i, 0] = serverData[i, 0].str;

@@ -419,16 +419,16 @@ public partial class CommonUtil : CommonApiBase
 
     public static void DeleteLongKey(string key)
     {
-        string key1 = "i" + key;
-        string key2 = "u" + key;
+        string lowKey = "i" + key;
+        string highKey = "u" + key;
         // Each half is checked separately, so a pair with only one half stored is still cleared.
-        if (PlayerPrefs.HasKey(key1))
+        if (PlayerPrefs.HasKey(lowKey))
         {
-            PlayerPrefs.DeleteKey(key1);
+            PlayerPrefs.DeleteKey(lowKey);
         }
-        if (PlayerPrefs.HasKey(key2))
+        if (PlayerPrefs.HasKey(highKey))
         {
-            PlayerPrefs.DeleteKey(key2);
+            PlayerPrefs.DeleteKey(highKey);
         }
     }
 }

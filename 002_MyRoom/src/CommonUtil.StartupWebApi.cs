@@ -84,8 +84,8 @@ public partial class CommonUtil : CommonApiBase  {
 			
 			// The download error is preferred over the load error; the dialog gets whichever is
 			// set.
-			string wwwText = wwwError!=null? wwwError : xmlLoadErr;
-			yield return CommonUtilBase.StartCoroutine(ShowErrorDialogAndQuit(StringTable.SystemUI12, wwwText));
+			string errorDetail = wwwError!=null? wwwError : xmlLoadErr;
+			yield return CommonUtilBase.StartCoroutine(ShowErrorDialogAndQuit(StringTable.SystemUI12, errorDetail));
 			yield break;
 		}
 	}

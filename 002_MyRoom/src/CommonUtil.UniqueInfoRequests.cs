@@ -43,7 +43,7 @@ public partial class CommonUtil : CommonApiBase
         if ( item.itemUniqueNo == 0 )
             yield break;
 
-        PacketRecieveHandler Func = delegate ( PacketType packetType, ResponsePacket packet )
+        PacketRecieveHandler handler = delegate ( PacketType packetType, ResponsePacket packet )
         {
             if ( packet is ItemInfoWeaponResponsePacket )
             {
@@ -57,13 +57,13 @@ public partial class CommonUtil : CommonApiBase
         };
 
         // Subscribe before sending, so a reply that arrives at once is not missed.
-        NetManager.inst.packetRecieveEvent += Func;
+        NetManager.inst.packetRecieveEvent += handler;
         NetManager.inst.SendPacket( new AuctionItemDetailRequest( item.itemUniqueNo ), true );
 
         while ( weaponRes == null ) yield return null;
 
         // Unsubscribe once the reply is in, or this handler keeps running on every later packet.
-        NetManager.inst.packetRecieveEvent -= Func;
+        NetManager.inst.packetRecieveEvent -= handler;
 
         // The callback only runs after a matching reply; there is no timeout, so the coroutine
         // waits as long as no reply comes.
@@ -88,7 +88,7 @@ public partial class CommonUtil : CommonApiBase
         if( item.itemUniqueNo == 0 )
             yield break;
 
-        PacketRecieveHandler Func = delegate ( PacketType packetType, ResponsePacket packet )
+        PacketRecieveHandler handler = delegate ( PacketType packetType, ResponsePacket packet )
         {
             if ( packet is ItemInfoClothingResponsePacket )
             {
@@ -100,13 +100,13 @@ public partial class CommonUtil : CommonApiBase
         };
 
         // Subscribe before sending, so a reply that arrives at once is not missed.
-        NetManager.inst.packetRecieveEvent += Func;
+        NetManager.inst.packetRecieveEvent += handler;
         NetManager.inst.SendPacket( new AuctionItemDetailRequest( item.itemUniqueNo ), true );
 
         while ( clothRes == null ) yield return null;
 
         // Unsubscribe once the matching reply is in.
-        NetManager.inst.packetRecieveEvent -= Func;
+        NetManager.inst.packetRecieveEvent -= handler;
 
         GetClothUniqueInfo( item, clothRes, ret );
 
@@ -139,7 +139,7 @@ public partial class CommonUtil : CommonApiBase
         {
             ItemInfoWeaponResponsePacket weaponRes;
 
-            PacketRecieveHandler Func = delegate ( PacketType packetType, ResponsePacket packet )
+            PacketRecieveHandler handler = delegate ( PacketType packetType, ResponsePacket packet )
             {
                 if ( packet is ItemInfoWeaponResponsePacket )
                 {
@@ -150,7 +150,7 @@ public partial class CommonUtil : CommonApiBase
                 }
             };
 
-            NetManager.inst.packetRecieveEvent += Func;
+            NetManager.inst.packetRecieveEvent += handler;
 
             // This is cleared after subscribing and before sending, and the wait below ends only
             // when the handler sets it.
@@ -159,7 +159,7 @@ public partial class CommonUtil : CommonApiBase
 
             while ( weaponRes == null ) yield return null;
 
-            NetManager.inst.packetRecieveEvent -= Func;
+            NetManager.inst.packetRecieveEvent -= handler;
 
             bar.SetWeaponUniqueInfo( item, weaponRes );
             // Each finished request adds one entry, and WaitUniqueInfo counts these entries to
@@ -170,7 +170,7 @@ public partial class CommonUtil : CommonApiBase
         {
             ItemInfoClothingResponsePacket clothRes;
 
-            PacketRecieveHandler Func = delegate ( PacketType packetType, ResponsePacket packet )
+            PacketRecieveHandler handler = delegate ( PacketType packetType, ResponsePacket packet )
             {
                 if ( packet is ItemInfoClothingResponsePacket )
                 {
@@ -181,14 +181,14 @@ public partial class CommonUtil : CommonApiBase
                 }
             };
 
-            NetManager.inst.packetRecieveEvent += Func;
+            NetManager.inst.packetRecieveEvent += handler;
 
             clothRes = null;
             NetManager.inst.SendPacket( new AuctionItemDetailRequest( UniqueNo ), true );
 
             while ( clothRes == null ) yield return null;
 
-            NetManager.inst.packetRecieveEvent -= Func;
+            NetManager.inst.packetRecieveEvent -= handler;
 
             bar.SetClothUniqueInfo( item, clothRes );
             clothDic.Add( UniqueNo, clothRes );

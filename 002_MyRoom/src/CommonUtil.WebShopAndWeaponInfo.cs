@@ -203,11 +203,11 @@ public partial class CommonUtil : CommonApiBase
 	{
 		System.Action<long, ItemInfoWeaponResponsePacket> func = (long uid, ItemInfoWeaponResponsePacket res) =>
 		{
-			var r = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(res.weapon_type);
-			if (r != null)
+			var wepType = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(res.weapon_type);
+			if (wepType != null)
 			{
 				// dst is not called when the weapon type has no entry in wepTypeData.
-				dst(r.name);
+				dst(wepType.name);
 			}
 		};
 		if (isWeapon)
