@@ -168,9 +168,9 @@ public static partial class ItemDescription
         // Starts as an empty array so the build step gets no buffs when the request never calls
         // back.
         BuffExInfo[] buffInfos = new BuffExInfo[0];
-        yield return CommonApi.GetEquipBuffListStart(arg1 =>
+        yield return CommonApi.GetEquipBuffListStart(buffList =>
         {
-            buffInfos = arg1;
+            buffInfos = buffList;
         } );
 
         ItemDescInfo desc_info = CreateDescriptionImpl( 

@@ -51,9 +51,9 @@ public static partial class ItemDescription
 
         //対象職業
         string fix_job = string.Format(Module.gxp<string>(274765926), StringTable.Get((StringTable.TableData)232));
-        bool b_cka = false;
-        bool b_ony = true;
-        int ncnt = 0;
+        bool hasJob = false;
+        bool isJobUnmatched = true;
+        int jobCount = 0;
         int req_job = pl_job;
         string job_format = StringTable.Get((StringTable.TableData)269);
         string separator = StringTable.Get((StringTable.TableData)9);
@@ -74,8 +74,8 @@ public static partial class ItemDescription
                 fix_job = string.Concat(fix_job, ele.shortname, separator);
             }
 
-            b_cka = true;
-            ncnt++;
+            hasJob = true;
+            jobCount++;
         }
 
         // Strips only one trailing character, and only when the separator is a single character; a
@@ -103,13 +103,13 @@ public static partial class ItemDescription
 
             if (jEle.id == req_job)
             {
-                b_ony = false;
+                isJobUnmatched = false;
             }
         }
 
         // Also true when the equippable list is empty or none of its ids resolve, so such items
         // always show as not usable.
-        if (b_ony)
+        if (isJobUnmatched)
         {
             iconcheck = false;
         }
@@ -118,7 +118,7 @@ public static partial class ItemDescription
 
         // The job section is appended only if at least one listed job resolved; otherwise the
         // built prefix and terminator are dropped.
-        if (b_cka)
+        if (hasJob)
         {
             desc = string.Concat(desc, fix_job);
         }
