@@ -177,8 +177,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		// the bag.
 		if (unsentItemText != string.Empty)
 		{
-			string text3 = text;
-			text = text3 + "<br>" + StringTable.GetStringTable((StringTable.TableData)2857) + "<br>" + unsentItemText;
+			text = text + "<br>" + StringTable.GetStringTable((StringTable.TableData)2857) + "<br>" + unsentItemText;
 		}
 		return text;
 	}

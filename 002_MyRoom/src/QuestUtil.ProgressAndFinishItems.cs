@@ -220,7 +220,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         GetAchieveProgress(targetQuest,ref achieveList,ref cnt,ref maxCnt);
         // Counters start at zero, so the result depends only on this quest. If no ids are
         // required, the result is 0.
-        return maxCnt > 0 ? Mathf.FloorToInt((float)cnt / (float)maxCnt * 100) : 0;
+        return maxCnt > 0 ? Mathf.FloorToInt((float)cnt / maxCnt * 100) : 0;
     }
     
     /////////////////////////////////////////////////////////////////////////////////////

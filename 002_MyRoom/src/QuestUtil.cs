@@ -180,8 +180,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 			{
 				// For MAP_QUEST_JOIN, roomInfo must have a value. Reading Value on an empty
 				// nullable throws InvalidOperationException.
-				PvpRoomInfo value = roomInfo.Value;
-				text = string.Format("{0} / {1}{2}", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.JoinMember), value.comment);
+				text = string.Format("{0} / {1}{2}", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.JoinMember), roomInfo.Value.comment);
 				break;
 			}
 			case QuestUtilInfo.OrderCategory.NO_ORDER:
@@ -239,13 +238,11 @@ public sealed partial class QuestUtil : QuestUtilBase
 			string requiredJobText = string.Empty;
 			if (_questElement.is_job_master)
 			{
-				string text5 = requiredJobText;
-				requiredJobText = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.JobMasterOnly) + "：" + featureJobNames + "\n";
+				requiredJobText = requiredJobText + string.Empty + StringTable.GetStringTable(StringTable.TableData.JobMasterOnly) + "：" + featureJobNames + "\n";
 			}
 			if (_questElement.is_rein_job)
 			{
-				string text5 = requiredJobText;
-				requiredJobText = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.ReinJobModeOnly) + string.Empty + featureJobNames;
+				requiredJobText = requiredJobText + string.Empty + StringTable.GetStringTable(StringTable.TableData.ReinJobModeOnly) + string.Empty + featureJobNames;
 			}
 			// The required-job block appears only if the job-master or rein-job flag added text. A
 			// feature list alone adds nothing.
@@ -259,8 +256,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		if (_category == QuestUtilInfo.OrderCategory.MAP_QUEST_JOIN && _roominfo.HasValue)
 		{
 			text = text + StringTable.GetStringTable(StringTable.TableData.JoinMember) + string.Empty;
-			PvpRoomInfo value2 = _roominfo.Value;
-			text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.JoinMemberComment), value2.comment) + "\n";
+			text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.JoinMemberComment), _roominfo.Value.comment) + "\n";
 		}
 		if (_category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER || _category == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)
 		{
@@ -270,11 +266,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 				// Without accept info, the current raid count shows as 0.
 				if (_acceptQuestInfo.HasValue)
 				{
-					QuestAcceptInfo value = _acceptQuestInfo.Value;
 					// Clamping keeps the shown join count within 0..capacity. For example, 12
 					// joined with a capacity of 10 shows as 10/10, and a negative count shows as
 					// 0.
-					joinNum = Mathf.Clamp(value.world_server_info.graid_join_num, 0, _questElement.graid_capacity);
+					joinNum = Mathf.Clamp(_acceptQuestInfo.Value.world_server_info.graid_join_num, 0, _questElement.graid_capacity);
 				}
 				text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.MapRaidCurrentLink), joinNum, _questElement.graid_capacity) + "\n";
 			}
