@@ -133,8 +133,7 @@ public partial class QuestDetailMenu : UiPanelControl {
 		});
 
 		// Rebuilt after the request so the label shows the updated join count.
-		String text = QuestUtil.ConvertQuestDetailString(m_questElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_roomInfo, campaignElement);
-		m_questDetailLabel.text = text;
+		m_questDetailLabel.text = QuestUtil.ConvertQuestDetailString(m_questElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_roomInfo, campaignElement);
 
 		// Re-arms the periodic join refresh for the next interval.
 		m_JoinUpdate = true;
