@@ -81,18 +81,18 @@ public partial class CommonUtil : CommonApiBase
         EquipPutOnRequestPacket.EquipPoint point = EquipPutOnRequestPacket.EquipPoint.WEAPON_MAIN;
         ItemElement equip_item = GlobalResources.GLOBAL_RESOURCES.itemData.find(equipItemNo);
 
-        switch (((ItemElementBase)equip_item).itemKind)
+        switch (equip_item.itemKind)
         {
             case 2:
             case 6:
                 point = EquipPutOnRequestPacket.EquipPoint.WEAPON_MAIN;
                 break;
             case 3:
-                if (((ItemElementBase)equip_item).itemsubKind == 52)
+                if (equip_item.itemsubKind == 52)
                 {
                     point = EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB;
                 }
-                else if (((ItemElementBase)equip_item).itemsubKind == 4)
+                else if (equip_item.itemsubKind == 4)
                 {
                     point = EquipPutOnRequestPacket.EquipPoint.AUTO;
                 }
@@ -102,11 +102,11 @@ public partial class CommonUtil : CommonApiBase
                 }
                 break;
             case 7:
-                if (((ItemElementBase)equip_item).itemsubKind == 52)
+                if (equip_item.itemsubKind == 52)
                 {
                     point = EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB;
                 }
-                else if (((ItemElementBase)equip_item).itemsubKind == 4)
+                else if (equip_item.itemsubKind == 4)
                 {
                     // The fetched list is discarded; this branch only waits for the request and
                     // leaves the point at WEAPON_MAIN.

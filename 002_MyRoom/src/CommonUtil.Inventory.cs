@@ -11,8 +11,7 @@ public partial class CommonUtil : CommonApiBase {
 	/// </summary>
 	public static ElementType GetElementLevel1( ElementType eleType ) {
 
-		int temp = (int)eleType % 10;
-		return ( ElementType )( byte )temp;
+		return ( ElementType )( byte )( (int)eleType % 10 );
 	}
 	
 	/// <summary>

@@ -58,7 +58,7 @@ public partial class CommonUtil : CommonApiBase
                 if (packet != null && ele != null)
                 {
                     // パケットの強化回数から強化物理加算値を取得
-                    upPhysicUpVal = (int)(ele.upgPhysicUpVal * (packet.inUpgradeCount - 1));
+                    upPhysicUpVal = ele.upgPhysicUpVal * (packet.inUpgradeCount - 1);
                     // The upgrade bonus needs both packet and ele: the count comes from the packet
                     // and the per-level value from ele. Count 1 adds nothing; count 3 with
                     // upgPhysicUpVal 5 adds 10 to both ends.
@@ -97,7 +97,7 @@ public partial class CommonUtil : CommonApiBase
                 if (packet != null && ele != null)
                 {
                     // パケットの強化回数から強化魔法加算値を取得
-                    upMagicUpVal = (int)(ele.upgMagicUpVal * (packet.inUpgradeCount - 1));
+                    upMagicUpVal = ele.upgMagicUpVal * (packet.inUpgradeCount - 1);
                     minMATK += upMagicUpVal;
                     maxMATK += upMagicUpVal;
                 }
@@ -143,7 +143,7 @@ public partial class CommonUtil : CommonApiBase
 
             // 物理攻撃強化数値
             // レベルから強化物理加算値を取得
-            upPhysicUpVal = (int)(Item.upgPhysicUpVal * (Level - 1));
+            upPhysicUpVal = Item.upgPhysicUpVal * (Level - 1);
 
             maxATK += upPhysicUpVal;
             minATK += upPhysicUpVal;
@@ -166,7 +166,7 @@ public partial class CommonUtil : CommonApiBase
 
             // 魔法攻撃強化数値
             // レベルから強化魔法加算値を取得
-            upMagicUpVal = (int)(Item.upgMagicUpVal * (Level - 1));
+            upMagicUpVal = Item.upgMagicUpVal * (Level - 1);
 
             maxMATK += upMagicUpVal;
             minMATK += upMagicUpVal;
@@ -238,8 +238,8 @@ public partial class CommonUtil : CommonApiBase
 
         // The upgrade bonus uses the same per-level values as weapons, e.g. DEF 20, upgPhysicUpVal
         // 3, Level 4 gives 29.
-        int DEF = Item.DEF + (int)(Item.upgPhysicUpVal * (Level - 1));
-        int MDEF = Item.MDEF + (int)(Item.upgMagicUpVal * (Level - 1));
+        int DEF = Item.DEF + Item.upgPhysicUpVal * (Level - 1);
+        int MDEF = Item.MDEF + Item.upgMagicUpVal * (Level - 1);
 
         // 物理防御
         if (Item.DEF != 0)
@@ -323,13 +323,13 @@ public partial class CommonUtil : CommonApiBase
 
         if (ele != null)
         {
-            INT = (ele as ItemElement).adjustINT;
-            STR = (ele as ItemElement).adjustSTR;
-            MEN = (ele as ItemElement).adjustMEN;
-            VIT = (ele as ItemElement).adjustVIT;
-            SP = (ele as ItemElement).adjustSP;
-            HP = (ele as ItemElement).adjustHP;
-            DEX = (ele as ItemElement).adjustDEX;
+            INT = ele.adjustINT;
+            STR = ele.adjustSTR;
+            MEN = ele.adjustMEN;
+            VIT = ele.adjustVIT;
+            SP = ele.adjustSP;
+            HP = ele.adjustHP;
+            DEX = ele.adjustDEX;
         }
 
         // 物理攻撃
