@@ -234,8 +234,8 @@ public static partial class ItemDescription {
         // The first upgrade level adds no growth, so the bonus scales with lv-1 and is never below
         // 0. For example, lv 5 with upgHpUpVal 12 adds 48 HP to adjustHP.
         int upgradeCount = UnityEngine.Mathf.Max(lv - 1, 0);
-        int hp = item_ele.adjustHP + (int)(item_ele.upgHpUpVal * upgradeCount);
-        int sp = item_ele.adjustSP + (int)(item_ele.upgSpUpVal * upgradeCount);
+        int hp = item_ele.adjustHP + item_ele.upgHpUpVal * upgradeCount;
+        int sp = item_ele.adjustSP + item_ele.upgSpUpVal * upgradeCount;
         // Base stats have no upgrade growth; only HP and SP scale with level.
         int str = item_ele.adjustSTR;
         int vit = item_ele.adjustVIT;
@@ -244,8 +244,8 @@ public static partial class ItemDescription {
         int dex = item_ele.adjustDEX;
 
         int compareUpgradeCount = UnityEngine.Mathf.Max(compare_lv - 1, 0);
-        int compareHp = compare != null ? compare.adjustHP + (int)(compare.upgHpUpVal * compareUpgradeCount) : 0;
-        int compareSp = compare != null ? compare.adjustSP + (int)(compare.upgSpUpVal * compareUpgradeCount) : 0;
+        int compareHp = compare != null ? compare.adjustHP + compare.upgHpUpVal * compareUpgradeCount : 0;
+        int compareSp = compare != null ? compare.adjustSP + compare.upgSpUpVal * compareUpgradeCount : 0;
         int compareStr = compare != null ? compare.adjustSTR : 0;
         int compareVit = compare != null ? compare.adjustVIT : 0;
         int compareInt = compare != null ? compare.adjustINT : 0;
@@ -281,7 +281,7 @@ public static partial class ItemDescription {
             }
             // This is a floor percentage of progress toward the next level. For example, 360
             // of 720 gives 50. When no next level exists, expPer stays 0.
-            expPer = UnityEngine.Mathf.FloorToInt((float)exp / (float)needExp * 100f);
+            expPer = UnityEngine.Mathf.FloorToInt((float)exp / needExp * 100f);
         }
         // An astra item at or past its max upgrade level uses the stock-exp percentage instead
         // of level progress. This overrides any value computed above.

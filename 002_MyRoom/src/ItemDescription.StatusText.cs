@@ -299,7 +299,7 @@ public static partial class ItemDescription
                 for (int no = 0; no < status_list.Length; no++)
                 {
                     ItemStatusInfo info_data = status_list[no];
-                    StatusUpDefsElement ele = GlobalResources.GLOBAL_RESOURCES.statusUpDefsData.findById((int)info_data.statusup_no);
+                    StatusUpDefsElement ele = GlobalResources.GLOBAL_RESOURCES.statusUpDefsData.findById(info_data.statusup_no);
 
                     for (int cnt = 0; cnt < info_data.amount; cnt++)
                     {
