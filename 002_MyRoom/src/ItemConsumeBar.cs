@@ -202,7 +202,7 @@ public class ItemConsumeBar : BarBase {
         // Runs in Awake, before any SetInfo, so rank icons are prepared from m_RankRoot first.
         CommonParts.GetRankIcon(m_RankRoot, null);
 
-        if (this.m_Emark != null) this.m_Emark.enabled = false;   //[#26089] スロット強化画面で装備中外しが見えていた。AwakeでSetInfoが実行されるお陰で、装備中のアイテムは見えてしまっていた。対策で追加
+        if (this.m_Emark != null) this.m_Emark.enabled = false;   //スロット強化画面で装備中外しが見えていた。AwakeでSetInfoが実行されるお陰で、装備中のアイテムは見えてしまっていた。対策で追加
 
         if (this.m_KeySprite != null) this.m_KeySprite.enabled = false;
 

@@ -6,7 +6,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 {
 	private static CompactDictionary<int, List<int>> m_NewAcceptQuestDic = new CompactDictionary<int, List<int>>();
 
-	//! #33630 レポートNPCを確認し、チェンジャー設置候補となるNPCElementを返す
+	//! レポートNPCを確認し、チェンジャー設置候補となるNPCElementを返す
 	//! @param reportNpcNo (in) レポートNPCNo
 	//! @retval	(NPCElement)NPCElement設置対象となるNPC。設置する必要がない場合はnull
 	public static NPCElement CheckEnableReportmapChange(int reportNpcNo)
