@@ -277,7 +277,7 @@ public partial class ShortCutManager : MonoBehaviour
 	//スキル生産物作成経由でないと、素材確認などの処理を通過できないようにするスキルを管理する処理
 	public IEnumerator CreateMaterialCheck(System.Action<CreateSkillResult, int/*アイテムある数*/, int/*回数*/, long[]/*アイテムマスタID*/> res, SkillElement ele)
 	{
-		dmt task = new dmt();
+		CreateMaterialCheckIterator task = new CreateMaterialCheckIterator();
 		task.res = res;
 		task.ele = ele;
 		return task;
@@ -285,20 +285,20 @@ public partial class ShortCutManager : MonoBehaviour
 
 	public IEnumerator ShortcutSkillLearningCheck()
 	{
-		dmw task = new dmw();
-		task.bmjr = this;
+		SkillLearningCheckIterator task = new SkillLearningCheckIterator();
+		task.owner = this;
 		return task;
 	}
 
 	//スキル表示直前のチェックを行う
-	// The same check as at the bar's start, run by its iterator dmx: GetInitializeData reads the
-	// learned skills again and fills the bar from them.
+	// The same check as at the bar's start, run by its iterator SkillLearningCheckWithDataIterator:
+	// GetInitializeData reads the learned skills again and fills the bar from them.
 	public IEnumerator ShortcutSkillLearningCheck(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipResponse,
 		float use_eqlist_time_skillbtn,
 		bool _jobchange)
     {
-        dmx task = new dmx();
-        task.bmjx = this;
+        SkillLearningCheckWithDataIterator task = new SkillLearningCheckWithDataIterator();
+        task.owner = this;
         task.bags = bags;
         task.equipResponse = equipResponse;
         task.use_eqlist_time_skillbtn = use_eqlist_time_skillbtn;

@@ -8,40 +8,40 @@ using UnityEngine;
 /// </summary>
 public partial class ShortCutManager : MonoBehaviour
 {
-private sealed partial class dmt : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator {
+private sealed partial class CreateMaterialCheckIterator : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator {
         internal SkillElement ele;
         internal System.Action<ShortCutManager.CreateSkillResult, int, int, long[]> res;
-        internal int bmih;
-        internal string bmii;
-        internal int bmij;
-        internal ClientRecipesElement bmik;
-        internal System.Collections.Generic.List<long> bmil;
-        internal ClientRecipesElement.CreateMaterialInfo[] bmim;
-        internal int bmin;
-        internal UnityEngine.GameObject bmio;
-        internal int bmip;
-        internal int bmiq;
-        internal ClientRecipesElement.CreateProductInfo[] bmir;
-        internal int bmis;
-        internal InventoryListResponsePacket.Bag[] bmit;
-        internal int bmiu;
-        internal ClientRecipesElement.CreateProductInfo[] bmiv;
-        internal int bmiw;
-        internal object bmix;
-        internal bool bmiy;
-        internal int bmiz;
-        private ShortCutManager.dmt.dmu bmja;
-        private ShortCutManager.dmt.dmv bmjb;
+        internal int spaceIndex;
+        internal string recipeNoText;
+        internal int recipeNo;
+        internal ClientRecipesElement recipe;
+        internal System.Collections.Generic.List<long> materialUniqueNos;
+        internal ClientRecipesElement.CreateMaterialInfo[] materialInfos;
+        internal int materialIndex;
+        internal UnityEngine.GameObject createWindow;
+        internal int addedWeight;
+        internal int heldWeight;
+        internal ClientRecipesElement.CreateProductInfo[] weightProducts;
+        internal int weightProductIndex;
+        internal InventoryListResponsePacket.Bag[] heldBags;
+        internal int heldBagIndex;
+        internal ClientRecipesElement.CreateProductInfo[] stackProducts;
+        internal int stackProductIndex;
+        internal object current;
+        internal bool disposing;
+        internal int resumeState;
+        private ShortCutManager.CreateMaterialCheckIterator.InventoryClosure inventoryClosure;
+        private ShortCutManager.CreateMaterialCheckIterator.WindowClosure windowClosure;
         public bool MoveNext() {
             // The state is cleared to -1 before any work. If a step throws or returns false, the
             // next MoveNext call ends the run instead of repeating that step.
-            int state = this.bmiz;
-            this.bmiz = -1;
+            int state = this.resumeState;
+            this.resumeState = -1;
 
             if (state == 0)
             {
-                this.bmja = new ShortCutManager.dmt.dmu();
-                this.bmja.owner = this;
+                this.inventoryClosure = new ShortCutManager.CreateMaterialCheckIterator.InventoryClosure();
+                this.inventoryClosure.owner = this;
 
                 if (this.ele == null || AreEqual(this.ele.script, string.Empty))
                 {
@@ -52,31 +52,31 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
                 // The recipe number is read after the first space in the script, so "x 1203" gives
                 // 1203. With no space, IndexOf gives -1, the start becomes 0, and the whole script
                 // is parsed. int.Parse throws when the text is not a whole number.
-                this.bmih = IndexOfChar(this.ele.script, ' ');
-                this.bmii = SubstringFrom(this.ele.script, this.bmih + 1);
-                this.bmij = int.Parse(this.bmii);
+                this.spaceIndex = IndexOfChar(this.ele.script, ' ');
+                this.recipeNoText = SubstringFrom(this.ele.script, this.spaceIndex + 1);
+                this.recipeNo = int.Parse(this.recipeNoText);
 
                 // Zero and negative recipe numbers fail here, before any lookup or packet
                 // exchange.
-                if (this.bmij <= 0)
+                if (this.recipeNo <= 0)
                 {
                     res(ShortCutManager.CreateSkillResult.Failed, 0, 0, (long[])null);
                     return false;
                 }
 
-                this.bmik = FindRecipe(GlobalResources.GLOBAL_RESOURCES.clientRecipesData, this.bmij);
+                this.recipe = FindRecipe(GlobalResources.GLOBAL_RESOURCES.clientRecipesData, this.recipeNo);
                 // The packet is cleared first so the callback below is the only thing that fills
                 // it for this run.
-                this.bmja.m_inventoryListResPacket = null;
+                this.inventoryClosure.m_inventoryListResPacket = null;
                 // The request handle becomes Current, and the run pauses on it. Step 1 reads the
                 // response packet without a null check, so it relies on the callback having run by
                 // the time the caller resumes.
-                this.bmix = NetManager.inst.ExchangePacket<InventoryListResponsePacket>(new System.Action<InventoryListResponsePacket>(this.bmja.OnInventoryList), CreateInventoryListRequest());
+                this.current = NetManager.inst.ExchangePacket<InventoryListResponsePacket>(new System.Action<InventoryListResponsePacket>(this.inventoryClosure.OnInventoryList), CreateInventoryListRequest());
 
                 // After Dispose no resume state is set, so the next MoveNext ends the run.
-                if (!this.bmiy)
+                if (!this.disposing)
                 {
-                    this.bmiz = 1;
+                    this.resumeState = 1;
                 }
 
                 return true;
@@ -86,13 +86,13 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
             {
                 // The batch size starts at 10. Each material then lowers it to what its stack can
                 // cover, so it stays 10 only when no material has an item number above 0.
-                this.bmja.maxCreateCount = 10;
-                this.bmil = new System.Collections.Generic.List<long>();
-                this.bmim = this.bmik.createMaterialInfos;
+                this.inventoryClosure.maxCreateCount = 10;
+                this.materialUniqueNos = new System.Collections.Generic.List<long>();
+                this.materialInfos = this.recipe.createMaterialInfos;
 
-                for (this.bmin = 0; this.bmin < this.bmim.Length; ++this.bmin)
+                for (this.materialIndex = 0; this.materialIndex < this.materialInfos.Length; ++this.materialIndex)
                 {
-                    ClientRecipesElement.CreateMaterialInfo material = this.bmim[this.bmin];
+                    ClientRecipesElement.CreateMaterialInfo material = this.materialInfos[this.materialIndex];
 
                     if (material.item_no <= 0)
                     {
@@ -100,7 +100,7 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
                     }
 
                     bool found = false;
-                    InventoryListResponsePacket.Bag[] bags = this.bmja.m_inventoryListResPacket.inBag;
+                    InventoryListResponsePacket.Bag[] bags = this.inventoryClosure.m_inventoryListResPacket.inBag;
 
                     for (int index = 0; index < bags.Length; ++index)
                     {
@@ -123,10 +123,10 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
                             // This is how many batches one material stack allows. For example, 25
                             // held with 4 needed gives 6. The check above keeps this at 1 or more.
                             int possibleCount = bag.itemCount / material.need_count;
-                            this.bmja.maxCreateCount = Min(this.bmja.maxCreateCount, possibleCount); // 0 <= x <= 10
+                            this.inventoryClosure.maxCreateCount = Min(this.inventoryClosure.maxCreateCount, possibleCount); // 0 <= x <= 10
                             // Only the first bag that matches is used, both for the count and for
                             // the unique number sent on.
-                            this.bmil.Add(bag.itemUniqueNo); // 재료 아이템의 고유 번호로 추가해 준다.
+                            this.materialUniqueNos.Add(bag.itemUniqueNo); // 재료 아이템의 고유 번호로 추가해 준다.
 
                             found = true;
                             break;
@@ -142,15 +142,15 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
 
                 // The window opens only when more than one batch is possible. With exactly 1, the
                 // state stays 1, the wait is skipped and the weight check runs at once.
-                if (this.bmja.maxCreateCount > 1)
+                if (this.inventoryClosure.maxCreateCount > 1)
                 {
-                    this.bmjb = new ShortCutManager.dmt.dmv();
-                    this.bmjb.owner = this;
-                    this.bmjb.outer = this.bmja;
-                    this.bmjb.result = false;
+                    this.windowClosure = new ShortCutManager.CreateMaterialCheckIterator.WindowClosure();
+                    this.windowClosure.owner = this;
+                    this.windowClosure.outer = this.inventoryClosure;
+                    this.windowClosure.result = false;
                     // On close, the window stores its confirm flag and the chosen batch size. That
                     // size replaces the maximum used from here on.
-                    this.bmio = GetGameObject(ContinuouslyCreateWindow.Create(new System.Action<bool, int>(this.bmjb.OnWindowClosed), this.bmja.maxCreateCount));
+                    this.createWindow = GetGameObject(ContinuouslyCreateWindow.Create(new System.Action<bool, int>(this.windowClosure.OnWindowClosed), this.inventoryClosure.maxCreateCount));
                     state = 2;
                 }
             }
@@ -163,20 +163,20 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
             {
                 // Unity's != treats a destroyed object as null. So the run pauses with a null
                 // Current each step until the window is gone.
-                if (NotEqual(this.bmio, null))
+                if (NotEqual(this.createWindow, null))
                 {
-                    this.bmix = null;
+                    this.current = null;
 
-                    if (!this.bmiy)
+                    if (!this.disposing)
                     {
-                        this.bmiz = 2;
+                        this.resumeState = 2;
                     }
 
                     return true;
                 }
 
                 // Closing without confirming ends the run as Failed.
-                if (!this.bmjb.result)
+                if (!this.windowClosure.result)
                 {
                     res(ShortCutManager.CreateSkillResult.Failed, 0, 0, (long[])null);
                     return false;
@@ -185,13 +185,13 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
 
             // The added weight is the heaviest single product times the batch size, not a sum. For
             // example, weight 3 and 4 batches give 12.
-            this.bmip = 0;
-            this.bmiq = 0;
-            this.bmir = this.bmik.createProductInfos;
+            this.addedWeight = 0;
+            this.heldWeight = 0;
+            this.weightProducts = this.recipe.createProductInfos;
 
-            for (this.bmis = 0; this.bmis < this.bmir.Length; ++this.bmis)
+            for (this.weightProductIndex = 0; this.weightProductIndex < this.weightProducts.Length; ++this.weightProductIndex)
             {
-                ClientRecipesElement.CreateProductInfo product = this.bmir[this.bmis];
+                ClientRecipesElement.CreateProductInfo product = this.weightProducts[this.weightProductIndex];
 
                 if (product.item_no > 0)
                 {
@@ -199,46 +199,46 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
 
                     if (productItem != null)
                     {
-                        if (productItem.weight * this.bmja.maxCreateCount > this.bmip)
+                        if (productItem.weight * this.inventoryClosure.maxCreateCount > this.addedWeight)
                         {
-                            this.bmip = productItem.weight * this.bmja.maxCreateCount;
+                            this.addedWeight = productItem.weight * this.inventoryClosure.maxCreateCount;
                         }
                     }
                 }
             }
 
-            this.bmit = this.bmja.m_inventoryListResPacket.inBag;
+            this.heldBags = this.inventoryClosure.m_inventoryListResPacket.inBag;
 
             // This adds up the weight of everything already held. Bags whose item is not in the
             // item data count as 0.
-            for (this.bmiu = 0; this.bmiu < this.bmit.Length; ++this.bmiu)
+            for (this.heldBagIndex = 0; this.heldBagIndex < this.heldBags.Length; ++this.heldBagIndex)
             {
-                InventoryListResponsePacket.Bag heldBag = this.bmit[this.bmiu];
+                InventoryListResponsePacket.Bag heldBag = this.heldBags[this.heldBagIndex];
                 ItemElement heldItem = FindItem(GlobalResources.GLOBAL_RESOURCES.itemData, heldBag.itemNo);
 
                 if (heldItem != null)
                 {
-                    this.bmiq += heldItem.weight * heldBag.itemCount; // 인벤토리 안에 모든 아이템의 무게량
+                    this.heldWeight += heldItem.weight * heldBag.itemCount; // 인벤토리 안에 모든 아이템의 무게량
                 }
             }
 
             // A total exactly equal to the maximum weight still passes. Only going over fails.
-            if (this.bmip + this.bmiq > PlayerController.inst.playerStatus.maxWeight)
+            if (this.addedWeight + this.heldWeight > PlayerController.inst.playerStatus.maxWeight)
             {
                 res(ShortCutManager.CreateSkillResult.Inventory_Over, 0, 0, (long[])null);
                 return false;
             }
 
-            this.bmiv = this.bmik.createProductInfos;
+            this.stackProducts = this.recipe.createProductInfos;
 
-            for (this.bmiw = 0; this.bmiw < this.bmiv.Length; ++this.bmiw)
+            for (this.stackProductIndex = 0; this.stackProductIndex < this.stackProducts.Length; ++this.stackProductIndex)
             {
-                ClientRecipesElement.CreateProductInfo product = this.bmiv[this.bmiw];
+                ClientRecipesElement.CreateProductInfo product = this.stackProducts[this.stackProductIndex];
 
                 if (product.item_no > 0)
                 {
                     bool exists = false;
-                    InventoryListResponsePacket.Bag[] bags = this.bmja.m_inventoryListResPacket.inBag;
+                    InventoryListResponsePacket.Bag[] bags = this.inventoryClosure.m_inventoryListResPacket.inBag;
 
                     for (int index = 0; index < bags.Length; ++index)
                     {
@@ -249,7 +249,7 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
                             // The stack check adds the product's max_num scaled by the batch size.
                             int maxStack = FindItem(GlobalResources.GLOBAL_RESOURCES.itemData, bag.itemNo).maxStack;
 
-                            if (bag.itemCount + product.max_num * this.bmja.maxCreateCount > maxStack)
+                            if (bag.itemCount + product.max_num * this.inventoryClosure.maxCreateCount > maxStack)
                             {
                                 res(ShortCutManager.CreateSkillResult.Stack_Over, 0, 0, (long[])null);
                                 return false;
@@ -262,7 +262,7 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
 
                     // A product with no matching bag needs a free slot. Each product is checked
                     // against the same slot counts, so slots are not reserved between products.
-                    if (!exists && this.bmja.m_inventoryListResPacket.inBagItemCount >= this.bmja.m_inventoryListResPacket.inBagFrameCount)
+                    if (!exists && this.inventoryClosure.m_inventoryListResPacket.inBagItemCount >= this.inventoryClosure.m_inventoryListResPacket.inBagFrameCount)
                     {
                         res(ShortCutManager.CreateSkillResult.Inventory_Over, 0, 0, (long[])null);
                         return false;
@@ -272,7 +272,7 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
 
             // On success this reports the batch size, the recipe number and the unique numbers of
             // the material bags, in recipe order.
-            res(ShortCutManager.CreateSkillResult.OK, this.bmja.maxCreateCount, this.bmij, this.bmil.ToArray());
+            res(ShortCutManager.CreateSkillResult.OK, this.inventoryClosure.maxCreateCount, this.recipeNo, this.materialUniqueNos.ToArray());
             return false;
         }
 
@@ -280,7 +280,7 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
         {
             [System.Diagnostics.DebuggerHiddenAttribute]
             get {
-                return this.bmix;
+                return this.current;
             }
         }
 
@@ -288,7 +288,7 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
         {
             [System.Diagnostics.DebuggerHiddenAttribute]
             get {
-                return this.bmix;
+                return this.current;
             }
         }
 
@@ -296,14 +296,14 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
         public void Dispose() 
         {
             // Setting the flag stops the pending step from storing a resume state.
-            this.bmiy = true;
-            this.bmiz = -1;
+            this.disposing = true;
+            this.resumeState = -1;
         }
 
         [System.Diagnostics.DebuggerHiddenAttribute]
         public void Reset() 
         {
-            throw dmt.CreateNotSupported();
+            throw CreateMaterialCheckIterator.CreateNotSupported();
         }
 
         internal static bool AreEqual(string a, string b) 
@@ -360,11 +360,11 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
         /// This holds the state shared between the packet callback and the enumerator. The callback
         /// writes the response, and the steps read it.
         /// </summary>
-        private sealed class dmu {
+        private sealed class InventoryClosure {
             internal InventoryListResponsePacket m_inventoryListResPacket;
             internal int maxCreateCount;
-            internal ShortCutManager.dmt owner;
-            public dmu() 
+            internal ShortCutManager.CreateMaterialCheckIterator owner;
+            public InventoryClosure() 
             {
             }
 
@@ -378,11 +378,11 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
         /// This holds the window close callback. It writes back into the shared state so the chosen
         /// batch size reaches the weight and stack checks.
         /// </summary>
-        private sealed class dmv {
+        private sealed class WindowClosure {
             internal bool result;
-            internal ShortCutManager.dmt owner;
-            internal ShortCutManager.dmt.dmu outer;
-            public dmv() 
+            internal ShortCutManager.CreateMaterialCheckIterator owner;
+            internal ShortCutManager.CreateMaterialCheckIterator.InventoryClosure outer;
+            public WindowClosure() 
             {
             }
 
@@ -394,13 +394,13 @@ private sealed partial class dmt : System.Collections.Generic.IEnumerator<object
         }
     }
 
-private sealed class dmw : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator {
-        internal ShortCutManager bmjr;
+private sealed class SkillLearningCheckIterator : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator {
+        internal ShortCutManager owner;
         internal object current;
         internal bool disposing;
         internal int state;
         [System.Diagnostics.DebuggerHiddenAttribute]
-        public dmw() {
+        public SkillLearningCheckIterator() {
         }
         /// <summary>
         /// This yields the result of ShortcutSkillLearningCheck once as Current, then ends on the
@@ -412,7 +412,7 @@ private sealed class dmw : System.Collections.Generic.IEnumerator<object>, Syste
 
             if (currentState == 0)
             {
-                this.current = this.bmjr.ShortcutSkillLearningCheck(null, null, 0f, false);
+                this.current = this.owner.ShortcutSkillLearningCheck(null, null, 0f, false);
 
                 if (!this.disposing)
                 {
@@ -448,7 +448,7 @@ private sealed class dmw : System.Collections.Generic.IEnumerator<object>, Syste
         [System.Diagnostics.DebuggerHiddenAttribute]
         public void Reset() 
         {
-            throw ShortCutManager.dmw.CreateNotSupported();
+            throw ShortCutManager.SkillLearningCheckIterator.CreateNotSupported();
         }
 
         internal static System.NotSupportedException CreateNotSupported() 
@@ -457,21 +457,21 @@ private sealed class dmw : System.Collections.Generic.IEnumerator<object>, Syste
         }
     }
 
-private sealed partial class dmx : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
+private sealed partial class SkillLearningCheckWithDataIterator : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
     {
         internal bool _jobchange;
         internal EquipListResponsePacket equipResponse;
         internal InventoryListResponsePacket.Bag[] bags;
-        internal JobElement bmjw;
+        internal JobElement jobElement;
         internal float use_eqlist_time_skillbtn;
-        internal ShortCutManager bmjx;
-        internal object bmjy;
-        internal bool bmjz;
-        internal int bmka;
-        private ShortCutManager.dmx.dmy bmkb;
-        private sealed class dmy { }
+        internal ShortCutManager owner;
+        internal object current;
+        internal bool disposing;
+        internal int state;
+        private ShortCutManager.SkillLearningCheckWithDataIterator.EmptyClosure emptyClosure;
+        private sealed class EmptyClosure { }
         [System.Diagnostics.DebuggerHiddenAttribute]
-        public dmx() 
+        public SkillLearningCheckWithDataIterator() 
         {
         }
         /// <summary>
@@ -479,16 +479,16 @@ private sealed partial class dmx : System.Collections.Generic.IEnumerator<object
         /// which reads the learned skills again) with the arguments held, then ends on the next step.
         /// </summary>
         public bool MoveNext() {
-            int currentState = this.bmka;
-            this.bmka = -1;
+            int currentState = this.state;
+            this.state = -1;
 
             if (currentState == 0)
             {
-                this.bmjy = this.bmjx.GetInitializeData(this._jobchange, this.equipResponse, this.bags, this.use_eqlist_time_skillbtn);
+                this.current = this.owner.GetInitializeData(this._jobchange, this.equipResponse, this.bags, this.use_eqlist_time_skillbtn);
 
-                if (!this.bmjz)
+                if (!this.disposing)
                 {
-                    this.bmka = 1;
+                    this.state = 1;
                 }
 
                 return true;
@@ -501,26 +501,26 @@ private sealed partial class dmx : System.Collections.Generic.IEnumerator<object
         {
             [System.Diagnostics.DebuggerHiddenAttribute]
             get {
-                return this.bmjy;
+                return this.current;
             }
         }
         object System.Collections.IEnumerator.Current
         {
             [System.Diagnostics.DebuggerHiddenAttribute]
             get {
-                return this.bmjy;
+                return this.current;
             }
         }
         [System.Diagnostics.DebuggerHiddenAttribute]
         public void Dispose() {
-            this.bmjz = true;
-            this.bmka = -1;
+            this.disposing = true;
+            this.state = -1;
         }
 
         [System.Diagnostics.DebuggerHiddenAttribute]
         public void Reset() 
         {
-            throw ShortCutManager.dmw.CreateNotSupported();
+            throw ShortCutManager.SkillLearningCheckIterator.CreateNotSupported();
         }
     }
 }
