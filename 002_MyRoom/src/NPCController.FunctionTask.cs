@@ -80,7 +80,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_SPECIAL_SHOP:
 			{
 				GameObject shopPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "shop_window" );
-				GameObject shopObject = (GameObject)GameObject.Instantiate( shopPrefab );
+				GameObject shopObject = GameObject.Instantiate( shopPrefab );
 				shopObject.name = shopPrefab.name;
 				ShopWindowManager shopWindow = shopObject.GetComponent<ShopWindowManager>();
 				shopWindow.SetShopNo( npcElement.value[ 0 ] );
@@ -161,7 +161,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_RECIEVE:
 			{
 				GameObject stockPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "stock_warehouse_window" );
-				GameObject stockObject = (GameObject)GameObject.Instantiate( stockPrefab );
+				GameObject stockObject = GameObject.Instantiate( stockPrefab );
 				while( stockObject )
 				{
 					yield return null;
@@ -175,7 +175,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_EVENT_PVROOM:
 			{
 				GameObject roomPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "warehouse_window" );
-				GameObject roomObject = (GameObject)GameObject.Instantiate( roomPrefab );
+				GameObject roomObject = GameObject.Instantiate( roomPrefab );
 				PvRoomWindowManager manager = roomObject.GetComponent<PvRoomWindowManager>();
 				manager.NPCShopNo = npcElement.value[ 0 ];
 				if( npcType == NPCType.NPC_EVENT_PVROOM )
@@ -296,7 +296,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : バトルアリーナ パーティ選択.
 		case NPCType.NPC_RANKING:
 			{
-				GameObject obj = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "guild_corps_select_window" ) );
+				GameObject obj = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "guild_corps_select_window" ) );
 				while( obj )
 				{
 					yield return null;
@@ -329,7 +329,7 @@ public partial class NPCController : FieldPlayerController
 		//第２職業変更
 		case NPCType.NPC_SECOND_JOB_CHANGE:
 			{
-				GameObject obj2 = (GameObject)GameObject.Instantiate( UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "class_change/class_change" ) );
+				GameObject obj2 = GameObject.Instantiate( UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "class_change/class_change" ) );
 				obj2.GetComponent<SecondJobChangeMenuManager>().NPCNo = npcElement.npcNo;
 				while( obj2 )
 				{
@@ -434,7 +434,7 @@ public partial class NPCController : FieldPlayerController
 			}
 			else
 			{
-				GameObject menuObject = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "challenge_dungeon_menu" ) ) as GameObject;
+				GameObject menuObject = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "challenge_dungeon_menu" ) );
 				ChallengeDungeonMenuManager menu = menuObject.GetComponent<ChallengeDungeonMenuManager>();
 				menu.npcElement = npcElement;
 				while( menuObject )
@@ -458,7 +458,7 @@ public partial class NPCController : FieldPlayerController
 
 		case NPCType.NPC_QUEST_DUNGEON_TRANSFER:
 			{
-				GameObject transferObject = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "quest_dungeon_transfer" ) );
+				GameObject transferObject = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "quest_dungeon_transfer" ) );
 				QueDunTransfer transfer = transferObject.GetComponent<QueDunTransfer>();
 				if( transfer != null )
 				{
@@ -611,7 +611,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : クエストランキング
 		case NPCType.NPC_QUEST_RANKING:
 			{
-				GameObject obj2 = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/guild_corps_select_window" ) ) as GameObject;
+				GameObject obj2 = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/guild_corps_select_window" ) );
 				while( obj2 )
 				{
 					yield return null;
@@ -622,7 +622,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : レイドランキング
 		case NPCType.NPC_RAID_RANKING:
 			{
-				GameObject obj2 = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/guild_corps_select_window" ) ) as GameObject;
+				GameObject obj2 = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/guild_corps_select_window" ) );
 				while( obj2 )
 				{
 					yield return null;
