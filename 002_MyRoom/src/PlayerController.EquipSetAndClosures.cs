@@ -83,7 +83,7 @@ public partial class PlayerController : FieldPlayerController
 	}
 	IEnumerator StartChangeAvatarSetInternal()
 	{
-		yield return (CoroutineTask)SideSetWeapon();
+		yield return SideSetWeapon();
 
 		while(true ){
 			if(PvController.m_inst != null )
