@@ -232,7 +232,7 @@ public partial class ShortCutManager : MonoBehaviour
                         SkillInfoCreate(skillEle.skill_item_no, ref _data);
                         // These saves do not pass m_loginCharaNo, while the clear above does. Both
                         // kinds of call are needed for the same character.
-                        this.ShortcutSave<SkillShortcutData>(_data, ShortcutKind.Skill, (int)elements[i].index, skillEle.skill_item_no.ToString());
+                        this.ShortcutSave<SkillShortcutData>(_data, ShortcutKind.Skill, elements[i].index, skillEle.skill_item_no.ToString());
                     }
 
                     break;
@@ -248,7 +248,7 @@ public partial class ShortCutManager : MonoBehaviour
                         if (itemData == null)
                             continue;
 
-                        this.ShortcutSave<ItemShortcutData>(itemData, ShortcutKind.Item, (int)elements[i].index, itemData.itemUniqueID.ToString());
+                        this.ShortcutSave<ItemShortcutData>(itemData, ShortcutKind.Item, elements[i].index, itemData.itemUniqueID.ToString());
                     }
                     break;
                 case ShortcutKind.Emotion:
@@ -261,7 +261,7 @@ public partial class ShortCutManager : MonoBehaviour
                             continue;
 
                         EmotionShortcutData eData = new EmotionShortcutData(emoEle);
-                        this.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, (int)elements[i].index, emoEle.emotion_no.ToString());
+                        this.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, elements[i].index, emoEle.emotion_no.ToString());
                     }
                     break;
                 case ShortcutKind.Attack:
@@ -269,19 +269,19 @@ public partial class ShortCutManager : MonoBehaviour
                         attack = SetSpecialShortcutData(SkillItemElement.SkillTrigger.attack, ref attackSkillEle);
                         // When SetSpecialShortcutData finds no skill for the trigger, attack.ele
                         // is null and this line throws.
-                        this.ShortcutSave<SpecialShortcutData>(attack, attack.kind, (int)elements[i].index, attack.ele.skill_item_no.ToString());
+                        this.ShortcutSave<SpecialShortcutData>(attack, attack.kind, elements[i].index, attack.ele.skill_item_no.ToString());
                     }
                     break;
                 case ShortcutKind.Jump:
                     {
                         jump = SetSpecialShortcutData(SkillItemElement.SkillTrigger.jump, ref jumpSkillEle);
-                        this.ShortcutSave<SpecialShortcutData>(jump, jump.kind, (int)elements[i].index, jump.ele.skill_item_no.ToString());
+                        this.ShortcutSave<SpecialShortcutData>(jump, jump.kind, elements[i].index, jump.ele.skill_item_no.ToString());
                     }
                     break;
                 case ShortcutKind.Step:
                     {
                         step = SetSpecialShortcutData(SkillItemElement.SkillTrigger.step, ref stepSkillEle);
-                        this.ShortcutSave<SpecialShortcutData>(step, step.kind, (int)elements[i].index, step.ele.skill_item_no.ToString());
+                        this.ShortcutSave<SpecialShortcutData>(step, step.kind, elements[i].index, step.ele.skill_item_no.ToString());
                     }
                     break;
             }

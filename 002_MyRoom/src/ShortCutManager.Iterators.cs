@@ -45,7 +45,7 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
 
                 if (this.ele == null || AreEqual(this.ele.script, string.Empty))
                 {
-                    res(ShortCutManager.CreateSkillResult.Failed, 0, 0, (long[])null);
+                    res(ShortCutManager.CreateSkillResult.Failed, 0, 0, null);
                     return false;
                 }
 
@@ -60,7 +60,7 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
                 // exchange.
                 if (this.recipeNo <= 0)
                 {
-                    res(ShortCutManager.CreateSkillResult.Failed, 0, 0, (long[])null);
+                    res(ShortCutManager.CreateSkillResult.Failed, 0, 0, null);
                     return false;
                 }
 
@@ -110,13 +110,13 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
                         {
                             if (bag.locked)
                             {
-                                res(ShortCutManager.CreateSkillResult.Material_Lock, 0, 0, (long[])null);
+                                res(ShortCutManager.CreateSkillResult.Material_Lock, 0, 0, null);
                                 return false;
                             }
 
                             if (material.need_count > bag.itemCount)
                             {
-                                res(ShortCutManager.CreateSkillResult.Not_Possess, 0, 0, (long[])null);
+                                res(ShortCutManager.CreateSkillResult.Not_Possess, 0, 0, null);
                                 return false;
                             }
 
@@ -135,7 +135,7 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
 
                     if (!found)
                     {
-                        res(ShortCutManager.CreateSkillResult.Not_Possess, 0, 0, (long[])null);
+                        res(ShortCutManager.CreateSkillResult.Not_Possess, 0, 0, null);
                         return false;
                     }
                 }
@@ -178,7 +178,7 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
                 // Closing without confirming ends the run as Failed.
                 if (!this.windowClosure.result)
                 {
-                    res(ShortCutManager.CreateSkillResult.Failed, 0, 0, (long[])null);
+                    res(ShortCutManager.CreateSkillResult.Failed, 0, 0, null);
                     return false;
                 }
             }
@@ -225,7 +225,7 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
             // A total exactly equal to the maximum weight still passes. Only going over fails.
             if (this.addedWeight + this.heldWeight > PlayerController.inst.playerStatus.maxWeight)
             {
-                res(ShortCutManager.CreateSkillResult.Inventory_Over, 0, 0, (long[])null);
+                res(ShortCutManager.CreateSkillResult.Inventory_Over, 0, 0, null);
                 return false;
             }
 
@@ -251,7 +251,7 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
 
                             if (bag.itemCount + product.max_num * this.inventoryClosure.maxCreateCount > maxStack)
                             {
-                                res(ShortCutManager.CreateSkillResult.Stack_Over, 0, 0, (long[])null);
+                                res(ShortCutManager.CreateSkillResult.Stack_Over, 0, 0, null);
                                 return false;
                             }
 
@@ -264,7 +264,7 @@ private sealed partial class CreateMaterialCheckIterator : System.Collections.Ge
                     // against the same slot counts, so slots are not reserved between products.
                     if (!exists && this.inventoryClosure.m_inventoryListResPacket.inBagItemCount >= this.inventoryClosure.m_inventoryListResPacket.inBagFrameCount)
                     {
-                        res(ShortCutManager.CreateSkillResult.Inventory_Over, 0, 0, (long[])null);
+                        res(ShortCutManager.CreateSkillResult.Inventory_Over, 0, 0, null);
                         return false;
                     }
                 }
