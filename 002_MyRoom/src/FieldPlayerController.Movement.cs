@@ -106,8 +106,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public virtual void StartJump(Vector3 inputDirection)
 	{
-		bool flag = inputDirection.magnitude > 0.5f;
-		float num2 = flag ? this.runSpeed : this.walkSpeed;
+		float num2 = inputDirection.magnitude > 0.5f ? this.runSpeed : this.walkSpeed;
 		// A new jump starts the count at 1; a jump while airborne adds one for multi-jumps.
 		this.jumpCount = ((!this.isJumping) ? 1 : (this.jumpCount + 1));
 		// Adds the moving floor's per-frame displacement, converted to velocity, so a jump from a
@@ -140,8 +139,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public virtual void DoMobIdling()
 	{
-		bool flag = this.blowedEnable;
-		if (flag)
+		if (this.blowedEnable)
 		{
 			this.InitWeaponTrans();
 			this.AnimPlayWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Blowed));
@@ -158,8 +156,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	public virtual void DoWalking(Vector3 inputDirection)
 	{
 		float num;
-		bool flag = inputDirection.magnitude > 0.5f;
-		if (flag)
+		if (inputDirection.magnitude > 0.5f)
 		{
 			num = this.runSpeed;
 			this.InitWeaponTrans();
@@ -230,8 +227,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	public void StartRolling(Vector3 inputDirection)
 	{
 		// Weak input keeps the current facing, and LookRotation is never given a near-zero vector.
-		bool flag = inputDirection.magnitude > 0.1f;
-		if (flag)
+		if (inputDirection.magnitude > 0.1f)
 		{
 			this.StartRolling(Quaternion.LookRotation(inputDirection));
 		}
