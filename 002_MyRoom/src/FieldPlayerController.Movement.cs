@@ -7,20 +7,20 @@ public partial class FieldPlayerController : MonoBehaviour
 	{
 		// Returns true as soon as one character blocks the move; HitCheck may change vel through
 		// the ref parameter. Players pass through each other on WvW servers.
-		bool flag = GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo);
-		Vector3 vector = base.transform.position + vel;
+		bool isWvWServer = GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo);
+		Vector3 probePos = base.transform.position + vel;
 		// Raises the probe point to the view model's height so the hit check is made at body
 		// height, not at the feet (at the feet while no avatar gives the view model yet).
 		if (this.viewModelTrans != null)
 		{
-			vector.y += this.viewModelTrans.position.y - base.transform.position.y;
+			probePos.y += this.viewModelTrans.position.y - base.transform.position.y;
 		}
 		float hitHeight = this.colisionHeight * 3f;
 		// Rolling, or attacking with a skill marked ignore_user_collision, lets the character pass
 		// through other players, and through monsters unless that monster sets
 		// not_slip_through_by_skill.
 		bool slipThrough = this.isStepping || (this.skillContoroler.isAttacking() && this.skillContoroler.UsingSkillElement.ignore_user_collision);
-		if (!flag && SceneManager.opcManager != null && TowerAttackController.m_inst == null && !slipThrough)
+		if (!isWvWServer && SceneManager.opcManager != null && TowerAttackController.m_inst == null && !slipThrough)
 		{
 			foreach (FieldPlayerController fieldPlayerController in SceneManager.opcManager)
 			{
@@ -40,7 +40,7 @@ public partial class FieldPlayerController : MonoBehaviour
 				{
 					continue;
 				}
-				if (this.HitCheck(fieldPlayerController, vector, hitHeight, ref vel))
+				if (this.HitCheck(fieldPlayerController, probePos, hitHeight, ref vel))
 				{
 					return true;
 				}
@@ -70,7 +70,7 @@ public partial class FieldPlayerController : MonoBehaviour
 				{
 					continue;
 				}
-				if (this.HitCheck(mobController, vector, hitHeight, ref vel))
+				if (this.HitCheck(mobController, probePos, hitHeight, ref vel))
 				{
 					return true;
 				}
@@ -106,12 +106,12 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public virtual void StartJump(Vector3 inputDirection)
 	{
-		float num2 = inputDirection.magnitude > 0.5f ? this.runSpeed : this.walkSpeed;
+		float speed = inputDirection.magnitude > 0.5f ? this.runSpeed : this.walkSpeed;
 		// A new jump starts the count at 1; a jump while airborne adds one for multi-jumps.
 		this.jumpCount = ((!this.isJumping) ? 1 : (this.jumpCount + 1));
 		// Adds the moving floor's per-frame displacement, converted to velocity, so a jump from a
 		// moving platform keeps the platform's motion.
-		this.moveDirection = inputDirection * num2 + this.moveFloor.moveDelta / Time.deltaTime;
+		this.moveDirection = inputDirection * speed + this.moveFloor.moveDelta / Time.deltaTime;
 		this.isJumpRise = true;
 		this.InitWeaponTrans();
 		this.AnimPlayWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.JumpBegin));
@@ -155,43 +155,43 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public virtual void DoWalking(Vector3 inputDirection)
 	{
-		float num;
+		float speed;
 		if (inputDirection.magnitude > 0.5f)
 		{
-			num = this.runSpeed;
+			speed = this.runSpeed;
 			this.InitWeaponTrans();
 			this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Run), 0.2f);
 		}
 		else
 		{
-			num = this.walkSpeed;
+			speed = this.walkSpeed;
 			this.InitWeaponTrans();
 			this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Walk), 0.2f);
 		}
-		this.moveDirection = inputDirection * num;
+		this.moveDirection = inputDirection * speed;
 		base.transform.LookAt(base.transform.position + this.moveDirection);
 	}
 
 	public virtual void DoMobWalking()
 	{
-		float num;
-		Vector3 vector = this.moveToPos - base.transform.position;
+		float speed;
+		Vector3 toTarget = this.moveToPos - base.transform.position;
 		// 0.0625 is 0.25 squared: the mob counts as arrived within 0.25 units on the horizontal
 		// plane, and height difference is ignored.
-		if (new Vector2(vector.x, vector.z).sqrMagnitude >= 0.0625f)
+		if (new Vector2(toTarget.x, toTarget.z).sqrMagnitude >= 0.0625f)
 		{
 			this.moveDirection = this.moveToPos - base.transform.position;
 			// Dividing by 0.5 doubles the distance before the speed check, so the mob runs
 			// whenever it is more than half of walkSpeed away and walks when closer.
 			this.moveDirection /= 0.5f;
-			num = ((this.moveDirection.magnitude <= this.walkSpeed) ? this.walkSpeed : this.runSpeed);
+			speed = ((this.moveDirection.magnitude <= this.walkSpeed) ? this.walkSpeed : this.runSpeed);
 			this.moveDirection.Normalize();
-			this.moveDirection *= num;
-			Vector3 vector3 = base.transform.position + this.moveDirection;
+			this.moveDirection *= speed;
+			Vector3 lookTarget = base.transform.position + this.moveDirection;
 			// Keeps the look target level so the mob turns only around the vertical axis.
-			vector3.y = base.transform.position.y;
-			base.transform.LookAt(vector3);
-			if (num != this.walkSpeed)
+			lookTarget.y = base.transform.position.y;
+			base.transform.LookAt(lookTarget);
+			if (speed != this.walkSpeed)
 			{
 				this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Run), 0.2f);
 			}
@@ -214,7 +214,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			{
 				// Covers the leftover gap in one move so the mob ends on the target instead of
 				// stopping up to 0.25 units short.
-				this.charCtrl.Move(vector);
+				this.charCtrl.Move(toTarget);
 			}
 			this.moveDirection = Vector3.zero;
 		}
@@ -239,14 +239,14 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public virtual void StartRolling(Quaternion rotation)
 	{
-		float num;
+		float speed;
 		base.transform.rotation = rotation;
 		this.moveDirection = base.transform.rotation * Vector3.forward;
-		num = this.stepSpeed;
+		speed = this.stepSpeed;
 		// The upward push is added before scaling, so stepSpeed also scales the vertical part of
 		// the roll.
 		this.moveDirection.y = this.moveDirection.y + this.stepJumpSpeed;
-		this.moveDirection *= num;
+		this.moveDirection *= speed;
 		// Invincibility lasts 0.1 seconds longer than the roll plus any status bonus; with
 		// stepTime 0.5 and no bonus that is 0.6 seconds.
 		this.invincible_resttime = this.stepTime + 0.1f + this.finalStatus.rolling_invincibleTimeAdd;
