@@ -5,7 +5,7 @@ using UnityEngine;
 
 public partial class NetManager : MonoBehaviour {
 	/// <summary> 受信したパケットの通知先 (packetRecieveEvent の本体) </summary>
-	private PacketRecieveHandler cpkx;
+	private PacketRecieveHandler packetRecieveListeners;
 
 	/// <summary> 応答をまだ dest に渡し終えていない交換の応答型 (FindPacketTask が見る) </summary>
 	private List<Type> exchangingTypes = new List<Type>();

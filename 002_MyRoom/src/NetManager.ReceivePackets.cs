@@ -35,27 +35,27 @@ public partial class NetManager : MonoBehaviour
 	{
 		add
 		{
-			PacketRecieveHandler packetRecieveHandler = this.cpkx;
+			PacketRecieveHandler packetRecieveHandler = this.packetRecieveListeners;
 			PacketRecieveHandler packetRecieveHandler2;
 			do
 			{
 				packetRecieveHandler2 = packetRecieveHandler;
 				// Lock-free add: retries until no other thread has replaced the delegate between
 				// the read and the swap, so concurrent subscriptions are not lost.
-				packetRecieveHandler = Interlocked.CompareExchange<PacketRecieveHandler>(ref this.cpkx, (PacketRecieveHandler)Delegate.Combine(packetRecieveHandler2, value), packetRecieveHandler);
+				packetRecieveHandler = Interlocked.CompareExchange<PacketRecieveHandler>(ref this.packetRecieveListeners, (PacketRecieveHandler)Delegate.Combine(packetRecieveHandler2, value), packetRecieveHandler);
 			}
 			while (packetRecieveHandler != packetRecieveHandler2);
 		}
 		remove
 		{
-			PacketRecieveHandler packetRecieveHandler = this.cpkx;
+			PacketRecieveHandler packetRecieveHandler = this.packetRecieveListeners;
 			PacketRecieveHandler packetRecieveHandler2;
 			do
 			{
 				packetRecieveHandler2 = packetRecieveHandler;
 				// Same retry loop as add. Removing a handler that was never added leaves the list
 				// unchanged.
-				packetRecieveHandler = Interlocked.CompareExchange<PacketRecieveHandler>(ref this.cpkx, (PacketRecieveHandler)Delegate.Remove(packetRecieveHandler2, value), packetRecieveHandler);
+				packetRecieveHandler = Interlocked.CompareExchange<PacketRecieveHandler>(ref this.packetRecieveListeners, (PacketRecieveHandler)Delegate.Remove(packetRecieveHandler2, value), packetRecieveHandler);
 			}
 			while (packetRecieveHandler != packetRecieveHandler2);
 		}
@@ -244,11 +244,11 @@ public partial class NetManager : MonoBehaviour
 			}
 			// Listeners see every packet dispatched this frame, system or not, after its built-in
 			// handler has run.
-			if (this.cpkx != null)
+			if (this.packetRecieveListeners != null)
 			{
 				try
 				{
-					this.cpkx(receivePacketInfo.type, receivePacketInfo.packet);
+					this.packetRecieveListeners(receivePacketInfo.type, receivePacketInfo.packet);
 				}
 				catch (Exception ex)
 				{
