@@ -5,36 +5,36 @@ using System.Collections.Generic;
 
 public partial class NetManager : MonoBehaviour {
     /// <summary>認証(シーン開始時のみ実行)
-    private sealed partial class gos : IEnumerator<object>, IDisposable, IEnumerator {
-        private sealed partial class got {
+    private sealed partial class AuthIterator : IEnumerator<object>, IDisposable, IEnumerator {
+        private sealed partial class AuthClosure {
             /// <summary>認証レスポンスを受けてゲーム初期設定
-            internal void cpuq(AuthResponse authResult, TcpSocketWrapper socket) {
+            internal void OnAuthResponse(AuthResponse authResult, TcpSocketWrapper socket) {
                 DateTime dateTime;
                 // Cleared before the null check, so every reply, including a missing one, ends the
                 // pending attempt.
-                cpup.cpuf.lastAuthTryTime = null;
+                authIterator.owner.lastAuthTryTime = null;
                 // A missing reply is reported as code 4097 without the GM flag, and nothing from
                 // the account is stored.
                 if (authResult == null) {
                     this.dest(4097, false);
                     return;
                 }
-                cpup.cpuf.dispBanLv = authResult.banLevel;
-                cpup.cpuf.banLv = authResult.inBanLevelNo;
-                cpup.cpuf.banStartTime = authResult.banStartTime;
-                cpup.cpuf.banLostHour = authResult.banLostHour;
-                cpup.cpuf.banTradeLostHour = authResult.banTradeLostHour;
-                cpup.cpuf.isInspection = authResult.isInspection;
-                cpup.cpuf.isBanAccountMove = authResult.isBanAccountMove;
-                cpup.cpuf.termAgreeTime = authResult.tosAgreeTime;
+                authIterator.owner.dispBanLv = authResult.banLevel;
+                authIterator.owner.banLv = authResult.inBanLevelNo;
+                authIterator.owner.banStartTime = authResult.banStartTime;
+                authIterator.owner.banLostHour = authResult.banLostHour;
+                authIterator.owner.banTradeLostHour = authResult.banTradeLostHour;
+                authIterator.owner.isInspection = authResult.isInspection;
+                authIterator.owner.isBanAccountMove = authResult.isBanAccountMove;
+                authIterator.owner.termAgreeTime = authResult.tosAgreeTime;
                 // An unparsable creation time leaves firstBootDateTime at its previous value.
                 if (DateTime.TryParse(authResult.accountCreateTime, out dateTime)) {
-                    cpup.cpuf.firstBootDateTime = dateTime;
+                    authIterator.owner.firstBootDateTime = dateTime;
                 }
                 // Without a socket, the previous socket and host are kept.
                 if (socket != null) {
-                    cpup.cpuf.socketWapper = socket;
-                    cpup.cpuf.hostAndPort = GetConnectToHost(socket);
+                    authIterator.owner.socketWapper = socket;
+                    authIterator.owner.hostAndPort = GetConnectToHost(socket);
                 }
                 // Both branches pass the result code and GM flag to dest unchanged.
                 if (authResult.inResult != 3) {

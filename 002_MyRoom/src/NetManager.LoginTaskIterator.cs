@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 public partial class NetManager : MonoBehaviour {
     /// <summary>PvPに入場時の処理？
-    private sealed partial class gou : IEnumerator<object>, IDisposable, IEnumerator {
+    private sealed partial class LoginTaskIterator : IEnumerator<object>, IDisposable, IEnumerator {
         /// <summary>
         /// Fields of the game-entry routine. They are kept as members so their values last across
         /// the routine's steps.
@@ -77,27 +77,27 @@ public partial class NetManager : MonoBehaviour {
         /// Records which step of the routine runs next.
         /// </summary>
         internal int state;
-        private gov closureGov;
-        private gow closureGow;
+        private LoginTaskClosure1 closure1;
+        private LoginTaskClosure2 closure2;
         /// <summary>
         /// These fields are static, so every instance shares the same cached delegates and
         /// condition checks.
         /// </summary>
         private static Func<bool> cachedWaitCondition1;
-        private gox closureGox;
+        private LoginTaskClosure3 closure3;
         private static Action<GetProcessMappingResponse> cachedProcessMappingCallback;
-        private goy closureGoy;
+        private LoginTaskClosure4 closure4;
         private static Action<PushNotificationSetupResponsePacket> cachedPushSetupCallback;
         private static Func<bool> cachedWaitCondition2;
         private static Action<ServerApiResult> cachedApiResultCallback1;
         private static Action<TowerAttackController> cachedTowerAttackCallback;
         private static Func<bool> cachedWaitCondition3;
-        private goz closureGoz;
+        private LoginTaskClosure5 closure5;
         private static Action<ServerApiResult> cachedApiResultCallback2;
         private static Action<string> cachedMessageCallback;
 
         [System.Diagnostics.DebuggerHidden]
-        public gou() {
+        public LoginTaskIterator() {
         }
     }
 }
