@@ -8,7 +8,7 @@ public partial class NetManager : MonoBehaviour
     /// <summary>
     /// パブリックチャンネルへ接続
     /// </summary>
-    private IEnumerator DestinyViewEditor(int in_ChannelNo)
+    private IEnumerator ChannelChangeInternal(int in_ChannelNo)
     {
         // Removes any open return-home dialog before the socket closes, so it cannot act on the
         // dropped connection.

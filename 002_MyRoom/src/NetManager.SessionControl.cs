@@ -532,7 +532,7 @@ public partial class NetManager : MonoBehaviour
 
     public IEnumerator ChannelChange(int in_ChannelNo)
     {
-        return DestinyViewEditor(in_ChannelNo);
+        return ChannelChangeInternal(in_ChannelNo);
     }
 
 	private IEnumerator ChangeField(string levelName, MobfieldInResponse mobfieldin, PvpRoomDetailInfo? roomDetailInfo = null)
