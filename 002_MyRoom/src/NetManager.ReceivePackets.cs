@@ -191,8 +191,8 @@ public partial class NetManager : MonoBehaviour
 	/// </summary>
 	private void ExecuteReceivePacket()
 	{
-		float num = this.systemPacketExecMaxTime;
-		float num2 = this.allPacketExecMaxTime;
+		float systemExecTimeLimit = this.systemPacketExecMaxTime;
+		float allExecTimeLimit = this.allPacketExecMaxTime;
 		// Drains everything the socket has buffered right now; a null packet means nothing is
 		// left. If socketWapper is null, nothing is read, but deferred packets are still
 		// dispatched.
@@ -210,11 +210,11 @@ public partial class NetManager : MonoBehaviour
 		// not receive time.
 		this.packetExecRunTimer.Reset();
 		this.packetExecRunTimer.Start();
-		bool flag = false;
+		bool isAllExecTimeOver = false;
 		for (int i = 0; i < this.responsePacketBufferCurrent.Count; i++)
 		{
 			NetManager.ReceivePacketInfo receivePacketInfo = this.responsePacketBufferCurrent[i];
-			if (flag)
+			if (isAllExecTimeOver)
 			{
 				this.responsePacketBufferNext.Add(receivePacketInfo);
 				continue;
@@ -226,7 +226,7 @@ public partial class NetManager : MonoBehaviour
 				// it when it runs next frame. Packets without a system handler that come after it
 				// are still dispatched now. Listeners can therefore see those packets before the
 				// deferred one, so only system packets keep their relative order.
-				if ((float)this.packetExecRunTimer.ElapsedMilliseconds >= num)
+				if ((float)this.packetExecRunTimer.ElapsedMilliseconds >= systemExecTimeLimit)
 				{
 					this.responsePacketBufferNext.Add(receivePacketInfo);
 					continue;
@@ -259,9 +259,9 @@ public partial class NetManager : MonoBehaviour
 			// overall budget still runs in full. Every later packet in the list goes to the next
 			// frame untouched, even one without a system handler. If the budget is zero, the first
 			// packet still runs and all the others wait.
-			if ((float)this.packetExecRunTimer.ElapsedMilliseconds >= num2)
+			if ((float)this.packetExecRunTimer.ElapsedMilliseconds >= allExecTimeLimit)
 			{
-				flag = true;
+				isAllExecTimeOver = true;
 			}
 		}
 		// Current must be emptied before the swap. After the swap, the deferred packets in Next

@@ -23,9 +23,9 @@ public partial class NetManager : MonoBehaviour
 
     public IEnumerator SetHomeWhenLogin(Action result)
     {
-        yield return CommonApi.GetHomeInfoStart(delegate (int res1, int res2)
+        yield return CommonApi.GetHomeInfoStart(delegate (int mapNo, int entranceNo)
         {
-            homeFieldNo = res1;
+            homeFieldNo = mapNo;
         });
         // A value of zero or less means no home is set, so the lobby field becomes home and is
         // stored locally without waiting for the server reply.
