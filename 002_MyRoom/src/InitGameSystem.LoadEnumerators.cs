@@ -46,10 +46,10 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 		{
 			// The state is read before being set to -1, so a second Dispose call falls through the
 			// switch and releases nothing twice.
-			uint num = (uint)this.state;
+			uint previousState = (uint)this.state;
 			this.disposing = true;
 			this.state = -1;
-			switch (num)
+			switch (previousState)
 			{
 			// Only in this suspended state are the zip file and its stream both open. The finally
 			// block still releases the memory stream if disposing the zip file throws.
@@ -143,33 +143,33 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 			return StringTable.GetLanguageZipName();
 		}
 
-		internal static string GetResourceServerDataUrl(ServerInfo a)
+		internal static string GetResourceServerDataUrl(ServerInfo serverInfo)
 		{
-			return a.ResourceServerDataUrl;
+			return serverInfo.ResourceServerDataUrl;
 		}
 
-		internal static string ConcatText(string a, string b)
+		internal static string ConcatText(string first, string second)
 		{
-			return a + b;
+			return first + second;
 		}
 
 		/// <summary>
 		/// Used to tell a missing file (HTTP 404) apart from other download errors in the language
 		/// archive fetch.
 		/// </summary>
-		internal static bool HasHttpError404(string a)
+		internal static bool HasHttpError404(string error)
 		{
-			return CommonUtilBase.WwwHasHttpError404(a);
+			return CommonUtilBase.WwwHasHttpError404(error);
 		}
 
-		internal static System.IO.MemoryStream CreateMemoryStream(byte[] a)
+		internal static System.IO.MemoryStream CreateMemoryStream(byte[] bytes)
 		{
-			return new System.IO.MemoryStream(a);
+			return new System.IO.MemoryStream(bytes);
 		}
 
-		internal static ICSharpCode.SharpZipLib.Zip.ZipFile CreateZipFile(System.IO.Stream a)
+		internal static ICSharpCode.SharpZipLib.Zip.ZipFile CreateZipFile(System.IO.Stream stream)
 		{
-			return new ICSharpCode.SharpZipLib.Zip.ZipFile(a);
+			return new ICSharpCode.SharpZipLib.Zip.ZipFile(stream);
 		}
 
 		internal static System.NotSupportedException CreateNotSupportedException()
@@ -177,9 +177,9 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 			return new System.NotSupportedException();
 		}
 
-		internal static void DisposeObject(System.IDisposable a)
+		internal static void DisposeObject(System.IDisposable disposable)
 		{
-			a.Dispose();
+			disposable.Dispose();
 		}
 
 		private sealed class MultilingualRequest
@@ -265,10 +265,10 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 		[System.Diagnostics.DebuggerHiddenAttribute]
 		public void Dispose()
 		{
-			uint num = (uint)this.state;
+			uint previousState = (uint)this.state;
 			this.disposing = true;
 			this.state = -1;
-			switch (num)
+			switch (previousState)
 			{
 			// Same rule as the language loader, but here the zip file and stream are open in state
 			// 3.
@@ -342,24 +342,24 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 			}
 		}
 
-		internal static string GetResourceServerDataUrl(ServerInfo a)
+		internal static string GetResourceServerDataUrl(ServerInfo serverInfo)
 		{
-			return a.ResourceServerDataUrl;
+			return serverInfo.ResourceServerDataUrl;
 		}
 
-		internal static string ConcatText(string a, string b)
+		internal static string ConcatText(string first, string second)
 		{
-			return a + b;
+			return first + second;
 		}
 
-		internal static System.IO.MemoryStream CreateMemoryStream(byte[] a)
+		internal static System.IO.MemoryStream CreateMemoryStream(byte[] bytes)
 		{
-			return new System.IO.MemoryStream(a);
+			return new System.IO.MemoryStream(bytes);
 		}
 
-		internal static ICSharpCode.SharpZipLib.Zip.ZipFile CreateZipFile(System.IO.Stream a)
+		internal static ICSharpCode.SharpZipLib.Zip.ZipFile CreateZipFile(System.IO.Stream stream)
 		{
-			return new ICSharpCode.SharpZipLib.Zip.ZipFile(a);
+			return new ICSharpCode.SharpZipLib.Zip.ZipFile(stream);
 		}
 
 		internal static System.NotSupportedException CreateNotSupportedException()
@@ -367,9 +367,9 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 			return new System.NotSupportedException();
 		}
 
-		internal static void DisposeObject(System.IDisposable a)
+		internal static void DisposeObject(System.IDisposable disposable)
 		{
-			a.Dispose();
+			disposable.Dispose();
 		}
 
 		private sealed class DatZipRequest
