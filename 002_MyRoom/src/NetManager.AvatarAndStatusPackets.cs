@@ -180,7 +180,7 @@ public partial class NetManager : MonoBehaviour
 
         // Image tickets show the gain window with the last flag true; currency and other items
         // pass false.
-        InventoryType type = (InventoryType)rp.gainInventoryType;
+        InventoryType type = rp.gainInventoryType;
         switch(type)
         {
             case InventoryType.ImageTicket:

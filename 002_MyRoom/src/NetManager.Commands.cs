@@ -177,7 +177,7 @@ public partial class NetManager : MonoBehaviour {
 			ServerApiResult result=(ServerApiResult)int.Parse(argS[0]);
 			if(result==ServerApiResult.GAMEAPIRESULT_OK){
 				ItemElement item=GlobalResources.GLOBAL_RESOURCES.itemData.find(int.Parse(argS[1]));
-				CommonUtilBase.StartCoroutine(CommonApiBase.MessageBoxStart(gxl<string>(3496217083)+(item==null? gxl<string>(2946630828) : ((ItemElementBase)item).jpName)+gxm<string>(1875310201)+argS[2],false));
+				CommonUtilBase.StartCoroutine(CommonApiBase.MessageBoxStart(gxl<string>(3496217083)+(item==null? gxl<string>(2946630828) : item.jpName)+gxm<string>(1875310201)+argS[2],false));
 			}else{
 				CommonUtilBase.StartCoroutine(CommonApiBase.MessageBoxStart(gxm<string>(3933871137)+result,false));
 			}

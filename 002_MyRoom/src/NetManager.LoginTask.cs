@@ -461,7 +461,7 @@ public partial class NetManager : MonoBehaviour
                 if (info.HasValue)
                 {
                     var qualityType = playerCtrl.GetGraphicsQualityByOptionSetting(graphicsQuality);
-                    avatarTask = StartCoroutine(AvatarUtil.SetAvatarTask((FieldPlayerController)playerCtrl, info.Value, qualityType));
+                    avatarTask = StartCoroutine(AvatarUtil.SetAvatarTask(playerCtrl, info.Value, qualityType));
 
                     int weaponCategory = ItemUtil.GetWeaponCategory(info.Value.EquipWeapon1);
                     int dualType = ItemUtil.GetDualType(info.Value.EquipWeapon1, info.Value.EquipWeapon2);
@@ -470,7 +470,7 @@ public partial class NetManager : MonoBehaviour
                 }
                 else if (playerCtrl.fixedAvatarType != 0)
                 {
-                    avatarTask = StartCoroutine(AvatarUtil.SetVariousTask((FieldPlayerController)playerCtrl, 1, 0));
+                    avatarTask = StartCoroutine(AvatarUtil.SetVariousTask(playerCtrl, 1, 0));
                 }
                 else if (isAvaUpdate)
                 {

@@ -226,7 +226,7 @@ public partial class NetManager : MonoBehaviour
 				// it when it runs next frame. Packets without a system handler that come after it
 				// are still dispatched now. Listeners can therefore see those packets before the
 				// deferred one, so only system packets keep their relative order.
-				if ((float)this.packetExecRunTimer.ElapsedMilliseconds >= systemExecTimeLimit)
+				if (this.packetExecRunTimer.ElapsedMilliseconds >= systemExecTimeLimit)
 				{
 					this.responsePacketBufferNext.Add(receivePacketInfo);
 					continue;
@@ -259,7 +259,7 @@ public partial class NetManager : MonoBehaviour
 			// overall budget still runs in full. Every later packet in the list goes to the next
 			// frame untouched, even one without a system handler. If the budget is zero, the first
 			// packet still runs and all the others wait.
-			if ((float)this.packetExecRunTimer.ElapsedMilliseconds >= allExecTimeLimit)
+			if (this.packetExecRunTimer.ElapsedMilliseconds >= allExecTimeLimit)
 			{
 				isAllExecTimeOver = true;
 			}

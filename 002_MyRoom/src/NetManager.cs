@@ -667,8 +667,7 @@ public partial class NetManager : MonoBehaviour
         }
 
         // Example: 3 of 4 steps gives 0.75. Values above max are clamped to 1.
-        float obj = (float)progress_current / (float)progress_max;
-        loadingComponent.SetMainProgress(Mathf.Clamp(obj, 0.0F, 1.0F));
+        loadingComponent.SetMainProgress(Mathf.Clamp((float)progress_current / (float)progress_max, 0.0F, 1.0F));
     }
 
     private void InitProgressIndex()
