@@ -250,7 +250,7 @@ public partial class InitGameSystem : MonoBehaviour
 		}
 		
 		if(param != null) {
-			jWebAPI[Module.gxn<string>(1678685774u)] = (JSONObject)param;
+			jWebAPI[Module.gxn<string>(1678685774u)] = param;
 		}
 		else {
 			jWebAPI[Module.gxn<string>(1678685774u)] = new JSONObject();
