@@ -65,11 +65,11 @@ public partial class CommonApi : CommonUtil
 
 		public bool MoveNext()
 		{
-			uint num = (uint)state;
+			uint currentState = (uint)state;
 			// Cleared before dispatch so a reentrant or repeated MoveNext after the final step
 			// falls through and returns false; each case sets the next state only on success.
 			state = -1;
-			switch (num)
+			switch (currentState)
 			{
 			case 0u:
 				network = (NetManager)UnityEngine.Object.FindObjectOfType(typeof(NetManager));

@@ -17,31 +17,31 @@ public partial class CommonApi : CommonUtil
 	{
 		// A fixed substring is removed from the path before encoding, so two paths that differ
 		// only by that substring map to the same cached file.
-		byte[] array = Encoding.UTF8.GetBytes(fileName.Replace(global::Module.gxl<string>(1711728121u), string.Empty));
+		byte[] bytes = Encoding.UTF8.GetBytes(fileName.Replace(global::Module.gxl<string>(1711728121u), string.Empty));
 		// Total number of input bits. A 10-byte path gives 80 bits.
-		int num = array.Length * 8;
+		int bitCount = bytes.Length * 8;
 		// One output slot per 5 bits, plus one. For 80 bits this is 17 slots, and the last one
 		// stays zero because 80 divides evenly by 5. For 24 bits (3 bytes) it is 5 slots, the
 		// fifth holding the last 4 bits shifted left with a zero bit below them. An empty path
 		// gives a single zero slot, so the name is one character long and never empty.
-		byte[] array2 = new byte[num / 5 + 1];
-		for (int i = 0; i < num; i++)
+		byte[] slots = new byte[bitCount / 5 + 1];
+		for (int i = 0; i < bitCount; i++)
 		{
 			// Takes bit i from the input, most significant bit first within each byte, and places
 			// it in slot i / 5 at position 4 - i % 5, so each slot fills from its high bit down.
 			// Slot values stay in 0..31, so alphatable needs at least 32 entries.
-			array2[i / 5] |= (byte)((((int)(array[i / 8] >> 7 - i % 8)) & 1) << 4 - i % 5);
+			slots[i / 5] |= (byte)((((int)(bytes[i / 8] >> 7 - i % 8)) & 1) << 4 - i % 5);
 		}
-		char[] array3 = new char[array2.Length];
-		int num3 = 0;
-		while (num3 < array2.Length)
+		char[] chars = new char[slots.Length];
+		int slot = 0;
+		while (slot < slots.Length)
 		{
 			// Every slot, including the zero-padded last one, is mapped through alphatable. The
 			// name length is therefore always floor(bits / 5) + 1.
-			array3[num3] = CommonApi.alphatable[(int)array2[num3]];
-			num3++;
+			chars[slot] = CommonApi.alphatable[(int)slots[slot]];
+			slot++;
 		}
-		return new string(array3);
+		return new string(chars);
 	}
 	/// <summary>
 	/// Saves the downloaded bytes under the encoded name and records their version. The write is
@@ -57,12 +57,12 @@ public partial class CommonApi : CommonUtil
 		{
 			return;
 		}
-		string path2 = Path.GetDirectoryName(path);
+		string directory = Path.GetDirectoryName(path);
 		// The cache folder may not exist on first run, and WriteAllBytes does not create missing
 		// directories.
-		if (!Directory.Exists(path2))
+		if (!Directory.Exists(directory))
 		{
-			System.IO.DirectoryInfo directoryInfo = Directory.CreateDirectory(path2);
+			System.IO.DirectoryInfo directoryInfo = Directory.CreateDirectory(directory);
 		}
 		try
 		{

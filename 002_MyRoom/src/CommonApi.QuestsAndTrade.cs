@@ -481,15 +481,15 @@ public partial class CommonApi : CommonUtil
 		{
 			// Each result field is one bonus: its recipe number and its rest time in seconds,
 			// joined by a comma. An empty result yields an empty array, not null.
-			CreationBonusInfo[] obj = new CreationBonusInfo[result.Length];
+			CreationBonusInfo[] bonuses = new CreationBonusInfo[result.Length];
 			for (int i = 0; i < result.Length; i++)
 			{
-				CreationBonusInfo creationBonusInfo = obj[i] = new CreationBonusInfo();
+				CreationBonusInfo creationBonusInfo = bonuses[i] = new CreationBonusInfo();
 				string[] field = result[i].Split(',');
 				creationBonusInfo.recipe_no = Convert.ToInt32(field[0]);
 				creationBonusInfo.rest_time = TimeSpan.FromSeconds(Convert.ToInt32(field[1]));
 			}
-			dst(obj);
+			dst(bonuses);
 		}, CREATION_BONUS_LIST);
 	}
 
@@ -499,15 +499,15 @@ public partial class CommonApi : CommonUtil
 		// wait-dialog variant of the command call.
 		return GameCommandApi.CallCommand_WaitDialog(delegate (string[] result)
 		{
-			CreationBonusInfo[] obj = new CreationBonusInfo[result.Length];
+			CreationBonusInfo[] bonuses = new CreationBonusInfo[result.Length];
 			for (int i = 0; i < result.Length; i++)
 			{
-				CreationBonusInfo creationBonusInfo = obj[i] = new CreationBonusInfo();
+				CreationBonusInfo creationBonusInfo = bonuses[i] = new CreationBonusInfo();
 				string[] field = result[i].Split(',');
 				creationBonusInfo.recipe_no = Convert.ToInt32(field[0]);
 				creationBonusInfo.rest_time = TimeSpan.FromSeconds(Convert.ToInt32(field[1]));
 			}
-			dst(obj);
+			dst(bonuses);
 		}, cancel, CREATION_BONUS_LIST);
 	}
 

@@ -19,16 +19,16 @@ public partial class CommonApi : CommonUtil
 	public static int LoadShortcutPage()
 	{
 		ConstElement constElement;
-		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_01");
-		if (num == 0)
+		int pageCount = PlayerPrefs.GetInt("EXPORT_SHORTCUT_01");
+		if (pageCount == 0)
 		{
 			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONST_ElementShortcutPage");
 			// Falls back to 3 when the const entry is missing. int.Parse throws if the entry's
 			// first value is not a plain integer.
-			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
-			PlayerPrefs.SetInt("EXPORT_SHORTCUT_01", num);
+			pageCount = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_01", pageCount);
 		}
-		return num;
+		return pageCount;
 	}
 
 	/// <summary>
@@ -38,14 +38,14 @@ public partial class CommonApi : CommonUtil
 	public static int LoadEmotionShortcutPage()
 	{
 		ConstElement constElement;
-		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_03");
-		if (num == 0)
+		int pageCount = PlayerPrefs.GetInt("EXPORT_SHORTCUT_03");
+		if (pageCount == 0)
 		{
 			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONST_ElementEmotionShortcutPage");
-			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
-			PlayerPrefs.SetInt("EXPORT_SHORTCUT_03", num);
+			pageCount = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_03", pageCount);
 		}
-		return num;
+		return pageCount;
 	}
 
 	/// <summary>
