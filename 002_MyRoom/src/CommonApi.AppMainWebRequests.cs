@@ -27,7 +27,7 @@ public partial class CommonApi : CommonUtil
         {
             // Each sub-bag entry is dumped with its full count, one request at a time. Each
             // request finishes before the next one starts.
-            for (int reldu_count = 0; reldu_count < subbag.Length; ++reldu_count)
+            for (int subbag_index = 0; subbag_index < subbag.Length; ++subbag_index)
             {
                 // This starts as Success, so if the dump callback never fires, the loop moves on
                 // to the next item instead of stopping.
@@ -36,8 +36,8 @@ public partial class CommonApi : CommonUtil
                 yield return CommonApi.InventoryItemDump
                 (
                     (InventoryItemDumpResponsePacket.Result in_res) => res = in_res,
-                    subbag[reldu_count].itemUniqueNo,
-                    subbag[reldu_count].itemCount,
+                    subbag[subbag_index].itemUniqueNo,
+                    subbag[subbag_index].itemCount,
                     InventoryType.SubBag
                 );
 
@@ -450,12 +450,12 @@ public partial class CommonApi : CommonUtil
 
                 // The lookup is keyed by the last field the player entered, not the current
                 // channel field.
-                FieldEntranceElement ee_bb = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(NetManager.inst.LastEnteredFieldNo, entrance_no);
+                FieldEntranceElement entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(NetManager.inst.LastEnteredFieldNo, entrance_no);
                 // If there is an entrance row, its field, position and angle go into the command.
                 // Without one, only the last entered field number is sent.
-                if (ee_bb != null)
+                if (entrance != null)
                 {
-                    GameCommandApi.RequestCommand(Module.gxn<string>(3697905512U), ee_bb.field_no, ee_bb.position_x, ee_bb.position_y, ee_bb.position_z, ee_bb.angle);
+                    GameCommandApi.RequestCommand(Module.gxn<string>(3697905512U), entrance.field_no, entrance.position_x, entrance.position_y, entrance.position_z, entrance.angle);
                 }
                 else
                 {

@@ -451,22 +451,22 @@ public partial class CommonApi : CommonUtil
         // returned, until the server reports no next page or a request fails.
         while (next)
         {
-            object corutinRequest = MobBookListGet((ServerApiResult arg1, MobBookListGetResponse.MobBookListData arg2) =>
+            object corutinRequest = MobBookListGet((ServerApiResult apiResult, MobBookListGetResponse.MobBookListData page) =>
             {
-                result = arg1;
+                result = apiResult;
 
                 if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     // Each page grows the array by copying. For example, pages of 300 and 120
                     // entries give 300 then 420 entries, with the newer page appended after the
                     // older ones.
-                    MobBookListGetResponse.MobInfo[] temp = new MobBookListGetResponse.MobInfo[ret.Length + arg2.mobInfoS.Length];
+                    MobBookListGetResponse.MobInfo[] temp = new MobBookListGetResponse.MobInfo[ret.Length + page.mobInfoS.Length];
                     ret.CopyTo(temp, 0);
-                    arg2.mobInfoS.CopyTo(temp, ret.Length);
+                    page.mobInfoS.CopyTo(temp, ret.Length);
                     ret = temp;
 
-                    next = arg2.hasNext;
-                    offset = arg2.offset;
+                    next = page.hasNext;
+                    offset = page.offset;
                 }
                 else
                 {

@@ -16,31 +16,31 @@ public partial class CommonApi : CommonUtil
 			// Example: the saved normal page count is 5 and the callback gets 3, so 3 is written
 			// to PlayerPrefs and to the live manager; if the callback gets 6, nothing changes and
 			// 5 is kept.
-			int num3 = LoadShortcutPage();
-			if (ret < num3)
+			int normalPageMax = LoadShortcutPage();
+			if (ret < normalPageMax)
 			{
-				num3 = ret;
-				PlayerPrefs.SetInt("ShortCutManager.NormalShortCutPageMax", num3);
+				normalPageMax = ret;
+				PlayerPrefs.SetInt("ShortCutManager.NormalShortCutPageMax", normalPageMax);
 				// The live manager may not exist yet, so PlayerPrefs alone carries the clamped
 				// value until it reads it.
 				if (ShortCutManager.m_inst != null)
 				{
-					ShortCutManager.m_inst.NormalShortCutPageMax = num3;
+					ShortCutManager.m_inst.NormalShortCutPageMax = normalPageMax;
 				}
 			}
-			int num4 = LoadEmotionShortcutPage();
-			if (ret < num4)
+			int emotionPageMax = LoadEmotionShortcutPage();
+			if (ret < emotionPageMax)
 			{
-				num4 = ret;
-				PlayerPrefs.SetInt("ShortCutManager.EmoShortCutPageMax", num4);
+				emotionPageMax = ret;
+				PlayerPrefs.SetInt("ShortCutManager.EmoShortCutPageMax", emotionPageMax);
 				if (ShortCutManager.m_inst != null)
 				{
-					ShortCutManager.m_inst.EmoShortCutPageMax = num4;
+					ShortCutManager.m_inst.EmoShortCutPageMax = emotionPageMax;
 				}
 			}
 			// Only the normal page count is handed to the caller, clamped or not; the emotion
 			// count is written back but never returned.
-			dst(num3);
+			dst(normalPageMax);
 		});
 	}
 

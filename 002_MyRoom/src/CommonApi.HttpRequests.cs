@@ -682,7 +682,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static IEnumerator LoadPrehaveAssetResource(System.Action<CompactDictionary<string, UnityEngine.Object>> dst, MobfieldInResponse mobfieldin, string[] add_resource_paths, bool test_only = false)
 	{
-		string low_ame = SceneManager.inst.LowSuffix_Map;
+		string low_suffix = SceneManager.inst.LowSuffix_Map;
 		int fieldNo = mobfieldin.inFieldNumber;
 		FieldElement field_data = GlobalResources.GLOBAL_RESOURCES.fieldData.find(mobfieldin.inFieldGeometryNumber);
 		List<string> resource_paths = new List<string>();
@@ -694,7 +694,7 @@ public partial class CommonApi : CommonUtil
 		// nothing in this method reads it.
 		monserchipset_names.Add ("SE/SE_reaction");
 
-		string[] asset_paths = GlobalResources.GLOBAL_RESOURCES.fieldObjectData.GetResourcePaths(fieldNo, SceneManager.serverTimeManager.SeverTime, low_ame);
+		string[] asset_paths = GlobalResources.GLOBAL_RESOURCES.fieldObjectData.GetResourcePaths(fieldNo, SceneManager.serverTimeManager.SeverTime, low_suffix);
 		for(int i=0; i<asset_paths.Length; i++)
 		{
 			// Paths from the field object data are added once each, so repeated entries do not

@@ -87,7 +87,7 @@ public partial class CommonApi : CommonUtil
         T ret = null;
         if (socket != null)
         {
-            yield return socket.exchangePaketStart<T>((obj, obj2) => 
+            yield return socket.exchangePaketStart<T>((obj, exception) => 
             {
                 ret = obj;
             }, request);
@@ -114,19 +114,19 @@ public partial class CommonApi : CommonUtil
             if (socket.setupSocket(sv.host, sv.port))
             {
                 Exception e = null;
-                yield return socket.exchangePaketStart<AuthResponse>((authResult, test) => 
+                yield return socket.exchangePaketStart<AuthResponse>((authResult, exception) => 
                 {
                     authRes = authResult;
-                    e = test;
+                    e = exception;
                 }, new AuthRequest(info, ServerInfo.currentServerInfo.proxyWebSiteCode), t);
                 // The typed request is sent only when the auth result is 16, or 3 with the GM flag
                 // set; any other result leaves ret null, and dst receives null.
                 if (authRes != null && (authRes.inResult == 16 || (authRes.inResult == 3 && authRes.gmFlag)))
                 {
-                    yield return socket.exchangePaketStart<T>((obj, obj2) => 
+                    yield return socket.exchangePaketStart<T>((obj, exception) => 
                     {
                         ret = obj;
-                        e = obj2;
+                        e = exception;
                     }, request);
                 }
                 // Closing errors are swallowed so a failed close cannot stop the loop or skip the
@@ -292,18 +292,18 @@ public partial class CommonApi : CommonUtil
     {
         return GetServerResponse(ServerInfo.currentServerInfo.serverMappingInfoList.serverURLTable[0], (res) => 
         {
-            string[] dest = new string[0];
+            string[] entries = new string[0];
             // A missing or empty field 1 yields an empty array, never null.
             if (res.Length >= 2 && !string.IsNullOrEmpty(res[1]))
             {
-                dest = res[1].Split(';');
+                entries = res[1].Split(';');
             }
-            string[] sth = null;
-            MinimumItemInfo[] ret = new MinimumItemInfo[dest.Length];
+            string[] pair = null;
+            MinimumItemInfo[] ret = new MinimumItemInfo[entries.Length];
             for (int n = 0; n < ret.Length; n++)
             {
-                sth = dest[n].Split(',');
-                ret[n] = new MinimumItemInfo(int.Parse(sth[0]), int.Parse(sth[1]));
+                pair = entries[n].Split(',');
+                ret[n] = new MinimumItemInfo(int.Parse(pair[0]), int.Parse(pair[1]));
             }
             dst((ServerApiResult) int.Parse(res[0]), ret);
         });
