@@ -198,7 +198,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.result, (int)r.return_code);
+				dst(r.result, r.return_code);
 			}
 		}, new AuctionDownloadRequest(auction_display_no, -1, to_garage, null));
 	}
@@ -291,7 +291,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		int status = 0;
 		// The player number is read once, when the request is built.
 		// PlayerController.inst.fieldPlayer must already be set at that point.
-		int player_no = (int)PlayerController.inst.fieldPlayer.playerNo;
+		int player_no = PlayerController.inst.fieldPlayer.playerNo;
 
 		return NetManager.inst.ExchangePacket<AuctionBidListRespons>(delegate (AuctionBidListRespons r)
 		{
@@ -309,7 +309,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		int status = 0;
 		// The player number is read once, when the request is built.
 		// PlayerController.inst.fieldPlayer must already be set at that point.
-		int player_no = (int)PlayerController.inst.fieldPlayer.playerNo;
+		int player_no = PlayerController.inst.fieldPlayer.playerNo;
 
 		return NetManager.inst.ExchangePacket<AuctionBidListRespons>(delegate(AuctionBidListRespons r)
 		{
@@ -440,7 +440,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.result, (int)r.return_code);
+				dst(r.result, r.return_code);
 			}
 		}, new JobChangeRequest(job_no));
 	}

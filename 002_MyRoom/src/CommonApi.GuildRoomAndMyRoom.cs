@@ -22,9 +22,8 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomFarmPlantSeed r[{0}]", r.result);
 
-			// Only the numeric result is passed on, cast to ServerApiResult; the rest of the
-			// response body is dropped.
-			dst((ServerApiResult)r.result);
+			// Only the result is passed on; the rest of the response body is dropped.
+			dst(r.result);
 		}
 		, new GuildRoomFarmPlantSeedPacket(facility_type, farm_kind, farm_index, item_id, item_unique_id)
 		);
@@ -76,7 +75,7 @@ public partial class CommonApi : CommonUtil
 
 			// gain_count defaults to 0 when the caller leaves it out, and it is still sent in the
 			// request.
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomFarmHarvestGainRequestPacket(facility_type, farm_kind, farm_index, harvest_index, is_gain, is_bag, gain_count)
 		);
@@ -96,7 +95,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomFirnitureSel r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomFirnitureSelRequestPacket(item_no)
 		);
@@ -189,7 +188,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomHouseSlotLock r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomHouseSlotLockRequestPacket(slot_index, lock_start)
 		);
@@ -232,7 +231,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomHouseCreate r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomHouseCreateRequestPacket(slot_index, category, use_guild_point, use_key_item, use_key_from_bag)
 		);
@@ -306,7 +305,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomHouseLayoutChange r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomHouseLayoutChangeRequestPacket(item_no, (int)change_type, pos, direction, parent_item_no, attach_point, position_1, position_2)
 		);
@@ -374,7 +373,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomRentalSectionOpen r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomRentalSectionOpenRequestPacket(section_no)
 		);
@@ -396,7 +395,7 @@ public partial class CommonApi : CommonUtil
 
 			// The same call with bStart true or false sends the start or end of the layout
 			// session.
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomHouseLayoutStartRequestPacket(bStart)
 		);
@@ -415,7 +414,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomHouseSlotOpen r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomHouseSlotOpenRequestPacket(slot_id)
 		);
@@ -437,7 +436,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomFarmTimeItem r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomFarmTimeItemRequestPacket(facility_type, farm_kind, farm_index, item_unique_id)
 		);
@@ -458,7 +457,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomHouseTimeItem r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomHouseTimeItemRequestPacket(slot_id, item_unique_id)
 		);
@@ -518,7 +517,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("GuildRoomFarmHarvestClear r[{0}]", r.result);
 
-			dst((ServerApiResult)r.result);
+			dst(r.result);
 		}
 		, new GuildRoomFarmHarvestClearRequestPacket(facility_type, farm_kind, farm_index)
 		);
@@ -778,7 +777,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomGetBaseInfoResponsePacket>((res)=>{
 			// This wrapper has no debug log; the result code and base info are both passed on,
 			// even when the result is a failure.
-			dst((ServerApiResult)res.Result, res.Info);
+			dst(res.Result, res.Info);
 		}, new MyRoomGetBaseInfoRequestPacket(character_no));
 	}
 
@@ -796,7 +795,7 @@ public partial class CommonApi : CommonUtil
 			//伝える
 			Debug.LogFormat("OpenMyRoom r[{0}]", r.Result);
 
-			dst((ServerApiResult)r.Result);
+			dst(r.Result);
 		}
 		, new MyRoomOpenRoomRequestPacket(myroom_type)
 		);

@@ -263,7 +263,7 @@ public partial class CommonApi : CommonUtil
         return GameCommandApi.CallCommand(result =>
         {
             dst((ServerApiResult)int.Parse(result[0]));
-        }, GameCommandConsts.MAKE_PLAYER_SET_HOME_POINT, (int)map_no, (int)entrance_no);
+        }, GameCommandConsts.MAKE_PLAYER_SET_HOME_POINT, map_no, entrance_no);
     }
 
     // ホームの情報を返す
@@ -351,8 +351,8 @@ public partial class CommonApi : CommonUtil
     {
         return GameCommandApi.CallCommand(results =>
         {
-            // The first result is cast straight to string, with no parsing.
-            dst((string)results[0]);
+            // The first result is passed on as it is, with no parsing.
+            dst(results[0]);
         }, GameCommandConsts.GET_ROOM_TEAM_NAME, (int)team_type);
     }
     #endregion

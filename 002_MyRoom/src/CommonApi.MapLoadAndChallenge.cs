@@ -429,12 +429,12 @@ public partial class CommonApi : CommonUtil
                                         0, 
                                         maximum_jon,
                                         timeLimit_sec,
-                                        (System.Int32)waitTime_sec,
-                                        (System.String)comment, 
-                                        (System.String)password,
+                                        waitTime_sec,
+                                        comment, 
+                                        password,
                                         (rule),
-                                        (System.Int32)rule_option,
-                                        (PvpRoomMode)PvpRoomMode.Challenge,
+                                        rule_option,
+                                        PvpRoomMode.Challenge,
                                         mission_no,
                                         limit_lv_min,
                                         limit_lv_max,
@@ -594,7 +594,7 @@ public partial class CommonApi : CommonUtil
         yield return GetEquipInfoListStart(packet => { equip = packet; });
         InventoryListResponsePacket bag = null;
         yield return GetInventoryItemListStart(packet => { bag = packet; });
-        yield return AvatarUtil.SetAvatarTask((FieldPlayerController)PlayerController.inst, equip, bag.inBag);
+        yield return AvatarUtil.SetAvatarTask(PlayerController.inst, equip, bag.inBag);
         dst();
     }
 

@@ -30,7 +30,7 @@ public partial class CommonApi : CommonUtil
 			// Takes bit i from the input, most significant bit first within each byte, and places
 			// it in slot i / 5 at position 4 - i % 5, so each slot fills from its high bit down.
 			// Slot values stay in 0..31, so alphatable needs at least 32 entries.
-			slots[i / 5] |= (byte)((((int)(bytes[i / 8] >> 7 - i % 8)) & 1) << 4 - i % 5);
+			slots[i / 5] |= (byte)(((bytes[i / 8] >> 7 - i % 8) & 1) << 4 - i % 5);
 		}
 		char[] chars = new char[slots.Length];
 		int slot = 0;
@@ -38,7 +38,7 @@ public partial class CommonApi : CommonUtil
 		{
 			// Every slot, including the zero-padded last one, is mapped through alphatable. The
 			// name length is therefore always floor(bits / 5) + 1.
-			chars[slot] = CommonApi.alphatable[(int)slots[slot]];
+			chars[slot] = CommonApi.alphatable[slots[slot]];
 			slot++;
 		}
 		return new string(chars);
