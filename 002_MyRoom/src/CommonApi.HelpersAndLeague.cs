@@ -535,8 +535,7 @@ public partial class CommonApi : CommonUtil {
     public static void MapChangeInConstElement(string const_name, int entrance_no = 0 ) {
 
         //指定共通画面に遷移する
-        string _jump_scene_no_name = const_name;
-        ConstElement _jump_scene_no = GlobalResources.GLOBAL_RESOURCES.constData.Find(_jump_scene_no_name);
+        ConstElement _jump_scene_no = GlobalResources.GLOBAL_RESOURCES.constData.Find(const_name);
         int dest_map_no = 0;
 
         // Nothing happens when the constant is missing, empty or not an integer, so a bad constant

@@ -62,7 +62,7 @@ public partial class CommonApi : CommonUtil
 		// directories.
 		if (!Directory.Exists(directory))
 		{
-			System.IO.DirectoryInfo directoryInfo = Directory.CreateDirectory(directory);
+			Directory.CreateDirectory(directory);
 		}
 		try
 		{

@@ -292,8 +292,7 @@ public partial class CommonApi : CommonUtil
 			// Convert.ToDateTime parses with the current culture. ToUniversalTime treats an
 			// unspecified Kind as local time. For example, "12:00" parsed on a UTC+9 device
 			// becomes 03:00 UTC.
-			DateTime obj = Convert.ToDateTime(result[0]).ToUniversalTime();
-			dst(obj);
+			dst(Convert.ToDateTime(result[0]).ToUniversalTime());
 		}, GET_SERVER_TIME);
 	}
 
@@ -302,8 +301,7 @@ public partial class CommonApi : CommonUtil
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
 			// The parsed value is returned without any zone conversion, unlike GetServerTime.
-			DateTime obj = Convert.ToDateTime(result[0]);
-			dst(obj);
+			dst(Convert.ToDateTime(result[0]));
 		}, GET_SERVER_TIME_ON_LOCALE);
 	}
 

@@ -335,8 +335,7 @@ public partial class CommonApi : CommonUtil
 	public static ICommonWindow CreateCommonWindow(ICommonWindowBuilder builder)
 	{
 		// A new director is made per call, so no window state is shared between calls.
-		CommonWindowDirector commonWindowDirector = new CommonWindowDirector();
-		return commonWindowDirector.Create(builder);
+		return new CommonWindowDirector().Create(builder);
 	}
 
 	/// <summary>
