@@ -41,7 +41,7 @@ public partial class CommonApi : CommonUtil
     {
         // The exchange object is not returned, so callers cannot yield on this request; the result
         // reaches them only through dst.
-        object corutineRequest = NetManager.inst.ExchangePacket<CreationResponsePacket>((CreationResponsePacket obj) =>
+        NetManager.inst.ExchangePacket<CreationResponsePacket>((CreationResponsePacket obj) =>
         {
             dst(obj);
         }, new ChrCreationRequestPacket(chrInfo));
@@ -50,7 +50,7 @@ public partial class CommonApi : CommonUtil
     // API_C->S[ 72 ] 캐릭터 뺨때리기 (삭제) 요청
     public static void ChrSlapCheekDel(Action<CreationResponsePacket> dst, int slot, string passwd)
     {
-        object corutineRequest = NetManager.inst.ExchangePacket<CreationResponsePacket>((CreationResponsePacket obj) =>
+        NetManager.inst.ExchangePacket<CreationResponsePacket>((CreationResponsePacket obj) =>
         {
             dst(obj);
         }, new ChrSlapCheekDelRequestPacket(slot, passwd));
@@ -60,7 +60,7 @@ public partial class CommonApi : CommonUtil
     // API_C->S[ 73 ] 캐릭터 뺨때리기 (삭제) 취소 요청
     public static void ChrSlapCheekCancel(Action<CreationResponsePacket> dst, int slot, string passwd)
     {
-        object corutineRequest = NetManager.inst.ExchangePacket<CreationResponsePacket>((CreationResponsePacket obj) =>
+        NetManager.inst.ExchangePacket<CreationResponsePacket>((CreationResponsePacket obj) =>
         {
             dst(obj);
         }, new ChrSlapCheekCancelRequestPacket(slot, passwd));
@@ -412,7 +412,7 @@ public partial class CommonApi : CommonUtil
             // request and response type, and this byte is what tells them apart.
             dst(obj.result);
         },
-                                                                        new WvWObjectAddStatus2Request((byte)1, (byte)ObjectType));
+                                                                        new WvWObjectAddStatus2Request((byte)1, ObjectType));
     }
 
     // API_C->S[ 117 ] API WvW 오브젝트 상태 증가 3 정보 갱신 - 대화상자 진입
@@ -422,7 +422,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWObjectAddStatus2Request((byte)2, (byte)ObjectType, (byte)patchType));
+                                                                        new WvWObjectAddStatus2Request((byte)2, ObjectType, patchType));
     }
 
     // API_C->S[ 118 ] API WvW 오브젝트 상태 증가 4 정보 갱신 업데이트

@@ -82,7 +82,7 @@ public partial class CommonApi : CommonUtil
 			bag_items = list.inBag;
 		});
 		// The avatar task runs on the player controller, so it is tied to that object's lifetime.
-		yield return PlayerController.inst.StartCoroutine(AvatarUtil.SetAvatarTask((FieldPlayerController)PlayerController.inst, equip_response, bag_items));
+		yield return PlayerController.inst.StartCoroutine(AvatarUtil.SetAvatarTask(PlayerController.inst, equip_response, bag_items));
 		dst();
 	}
 

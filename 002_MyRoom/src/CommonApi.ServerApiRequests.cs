@@ -21,7 +21,7 @@ public partial class CommonApi : CommonUtil
 		NetManager.inst.RequestAPIAndReturnPacket((obj) =>
 		{
 			callBack(obj.result);
-		}, ServerApi.AuctionUpload, true, (int)kindType, uid, input_count, bid_minimum);
+		}, ServerApi.AuctionUpload, true, kindType, uid, input_count, bid_minimum);
 	}
 
 	/// <summary>
@@ -520,7 +520,7 @@ public partial class CommonApi : CommonUtil
 		{
 			// The detail can come back null, and the callback receives it as is.
 			callBack(obj.info);
-		}, ServerApi.Pvp_RoomDetail, true, (long)roomUid);
+		}, ServerApi.Pvp_RoomDetail, true, roomUid);
 	}
 
 	/// <summary>
@@ -533,7 +533,7 @@ public partial class CommonApi : CommonUtil
 			// The whole reserve response is handed over, so the caller reads the result fields
 			// itself.
 			callBack(obj);
-		}, ServerApi.Pvp_EntryRoom, true, (long)roomUid, password);
+		}, ServerApi.Pvp_EntryRoom, true, roomUid, password);
 	}
 
 	/// <summary>
