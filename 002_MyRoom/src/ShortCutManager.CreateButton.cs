@@ -60,9 +60,8 @@ public partial class ShortCutManager : MonoBehaviour
 			in_shortcutButton.ChargeEffectReset();
 			// 複数作成可能なら残りの分を作成
 			if (create_count > 1 && material_uid != null) {
-				// The loop sends count minus one requests because the shortcut press itself
-				// presumably... careful: only state what the code shows. The remaining requests
-				// are fired without waiting and their responses are ignored.
+				// The loop sends count minus one requests, fired without waiting; their responses
+				// are ignored.
 				for (int i = 0; i < create_count - 1; i++) {
 					CommonApi.CreationStart((CreationResponsePacket res) => { }, false, recipe_no, material_uid);
 				}
