@@ -77,11 +77,11 @@ public partial class GachaWindow : UiPanelControl
                         //サーバーのデータを最新バージョンにする
                         var currentUrl = string.Format(GachaImgManager.REMOTE_IMG_PATH, GameConstants.WebResURL, curLanguage, webImgs[i].path);
 
-                        var wwwError2 = default(string);
+                        var wwwError = default(string);
                         Texture2D tex = null;
                         yield return WWWUtil.LoadWWW((error, texture) =>
                         {
-                            wwwError2 = error;
+                            wwwError = error;
                             tex = texture;
                         },
                         currentUrl,
@@ -123,10 +123,10 @@ public partial class GachaWindow : UiPanelControl
                         string path = localImg.path;
                         var targetImgUrl = string.Format(GachaImgManager.REMOTE_IMG_PATH, GameConstants.WebResURL, curLanguage, path);
 
-                        var wwwError2 = default(string);
+                        var wwwError = default(string);
                         yield return WWWUtil.LoadWWW((error, texture) =>
                         {
-                            wwwError2 = error;
+                            wwwError = error;
                             tex = texture;
                         },
                                                         targetImgUrl,
@@ -158,26 +158,26 @@ public partial class GachaWindow : UiPanelControl
 
     IEnumerator GachaGetPrize(Action<bool> result)
     {
-        int Height = 0;
+        int pageCount = 0;
         bool isAll = false;
         if (m_GachaDetailInfo.gacha_prize_count > 0)
         {
             if (m_GachaDetailInfo.gacha_prize_count < PRIZE_COUNT_PAGE_MAX)
             {
                 isAll = true;
-                Height = 1;
+                pageCount = 1;
             }
             else
             {
-                Height = Mathf.CeilToInt((float)m_GachaDetailInfo.gacha_prize_count / (float)PRIZE_COUNT_PAGE_MAX);
+                pageCount = Mathf.CeilToInt((float)m_GachaDetailInfo.gacha_prize_count / (float)PRIZE_COUNT_PAGE_MAX);
             }
         }
 
         bool isFaild = false;
-        // Height is the number of prize pages to request. Example: 45 prizes with a page size of
+        // pageCount is the number of prize pages to request. Example: 45 prizes with a page size of
         // 20 gives CeilToInt(2.25) = 3 pages. A count below the page size uses one page fetched
         // with isAll set, and a count of zero or less makes no request and saves at once.
-        for (int i = 1; i <= Height; i++)
+        for (int i = 1; i <= pageCount; i++)
         {
             // A failed page stops the remaining requests, and the failure path below returns false
             // without saving a partial list.

@@ -99,15 +99,15 @@ public partial class GachaWindow :  UiPanelControl
 		
 		// NGUIの場合UIエリアがカメラエリアになるので、シェーダは必ずNGUIを使う
 		Shader sha = Shader.Find("Unlit/Transparent Colored(Normal)");
-		Material m_M = new Material(sha);
-		m_M.mainTexture = tex;
-		atlas.spriteMaterial = m_M;
+		Material material = new Material(sha);
+		material.mainTexture = tex;
+		atlas.spriteMaterial = material;
 		atlas.coordinates = UIAtlas.Coordinates.TexCoords;
 		
 		m_AtlasList.Add(atlas);
 		tex = null;
 		sprite = null;
-		m_M = null;
+		material = null;
 	}
 
 	/// <summary>
