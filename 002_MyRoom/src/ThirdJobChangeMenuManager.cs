@@ -276,8 +276,8 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     public IEnumerator GetJobStrageInfo()
     {
         this.m_JobStrageInfo.Clear();
-        yield return CommonApi.GetJobStrageList((arg1)=>{
-            foreach(var j in arg1)
+        yield return CommonApi.GetJobStrageList((jobStrageList)=>{
+            foreach(var j in jobStrageList)
                 this.m_JobStrageInfo.Add(j);
         });
     }
@@ -292,9 +292,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     IEnumerator GetLearnSkillList()
     {
         this.m_LearningSkillList.Clear();
-        yield return CommonApi.LerningSkillLoadListStart((arg1) =>
+        yield return CommonApi.LerningSkillLoadListStart((skillNos) =>
         {
-            foreach (var j in arg1)
+            foreach (var j in skillNos)
                 this.m_LearningSkillList.Add(j);
         },true);
     }
@@ -307,8 +307,8 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     public IEnumerator GetMyItem()
     {
         this.m_MyItemList.Clear();
-        yield return CommonApi.ListupGarageStart((arg1, arg2)=>{
-            foreach(var b in arg1)
+        yield return CommonApi.ListupGarageStart((garageItems, capacity)=>{
+            foreach(var b in garageItems)
             {
                 //Lock中のアイテムは装備中扱いにする
                 if (b.locked == true)
@@ -321,8 +321,8 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
        });
         // Garage items are added first without the equipped check; bag items go through
         // CheckEquipItem, which needs m_EquipItem, so GetEquipInfo must finish before this call.
-        yield return CommonApi.GetInventoryItemListStart(arg1 =>{
-            foreach(var b in arg1.inBag)
+        yield return CommonApi.GetInventoryItemListStart(inventory =>{
+            foreach(var b in inventory.inBag)
             {
                 //Lock中のアイテムは装備中扱いにする
                 if (b.locked == true)
