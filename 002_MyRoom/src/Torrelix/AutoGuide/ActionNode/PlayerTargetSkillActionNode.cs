@@ -94,9 +94,9 @@ namespace Torrelix.AutoGuide.ActionNode
       while ( i < count )
       {
         int randomIndex = UnityEngine.Random.Range(0, count);
-        int num = indexList[i];
+        int swap = indexList[i];
         indexList[i] = indexList[randomIndex];
-        indexList[randomIndex] = num;
+        indexList[randomIndex] = swap;
         ++i;
       }
     }
