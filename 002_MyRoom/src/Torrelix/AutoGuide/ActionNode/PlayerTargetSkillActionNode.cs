@@ -69,8 +69,8 @@ namespace Torrelix.AutoGuide.ActionNode
 
     public virtual void OnStart()
     {
-      this.SimulateInputSkill = (SkillInstance) null;
-      this.SimulateInputSkillTarget = (FieldPlayerController) null;
+      this.SimulateInputSkill = null;
+      this.SimulateInputSkillTarget = null;
       this.SimulateInputDirection = Vector3.zero;
       this.IsFinish = false;
     }
@@ -149,7 +149,7 @@ namespace Torrelix.AutoGuide.ActionNode
           continue;
         byte autoTarget = curButton.skillInstance.normalSkill.auto_skill_target;
         // Only auto-target kinds 1 and 4 count as usable here.
-        if ( autoTarget != (byte) 1 && autoTarget != (byte) 4 )
+        if ( autoTarget != 1 && autoTarget != 4 )
           continue;
 
         // Set before the readiness check, so a skill still cooling down keeps the node running.
@@ -185,9 +185,9 @@ namespace Torrelix.AutoGuide.ActionNode
             && ( !this.IsPartyOnly || PartyManager.inst == null || PartyManager.inst.IsPartyMemberBySeatId(opcCtrl.seatId) )
             && !opcCtrl.IsDead )
           {
-            Vector3 position = ( (Component) opcCtrl ).transform.position - ( (Component) player ).transform.position;
+            Vector3 position = opcCtrl.transform.position - player.transform.position;
             float magnitude = position.magnitude;
-            if ( (double) min <= (double) magnitude && (double) magnitude <= (double) max && (double) nearestDistance > (double) magnitude )
+            if ( min <= magnitude && magnitude <= max && nearestDistance > magnitude )
             {
               ctrl = opcCtrl;
               nearestDistance = magnitude;
@@ -200,7 +200,7 @@ namespace Torrelix.AutoGuide.ActionNode
           continue;
                   
         // Unnormalized offset to the target; its length equals the chosen distance.
-        SimulateInputDirection = ( (Component) ctrl ).transform.position - ( (Component) player ).transform.position;
+        SimulateInputDirection = ctrl.transform.position - player.transform.position;
         SimulateInputSkill = skillInstance;
         SimulateInputSkillTarget = ctrl;
         break;
