@@ -259,7 +259,6 @@ public partial class GachaWindow : UiPanelControl {
         m_AvatarItemSetCheckDataList.Clear();
     }
     private AvatarDisplay GetAvatarDisplayFromCharacterInfo(PlayerInfo info) {
-        AvatarDisplay a = info.CreateAvatarDisplayFromCharacterInfo();
-        return a;
+        return info.CreateAvatarDisplayFromCharacterInfo();
     }
 }
