@@ -86,11 +86,9 @@ public class RacentLogWindow : UiPanelControl {
 
 	protected virtual GameObject[] GetFocusObjects ()
 	{
-		GameObject[]	objects = new GameObject[] {
+		return new GameObject[] {
 			m_close_button.gameObject
 		};
-
-		return objects;
 	}
 
 	public void Delete ()
