@@ -763,9 +763,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
 		else if (eff == EffectDraw.PARTY)
 			m_DrawEffectButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.GE_PARAM_PARTY);
 
-		bool	ON_OFF_true = true;
-
-		m_DrawDmgEffButtonLabel.text =  CheckDispUnDispLabel( m_Setting.dmgEffFlag == ON_OFF_true );
+		m_DrawDmgEffButtonLabel.text =  CheckDispUnDispLabel( m_Setting.dmgEffFlag );
 
 		DamageDraw dam = m_Setting.damage;
 		if (dam == DamageDraw.ALL)
