@@ -21,8 +21,7 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
 
     public static ThirdJobChangeMenuManager Create()
     {
-        GameObject work = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, GameConstants.UI_ROOT_PATH, "Prefabs/UI/ThirdJobChangeMenuManager", true);
-        return work.GetComponent<ThirdJobChangeMenuManager>();
+        return CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, GameConstants.UI_ROOT_PATH, "Prefabs/UI/ThirdJobChangeMenuManager", true).GetComponent<ThirdJobChangeMenuManager>();
     }
 
     GameObject m_NowWindow;
