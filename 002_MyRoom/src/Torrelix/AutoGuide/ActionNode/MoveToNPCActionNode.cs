@@ -66,7 +66,7 @@ namespace Torrelix.AutoGuide.ActionNode
       {
         // Degrees to radians, then two units along the NPC's facing. Example: directionY 90 gives
         // offset (2, 0, 0).
-        float angle = this.TargetNpc.directionY / 180f * 3.1415927f;
+        float angle = this.TargetNpc.directionY / 180f * Mathf.PI;
         Vector3 offset = new Vector3(Mathf.Sin(angle), 0.0f, Mathf.Cos(angle)) * 2f;
         this.SetTargetPosition(this.TargetNpc.fieldNo, new Vector3?(this.TargetNpc.position + offset));
       }
