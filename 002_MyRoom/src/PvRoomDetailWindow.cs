@@ -197,21 +197,21 @@ public class PvRoomDetailWindow : UiPanelControl
 		{
 			m_Time = 0f;
 		}
-		int num = Mathf.FloorToInt(m_Time);
-		int num2 = num % 60;
-		int num3 = (num - num2) / 60 % 60;
-		int num4 = num / 3600;
+		int totalSeconds = Mathf.FloorToInt(m_Time);
+		int seconds = totalSeconds % 60;
+		int minutes = (totalSeconds - seconds) / 60 % 60;
+		int hours = totalSeconds / 3600;
 		if (m_Time == 0f)
 		{
 			m_TimeLabel.text = string.Format(LABEL_FORMAT, inst.m_TextDict[57], inst.m_TextDict[58]);
 		}
 		else if (m_TimeCountMode == TimeCountMode.Play)
 		{
-			m_TimeLabel.text = string.Format(TIME_FORMAT, StringTable.GetStringTable(StringTable.TableData.PvRoomRemainTime), num4, num3, num2);
+			m_TimeLabel.text = string.Format(TIME_FORMAT, StringTable.GetStringTable(StringTable.TableData.PvRoomRemainTime), hours, minutes, seconds);
 		}
 		else
 		{
-			m_TimeLabel.text = string.Format(TIME_FORMAT, inst.m_TextDict[57], num4, num3, num2);
+			m_TimeLabel.text = string.Format(TIME_FORMAT, inst.m_TextDict[57], hours, minutes, seconds);
 		}
 	}
 
@@ -423,17 +423,17 @@ public class PvRoomDetailWindow : UiPanelControl
 		Vector4 panelClip = panel.clipRange;
 		panel.clipRange = new Vector4(panelClip.x, -50f, panelClip.z, panelClip.w);
 		panel.gameObject.transform.localPosition = new Vector3(panel.transform.localPosition.x, 0f);
-		UIPanel component2 = m_BarPanel.gameObject.GetComponent<UIPanel>();
-		Vector4 clipRange = component2.clipRange;
-		float num = clipRange.y - clipRange.w / 2f;
+		UIPanel clipPanel = m_BarPanel.gameObject.GetComponent<UIPanel>();
+		Vector4 clipRange = clipPanel.clipRange;
+		float clipBottom = clipRange.y - clipRange.w / 2f;
 		Vector3 localPosition = m_Grid.transform.localPosition;
-		float num2 = num - localPosition.y;
-		Vector4 clipRange2 = component2.clipRange;
-		float num3 = clipRange2.y + clipRange2.w / 2f;
+		float bottomOffset = clipBottom - localPosition.y;
+		Vector4 clipRange2 = clipPanel.clipRange;
+		float clipTop = clipRange2.y + clipRange2.w / 2f;
 		Vector3 localPosition2 = m_Grid.transform.localPosition;
-		float x = num2;
-		float num4 = num3 - localPosition2.y;
-		Vector2 vector = new Vector2(x, num4);
+		float x = bottomOffset;
+		float topOffset = clipTop - localPosition2.y;
+		Vector2 vector = new Vector2(x, topOffset);
 		for (int i = 0; i < m_DetailInfo.playerInfoS.Length; i++)
 		{
 			PvRoomBar barRoomInfo = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PvRoomBar", true).GetComponent<PvRoomBar>();
@@ -553,9 +553,9 @@ public class PvRoomDetailWindow : UiPanelControl
 			{
 				yield return null;
 			}
-			bool result2 = yesNoComp.m_result;
+			bool answeredYes = yesNoComp.m_result;
 			UnityEngine.Object.Destroy(yesObj);
-			if (result2)
+			if (answeredYes)
 			{
 				NetManager.inst.LastEnteredFieldNo = NetManager.inst.channelFieldNo;
 				CommonApi.PvpEnterMap(m_RoomID);
@@ -595,53 +595,53 @@ public class PvRoomDetailWindow : UiPanelControl
 	{
 		string label = string.Empty;
 		PvRoomWindowManager inst = PvRoomWindowManager.inst;
-		bool flag = FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule);
-		string text = inst.m_TextDict[44];
-		string text2 = inst.m_TextDict[70];
+		bool isGvG = FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule);
+		string teamTypeName = inst.m_TextDict[44];
+		string teamTypeDesc = inst.m_TextDict[70];
 		if (m_DetailInfo.TeamType == PvRuleElement.TeamType.PARTY)
 		{
-			text = inst.m_TextDict[45];
-			text2 = inst.m_TextDict[71];
+			teamTypeName = inst.m_TextDict[45];
+			teamTypeDesc = inst.m_TextDict[71];
 		}
 		else if (m_DetailInfo.TeamType == PvRuleElement.TeamType.GUILD)
 		{
-			text = inst.m_TextDict[46];
-			text2 = inst.m_TextDict[72];
+			teamTypeName = inst.m_TextDict[46];
+			teamTypeDesc = inst.m_TextDict[72];
 		}
 		PvRuleElement pvRule = GlobalResources.GLOBAL_RESOURCES.pvRuleData.find(m_DetailInfo.any_master_id);
 		FieldElement field = GlobalResources.GLOBAL_RESOURCES.fieldData.find(m_DetailInfo.map_no);
 		m_LeftTitleLabel.text = ((!string.IsNullOrEmpty(m_DetailInfo.roomName)) ? string.Format(StringTable.GetStringTable(StringTable.TableData.PvRoomNameFormat), m_DetailInfo.roomName) : pvRule.jpName);
 		m_ruleNameLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.PvRoomRuleFormat), pvRule.jpName);
-		m_TeamTypeNameLabel.text = string.Format(LABEL_FORMAT, inst.m_TextDict[69], text);
-		m_TeamTypeDescLabel.text = text2;
+		m_TeamTypeNameLabel.text = string.Format(LABEL_FORMAT, inst.m_TextDict[69], teamTypeName);
+		m_TeamTypeDescLabel.text = teamTypeDesc;
 		m_FieldNameLabel.text = string.Format(LABEL_FORMAT, inst.m_TextDict[68], field.field_jname);
-		int maxJoin = flag ? 200 : m_DetailInfo.maximum_join;
+		int maxJoin = isGvG ? 200 : m_DetailInfo.maximum_join;
 		m_PersonNumLabel.text = string.Format("{0} : {1}/{2}", inst.m_TextDict[56], m_DetailInfo.playerInfoS.Length, maxJoin);
 		m_LevelLimitLabel.text = string.Format("{0} : {1}{2} - {3}", StringTable.GetStringTable(StringTable.TableData.PvRoomLevelLimit), "LV.", m_DetailInfo.limit_lv_min, m_DetailInfo.limit_lv_max);
 		if (0 < m_DetailInfo.waitTime_sec)
 		{
 			m_TimeCountMode = TimeCountMode.Wait;
 			m_Time = m_DetailInfo.waitTime_sec;
-			int num = Mathf.FloorToInt(m_Time);
-			int num2 = num % 60;
-			int num3 = (num - num2) / 60 % 60;
-			int num4 = num / 3600;
-			m_TimeLabel.text = string.Format(TIME_FORMAT, inst.m_TextDict[57], num4, num3, num2);
+			int totalSeconds = Mathf.FloorToInt(m_Time);
+			int seconds = totalSeconds % 60;
+			int minutes = (totalSeconds - seconds) / 60 % 60;
+			int hours = totalSeconds / 3600;
+			m_TimeLabel.text = string.Format(TIME_FORMAT, inst.m_TextDict[57], hours, minutes, seconds);
 		}
 		else
 		{
 			m_TimeCountMode = TimeCountMode.Play;
 			m_Time = m_DetailInfo.duration_sec + m_DetailInfo.waitTime_sec;
-			int num5 = Mathf.FloorToInt(m_Time);
-			int num6 = num5 % 60;
-			int num7 = (num5 - num6) / 60 % 60;
-			int num8 = num5 / 3600;
-			m_TimeLabel.text = string.Format(TIME_FORMAT, StringTable.GetStringTable(StringTable.TableData.PvRoomRemainTime), num8, num7, num6);
+			int totalSeconds = Mathf.FloorToInt(m_Time);
+			int seconds = totalSeconds % 60;
+			int minutes = (totalSeconds - seconds) / 60 % 60;
+			int hours = totalSeconds / 3600;
+			m_TimeLabel.text = string.Format(TIME_FORMAT, StringTable.GetStringTable(StringTable.TableData.PvRoomRemainTime), hours, minutes, seconds);
 		}
 		if (m_WindowMode == Mode.Join)
 		{
 			int reincarnationCount = PlayerController.inst.playerStatus.reincarnationCount;
-			if (reincarnationCount < m_DetailInfo.limit_reincarnation_count_min || m_DetailInfo.limit_reincarnation_count_max < reincarnationCount || inst.PlayerLevel < m_DetailInfo.limit_lv_min || inst.PlayerLevel > m_DetailInfo.limit_lv_max || !PartyManager.inst.IsPartyAffiliation() || PlayerController.inst.guildName == string.Empty || (flag && m_DetailInfo.playerInfoS.Length >= 200))
+			if (reincarnationCount < m_DetailInfo.limit_reincarnation_count_min || m_DetailInfo.limit_reincarnation_count_max < reincarnationCount || inst.PlayerLevel < m_DetailInfo.limit_lv_min || inst.PlayerLevel > m_DetailInfo.limit_lv_max || !PartyManager.inst.IsPartyAffiliation() || PlayerController.inst.guildName == string.Empty || (isGvG && m_DetailInfo.playerInfoS.Length >= 200))
 			{
 				m_JoinButtonLabel.color = Color.gray;
 				m_JoinButtonSprite.color = Color.black;
@@ -706,18 +706,18 @@ public class PvRoomDetailWindow : UiPanelControl
 	private bool isPvpTeamJoinable(int _team_idx)
 	{
 		bool result = true;
-		int num = 0;
-		int num2 = m_DetailInfo.maximum_join / 2;
-		int num3 = 0;
-		while (num3 < m_DetailInfo.playerInfoS.Length)
+		int teamMemberCount = 0;
+		int teamMemberMax = m_DetailInfo.maximum_join / 2;
+		int playerIndex = 0;
+		while (playerIndex < m_DetailInfo.playerInfoS.Length)
 		{
-			if ((int)m_DetailInfo.playerInfoS[num3].team_type == _team_idx)
+			if ((int)m_DetailInfo.playerInfoS[playerIndex].team_type == _team_idx)
 			{
-				num++;
+				teamMemberCount++;
 			}
-			num3++;
+			playerIndex++;
 		}
-		result = num < num2;
+		result = teamMemberCount < teamMemberMax;
 		return result;
 	}
 
@@ -783,12 +783,12 @@ public class PvRoomDetailWindow : UiPanelControl
 			m_isBackKey = true;
 			yield break;
 		}
-		ServerApiResult result2 = ServerApiResult.GAMEAPIRESULT_OK;
+		ServerApiResult cancelResult = ServerApiResult.GAMEAPIRESULT_OK;
 		yield return CommonApi.PvpCancelStart(delegate(ServerApiResult obj)
 		{
-			result2 = obj;
+			cancelResult = obj;
 		}, m_RoomID);
-		if (result2 == ServerApiResult.GAMEAPIRESULT_OK)
+		if (cancelResult == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			GameObject okObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			OKWindow okComp = okObj.AddComponent<OKWindow>();
@@ -1025,29 +1025,29 @@ public class PvRoomDetailWindow : UiPanelControl
 		panel.clipRange = new Vector4(panelClip.x, 70f, panelClip.z, 400f);
 		panel.gameObject.transform.localPosition = new Vector3(panel.transform.localPosition.x, 0f);
 		m_BarPanel.verticalScrollBar.scrollValue = 0f;
-		UIPanel component2 = m_BarPanel.gameObject.GetComponent<UIPanel>();
-		Vector4 clipRange = component2.clipRange;
-		float num = clipRange.y - clipRange.w / 2f;
+		UIPanel clipPanel = m_BarPanel.gameObject.GetComponent<UIPanel>();
+		Vector4 clipRange = clipPanel.clipRange;
+		float clipBottom = clipRange.y - clipRange.w / 2f;
 		Vector3 localPosition = m_Grid.transform.localPosition;
-		float num2 = num - localPosition.y;
-		Vector4 clipRange2 = component2.clipRange;
-		float num3 = clipRange2.y + clipRange2.w / 2f;
+		float bottomOffset = clipBottom - localPosition.y;
+		Vector4 clipRange2 = clipPanel.clipRange;
+		float clipTop = clipRange2.y + clipRange2.w / 2f;
 		Vector3 localPosition2 = m_Grid.transform.localPosition;
-		float x = num2;
-		float num4 = num3 - localPosition2.y;
-		Vector2 vector = new Vector2(x, num4);
+		float x = bottomOffset;
+		float topOffset = clipTop - localPosition2.y;
+		Vector2 vector = new Vector2(x, topOffset);
 		SpringPanel component = m_BarPanel.GetComponent<SpringPanel>();
 		if (component != null)
 		{
 			component.enabled = false;
 		}
-		int num5 = (page - 1) * 10;
-		int num7 = m_DetailInfo.playerInfoS.Length - num5;
-		if (num7 > 10)
+		int firstIndex = (page - 1) * 10;
+		int barCount = m_DetailInfo.playerInfoS.Length - firstIndex;
+		if (barCount > 10)
 		{
-			num7 = 10;
+			barCount = 10;
 		}
-		for (int i = num5; i < num5 + num7; i++)
+		for (int i = firstIndex; i < firstIndex + barCount; i++)
 		{
 			PvRoomBar pvRoomBar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "GvgMainPvRoomBar", true).GetComponent<PvRoomBar>();
 			pvRoomBar.transform.parent = m_Grid.gameObject.transform;
@@ -1070,16 +1070,16 @@ public class PvRoomDetailWindow : UiPanelControl
 		{
 			return;
 		}
-		int num = in_page;
-		if (num < 1)
+		int page = in_page;
+		if (page < 1)
 		{
-			num = 1;
+			page = 1;
 		}
-		else if (num > pageMax)
+		else if (page > pageMax)
 		{
-			num = pageMax;
+			page = pageMax;
 		}
-		numPage = num;
+		numPage = page;
 		m_PageLabel.text = numPage + "/" + pageMax;
 		m_PageInputLabel.text = numPage.ToString();
 		CreateBar(numPage);
