@@ -274,12 +274,12 @@ public class MailMenuWindow : UiPanelControl
 		// Pages are 1-based; page 3 starts at index (3 - 1) * 10 = 20, and bars past the end of
 		// the array are hidden, not emptied.
 		MailInfo[] array = m_MailDict[SelectGroup];
-		int num = (nowPage - 1) * MAX_BAR_COUNT;
+		int firstIndex = (nowPage - 1) * MAX_BAR_COUNT;
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			if (num + i < array.Length)
+			if (firstIndex + i < array.Length)
 			{
-				m_BarList[i].MailInfo = array[num + i];
+				m_BarList[i].MailInfo = array[firstIndex + i];
 				m_BarList[i].gameObject.SetActive(true);
 			}
 			else
@@ -615,51 +615,51 @@ public class MailMenuWindow : UiPanelControl
 	/// </summary>
 	private MailInfo[] GetConserveMail(MailGroup group)
 	{
-		int num = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_conserveMail_num"));
-		int num2 = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_failedMail_num"));
+		int conserveCount = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_conserveMail_num"));
+		int failedCount = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_failedMail_num"));
 		List<MailInfo> list = new List<MailInfo>();
 		int playerNo = PlayerController.inst.fieldPlayer.playerNo;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < conserveCount; i++)
 		{
 			// Slots are 1-based. A missing group key reads as 4 and only matches when the group's
 			// value is 4.
-			int int1 = PlayerPrefs.GetInt(playerNo + "_conserveMail_group" + (i + 1), 4);
-			if (int1 != (int)group)
+			int storedGroup = PlayerPrefs.GetInt(playerNo + "_conserveMail_group" + (i + 1), 4);
+			if (storedGroup != (int)group)
 			{
 				continue;
 			}
-			string text = PlayerPrefs.GetString(playerNo + "_conserveMail_skima" + (i + 1));
+			string title = PlayerPrefs.GetString(playerNo + "_conserveMail_skima" + (i + 1));
 			string message = PlayerPrefs.GetString(playerNo + "_conserveMail_message" + (i + 1));
 			bool isAttachment = PlayerPrefs.GetInt(playerNo + "_failedMail_isConverseAttachmentMal" + (i + 1), 0) == 1;
 			MailInfo mailInfo = new MailInfo();
 			// mail_no holds the 1-based storage slot, not a server mail number. DeleteConserveMail
 			// takes this slot number.
 			mailInfo.mail_no = i + 1;
-			mailInfo.title = text;
+			mailInfo.title = title;
 			mailInfo.messsage = message;
-			mailInfo.group = (MailGroup)int1;
+			mailInfo.group = (MailGroup)storedGroup;
 			mailInfo.is_conserve = true;
 			mailInfo.is_failed = false;
 			mailInfo.isConverseAttachmentMail = isAttachment;
 			list.Add(mailInfo);
 		}
-		for (int j = 0; j < num2; j++)
+		for (int j = 0; j < failedCount; j++)
 		{
-			int int2 = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_group" + (j + 1), 4);
-			if (int2 != (int)group)
+			int storedGroup = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_group" + (j + 1), 4);
+			if (storedGroup != (int)group)
 			{
 				continue;
 			}
 			string title = PlayerPrefs.GetString(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_skima" + (j + 1));
-			string message2 = PlayerPrefs.GetString(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_message" + (j + 1));
-			MailInfo mailInfo2 = new MailInfo();
-			mailInfo2.mail_no = j + 1;
-			mailInfo2.title = title;
-			mailInfo2.messsage = message2;
-			mailInfo2.group = (MailGroup)int2;
-			mailInfo2.is_conserve = true;
-			mailInfo2.is_failed = true;
-			list.Add(mailInfo2);
+			string message = PlayerPrefs.GetString(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_message" + (j + 1));
+			MailInfo mailInfo = new MailInfo();
+			mailInfo.mail_no = j + 1;
+			mailInfo.title = title;
+			mailInfo.messsage = message;
+			mailInfo.group = (MailGroup)storedGroup;
+			mailInfo.is_conserve = true;
+			mailInfo.is_failed = true;
+			list.Add(mailInfo);
 		}
 		if (list.Count > 0)
 		{
@@ -674,17 +674,17 @@ public class MailMenuWindow : UiPanelControl
 	public int GetFailedMailNum()
 	{
 		MailGroup group = ((m_SelectType == MailType.Friend) ? MailGroup.FriendSend : MailGroup.GuildSend);
-		int num = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_failedMail_num"));
-		int num2 = 0;
-		for (int i = 0; i < num; i++)
+		int storedCount = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_failedMail_num"));
+		int groupCount = 0;
+		for (int i = 0; i < storedCount; i++)
 		{
-			int num4 = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_group" + (i + 1), 4);
-			if (num4 == (int)group)
+			int storedGroup = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_group" + (i + 1), 4);
+			if (storedGroup == (int)group)
 			{
-				num2++;
+				groupCount++;
 			}
 		}
-		return num2;
+		return groupCount;
 	}
 
 	/// <summary>
@@ -696,42 +696,42 @@ public class MailMenuWindow : UiPanelControl
 		if (type == ConserveType.Conserve)
 		{
 			int playerNo = PlayerController.inst.fieldPlayer.playerNo;
-			int num = PlayerPrefs.GetInt(playerNo + "_conserveMail_num");
+			int conserveCount = PlayerPrefs.GetInt(playerNo + "_conserveMail_num");
 			// A negative stored count restarts the list at slot 1. A count of 0, including an
 			// absent key, also leads to slot 1 through the increment.
-			if (num < 0)
+			if (conserveCount < 0)
 			{
-				num = 1;
+				conserveCount = 1;
 			}
 			else
 			{
 				// With 5 drafts already stored, nothing is written.
-				if (num >= 5)
+				if (conserveCount >= 5)
 				{
 					return false;
 				}
-				num++;
+				conserveCount++;
 			}
-			PlayerPrefs.SetInt(playerNo + "_conserveMail_num", num);
-			PlayerPrefs.SetString(playerNo + "_conserveMail_skima" + num, subject);
-			PlayerPrefs.SetString(playerNo + "_conserveMail_message" + num, message);
-			PlayerPrefs.SetInt(playerNo + "_conserveMail_group" + num, (int)group);
-			PlayerPrefs.SetInt(playerNo + "_failedMail_isConverseAttachmentMal" + num, isAttachmentMail ? 1 : 0);
+			PlayerPrefs.SetInt(playerNo + "_conserveMail_num", conserveCount);
+			PlayerPrefs.SetString(playerNo + "_conserveMail_skima" + conserveCount, subject);
+			PlayerPrefs.SetString(playerNo + "_conserveMail_message" + conserveCount, message);
+			PlayerPrefs.SetInt(playerNo + "_conserveMail_group" + conserveCount, (int)group);
+			PlayerPrefs.SetInt(playerNo + "_failedMail_isConverseAttachmentMal" + conserveCount, isAttachmentMail ? 1 : 0);
 			return true;
 		}
-		int num2 = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_failedMail_num"));
-		if (num2 < 0)
+		int failedCount = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_failedMail_num"));
+		if (failedCount < 0)
 		{
-			num2 = 1;
+			failedCount = 1;
 		}
 		else
 		{
-			num2++;
+			failedCount++;
 		}
-		PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_num", num2);
-		PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_skima" + num2, subject);
-		PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_message" + num2, message);
-		PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_group" + num2, (int)group);
+		PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_num", failedCount);
+		PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_skima" + failedCount, subject);
+		PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_message" + failedCount, message);
+		PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + "_failedMail_group" + failedCount, (int)group);
 		return true;
 	}
 
@@ -741,66 +741,66 @@ public class MailMenuWindow : UiPanelControl
 	/// </summary>
 	public static void DeleteConserveMail(ConserveType type, int conserve_no)
 	{
-		string text;
-		string text2;
-		string text3;
-		string text4;
-		string text5 = null;
+		string countKey;
+		string subjectKey;
+		string messageKey;
+		string groupKey;
+		string attachmentKey = null;
 		if (type != 0)
 		{
-			text = "_failedMail_num";
-			text2 = "_failedMail_skima";
-			text3 = "_failedMail_message";
-			text4 = "_failedMail_group";
+			countKey = "_failedMail_num";
+			subjectKey = "_failedMail_skima";
+			messageKey = "_failedMail_message";
+			groupKey = "_failedMail_group";
 		}
 		else
 		{
-			text = "_conserveMail_num";
-			text2 = "_conserveMail_skima";
-			text3 = "_conserveMail_message";
-			text4 = "_conserveMail_group";
-			text5 = "_failedMail_isConverseAttachmentMal";
+			countKey = "_conserveMail_num";
+			subjectKey = "_conserveMail_skima";
+			messageKey = "_conserveMail_message";
+			groupKey = "_conserveMail_group";
+			attachmentKey = "_failedMail_isConverseAttachmentMal";
 		}
-		int num2 = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + text);
+		int storedCount = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + countKey);
 		// Nothing happens when the stored count is 0 or less.
-		if (num2 <= 0)
+		if (storedCount <= 0)
 		{
 			return;
 		}
-		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text2 + conserve_no);
-		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text3 + conserve_no);
-		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text4 + conserve_no);
-		if (text5 != null)
+		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + subjectKey + conserve_no);
+		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + messageKey + conserve_no);
+		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + groupKey + conserve_no);
+		if (attachmentKey != null)
 		{
-			PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text5 + conserve_no);
+			PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + attachmentKey + conserve_no);
 		}
-		if (num2 > conserve_no)
+		if (storedCount > conserve_no)
 		{
 			// For example, with 4 slots, deleting slot 2 copies 3 to 2 and 4 to 3, then clears
 			// slot 4 and stores a count of 3.
-			for (int num = conserve_no + 1; num <= num2; num++)
+			for (int slot = conserve_no + 1; slot <= storedCount; slot++)
 			{
-				string value = PlayerPrefs.GetString(PlayerController.inst.fieldPlayer.playerNo + text2 + num);
-				string value2 = PlayerPrefs.GetString(PlayerController.inst.fieldPlayer.playerNo + text3 + num);
-				int @int = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + text4 + num, 4);
-				PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + text2 + (num - 1), value);
-				PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + text3 + (num - 1), value2);
-				PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + text4 + (num - 1), @int);
-				if (text5 != null)
+				string subject = PlayerPrefs.GetString(PlayerController.inst.fieldPlayer.playerNo + subjectKey + slot);
+				string message = PlayerPrefs.GetString(PlayerController.inst.fieldPlayer.playerNo + messageKey + slot);
+				int storedGroup = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + groupKey + slot, 4);
+				PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + subjectKey + (slot - 1), subject);
+				PlayerPrefs.SetString(PlayerController.inst.fieldPlayer.playerNo + messageKey + (slot - 1), message);
+				PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + groupKey + (slot - 1), storedGroup);
+				if (attachmentKey != null)
 				{
-					int int5 = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + text5 + num, 0);
-					PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + text5 + (num - 1), int5);
+					int attachmentFlag = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + attachmentKey + slot, 0);
+					PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + attachmentKey + (slot - 1), attachmentFlag);
 				}
 			}
 		}
-		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text2 + num2);
-		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text3 + num2);
-		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text4 + num2);
-		if (text5 != null)
+		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + subjectKey + storedCount);
+		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + messageKey + storedCount);
+		PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + groupKey + storedCount);
+		if (attachmentKey != null)
 		{
-			PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + text5 + num2);
+			PlayerPrefs.DeleteKey(PlayerController.inst.fieldPlayer.playerNo + attachmentKey + storedCount);
 		}
-		PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + text, num2 - 1);
+		PlayerPrefs.SetInt(PlayerController.inst.fieldPlayer.playerNo + countKey, storedCount - 1);
 	}
 
 	/// <summary>
@@ -819,20 +819,20 @@ public class MailMenuWindow : UiPanelControl
 		{
 			// Only the first answer for each group is kept, so a repeated callback cannot
 			// overwrite it.
-			GetMailList(delegate(MailInfo[] arg1, MailGroup arg2)
+			GetMailList(delegate(MailInfo[] mails, MailGroup answeredGroup)
 			{
-				if (!GenericDictionaryExtention.ContainsKey(dict, arg2))
+				if (!GenericDictionaryExtention.ContainsKey(dict, answeredGroup))
 				{
-					GenericDictionaryExtention.Add(dict, arg2, arg1);
+					GenericDictionaryExtention.Add(dict, answeredGroup, mails);
 				}
 			}, key);
 		}
-		float num2 = Time.time;
+		float startTime = Time.time;
 		// Waits until every requested group has answered. With isTimeOut it gives up after 15
 		// seconds and passes whatever has arrived, which may lack some groups.
 		while (get_group.Length > dict.Count)
 		{
-			if (isTimeOut && Time.time - num2 >= 15f)
+			if (isTimeOut && Time.time - startTime >= 15f)
 			{
 				break;
 			}
