@@ -42,90 +42,90 @@ public class InventoryFullListResponsePacket : ResponsePacket
 		// stay in this order, because each one starts where the previous one stopped.
 		if (!response.EndOfStream())
 		{
-			int num = response.ReadShortAsInt();
-			for (int j = 0; j < num; j++)
+			int entryCount = response.ReadShortAsInt();
+			for (int j = 0; j < entryCount; j++)
 			{
 				// Sections are sparse. Each entry names an index into inBag, and that index must
 				// be below the item count or an IndexOutOfRangeException is thrown.
-				int num2 = response.ReadShortAsInt();
-				this.inBag[num2].element_item_no = response.ReadInt();
+				int itemIndex = response.ReadShortAsInt();
+				this.inBag[itemIndex].element_item_no = response.ReadInt();
 			}
-			num = response.ReadShortAsInt();
-			for (int k = 0; k < num; k++)
+			entryCount = response.ReadShortAsInt();
+			for (int k = 0; k < entryCount; k++)
 			{
-				int num3 = response.ReadShortAsInt();
-				this.inBag[num3].slot_capcity = (int)response.ReadByte();
-				this.inBag[num3].slot_amount = (int)response.ReadByte();
+				int itemIndex = response.ReadShortAsInt();
+				this.inBag[itemIndex].slot_capcity = (int)response.ReadByte();
+				this.inBag[itemIndex].slot_amount = (int)response.ReadByte();
 				// The extension list is sized by slot_amount, not by slot_capcity.
-				this.inBag[num3].extend_item_noS = new int[this.inBag[num3].slot_amount];
-				for (int l = 0; l < this.inBag[num3].slot_amount; l++)
+				this.inBag[itemIndex].extend_item_noS = new int[this.inBag[itemIndex].slot_amount];
+				for (int l = 0; l < this.inBag[itemIndex].slot_amount; l++)
 				{
-					this.inBag[num3].extend_item_noS[l] = response.ReadInt();
+					this.inBag[itemIndex].extend_item_noS[l] = response.ReadInt();
 				}
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num4 = response.ReadShortAsInt();
-			for (int m = 0; m < num4; m++)
+			int entryCount = response.ReadShortAsInt();
+			for (int m = 0; m < entryCount; m++)
 			{
-				int num5 = response.ReadShortAsInt();
-				this.inBag[num5].released_character_no = response.ReadInt();
+				int itemIndex = response.ReadShortAsInt();
+				this.inBag[itemIndex].released_character_no = response.ReadInt();
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num6 = response.ReadShortAsInt();
-			for (int n = 0; n < num6; n++)
+			int entryCount = response.ReadShortAsInt();
+			for (int n = 0; n < entryCount; n++)
 			{
-				int num7 = response.ReadShortAsInt();
+				int itemIndex = response.ReadShortAsInt();
 				// arousal_count stays null for items this section does not list.
-				this.inBag[num7].arousal_count = new byte?(response.ReadByte());
+				this.inBag[itemIndex].arousal_count = new byte?(response.ReadByte());
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num8 = response.ReadShortAsInt();
-			for (int num9 = 0; num9 < num8; num9++)
+			int entryCount = response.ReadShortAsInt();
+			for (int entry = 0; entry < entryCount; entry++)
 			{
-				int num10 = response.ReadShortAsInt();
-				this.inBag[num10].monster_type = response.ReadInt();
-				this.inBag[num10].type_release_character_no = response.ReadInt();
+				int itemIndex = response.ReadShortAsInt();
+				this.inBag[itemIndex].monster_type = response.ReadInt();
+				this.inBag[itemIndex].type_release_character_no = response.ReadInt();
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num11 = response.ReadShortAsInt();
-			for (int num12 = 0; num12 < num11; num12++)
+			int entryCount = response.ReadShortAsInt();
+			for (int entry = 0; entry < entryCount; entry++)
 			{
-				int num13 = response.ReadShortAsInt();
-				int num14 = response.ReadShortAsInt();
-				this.inBag[num13].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[num14];
-				for (int num15 = 0; num15 < num14; num15++)
+				int itemIndex = response.ReadShortAsInt();
+				int statusCount = response.ReadShortAsInt();
+				this.inBag[itemIndex].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[statusCount];
+				for (int statusIndex = 0; statusIndex < statusCount; statusIndex++)
 				{
-					this.inBag[num13].additional_status_array[num15].status_type = (InventoryListResponsePacket.RandomStatusType)response.ReadInt();
-					this.inBag[num13].additional_status_array[num15].status_value = response.ReadInt();
+					this.inBag[itemIndex].additional_status_array[statusIndex].status_type = (InventoryListResponsePacket.RandomStatusType)response.ReadInt();
+					this.inBag[itemIndex].additional_status_array[statusIndex].status_value = response.ReadInt();
 				}
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num16 = response.ReadShortAsInt();
-			for (int num17 = 0; num17 < num16; num17++)
+			int entryCount = response.ReadShortAsInt();
+			for (int entry = 0; entry < entryCount; entry++)
 			{
-				int num18 = response.ReadShortAsInt();
+				int itemIndex = response.ReadShortAsInt();
 				// Replaces the one-byte build_lv read above with a four-byte value, which allows
 				// levels above 255.
-				this.inBag[num18].build_lv = response.ReadInt();
+				this.inBag[itemIndex].build_lv = response.ReadInt();
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num19 = response.ReadShortAsInt();
-			for (int num20 = 0; num20 < num19; num20++)
+			int entryCount = response.ReadShortAsInt();
+			for (int entry = 0; entry < entryCount; entry++)
 			{
-				int num21 = response.ReadShortAsInt();
-				this.inBag[num21].tradeState = response.ReadInt();
+				int itemIndex = response.ReadShortAsInt();
+				this.inBag[itemIndex].tradeState = response.ReadInt();
 			}
 		}
 		return true;
@@ -142,7 +142,7 @@ public class InventoryFullListResponsePacket : ResponsePacket
 		{
 			return null;
 		}
-		int num = Array.FindIndex<FullItemInfo>(this.inBag, (FullItemInfo obj) => obj.item_uid == item_uid);
-		return (num >= 0) ? new FullItemInfo?(this.inBag[num]) : null;
+		int index = Array.FindIndex<FullItemInfo>(this.inBag, (FullItemInfo obj) => obj.item_uid == item_uid);
+		return (index >= 0) ? new FullItemInfo?(this.inBag[index]) : null;
 	}
 }

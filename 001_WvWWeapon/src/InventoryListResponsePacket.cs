@@ -15,9 +15,9 @@ public class InventoryListResponsePacket : ResponsePacket {
 	public static bool Read(out int inBagFrameCount, out InventoryListResponsePacket.Bag[] inBag, BinaryInputStream response){
 		inBag = null;
 		inBagFrameCount = response.ReadInt();
-		int num = Math.Max(0, response.ReadInt());
-		inBag = new InventoryListResponsePacket.Bag[num];
-		for (int i = 0; i < num; i++)
+		int itemCount = Math.Max(0, response.ReadInt());
+		inBag = new InventoryListResponsePacket.Bag[itemCount];
+		for (int i = 0; i < itemCount; i++)
 		{
 			inBag[i].itemUniqueNo = response.ReadLongLong();
 			inBag[i].itemNo = response.ReadInt();
@@ -25,72 +25,72 @@ public class InventoryListResponsePacket : ResponsePacket {
 		}
 		if (!response.EndOfStream())
 		{
-			int num2 = response.ReadShortAsInt();
-			for (int j = 0; j < num2; j++)
+			int entryCount = response.ReadShortAsInt();
+			for (int j = 0; j < entryCount; j++)
 			{
-				int num3 = response.ReadShortAsInt();
-				inBag[num3].locked = true;
+				int itemIndex = response.ReadShortAsInt();
+				inBag[itemIndex].locked = true;
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num4 = response.ReadShortAsInt();
-			for (int k = 0; k < num4; k++)
+			int entryCount = response.ReadShortAsInt();
+			for (int k = 0; k < entryCount; k++)
 			{
-				int num5 = response.ReadShortAsInt();
-				inBag[num5].released_character_no = response.ReadInt();
+				int itemIndex = response.ReadShortAsInt();
+				inBag[itemIndex].released_character_no = response.ReadInt();
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num6 = response.ReadShortAsInt();
-			for (int l = 0; l < num6; l++)
+			int entryCount = response.ReadShortAsInt();
+			for (int l = 0; l < entryCount; l++)
 			{
-				int num7 = response.ReadShortAsInt();
-				inBag[num7].uneven_reduce = (int)response.ReadByte();
+				int itemIndex = response.ReadShortAsInt();
+				inBag[itemIndex].uneven_reduce = (int)response.ReadByte();
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num8 = response.ReadShortAsInt();
-			for (int m = 0; m < num8; m++)
+			int entryCount = response.ReadShortAsInt();
+			for (int m = 0; m < entryCount; m++)
 			{
-				int num9 = response.ReadShortAsInt();
-				inBag[num9].arousal_count = new byte?(response.ReadByte());
+				int itemIndex = response.ReadShortAsInt();
+				inBag[itemIndex].arousal_count = new byte?(response.ReadByte());
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num10 = response.ReadShortAsInt();
-			for (int n = 0; n < num10; n++)
+			int entryCount = response.ReadShortAsInt();
+			for (int n = 0; n < entryCount; n++)
 			{
-				int num11 = response.ReadShortAsInt();
-				inBag[num11].monster_type = response.ReadInt();
-				inBag[num11].type_release_character_no = response.ReadInt();
+				int itemIndex = response.ReadShortAsInt();
+				inBag[itemIndex].monster_type = response.ReadInt();
+				inBag[itemIndex].type_release_character_no = response.ReadInt();
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num12 = response.ReadShortAsInt();
-			for (int num13 = 0; num13 < num12; num13++)
+			int entryCount = response.ReadShortAsInt();
+			for (int entry = 0; entry < entryCount; entry++)
 			{
-				int num14 = response.ReadShortAsInt();
-				int num15 = response.ReadShortAsInt();
-				inBag[num14].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[num15];
-				for (int num16 = 0; num16 < num15; num16++)
+				int itemIndex = response.ReadShortAsInt();
+				int statusCount = response.ReadShortAsInt();
+				inBag[itemIndex].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[statusCount];
+				for (int statusIndex = 0; statusIndex < statusCount; statusIndex++)
 				{
-					inBag[num14].additional_status_array[num16].status_type = (InventoryListResponsePacket.RandomStatusType)response.ReadInt();
-					inBag[num14].additional_status_array[num16].status_value = response.ReadInt();
+					inBag[itemIndex].additional_status_array[statusIndex].status_type = (InventoryListResponsePacket.RandomStatusType)response.ReadInt();
+					inBag[itemIndex].additional_status_array[statusIndex].status_value = response.ReadInt();
 				}
 			}
 		}
 		if (!response.EndOfStream())
 		{
-			int num17 = response.ReadShortAsInt();
-			for (int num18 = 0; num18 < num17; num18++)
+			int entryCount = response.ReadShortAsInt();
+			for (int entry = 0; entry < entryCount; entry++)
 			{
-				int num19 = response.ReadShortAsInt();
-				inBag[num19].tradeState = response.ReadInt();
+				int itemIndex = response.ReadShortAsInt();
+				inBag[itemIndex].tradeState = response.ReadInt();
 			}
 		}
 		return true;
@@ -99,14 +99,14 @@ public class InventoryListResponsePacket : ResponsePacket {
 	public static bool ReadV2(out int inBagFrameCount, out InventoryListResponsePacket.Bag[] inBag, out int inMaxSplit, out int splitIdx, BinaryInputStream response)
 	{
 		inBag = null;
-		int num = response.ReadShortAsInt();
+		int version = response.ReadShortAsInt();
 		inBagFrameCount = response.ReadInt();
 		int num2 = Math.Max(0, response.ReadInt());
 		splitIdx = Math.Max(0, response.ReadInt());
 		inMaxSplit = Math.Max(0, response.ReadInt());
-		int num3 = Math.Max(0, response.ReadInt());
-		inBag = new InventoryListResponsePacket.Bag[num3];
-		for (int i = 0; i < num3; i++)
+		int itemCount = Math.Max(0, response.ReadInt());
+		inBag = new InventoryListResponsePacket.Bag[itemCount];
+		for (int i = 0; i < itemCount; i++)
 		{
 			inBag[i].itemUniqueNo = response.ReadLongLong();
 			inBag[i].itemNo = response.ReadInt();
@@ -117,15 +117,15 @@ public class InventoryListResponsePacket : ResponsePacket {
 			inBag[i].arousal_count = new byte?(response.ReadByte());
 			inBag[i].monster_type = response.ReadInt();
 			inBag[i].type_release_character_no = response.ReadInt();
-			int num4 = response.ReadShortAsInt();
-			inBag[i].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[num4];
-			for (int j = 0; j < num4; j++)
+			int statusCount = response.ReadShortAsInt();
+			inBag[i].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[statusCount];
+			for (int j = 0; j < statusCount; j++)
 			{
 				inBag[i].additional_status_array[j].status_type = (InventoryListResponsePacket.RandomStatusType)response.ReadInt();
 				inBag[i].additional_status_array[j].status_value = response.ReadInt();
 			}
 			inBag[i].tradeState = response.ReadInt();
-			if (3 <= num)
+			if (3 <= version)
 			{
 				inBag[i].upgrade_count = response.ReadInt();
 				inBag[i].min_atk = response.ReadInt();
@@ -146,18 +146,18 @@ public class InventoryListResponsePacket : ResponsePacket {
 					inBag[i].slot_item_no[k] = response.ReadInt();
 				}
 			}
-			if (4 <= num)
+			if (4 <= version)
 			{
 				inBag[i].enable_mail_attach = response.ReadBool();
 				inBag[i].enable_trade = response.ReadBool();
 			}
-			if (5 <= num)
+			if (5 <= version)
 			{
 				inBag[i].sellHistoryData.historyIndex = response.ReadInt();
 				inBag[i].sellHistoryData.sellTotalPrice = response.ReadInt();
 				inBag[i].sellHistoryData.sellDate = CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong());
 			}
-			if (6 <= num) {
+			if (6 <= version) {
 				inBag[i].enable_syvodex = response.ReadBool();
 				inBag[i].cash_type = response.ReadByte();
 			}
