@@ -147,7 +147,7 @@ public class LoginBonus : UiPanelControl
 		{
 			totalGain = gain;
 		});
-		int num = LoginBonusUtil.GetGainCount(totalGain);
+		int gainCount = LoginBonusUtil.GetGainCount(totalGain);
 		for (int i = 0; i < m_RewardBars.Length; i++)
 		{
 			int everyday_login_bonus = GlobalResources.GLOBAL_RESOURCES.constData.GetEverydayLoginBonus(i + 1);
@@ -155,11 +155,11 @@ public class LoginBonus : UiPanelControl
 			{
 				ItemElement data = GlobalResources.GLOBAL_RESOURCES.itemData.find(everyday_login_bonus);
 				GameObject _object = CommonApiBase.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform);
-				// A day counts as already received once the gain count has reached it. With num =
+				// A day counts as already received once the gain count has reached it. With gainCount =
 				// 3, days 1 to 3 are marked and days 4 to 7 are not.
-				bool flag = num >= i + 1;
+				bool received = gainCount >= i + 1;
 				LoginRewardBar component = _object.GetComponent<LoginRewardBar>();
-				component.SetInfo(i + 1, data.jpName, 1, flag);
+				component.SetInfo(i + 1, data.jpName, 1, received);
 				m_RewardBars[i] = _object;
 				if (_object != null)
 				{
@@ -211,18 +211,18 @@ public class LoginBonus : UiPanelControl
 			// Widens the page count so the last configured day fits. It rounds up, so a final day
 			// of 400 gives 14 pages. A final day of 395 also gives 14 pages, so no configured day
 			// is dropped.
-			int num = (loginBonussElement.day + m_Chips.Length - 1) / m_Chips.Length;
-			if (m_BarPageCtrl.MaxPage < num)
+			int finalDayPageCount = (loginBonussElement.day + m_Chips.Length - 1) / m_Chips.Length;
+			if (m_BarPageCtrl.MaxPage < finalDayPageCount)
 			{
-				m_BarPageCtrl.MaxPage = num;
+				m_BarPageCtrl.MaxPage = finalDayPageCount;
 			}
 		}
 		// Caps the gain count at the last displayable day, so the page computed from it never
 		// exceeds MaxPage.
-		int num3 = m_BarPageCtrl.MaxPage * m_Chips.Length;
-		if (m_TotalLoginGainCnt > num3)
+		int lastDisplayableDay = m_BarPageCtrl.MaxPage * m_Chips.Length;
+		if (m_TotalLoginGainCnt > lastDisplayableDay)
 		{
-			m_TotalLoginGainCnt = num3;
+			m_TotalLoginGainCnt = lastDisplayableDay;
 		}
 		m_BarPageCtrl.UpdateFunc = delegate(int selectPage)
 		{
@@ -239,24 +239,24 @@ public class LoginBonus : UiPanelControl
 	{
 		_page = Mathf.Clamp(_page, 1, m_BarPageCtrl.MaxPage);
 		m_BarPageCtrl.NowPage = _page;
-		int num2 = 0;
+		int passedCycles = 0;
 		if (m_Is2ndCycle)
 		{
 			// Counts how many full reward cycles have passed, so the shown day numbers keep rising
-			// past the final day. With a final day of 100 and a raw count of 150, num2 = 1 and
+			// past the final day. With a final day of 100 and a raw count of 150, passedCycles = 1 and
 			// chip day 50 displays as 150. The subtraction of 1 keeps an exact multiple, such as
 			// 100, in the current cycle.
-			num2 = Mathf.FloorToInt((m_RawTotalLoginGainCnt - 1) / LoginBonusUtil.GetFinalDay());
+			passedCycles = Mathf.FloorToInt((m_RawTotalLoginGainCnt - 1) / LoginBonusUtil.GetFinalDay());
 		}
 		for (int i = 0; i < m_Chips.Length; i++)
 		{
-			int num = (_page - 1) * m_Chips.Length + (i + 1);
-			m_Chips[i].Day = num + num2 * LoginBonusUtil.GetFinalDay();
+			int inCycleDay = (_page - 1) * m_Chips.Length + (i + 1);
+			m_Chips[i].Day = inCycleDay + passedCycles * LoginBonusUtil.GetFinalDay();
 			// Highlights the next reward to collect, which is the day after the last one received.
-			m_Chips[i].Select_Set(num == m_TotalLoginGainCnt + 1);
-			// The table lookup uses the in-cycle day num, not the displayed Day.
-			LoginBonussElement data = GlobalResources.GLOBAL_RESOURCES.loginBonussData.find(num);
-			m_Chips[i].SetBonusInfo(data, num, m_TotalLoginGainCnt, m_Is2ndCycle);
+			m_Chips[i].Select_Set(inCycleDay == m_TotalLoginGainCnt + 1);
+			// The table lookup uses the in-cycle day inCycleDay, not the displayed Day.
+			LoginBonussElement data = GlobalResources.GLOBAL_RESOURCES.loginBonussData.find(inCycleDay);
+			m_Chips[i].SetBonusInfo(data, inCycleDay, m_TotalLoginGainCnt, m_Is2ndCycle);
 		}
 	}
 
@@ -319,8 +319,8 @@ public class LoginBonus : UiPanelControl
 			"\u30bb\u30eb",
 			stringTable2
 		};
-		string text3 = string.Concat(obj);
-		UGUI.InformTextWindow.ShowText(text3, false, Color.yellow);
+		string message = string.Concat(obj);
+		UGUI.InformTextWindow.ShowText(message, false, Color.yellow);
 	}
 
 	public override void OnChildClick(GameObject component)
@@ -345,14 +345,14 @@ public class LoginBonus : UiPanelControl
 		}
 		else if (component != null)
 		{
-			LoginBonusTotalChip component2 = component.GetComponent<LoginBonusTotalChip>();
-			if (component2 != null)
+			LoginBonusTotalChip chip = component.GetComponent<LoginBonusTotalChip>();
+			if (chip != null)
 			{
 				// Back key handling is suspended while the chip's message window is open, and the
 				// window's callback turns it back on. The flag is set after StartCoroutine, so a
 				// callback that runs synchronously on the first step would be overridden and the
 				// flag left true.
-				StartCoroutine(component2.OpenLoginBonusMessageWindow(delegate
+				StartCoroutine(chip.OpenLoginBonusMessageWindow(delegate
 				{
 					m_backEventSkip = false;
 				}));
@@ -399,36 +399,36 @@ public class LoginBonus : UiPanelControl
 		List<UIFocusableItemLinkElem> list = new List<UIFocusableItemLinkElem>();
 		// All neighbour indices are clamped into the chip array. Out-of-grid moves on edges that
 		// are not overridden below then land on the first or last chip instead of throwing.
-		int num5 = m_Chips.Length - 1;
-		int num2 = TOTAL_LOGIN_LIST_LINE / 2;
+		int lastChipIndex = m_Chips.Length - 1;
+		int upperLineCount = TOTAL_LOGIN_LIST_LINE / 2;
 		// The bottom row splits into three equal column bands of 2 columns each. These bands map
 		// down-moves to the left arrow, the page input and the right arrow.
-		int num3 = TOTAL_LOGIN_LIST_COLUMN / 3;
+		int bandColumnCount = TOTAL_LOGIN_LIST_COLUMN / 3;
 		GameObject closeObj = m_CloseButtonLabel.transform.parent.gameObject;
 		GameObject totalButtonObj = m_LoginTotalButtonLabel.transform.parent.gameObject;
-		for (int num = 0; num < TOTAL_LOGIN_LIST_LINE; num++)
+		for (int line = 0; line < TOTAL_LOGIN_LIST_LINE; line++)
 		{
-			for (int num6 = 0; num6 < TOTAL_LOGIN_LIST_COLUMN; num6++)
+			for (int column = 0; column < TOTAL_LOGIN_LIST_COLUMN; column++)
 			{
-				int x = Mathf.Clamp(num * TOTAL_LOGIN_LIST_COLUMN + num6, 0, num5);
-				int x2 = Mathf.Clamp((num - 1) * TOTAL_LOGIN_LIST_COLUMN + num6, 0, num5);
-				int x3 = Mathf.Clamp((num + 1) * TOTAL_LOGIN_LIST_COLUMN + num6, 0, num5);
-				int x4 = Mathf.Clamp(num * TOTAL_LOGIN_LIST_COLUMN + num6 + 1, 0, num5);
-				int x5 = Mathf.Clamp(num * TOTAL_LOGIN_LIST_COLUMN + num6 - 1, 0, num5);
-				GameObject self = m_Chips[x].gameObject;
-				GameObject up = m_Chips[x2].gameObject;
-				if (num == 0)
+				int selfIndex = Mathf.Clamp(line * TOTAL_LOGIN_LIST_COLUMN + column, 0, lastChipIndex);
+				int upIndex = Mathf.Clamp((line - 1) * TOTAL_LOGIN_LIST_COLUMN + column, 0, lastChipIndex);
+				int downIndex = Mathf.Clamp((line + 1) * TOTAL_LOGIN_LIST_COLUMN + column, 0, lastChipIndex);
+				int rightIndex = Mathf.Clamp(line * TOTAL_LOGIN_LIST_COLUMN + column + 1, 0, lastChipIndex);
+				int leftIndex = Mathf.Clamp(line * TOTAL_LOGIN_LIST_COLUMN + column - 1, 0, lastChipIndex);
+				GameObject self = m_Chips[selfIndex].gameObject;
+				GameObject up = m_Chips[upIndex].gameObject;
+				if (line == 0)
 				{
 					up = totalButtonObj;
 				}
-				GameObject down = m_Chips[x3].gameObject;
-				if (num == TOTAL_LOGIN_LIST_LINE - 1)
+				GameObject down = m_Chips[downIndex].gameObject;
+				if (line == TOTAL_LOGIN_LIST_LINE - 1)
 				{
-					if (num6 < num3)
+					if (column < bandColumnCount)
 					{
 						down = m_BarPageCtrl.LeftArrowObject;
 					}
-					else if (num6 < num3 * 2)
+					else if (column < bandColumnCount * 2)
 					{
 						down = m_BarPageCtrl.PageInputObject;
 					}
@@ -438,32 +438,32 @@ public class LoginBonus : UiPanelControl
 					}
 				}
 				GameObject right = null;
-				if (num6 != TOTAL_LOGIN_LIST_COLUMN - 1)
+				if (column != TOTAL_LOGIN_LIST_COLUMN - 1)
 				{
-					right = m_Chips[x4].gameObject;
+					right = m_Chips[rightIndex].gameObject;
 				}
-				GameObject left = m_Chips[x5].gameObject;
-				if (num6 == 0)
+				GameObject left = m_Chips[leftIndex].gameObject;
+				if (column == 0)
 				{
 					// The upper rows, 0 and 1, lead left to the total button. The lower rows lead
 					// to the close button.
-					left = ((num < num2) ? totalButtonObj : closeObj);
+					left = ((line < upperLineCount) ? totalButtonObj : closeObj);
 				}
 				list.Add(new UIFocusableItemLinkElem(self, up, down, right, left));
 			}
 		}
 		// The page controls link back up to the first chip of their band in the bottom row, which
 		// is index 24, 26 or 28.
-		int num7 = Mathf.Clamp((TOTAL_LOGIN_LIST_LINE - 1) * TOTAL_LOGIN_LIST_COLUMN, 0, num5);
-		list.Add(new UIFocusableItemLinkElem(m_BarPageCtrl.LeftArrowObject, m_Chips[num7].gameObject, closeObj, m_BarPageCtrl.PageInputObject, closeObj));
-		int num8 = Mathf.Clamp((TOTAL_LOGIN_LIST_LINE - 1) * TOTAL_LOGIN_LIST_COLUMN + num3, 0, num5);
-		list.Add(new UIFocusableItemLinkElem(m_BarPageCtrl.PageInputObject, m_Chips[num8].gameObject, closeObj, m_BarPageCtrl.RightArrowObject, m_BarPageCtrl.LeftArrowObject));
-		int num9 = Mathf.Clamp((TOTAL_LOGIN_LIST_LINE - 1) * TOTAL_LOGIN_LIST_COLUMN + num3 * 2, 0, num5);
-		list.Add(new UIFocusableItemLinkElem(m_BarPageCtrl.RightArrowObject, m_Chips[num9].gameObject, closeObj, closeObj, m_BarPageCtrl.PageInputObject));
+		int leftBandChip = Mathf.Clamp((TOTAL_LOGIN_LIST_LINE - 1) * TOTAL_LOGIN_LIST_COLUMN, 0, lastChipIndex);
+		list.Add(new UIFocusableItemLinkElem(m_BarPageCtrl.LeftArrowObject, m_Chips[leftBandChip].gameObject, closeObj, m_BarPageCtrl.PageInputObject, closeObj));
+		int middleBandChip = Mathf.Clamp((TOTAL_LOGIN_LIST_LINE - 1) * TOTAL_LOGIN_LIST_COLUMN + bandColumnCount, 0, lastChipIndex);
+		list.Add(new UIFocusableItemLinkElem(m_BarPageCtrl.PageInputObject, m_Chips[middleBandChip].gameObject, closeObj, m_BarPageCtrl.RightArrowObject, m_BarPageCtrl.LeftArrowObject));
+		int rightBandChip = Mathf.Clamp((TOTAL_LOGIN_LIST_LINE - 1) * TOTAL_LOGIN_LIST_COLUMN + bandColumnCount * 2, 0, lastChipIndex);
+		list.Add(new UIFocusableItemLinkElem(m_BarPageCtrl.RightArrowObject, m_Chips[rightBandChip].gameObject, closeObj, closeObj, m_BarPageCtrl.PageInputObject));
 		list.Add(new UIFocusableItemLinkElem(closeObj, m_BarPageCtrl.LeftArrowObject, null, m_BarPageCtrl.LeftArrowObject, null));
-		for (int num14 = 0; num14 < list.Count; num14++)
+		for (int linkIndex = 0; linkIndex < list.Count; linkIndex++)
 		{
-			m_FocusCom.AddItemLinkElem(list[num14]);
+			m_FocusCom.AddItemLinkElem(list[linkIndex]);
 		}
 	}
 
