@@ -319,16 +319,16 @@ public class SkillControler
             return;
         }
 
-        bool flag = false;
+        bool stillRunning = false;
 		SkillElement useSkill = this.UsingSkillElement;
-		// flag2 is true on the first frame a state is entered, so each state's one-time setup
+		// stateEntered is true on the first frame a state is entered, so each state's one-time setup
 		// (start time, messages to the server, animation, sound, effect) runs once per entry.
-		bool flag2 = this.initializedState != this.skillState;
+		bool stateEntered = this.initializedState != this.skillState;
 		this.initializedState = this.skillState;
 
 		if (this.CheckSkillState (SkillState.AutoApproach)) {
 			PlayerController playerCon = this.playerController as PlayerController;
-			if (flag2) {
+			if (stateEntered) {
 				// Start time for the 1-second approach limit is taken only on entry, so re-entry
 				// restarts it.
 				this.autoApprochStartTime = UnityEngine.Time.time;
@@ -354,12 +354,12 @@ public class SkillControler
                 if (playerCon.moveCancelTime < 0.2)
                 {
                     this.playerController.moveDirection = Vector3.zero;
-                    flag = true;
+                    stillRunning = true;
                 }
             }
             else {
                 this.playerController.moveDirection = Vector3.zero;
-                flag = true;
+                stillRunning = true;
             }
 
 			if (this.usedSkillMotion != null && this.usedSkillMotion.adjustment_motion != null) {
@@ -383,33 +383,33 @@ public class SkillControler
 						this.playerController.moveDirection *= this.playerController.autoApproachSpeed;
 						playerCon.playerCamera.setSkillMode(this.posTarget, this.transform.position);
 					}
-					flag = true;
+					stillRunning = true;
 				}
 			}
-			// flag means the state is still running this frame, so later states must not run yet.
-			if (flag) {
+			// stillRunning means the state is still running this frame, so later states must not run yet.
+			if (stillRunning) {
 				return;
 			}
-			// Falling through to the next state in the same frame; forcing flag2 makes that state
+			// Falling through to the next state in the same frame; forcing stateEntered makes that state
 			// run its entry setup now instead of waiting a frame.
-			flag2 = true;
+			stateEntered = true;
 			this.initializedState = this.skillState;
 		}
 
 		if (this.CheckSkillState (SkillState.Casting)) {
-			if (flag2) {
+			if (stateEntered) {
 				this.castStartTime = UnityEngine.Time.time;
 				if (useSkill.spellcasting_time > 0f) {
 					if (this.playerController.isOwnPC) {
-						Vector3 vector2;
+						Vector3 castPoint;
 						if (this.validPosTarget && useSkill.coordinate_selecting) {
-							vector2 = this.posTarget;
+							castPoint = this.posTarget;
 						} else {
 							// Without a chosen coordinate the cast point sent is 3 units straight
 							// ahead.
-							vector2 = this.transform.position + this.transform.rotation * (Vector3.forward * 3f);
+							castPoint = this.transform.position + this.transform.rotation * (Vector3.forward * 3f);
 						}
-						this.netManager.SendCastSpell (useSkill.skill_no, vector2.x, vector2.y, vector2.z,
+						this.netManager.SendCastSpell (useSkill.skill_no, castPoint.x, castPoint.y, castPoint.z,
 							this.transform.position.x, this.transform.position.y, this.transform.position.z, this.tgtPosSelected);
 					}
 					if (this.usedSkillMotion != null && this.usedSkillMotion.spellcasting_motion != null) {
@@ -445,12 +445,12 @@ public class SkillControler
 				this.StopMotionMove ();
 				this.skillState = SkillState.Appears;
 			} else {
-				flag = true;
+				stillRunning = true;
 			}
-			if (flag) {
+			if (stillRunning) {
 				return;
 			}
-			flag2 = true;
+			stateEntered = true;
 			this.initializedState = this.skillState;
 		}
 
@@ -459,21 +459,21 @@ public class SkillControler
 			if (this.usedSkillMotion != null && this.usedSkillMotion.invoke_motion != null) {
 				text = this.usedSkillMotion.invoke_motion.mot_anim_name;
 			}
-			if (flag2) {
+			if (stateEntered) {
 				this.invokeStartTime = UnityEngine.Time.time;
 				// Collisions are generated before the invoke message so selectedPosition and
 				// tgtPosSelected are already settled when they are sent.
 				this.GenerateUsedSkillAttackCollisions ();
 				if (this.playerController.isOwnPC) {
-					Vector3 vector3;
+					Vector3 invokePoint;
 					if (tgtPosSelected) {
-						vector3 = this.selectedPosition;
+						invokePoint = this.selectedPosition;
 					} else {
 						// Without a selected position the invoke point sent is 1 unit straight
 						// ahead.
-						vector3 = this.transform.position + this.transform.rotation * Vector3.forward;
+						invokePoint = this.transform.position + this.transform.rotation * Vector3.forward;
 					}
-					this.netManager.SendInvokeSkill (useSkill.skill_no, vector3.x, vector3.y, vector3.z,
+					this.netManager.SendInvokeSkill (useSkill.skill_no, invokePoint.x, invokePoint.y, invokePoint.z,
 						this.transform.position.x, this.transform.position.y, this.transform.position.z, this.tgtPosSelected, this.skillDirection);
 				}
 				if (text != null) {
@@ -509,17 +509,17 @@ public class SkillControler
 				this.playerController.jumpCount = 0;
 				this.skillState = SkillState.DelayAfterCast;
 			} else {
-				flag = true;
+				stillRunning = true;
 			}
-			if (flag) {
+			if (stillRunning) {
 				return;
 			}
-			flag2 = true;
+			stateEntered = true;
 			this.initializedState = this.skillState;
 		}
 
 		if (this.CheckSkillState (SkillState.DelayAfterCast)) {
-			if (flag2) {
+			if (stateEntered) {
 				this.stiffenStartTime = UnityEngine.Time.time;
 			}
 			// Stiffen time is scaled the same way; at currentSpeed 2 a stiffen_time of 1 holds for
@@ -545,41 +545,41 @@ public class SkillControler
 
 		this.posTarget = Vector3.zero;
 		Vector3 nearestPos = Vector3.zero;
-		float num = 0f;
+		float targetRadius = 0f;
 		// The search centre is shifted by the camera's horizontal look adjustment when there is a
 		// PlayerController.
-		Vector3 pos2 = this.transform.position + ((playerCon != null) ? playerCon.playerCamera.LookAtAdjustHorizontal : Vector3.zero);
-		GameObject gameObject = null;
+		Vector3 searchCenter = this.transform.position + ((playerCon != null) ? playerCon.playerCamera.LookAtAdjustHorizontal : Vector3.zero);
+		GameObject target = null;
 
 		if (tSkill.adjustment_type == 1 && playerCon != null) {
 			if (playerCon.TargetCameraWork != null) {
-				gameObject = playerCon.TargetCameraWork.targetObject;
+				target = playerCon.TargetCameraWork.targetObject;
 			} else {
-				gameObject = CommonUtilBase.FindUnityComponent<TargetCameraWork>().targetObject;
+				target = CommonUtilBase.FindUnityComponent<TargetCameraWork>().targetObject;
 			}
 			// The camera's current target is preferred; if it fails the range test, its own
 			// position and hit radius are still used.
-			if (gameObject != null
-				&& this.GetNearestAdjustMoveTarget (tSkill.adjustment_target, pos2, tSkill.adjustment_length, ref nearestPos, ref num, new GameObject[]{ gameObject }) == null) {
-				FieldPlayerController fieldPlayerController = gameObject.GetComponent<FieldPlayerController>();
-				num = fieldPlayerController.hitRadius;
+			if (target != null
+				&& this.GetNearestAdjustMoveTarget (tSkill.adjustment_target, searchCenter, tSkill.adjustment_length, ref nearestPos, ref targetRadius, new GameObject[]{ target }) == null) {
+				FieldPlayerController fieldPlayerController = target.GetComponent<FieldPlayerController>();
+				targetRadius = fieldPlayerController.hitRadius;
 				nearestPos = fieldPlayerController.transform.position;
 			}
 		}
 		// With no camera target, the nearest valid target of the allowed kind is searched instead.
-		if (gameObject == null) {
-			gameObject = this.GetNearestAdjustMoveTarget (tSkill.adjustment_target, pos2, tSkill.adjustment_length, ref nearestPos, ref num, null);
+		if (target == null) {
+			target = this.GetNearestAdjustMoveTarget (tSkill.adjustment_target, searchCenter, tSkill.adjustment_length, ref nearestPos, ref targetRadius, null);
 		}
 
-		if (gameObject != null) {
-			this.targetPlayer = gameObject.GetComponent<FieldPlayer>();
-			this.posTargetRange = num;
+		if (target != null) {
+			this.targetPlayer = target.GetComponent<FieldPlayer>();
+			this.posTargetRange = targetRadius;
 			Vector3 vector = nearestPos - this.transform.position;
 			Vector3 polar = AttackTest.cartesianCoord2polarCoord (vector.x, vector.y, vector.z);
 			// Approach point stops short of the target by its hit radius; inside that radius the
 			// offset becomes zero.
-			if (polar.x > num) {
-				polar.x -= num;
+			if (polar.x > targetRadius) {
+				polar.x -= targetRadius;
 			} else {
 				polar.x = 0f;
 			}
@@ -595,8 +595,8 @@ public class SkillControler
 	}
 
 	private GameObject GetNearestAdjustMoveTarget(byte adjustTgt, Vector3 position, float radius, ref Vector3 nearestPos, ref float nearestDARadius, params GameObject[] forceList) {
-		GameObject gameObject = null;
-		float num = radius * radius;
+		GameObject nearest = null;
+		float bestScore = radius * radius;
 
 		// forCount is the vertical tolerance added to each cylinder radius when comparing heights.
 		int forCount = 2;
@@ -607,9 +607,9 @@ public class SkillControler
 			forCount = 60;
 		}
 
-		float num4 = forCount;
-		float num2 = 90f;
-		float num3 = (float)System.Math.Cos ((double)(num2 / 2f * Mathf.Deg2Rad));
+		float heightTolerance = forCount;
+		float coneAngle = 90f;
+		float coneCos = (float)System.Math.Cos ((double)(coneAngle / 2f * Mathf.Deg2Rad));
 		List<GameObject> list;
 		if (forceList != null) {
 			list = new List<GameObject> (forceList);
@@ -625,40 +625,40 @@ public class SkillControler
 		}
 		using (List<GameObject>.Enumerator enumerator2 = list.GetEnumerator ()) {
 			while (enumerator2.MoveNext ()) {
-				GameObject current2 = enumerator2.Current;
-				FieldPlayerController component = current2.GetComponentInChildren<FieldPlayerController> ();
+				GameObject candidate = enumerator2.Current;
+				FieldPlayerController component = candidate.GetComponentInChildren<FieldPlayerController> ();
 				// Hidden, dead and blacklisted characters are never chosen.
 				if (!component.isHiding && !component.IsDead && !component.IsBlackList) {
 					Cylinder[] damage_areaS = component.damage_areaS;
-					for (int num5 = 0; num5 < damage_areaS.Length; num5++) {
-						Cylinder cylinder = damage_areaS [num5];
-						if (System.Math.Abs (cylinder.Center.y - position.y) <= num4 + cylinder.Radius) {
+					for (int areaIndex = 0; areaIndex < damage_areaS.Length; areaIndex++) {
+						Cylinder cylinder = damage_areaS [areaIndex];
+						if (System.Math.Abs (cylinder.Center.y - position.y) <= heightTolerance + cylinder.Radius) {
 							Vector3 a = cylinder.Center - position;
 							a.y = 0f;
-							float num8 = a.magnitude;
-							if (num8 <= radius) {
-								float num6;
+							float distance = a.magnitude;
+							if (distance <= radius) {
+								float score;
 								// For skill_type 3 targets outside the forward cone are skipped
 								// and the one most directly ahead wins (smaller 1 - dot); for
 								// others the nearest wins.
 								if (UsingSkillElement.skill_type == 3)
 								{
-									float num7 = Vector3.Dot (fwd, a.normalized);
-									if (num7 < num3)
+									float dot = Vector3.Dot (fwd, a.normalized);
+									if (dot < coneCos)
 									{
 										continue;
 									}
-									num6 = 1f - num7;
+									score = 1f - dot;
 								}
 								else
 								{
-									num6 = num8;
+									score = distance;
 								}
-								if (num6 < num) {
+								if (score < bestScore) {
 									nearestDARadius = cylinder.Radius;
 									nearestPos = cylinder.Center;
-									num = num6;
-									gameObject = current2;
+									bestScore = score;
+									nearest = candidate;
 								}
 							}
 						}
@@ -666,7 +666,7 @@ public class SkillControler
 				}
 			}
 		}
-		return gameObject;
+		return nearest;
 	}
 
 	private SkillMotionElement GetSkillMotion (SkillElement se)
@@ -768,8 +768,8 @@ public class SkillControler
 		}
 		Vector3 moveDirection = this.playerController.moveDirection;
 		bool flag = false;
-		Vector3 vector = Vector3.zero;
-		Vector3 vector2;
+		Vector3 motionDelta = Vector3.zero;
+		Vector3 animationDelta;
 		bool changedRetMoveDirection = false;
 		Vector3 a = Vector3.zero;
 		if (this.motionMoveUsingElementS != null && this.motionMoveUsingElementS.Length > 0
@@ -779,18 +779,18 @@ public class SkillControler
 			flag = this.UpdateMotionMove (this.motionMoveUsingElementS [this.usedMotionMoveIndex], this.motionMoveSpeed * (Time.time - this.motionMoveStartTime), ref changedRetMoveDirection, ref a);
 		}
 		if (changedRetMoveDirection) {
-			vector = a - moveDirection;
+			motionDelta = a - moveDirection;
 		}
 		Vector3 animationMoveDirection = this.UpdateAnimationMove ();
 		// With gravity disabled the animation velocity replaces current movement; otherwise only
 		// its change since last frame is added, leaving gravity intact.
 		if (this.gravityDisable || this.fullgravityDisable) {
-			vector2 = animationMoveDirection - moveDirection;
+			animationDelta = animationMoveDirection - moveDirection;
 		} else {
-			vector2 = animationMoveDirection - this.previousAnimationMoveDirection;
+			animationDelta = animationMoveDirection - this.previousAnimationMoveDirection;
 		}
 		this.previousAnimationMoveDirection = animationMoveDirection;
-		this.playerController.moveDirection = moveDirection + vector + vector2;
+		this.playerController.moveDirection = moveDirection + motionDelta + animationDelta;
 		return flag;
 	}
 
