@@ -415,11 +415,11 @@ public class ItemSortFilterWindow : UiPanelControl
 			m_sortPullDownButton.Init(list, delegate(string str)
 			{
 				SortFilterSettings.SortKind sortKind = SortFilterSettings.SortKind.None;
-				foreach (KeyValuePair<SortFilterSettings.SortKind, string> item2 in m_sortKindDic.GetEnumerable())
+				foreach (KeyValuePair<SortFilterSettings.SortKind, string> kindEntry in m_sortKindDic.GetEnumerable())
 				{
-					if (item2.Value == str)
+					if (kindEntry.Value == str)
 					{
-						sortKind = item2.Key;
+						sortKind = kindEntry.Key;
 						break;
 					}
 				}
@@ -428,10 +428,10 @@ public class ItemSortFilterWindow : UiPanelControl
 		}
 		else
 		{
-			List<string> list2 = new List<string>();
-			list2.Add(StringTable.GetStringTable((StringTable.TableData)4622));
-			list2.Add(StringTable.GetStringTable((StringTable.TableData)4623));
-			searchTypePullDownButton.Init(list2, delegate(string str)
+			List<string> searchTypeLabels = new List<string>();
+			searchTypeLabels.Add(StringTable.GetStringTable((StringTable.TableData)4622));
+			searchTypeLabels.Add(StringTable.GetStringTable((StringTable.TableData)4623));
+			searchTypePullDownButton.Init(searchTypeLabels, delegate(string str)
 			{
 				// Any label other than the keyword label selects Match.
 				m_searchType = ((!(str == StringTable.GetStringTable((StringTable.TableData)4622))) ? SortFilterSettings.SearchType.Match : SortFilterSettings.SearchType.KeyWord);
@@ -525,10 +525,10 @@ public class ItemSortFilterWindow : UiPanelControl
 				keyWordMessageLabel.enabled = false;
 			}
 		}
-		FilterButton component2 = component.GetComponent<FilterButton>();
-		if (component2 != null)
+		FilterButton filterButton = component.GetComponent<FilterButton>();
+		if (filterButton != null)
 		{
-			component2.FilterFlg = !component2.FilterFlg;
+			filterButton.FilterFlg = !filterButton.FilterFlg;
 		}
 		yield break;
 	}
@@ -595,45 +595,45 @@ public class ItemSortFilterWindow : UiPanelControl
 	{
 		// Buttons already removed resolve to null, and links are added only for the buttons that
 		// remain.
-		GameObject gameObject = ((!(m_avaWeaponFilterButton == null)) ? m_avaWeaponFilterButton.gameObject : null);
-		GameObject gameObject2 = ((m_weaponFilterButton == null) ? null : m_weaponFilterButton.gameObject);
-		GameObject gameObject3 = ((m_collectFilterButton == null) ? null : m_collectFilterButton.gameObject);
-		GameObject gameObject4 = ((!(m_useFilterButton == null)) ? m_useFilterButton.gameObject : null);
-		GameObject gameObject5 = ((!(m_clothFilterButton == null)) ? m_clothFilterButton.gameObject : null);
-		GameObject gameObject6 = ((m_avaClothFilterButton == null) ? null : m_avaClothFilterButton.gameObject);
-		GameObject gameObject7 = null;
-		GameObject gameObject8 = m_closeButtonLabel.transform.parent.gameObject;
+		GameObject avaWeaponObj = ((!(m_avaWeaponFilterButton == null)) ? m_avaWeaponFilterButton.gameObject : null);
+		GameObject weaponObj = ((m_weaponFilterButton == null) ? null : m_weaponFilterButton.gameObject);
+		GameObject collectObj = ((m_collectFilterButton == null) ? null : m_collectFilterButton.gameObject);
+		GameObject useObj = ((!(m_useFilterButton == null)) ? m_useFilterButton.gameObject : null);
+		GameObject clothObj = ((!(m_clothFilterButton == null)) ? m_clothFilterButton.gameObject : null);
+		GameObject avaClothObj = ((m_avaClothFilterButton == null) ? null : m_avaClothFilterButton.gameObject);
+		GameObject pullDownObj = null;
+		GameObject closeObj = m_closeButtonLabel.transform.parent.gameObject;
 		// The first entry of the active pull-down's focus list becomes a neighbour for the use and
 		// collect buttons. When the list is empty it stays null.
 		List<GameObject> list = ((!isNameSerchMode) ? m_sortPullDownButton.GetFocusObjList() : searchTypePullDownButton.GetFocusObjList());
 		if (list.Count > 0)
 		{
-			gameObject7 = list[0];
+			pullDownObj = list[0];
 		}
 		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.VERTICAL, base.gameObject);
-		if (gameObject5 != null)
+		if (clothObj != null)
 		{
-			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject5, gameObject2, gameObject4, gameObject6, null));
+			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(clothObj, weaponObj, useObj, avaClothObj, null));
 		}
-		if (gameObject4 != null)
+		if (useObj != null)
 		{
-			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject4, gameObject5, gameObject7, gameObject3, null));
+			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(useObj, clothObj, pullDownObj, collectObj, null));
 		}
-		if (gameObject != null)
+		if (avaWeaponObj != null)
 		{
-			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject, gameObject8, gameObject6, null, gameObject2));
+			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(avaWeaponObj, closeObj, avaClothObj, null, weaponObj));
 		}
-		if (gameObject2 != null)
+		if (weaponObj != null)
 		{
-			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject2, gameObject8, gameObject5, gameObject, null));
+			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(weaponObj, closeObj, clothObj, avaWeaponObj, null));
 		}
-		if (gameObject6 != null)
+		if (avaClothObj != null)
 		{
-			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject6, gameObject, gameObject3, null, gameObject5));
+			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(avaClothObj, avaWeaponObj, collectObj, null, clothObj));
 		}
-		if (gameObject3 != null)
+		if (collectObj != null)
 		{
-			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject3, gameObject6, gameObject7, null, gameObject4));
+			m_focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(collectObj, avaClothObj, pullDownObj, null, useObj));
 		}
 	}
 
