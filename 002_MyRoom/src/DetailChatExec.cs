@@ -73,13 +73,13 @@ public class DetailChatExec : UiPanelControl
 		// The help button is hidden only when a help entry exists and the invite is disabled. If
 		// there is no entry, the button stays visible, and OnClickHelpBook does nothing.
 		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.DetailChatExec);
-		bool flag = contentInviteElement.HasValue;
-		if (flag)
+		bool hasInvite = contentInviteElement.HasValue;
+		if (hasInvite)
 		{
-			ContentInviteElement value = contentInviteElement.Value;
-			this.helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(value.help_book_id);
-			bool flag2 = this.helpBookElement != null;
-			if (flag2 && !value.isEnable)
+			ContentInviteElement invite = contentInviteElement.Value;
+			this.helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(invite.help_book_id);
+			bool hasHelpBook = this.helpBookElement != null;
+			if (hasHelpBook && !invite.isEnable)
 			{
 				this.m_helpBookButton.SetActive(false);
 			}
@@ -101,15 +101,15 @@ public class DetailChatExec : UiPanelControl
 	{
 		// The first enable happens before Start builds the rows. Later enables reposition the grid
 		// again, since the panel may have been hidden while a child window was open.
-		bool flag = this.firstEnableFlag;
-		if (!flag)
+		bool enabledBefore = this.firstEnableFlag;
+		if (!enabledBefore)
 		{
 			this.firstEnableFlag = true;
 		}
 		else
 		{
-			bool flag2 = this.m_barList.Count > 0;
-			if (flag2)
+			bool hasBars = this.m_barList.Count > 0;
+			if (hasBars)
 			{
 				this.m_Grid.Reposition();
 			}
@@ -180,8 +180,8 @@ public class DetailChatExec : UiPanelControl
 		// The selector button's collider is turned off until the tween ends, so a second press
 		// cannot toggle the tween while it is still running.
 		this.DispButtonObj.GetComponent<Collider>().enabled = false;
-		bool flag = !this.m_dispListOpenFlag;
-		if (flag)
+		bool wasClosed = !this.m_dispListOpenFlag;
+		if (wasClosed)
 		{
 			this.DispListOpen();
 		}
@@ -201,8 +201,8 @@ public class DetailChatExec : UiPanelControl
 			}
 			yield return null;
 		}
-		bool flag2 = !this.m_dispListOpenFlag;
-		if (flag2)
+		bool isClosed = !this.m_dispListOpenFlag;
+		if (isClosed)
 		{
 			this.DispButtonEnable(false);
 		}
@@ -215,23 +215,23 @@ public class DetailChatExec : UiPanelControl
 	{
 		GameObject original = (GameObject)Resources.Load("Retention/prefabs/chat_log_bar");
 		ChatElement[] allLogDatas = GameSystem.inst.chatDatas.allLogDatas;
-		int num = 0;
-		while (num < allLogDatas.Length)
+		int logIndex = 0;
+		while (logIndex < allLogDatas.Length)
 		{
-			ChatElement c = allLogDatas[num];
+			ChatElement c = allLogDatas[logIndex];
 			// Log entries for which CreatePreUI returns null get no row, so the row list can be
 			// shorter than the log.
-			GameObject gameObject = CommonApiBase.CreatePreUI(original, this.m_Grid.transform);
-			if (gameObject != null)
+			GameObject barObj = CommonApiBase.CreatePreUI(original, this.m_Grid.transform);
+			if (barObj != null)
 			{
-				UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
+				UIDragPanelContents uIDragPanelContents = barObj.AddComponent<UIDragPanelContents>();
 				uIDragPanelContents.draggablePanel = this.parentDraggablePanel;
-				ChatLogBar component = gameObject.GetComponent<ChatLogBar>();
+				ChatLogBar component = barObj.GetComponent<ChatLogBar>();
 				component.SetData(c.name, c.message, c.chat_type.type, c.character_id, c.name, "");
-				gameObject.AddComponent<UiComponentControl>().panelControll = this;
+				barObj.AddComponent<UiComponentControl>().panelControll = this;
 				this.m_barList.Add(component);
 			}
-			num++;
+			logIndex++;
 		}
 	}
 
@@ -243,7 +243,7 @@ public class DetailChatExec : UiPanelControl
 	public void FilterLog()
 	{
 		int displayBitMask = GameSystem.inst.chatDatas.displayBitMask;
-		int num = 0;
+		int shownCount = 0;
 		for (int i = 0; i < this.m_barList.Count; i++)
 		{
 			ChatLogBar chatLogBar = this.m_barList[i];
@@ -253,10 +253,10 @@ public class DetailChatExec : UiPanelControl
 			chatLogBar.gameObject.SetActive(active);
 			// The count reads activeSelf after the SetActive call, so it gives the number of rows
 			// that are actually shown.
-			bool active2 = chatLogBar.gameObject.activeSelf;
-			if (active2)
+			bool shown = chatLogBar.gameObject.activeSelf;
+			if (shown)
 			{
-				num++;
+				shownCount++;
 			}
 		}
 		this.m_Grid.Reposition();
@@ -265,16 +265,16 @@ public class DetailChatExec : UiPanelControl
 		// each, so the two offsets cancel on screen and the top row stays aligned. With 8 visible
 		// rows, the overflow is 3, the panel y becomes 50 + 270 = 320 and the clip y becomes 0 -
 		// 270 = -270.
-		int num2 = num - this.DISP_BAR_MAX;
+		int overflowCount = shownCount - this.DISP_BAR_MAX;
 		// The default position and clip are always restored first, so a filter that shrinks the
 		// list to five rows or fewer undoes an earlier overflow shift.
 		this.parentDraggablePanel.transform.localPosition = this.DEFAULT_PANEL_POS;
 		this.parentDraggablePanel.panel.clipRange = this.DEFAULT_PANEL_CLIPRANGE;
-		bool flag = num > this.DISP_BAR_MAX;
-		if (flag)
+		bool overflows = shownCount > this.DISP_BAR_MAX;
+		if (overflows)
 		{
-			this.parentDraggablePanel.transform.localPosition = new Vector3(this.DEFAULT_PANEL_POS.x, this.DEFAULT_PANEL_POS.y + (float)num2 * (float)this.BAR_SIZE, 0f);
-			this.parentDraggablePanel.panel.clipRange = new Vector4(this.DEFAULT_PANEL_CLIPRANGE.x, this.DEFAULT_PANEL_CLIPRANGE.y - (float)num2 * (float)this.BAR_SIZE, this.DEFAULT_PANEL_CLIPRANGE.z, this.DEFAULT_PANEL_CLIPRANGE.w);
+			this.parentDraggablePanel.transform.localPosition = new Vector3(this.DEFAULT_PANEL_POS.x, this.DEFAULT_PANEL_POS.y + (float)overflowCount * (float)this.BAR_SIZE, 0f);
+			this.parentDraggablePanel.panel.clipRange = new Vector4(this.DEFAULT_PANEL_CLIPRANGE.x, this.DEFAULT_PANEL_CLIPRANGE.y - (float)overflowCount * (float)this.BAR_SIZE, this.DEFAULT_PANEL_CLIPRANGE.z, this.DEFAULT_PANEL_CLIPRANGE.w);
 		}
 		this.update_bar_focus_items_link();
 	}
@@ -293,33 +293,33 @@ public class DetailChatExec : UiPanelControl
 		{
 			yield break;
 		}
-		string text = component.name;
-		bool flag = text == null;
-		if (!flag)
+		string clickedName = component.name;
+		bool noName = clickedName == null;
+		if (!noName)
 		{
-			bool flag2 = text == "cancel_button";
-			if (flag2)
+			bool isCancel = clickedName == "cancel_button";
+			if (isCancel)
 			{
 				this.Delete();
 			}
 			else
 			{
-				bool flag3 = text == "setting_button";
-				if (flag3)
+				bool isSetting = clickedName == "setting_button";
+				if (isSetting)
 				{
 					yield return this.DispListPopUp();
 				}
 				else
 				{
-					bool flag4 = component == this.m_helpBookButton;
-					if (flag4)
+					bool isHelpBook = component == this.m_helpBookButton;
+					if (isHelpBook)
 					{
 						this.OnClickHelpBook();
 					}
 					else
 					{
-						bool flag5 = component.GetComponent<ChatLogBar>() != null;
-						if (flag5)
+						bool isLogBar = component.GetComponent<ChatLogBar>() != null;
+						if (isLogBar)
 						{
 							this.ClickLogBar(component);
 						}
@@ -331,8 +331,8 @@ public class DetailChatExec : UiPanelControl
 
 	private void OnClickHelpBook()
 	{
-		bool flag = this.helpBookElement == null;
-		if (!flag)
+		bool noHelpBook = this.helpBookElement == null;
+		if (!noHelpBook)
 		{
 			// The flag is set before the panel deactivates itself. It is cleared only in the
 			// callback, which also reactivates the panel.
@@ -348,28 +348,28 @@ public class DetailChatExec : UiPanelControl
 
 	private void ClickLogBar(GameObject component)
 	{
-		ChatLogBar component2 = component.GetComponent<ChatLogBar>();
+		ChatLogBar logBar = component.GetComponent<ChatLogBar>();
 		// Rows are skipped when their name contains either of these markers, when their character
 		// number is 0, or when they belong to the local player. No action menu opens for them.
-		bool flag = component2.CharName.Contains("おしらせ");
-		if (!flag)
+		bool isNotice = logBar.CharName.Contains("おしらせ");
+		if (!isNotice)
 		{
-			bool flag2 = component2.CharName.Contains("試験");
-			if (!flag2)
+			bool isTest = logBar.CharName.Contains("試験");
+			if (!isTest)
 			{
-				bool flag3 = component2.CharNo == 0;
-				if (!flag3)
+				bool noCharNo = logBar.CharNo == 0;
+				if (!noCharNo)
 				{
-					bool flag4 = component2.CharNo == PlayerController.inst.fieldPlayer.playerNo;
-					if (!flag4)
+					bool isOwnRow = logBar.CharNo == PlayerController.inst.fieldPlayer.playerNo;
+					if (!isOwnRow)
 					{
-						GameObject gameObject = CommonApiBase.CreateUi("Chat/ChatLogMenuWindow", "ChatLogMenuWindow");
-						ChatLogMenuWindow component3 = gameObject.GetComponent<ChatLogMenuWindow>();
+						GameObject menuObj = CommonApiBase.CreateUi("Chat/ChatLogMenuWindow", "ChatLogMenuWindow");
+						ChatLogMenuWindow menuWindow = menuObj.GetComponent<ChatLogMenuWindow>();
 						this.isOpenChildWindow = true;
 						base.gameObject.SetActive(false);
 						// On return, the panel becomes active again and the category list
 						// collapses to its closed state.
-						component3.Init(component2.CharNo, component2.CharName, component2.Msg, delegate()
+						menuWindow.Init(logBar.CharNo, logBar.CharName, logBar.Msg, delegate()
 						{
 							this.gameObject.SetActive(true);
 							this.isOpenChildWindow = false;
@@ -393,11 +393,11 @@ public class DetailChatExec : UiPanelControl
 		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		this.m_FocusCom.onSubmitKeyAction = delegate(GameObject obj)
 		{
-			bool flag = obj != null;
-			if (flag)
+			bool hasObj = obj != null;
+			if (hasObj)
 			{
-				bool flag5 = obj.name == "setting_button";
-				if (flag5)
+				bool isSetting = obj.name == "setting_button";
+				if (isSetting)
 				{
 					this.m_CatFocus.enabled = true;
 				}
@@ -422,21 +422,21 @@ public class DetailChatExec : UiPanelControl
 
 	private void update_bar_focus_items_link()
 	{
-		GameObject gameObject = null;
-		GameObject gameObject2 = null;
-		bool flag = this.barFocusList != null && this.bar_list_count > 0;
-		if (flag)
+		GameObject firstBar = null;
+		GameObject lastBar = null;
+		bool hasBars = this.barFocusList != null && this.bar_list_count > 0;
+		if (hasBars)
 		{
 			// The links use the first and last visible rows, which fill the first bar_list_count
 			// slots of the focus list.
-			gameObject = this.barFocusList[0];
-			gameObject2 = this.barFocusList[this.bar_list_count - 1];
+			firstBar = this.barFocusList[0];
+			lastBar = this.barFocusList[this.bar_list_count - 1];
 		}
 		this.m_FocusCom.ResetItemLinkElem();
-		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(this.DispButtonObj, gameObject2, gameObject, this.CloseButtonLabel.transform.parent.gameObject, null));
-		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(this.CloseButtonLabel.transform.parent.gameObject, gameObject2, gameObject, null, this.DispButtonObj));
-		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject, this.CloseButtonLabel.transform.parent.gameObject, null, null, null));
-		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject2, null, this.CloseButtonLabel.transform.parent.gameObject, null, null));
+		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(this.DispButtonObj, lastBar, firstBar, this.CloseButtonLabel.transform.parent.gameObject, null));
+		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(this.CloseButtonLabel.transform.parent.gameObject, lastBar, firstBar, null, this.DispButtonObj));
+		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(firstBar, this.CloseButtonLabel.transform.parent.gameObject, null, null, null));
+		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(lastBar, null, this.CloseButtonLabel.transform.parent.gameObject, null, null));
 	}
 
 	private List<GameObject> GetFocusObjList()
