@@ -300,17 +300,17 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 		}
 		else if (name == MAT_BAR_NAME)
 		{
-			ItemBarBase component2 = component.GetComponent<ItemBarBase>();
-			if (component2 != null && !component2.IsNoneBar)
+			ItemBarBase materialBar = component.GetComponent<ItemBarBase>();
+			if (materialBar != null && !materialBar.IsNoneBar)
 			{
 				// Equipped items stay in the carry list; clicking one only shows a message.
-				if (CommonUtil.CheckEquip(m_EquipListPacket, component2.ItemInfo.itemUniqueNo))
+				if (CommonUtil.CheckEquip(m_EquipListPacket, materialBar.ItemInfo.itemUniqueNo))
 				{
 					yield return CommonApiBase.MessageBoxStart(StringTable.GetStringTable((StringTable.TableData)4075), true);
 				}
 				else
 				{
-					m_MaterialPageItemList.Remove(component2.ItemInfo);
+					m_MaterialPageItemList.Remove(materialBar.ItemInfo);
 					ItemBarUpdate();
 				}
 			}
@@ -404,13 +404,13 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 		m_PageItemList = CreatePageItemList();
 		// This is the list offset of the first row on the current page. With 10 bars on page 3,
 		// rows show items 20 to 29; rows past the end of the list are hidden.
-		int num = (m_BarPageCtrl.NowPage - 1) * m_BagBarList.Count;
+		int pageOffset = (m_BarPageCtrl.NowPage - 1) * m_BagBarList.Count;
 		for (int i = 0; i < m_BagBarList.Count; i++)
 		{
-			int num2 = i + num;
-			if (m_PageItemList.Count > num2)
+			int itemIndex = i + pageOffset;
+			if (m_PageItemList.Count > itemIndex)
 			{
-				InventoryListResponsePacket.Bag bag = m_PageItemList[num2];
+				InventoryListResponsePacket.Bag bag = m_PageItemList[itemIndex];
 				ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
 				m_BagBarList[i].gameObject.SetActive(true);
 				ItemInfoWeaponResponsePacket weaponInfo = null;
@@ -419,16 +419,16 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 				// entry in the unique info maps.
 				if (itemElement.itemKind == 2 && m_WeaponIndividualInfo.TryGetValue(bag.itemUniqueNo, out weaponInfo))
 				{
-					m_BagBarList[i].SetWeaponUniqueInfo(m_PageItemList[num2], weaponInfo);
+					m_BagBarList[i].SetWeaponUniqueInfo(m_PageItemList[itemIndex], weaponInfo);
 				}
 				else if (itemElement.itemKind == 3 && m_ArmorIndividualInfo.TryGetValue(bag.itemUniqueNo, out clothInfo))
 				{
-					m_BagBarList[i].SetClothUniqueInfo(m_PageItemList[num2], clothInfo);
+					m_BagBarList[i].SetClothUniqueInfo(m_PageItemList[itemIndex], clothInfo);
 				}
 				else
 				{
 					m_BagBarList[i].NormalMode();
-					m_BagBarList[i].SetItem(m_PageItemList[num2]);
+					m_BagBarList[i].SetItem(m_PageItemList[itemIndex]);
 				}
 			}
 			else
@@ -448,45 +448,45 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 		// Carry bars are filled from the last bar backwards: carry item 0 goes on the last bar,
 		// item 1 on the one before it. With 20 bars and 3 chosen items, bars 19, 18 and 17 show
 		// items 0, 1 and 2.
-		for (int num3 = m_MaterialBarList.Count - 1; num3 >= 0; num3--)
+		for (int barIndex = m_MaterialBarList.Count - 1; barIndex >= 0; barIndex--)
 		{
-			int num4 = m_MaterialBarList.Count - 1 - num3;
-			if (m_MaterialPageItemList.Count > num4)
+			int carryIndex = m_MaterialBarList.Count - 1 - barIndex;
+			if (m_MaterialPageItemList.Count > carryIndex)
 			{
-				InventoryListResponsePacket.Bag bag2 = m_MaterialPageItemList[num4];
-				ItemElement itemElement2 = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag2.itemNo);
-				m_MaterialBarList[num3].gameObject.SetActive(true);
-				m_MaterialBarList[num3].NormalMode();
-				m_MaterialBarList[num3].SetItem(m_MaterialPageItemList[num4]);
-				ItemInfoWeaponResponsePacket weaponInfo2 = null;
-				ItemInfoClothingResponsePacket clothInfo2 = null;
-				if (itemElement2.itemKind == 2)
+				InventoryListResponsePacket.Bag bag = m_MaterialPageItemList[carryIndex];
+				ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
+				m_MaterialBarList[barIndex].gameObject.SetActive(true);
+				m_MaterialBarList[barIndex].NormalMode();
+				m_MaterialBarList[barIndex].SetItem(m_MaterialPageItemList[carryIndex]);
+				ItemInfoWeaponResponsePacket weaponInfo = null;
+				ItemInfoClothingResponsePacket clothInfo = null;
+				if (itemElement.itemKind == 2)
 				{
-					if (m_WeaponIndividualInfo.TryGetValue(bag2.itemUniqueNo, out weaponInfo2))
+					if (m_WeaponIndividualInfo.TryGetValue(bag.itemUniqueNo, out weaponInfo))
 					{
-						m_MaterialBarList[num3].SetWeaponUniqueInfo(m_MaterialPageItemList[num4], weaponInfo2);
+						m_MaterialBarList[barIndex].SetWeaponUniqueInfo(m_MaterialPageItemList[carryIndex], weaponInfo);
 					}
 				}
-				else if (itemElement2.itemKind == 3 && m_ArmorIndividualInfo.TryGetValue(bag2.itemUniqueNo, out clothInfo2))
+				else if (itemElement.itemKind == 3 && m_ArmorIndividualInfo.TryGetValue(bag.itemUniqueNo, out clothInfo))
 				{
-					m_MaterialBarList[num3].SetClothUniqueInfo(m_MaterialPageItemList[num4], clothInfo2);
+					m_MaterialBarList[barIndex].SetClothUniqueInfo(m_MaterialPageItemList[carryIndex], clothInfo);
 				}
 				// The equip mark follows the equip list loaded with the packets and is not
 				// refreshed afterwards.
-				m_MaterialBarList[num3].Emark.enabled = CommonUtil.CheckEquip(m_EquipListPacket, bag2.itemUniqueNo);
+				m_MaterialBarList[barIndex].Emark.enabled = CommonUtil.CheckEquip(m_EquipListPacket, bag.itemUniqueNo);
 			}
 			else
 			{
-				m_MaterialBarList[num3].gameObject.SetActive(false);
+				m_MaterialBarList[barIndex].gameObject.SetActive(false);
 			}
 		}
 		// The bar just past the chosen items gets the empty-slot text. With 20 bars and 3 items
 		// that is bar 20 - 1 - 3 = 16; when the list is full no placeholder is shown.
 		if (m_MaterialPageItemList.Count < m_MaterialBarList.Count)
 		{
-			int num5 = m_MaterialBarList.Count - 1 - m_MaterialPageItemList.Count;
-			m_MaterialBarList[num5].gameObject.SetActive(true);
-			m_MaterialBarList[num5].NoItemModeAndSetText(StringTable.GetStringTable((StringTable.TableData)4074));
+			int placeholderIndex = m_MaterialBarList.Count - 1 - m_MaterialPageItemList.Count;
+			m_MaterialBarList[placeholderIndex].gameObject.SetActive(true);
+			m_MaterialBarList[placeholderIndex].NoItemModeAndSetText(StringTable.GetStringTable((StringTable.TableData)4074));
 		}
 		m_BagBarScrollPanel.ScrollReset(false);
 		m_MatBarScrollPanel.ScrollReset(false);
@@ -497,7 +497,7 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 
 	private List<InventoryListResponsePacket.Bag> CreatePageItemList()
 	{
-		List<InventoryListResponsePacket.Bag> list2 = new List<InventoryListResponsePacket.Bag>();
+		List<InventoryListResponsePacket.Bag> pickList = new List<InventoryListResponsePacket.Bag>();
 		ItemSortFilterWindow.SortFilterSettings sortFilterSettings = null;
 		if (m_CategoryKind == CATEGORY.SORT_FILTER)
 		{
@@ -531,21 +531,21 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 			}
 			// Items already in the carry list are left out of the pick list by unique number, so
 			// the same item cannot be added twice.
-			bool flag = false;
-			foreach (InventoryListResponsePacket.Bag item2 in m_MaterialPageItemList)
+			bool alreadyCarried = false;
+			foreach (InventoryListResponsePacket.Bag carriedItem in m_MaterialPageItemList)
 			{
-				if (item2.itemUniqueNo == item.itemUniqueNo)
+				if (carriedItem.itemUniqueNo == item.itemUniqueNo)
 				{
-					flag = true;
+					alreadyCarried = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!alreadyCarried)
 			{
-				list2.Add(item);
+				pickList.Add(item);
 			}
 		}
-		return list2;
+		return pickList;
 	}
 
 	private string GetStringSelectBagKind(BAG_KIND _kind)
@@ -586,8 +586,8 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 		CategoryConvert[] categoryConvert = m_CategoryConvert;
 		for (int i = 0; i < categoryConvert.Length; i++)
 		{
-			CategoryConvert categoryConvert2 = categoryConvert[i];
-			list.Add(categoryConvert2.name);
+			CategoryConvert categoryEntry = categoryConvert[i];
+			list.Add(categoryEntry.name);
 		}
 		if (m_PullDownButton != null)
 		{
@@ -597,24 +597,24 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 			m_PullDownButton.Init(list, delegate(string str)
 			{
 				// A label that matches no entry falls back to ALL.
-				CATEGORY cATEGORY = CATEGORY.ALL;
+				CATEGORY selectedCategory = CATEGORY.ALL;
 				CategoryConvert[] array = m_CategoryConvert;
 				for (int j = 0; j < array.Length; j++)
 				{
-					CategoryConvert categoryConvert3 = array[j];
-					if (categoryConvert3.name == str)
+					CategoryConvert categoryEntry = array[j];
+					if (categoryEntry.name == str)
 					{
-						cATEGORY = categoryConvert3.category;
+						selectedCategory = categoryEntry.category;
 						break;
 					}
 				}
-				if (cATEGORY == CATEGORY.SORT_FILTER)
+				if (selectedCategory == CATEGORY.SORT_FILTER)
 				{
 					SortFilterClick();
 				}
 				else
 				{
-					m_CategoryKind = cATEGORY;
+					m_CategoryKind = selectedCategory;
 					m_BarPageCtrl.NowPage = 1;
 					ItemBarUpdate();
 				}
@@ -769,12 +769,12 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 		}
 		foreach (InventoryListResponsePacket.Bag mGarageItem in m_GarageItemList)
 		{
-			ItemElement itemElement2 = GlobalResources.GLOBAL_RESOURCES.itemData.find(mGarageItem.itemNo);
-			if (itemElement2.itemKind == 2)
+			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(mGarageItem.itemNo);
+			if (itemElement.itemKind == 2)
 			{
 				m_WeaponIndividualInfo.Add(mGarageItem.itemUniqueNo, CommonUtil.GetDisguiseWeaponUniquePacket(mGarageItem));
 			}
-			else if (itemElement2.itemKind == 3)
+			else if (itemElement.itemKind == 3)
 			{
 				m_ArmorIndividualInfo.Add(mGarageItem.itemUniqueNo, CommonUtil.GetDisguiseClothUniquePacket(mGarageItem));
 			}
