@@ -14,28 +14,28 @@ public class GooglePlayGameServicesUtil
 	{
 		add
 		{
-			GooglePlusSignInHandler googlePlusSignInHandler;
+			GooglePlusSignInHandler expectedHandler;
 			// Lock-free subscribe. Retry until no other thread has replaced the delegate between
 			// the read and the swap.
-			GooglePlusSignInHandler googlePlusSignInHandler2 = GooglePlayGameServicesUtil.googlePlusSignInEventHandler;
+			GooglePlusSignInHandler currentHandler = GooglePlayGameServicesUtil.googlePlusSignInEventHandler;
 			do
 			{
-				googlePlusSignInHandler = googlePlusSignInHandler2;
-				googlePlusSignInHandler2 = System.Threading.Interlocked.CompareExchange<GooglePlusSignInHandler>(ref GooglePlayGameServicesUtil.googlePlusSignInEventHandler, (GooglePlusSignInHandler)System.Delegate.Combine(googlePlusSignInHandler, value), googlePlusSignInHandler2);
+				expectedHandler = currentHandler;
+				currentHandler = System.Threading.Interlocked.CompareExchange<GooglePlusSignInHandler>(ref GooglePlayGameServicesUtil.googlePlusSignInEventHandler, (GooglePlusSignInHandler)System.Delegate.Combine(expectedHandler, value), currentHandler);
 			}
-			while (googlePlusSignInHandler2 != googlePlusSignInHandler);
+			while (currentHandler != expectedHandler);
 		}
 		remove
 		{
-			GooglePlusSignInHandler googlePlusSignInHandler;
+			GooglePlusSignInHandler expectedHandler;
 			// Same compare-and-swap loop as add, using Remove.
-			GooglePlusSignInHandler googlePlusSignInHandler2 = GooglePlayGameServicesUtil.googlePlusSignInEventHandler;
+			GooglePlusSignInHandler currentHandler = GooglePlayGameServicesUtil.googlePlusSignInEventHandler;
 			do
 			{
-				googlePlusSignInHandler = googlePlusSignInHandler2;
-				googlePlusSignInHandler2 = System.Threading.Interlocked.CompareExchange<GooglePlusSignInHandler>(ref GooglePlayGameServicesUtil.googlePlusSignInEventHandler, (GooglePlusSignInHandler)System.Delegate.Remove(googlePlusSignInHandler, value), googlePlusSignInHandler2);
+				expectedHandler = currentHandler;
+				currentHandler = System.Threading.Interlocked.CompareExchange<GooglePlusSignInHandler>(ref GooglePlayGameServicesUtil.googlePlusSignInEventHandler, (GooglePlusSignInHandler)System.Delegate.Remove(expectedHandler, value), currentHandler);
 			}
-			while (googlePlusSignInHandler2 != googlePlusSignInHandler);
+			while (currentHandler != expectedHandler);
 		}
 	}
 	
@@ -261,9 +261,9 @@ public class GooglePlayGameServicesUtil
 			// A missing NetManager counts as not logged in.
 			gameLogin = NetManager.inst != null && NetManager.inst.isLogin;
 		}
-		bool flag = GameSystem.inst != null && gameLogin;
-		bool flag2 = flag && GooglePlayGameServicesUtil.IsSignedInGooglePlus();
-		return flag2;
+		bool inGame = GameSystem.inst != null && gameLogin;
+		bool loggedIn = inGame && GooglePlayGameServicesUtil.IsSignedInGooglePlus();
+		return loggedIn;
 	}
 	private static AchieveInfoGoogleAndGame GetAchievementInfo(string googleAchieveId)
 	{
@@ -342,9 +342,9 @@ public class GooglePlayGameServicesUtil
 	}
 	private static void UnlockAchievement(AchieveInfoGoogleAndGame info, string playerId)
 	{
-		bool flag = GooglePlayGameServicesUtil.IsSignedInGooglePlus();
+		bool signedIn = GooglePlayGameServicesUtil.IsSignedInGooglePlus();
 		// Unlocks apply only to the snapshot owner, who must still be the signed-in player.
-		if (!flag || string.IsNullOrEmpty(playerId) || playerId != GooglePlayGameServicesUtil.GetSignedInPlayerId())
+		if (!signedIn || string.IsNullOrEmpty(playerId) || playerId != GooglePlayGameServicesUtil.GetSignedInPlayerId())
 		{
 			return;
 		}
@@ -364,10 +364,10 @@ public class GooglePlayGameServicesUtil
 			{
 				// This sends the remaining steps to unlock. For example, a total of 10 and a
 				// current value of 6 send 4. A value of zero or less sends nothing.
-				int num = info.googleAchive.total_steps - info.googleAchive.current_steps;
-				if (num > 0)
+				int remainingSteps = info.googleAchive.total_steps - info.googleAchive.current_steps;
+				if (remainingSteps > 0)
 				{
-					GooglePlayGameServicesUtil.IncrementAchievement(info.googleAchive.id, num);
+					GooglePlayGameServicesUtil.IncrementAchievement(info.googleAchive.id, remainingSteps);
 				}
 			}
 			info.SetStateUnlocked();
@@ -410,7 +410,7 @@ public class GooglePlayGameServicesUtil
 		{
 			yield return null;
 		}
-		string arg = null;
+		string playerId = null;
 		string message = listener.message;
 		UnityEngine.Object.Destroy(listener.gameObject);
 		// A null reply gives an empty list with no player id. The sync then treats it as a player
@@ -427,36 +427,36 @@ public class GooglePlayGameServicesUtil
 		{
 			'\n'
 		});
-		string[] array;
+		string[] achieveLines;
 		if (lines.Length > 1)
 		{
-			arg = lines[0];
-			array = new string[lines.Length - 1];
-			Array.Copy(lines, 1, array, 0, array.Length);
+			playerId = lines[0];
+			achieveLines = new string[lines.Length - 1];
+			Array.Copy(lines, 1, achieveLines, 0, achieveLines.Length);
 		}
 		else
 		{
-			array = new string[0];
+			achieveLines = new string[0];
 		}
-		GoogleAchieveInfo[] array2 = new GoogleAchieveInfo[array.Length];
-		int num = 0;
-		while (num < array.Length)
+		GoogleAchieveInfo[] achieveInfos = new GoogleAchieveInfo[achieveLines.Length];
+		int lineIndex = 0;
+		while (lineIndex < achieveLines.Length)
 		{
-			string[] array3 = array[num].Split(new char[]
+			string[] fields = achieveLines[lineIndex].Split(new char[]
 			{
 				'\t'
 			});
 			GoogleAchieveInfo googleAchieveInfo = new GoogleAchieveInfo();
 			// A line with fewer than five fields gives an entry with default values.
-			if (array3.Length >= 5)
+			if (fields.Length >= 5)
 			{
-				googleAchieveInfo.id = array3[0];
-				googleAchieveInfo.type = int.Parse(array3[3]);
-				googleAchieveInfo.state = int.Parse(array3[4]);
+				googleAchieveInfo.id = fields[0];
+				googleAchieveInfo.type = int.Parse(fields[3]);
+				googleAchieveInfo.state = int.Parse(fields[4]);
 				if (googleAchieveInfo.type == GoogleAchievement.TYPE_INCREMENTAL)
 				{
-					googleAchieveInfo.total_steps = int.Parse(array3[2]);
-					googleAchieveInfo.current_steps = int.Parse(array3[1]);
+					googleAchieveInfo.total_steps = int.Parse(fields[2]);
+					googleAchieveInfo.current_steps = int.Parse(fields[1]);
 				}
 				else
 				{
@@ -466,10 +466,10 @@ public class GooglePlayGameServicesUtil
 					googleAchieveInfo.current_steps = ((googleAchieveInfo.state == GoogleAchievement.STATE_UNLOCKED) ? 1 : 0);
 				}
 			}
-			array2[num] = googleAchieveInfo;
-			num++;
+			achieveInfos[lineIndex] = googleAchieveInfo;
+			lineIndex++;
 		}
-		dst(array2, arg);
+		dst(achieveInfos, playerId);
 		yield break;
 	}
 	private static AchieveInfoGoogleAndGame[] GetAchievementsByGoogleAchieveInfos(GoogleAchieveInfo[] googleAchieveInfos, AchieveClearInfo[] gameAchieveClearInfoList, AchieveStatus[] gameAchieveStatusList)
@@ -491,13 +491,13 @@ public class GooglePlayGameServicesUtil
 		for (int j = 0; j < googleAchieveInfos.Length; j++)
 		{
 			string googleAchieveInfoId = googleAchieveInfos[j].id;
-			AchievementElement value = null;
+			AchievementElement matchedElement = null;
 			// Service achievements that have no matching game element are left out of the
 			// snapshot.
-			if (compactDictionary.TryGetValue(googleAchieveInfoId, out value))
+			if (compactDictionary.TryGetValue(googleAchieveInfoId, out matchedElement))
 			{
 				AchieveInfoGoogleAndGame achieveInfoGoogleAndGame = new AchieveInfoGoogleAndGame();
-				achieveInfoGoogleAndGame.achieveElement = value;
+				achieveInfoGoogleAndGame.achieveElement = matchedElement;
 				achieveInfoGoogleAndGame.googleAchive = googleAchieveInfos[j];
 				list.Add(achieveInfoGoogleAndGame);
 			}
@@ -507,10 +507,10 @@ public class GooglePlayGameServicesUtil
 		{
 			AchieveInfoGoogleAndGame achieveInfoGoogleAndGame = result[m];
 			int achive_no = achieveInfoGoogleAndGame.achieveElement.achive_no;
-			AchieveClearInfo[] array2 = gameAchieveClearInfoList;
-			for (int k = 0; k < array2.Length; k++)
+			AchieveClearInfo[] clearInfos = gameAchieveClearInfoList;
+			for (int k = 0; k < clearInfos.Length; k++)
 			{
-				AchieveClearInfo achieveClearInfo = array2[k];
+				AchieveClearInfo achieveClearInfo = clearInfos[k];
 				if (achieveClearInfo.achive_no == achive_no)
 				{
 					achieveInfoGoogleAndGame.isUnlockedGameAchieve = true;
@@ -525,10 +525,10 @@ public class GooglePlayGameServicesUtil
 			}
 			else
 			{
-				AchieveStatus[] array3 = gameAchieveStatusList;
-				for (int l = 0; l < array3.Length; l++)
+				AchieveStatus[] statuses = gameAchieveStatusList;
+				for (int l = 0; l < statuses.Length; l++)
 				{
-					AchieveStatus achieveStatus = array3[l];
+					AchieveStatus achieveStatus = statuses[l];
 					if (achieveStatus.achive_no == achive_no)
 					{
 						// Matched by achive_no. With no status entry, currentStepsGameAchive keeps
@@ -590,18 +590,18 @@ public class GooglePlayGameServicesUtil
 			// The player id comes from the first line of the loaded achievement list. A missing
 			// id, or one that differs from the signed-in player, means the list may belong to
 			// someone else, so the sync reports failure.
-			bool flag = string.IsNullOrEmpty(achievePlayerId) || achievePlayerId != signedInPlayerId;
-			bool flag2 = !flag && googleAchieveInfoList != null;
-			if (flag2)
+			bool playerMismatch = string.IsNullOrEmpty(achievePlayerId) || achievePlayerId != signedInPlayerId;
+			bool canSync = !playerMismatch && googleAchieveInfoList != null;
+			if (canSync)
 			{
 				GooglePlayGameServicesUtil.DebugLogAchiveInfo(gameAchieveClearInfoList, gameAchieveStatusList, googleAchieveInfoList);
-				AchieveInfoGoogleAndGame[] array = GooglePlayGameServicesUtil.GetAchievementsByGoogleAchieveInfos(googleAchieveInfoList, gameAchieveClearInfoList, gameAchieveStatusList);
-				GooglePlayGameServicesUtil.DebugLogAchiveInfo(array);
-				GooglePlayGameServicesUtil.achieveInfoSyncData = array;
-				AchieveInfoGoogleAndGame[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				AchieveInfoGoogleAndGame[] syncData = GooglePlayGameServicesUtil.GetAchievementsByGoogleAchieveInfos(googleAchieveInfoList, gameAchieveClearInfoList, gameAchieveStatusList);
+				GooglePlayGameServicesUtil.DebugLogAchiveInfo(syncData);
+				GooglePlayGameServicesUtil.achieveInfoSyncData = syncData;
+				AchieveInfoGoogleAndGame[] achieveInfos = syncData;
+				for (int i = 0; i < achieveInfos.Length; i++)
 				{
-					AchieveInfoGoogleAndGame achieveInfoGoogleAndGame = array2[i];
+					AchieveInfoGoogleAndGame achieveInfoGoogleAndGame = achieveInfos[i];
 					if (achieveInfoGoogleAndGame.googleAchive.type == GoogleAchievement.TYPE_STANDARD)
 					{
 						if (achieveInfoGoogleAndGame.isUnlockedGameAchieve)
@@ -672,11 +672,11 @@ public class GooglePlayGameServicesUtil
 		{
 			return;
 		}
-		int num = 0;
-		while (num < achieveInfos.Length)
+		int infoIndex = 0;
+		while (infoIndex < achieveInfos.Length)
 		{
-			AchieveInfoGoogleAndGame achieveInfoGoogleAndGame = achieveInfos[num];
-			num++;
+			AchieveInfoGoogleAndGame achieveInfoGoogleAndGame = achieveInfos[infoIndex];
+			infoIndex++;
 		}
 	}
 	private static void DebugLogAchiveInfo(AchieveClearInfo[] gameAchieveClearInfoList, AchieveStatus[] gameAchieveStatusList, GoogleAchieveInfo[] googleAchieveInfoList)
@@ -685,23 +685,23 @@ public class GooglePlayGameServicesUtil
 		{
 			return;
 		}
-		int num = 0;
-		while (num < gameAchieveClearInfoList.Length)
+		int clearIndex = 0;
+		while (clearIndex < gameAchieveClearInfoList.Length)
 		{
-			AchieveClearInfo arg = gameAchieveClearInfoList[num];
-			num++;
+			AchieveClearInfo clearInfo = gameAchieveClearInfoList[clearIndex];
+			clearIndex++;
 		}
-		int num2 = 0;
-		while (num2 < gameAchieveStatusList.Length)
+		int statusIndex = 0;
+		while (statusIndex < gameAchieveStatusList.Length)
 		{
-			AchieveStatus arg2 = gameAchieveStatusList[num2];
-			num2++;
+			AchieveStatus status = gameAchieveStatusList[statusIndex];
+			statusIndex++;
 		}
-		int num3 = 0;
-		while (num3 < googleAchieveInfoList.Length)
+		int infoIndex = 0;
+		while (infoIndex < googleAchieveInfoList.Length)
 		{
-			GoogleAchieveInfo arg3 = googleAchieveInfoList[num3];
-			num3++;
+			GoogleAchieveInfo info = googleAchieveInfoList[infoIndex];
+			infoIndex++;
 		}
 	}
 	public static void ShowAllLeaderboards()
