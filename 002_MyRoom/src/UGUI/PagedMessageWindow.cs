@@ -313,16 +313,16 @@ namespace UGUI
     {
       if (string.IsNullOrEmpty(message))
         return string.Empty;
-      int num1 = message.IndexOf(PagedMessageWindow.TAG_HEAD + distinctionTag);
-      if (num1 < 0)
+      int start = message.IndexOf(PagedMessageWindow.TAG_HEAD + distinctionTag);
+      if (start < 0)
         return string.Empty;
-      int num2 = message.IndexOf(PagedMessageWindow.TAG_BOTTOM, num1);
-      if (num2 < 0)
+      int end = message.IndexOf(PagedMessageWindow.TAG_BOTTOM, start);
+      if (end < 0)
         return string.Empty;
-      int length = num2 - num1;
+      int length = end - start;
       // The end index points at TAG_BOTTOM itself, so one is added to include it: a start of 3 and
       // an end of 8 give a 6-character tag.
-      return message.Substring(num1, length + 1);
+      return message.Substring(start, length + 1);
     }
 
     /// <summary>
@@ -347,25 +347,25 @@ namespace UGUI
         {
           if ((bool) asset)
           {
-            Image component1 = ((GameObject) asset).GetComponent<Image>();
-            if ((bool) (UnityEngine.Object) component1)
+            Image image = ((GameObject) asset).GetComponent<Image>();
+            if ((bool) (UnityEngine.Object) image)
             {
-              this.spriteDictionary.Add(path, component1.sprite);
+              this.spriteDictionary.Add(path, image.sprite);
             }
             else
             {
-              UITexture component2 = ((GameObject) asset).GetComponent<UITexture>();
-              if ((bool) (UnityEngine.Object) component2)
+              UITexture uiTexture = ((GameObject) asset).GetComponent<UITexture>();
+              if ((bool) (UnityEngine.Object) uiTexture)
               {
-                Texture2D mainTexture = (Texture2D) component2.mainTexture;
+                Texture2D mainTexture = (Texture2D) uiTexture.mainTexture;
                 Sprite sprite = Sprite.Create(mainTexture, new Rect(0.0f, 0.0f, (float) mainTexture.width, (float) mainTexture.height), new Vector2(0.5f, 0.5f));
                 this.spriteDictionary.Add(path, sprite);
               }
               else
               {
-                SpriteRenderer component3 = ((GameObject) asset).GetComponent<SpriteRenderer>();
-                if ((bool) (UnityEngine.Object) component3)
-                  this.spriteDictionary.Add(path, component3.sprite);
+                SpriteRenderer spriteRenderer = ((GameObject) asset).GetComponent<SpriteRenderer>();
+                if ((bool) (UnityEngine.Object) spriteRenderer)
+                  this.spriteDictionary.Add(path, spriteRenderer.sprite);
               }
             }
           }
@@ -459,12 +459,12 @@ namespace UGUI
       // The switch check runs before SwitchImageTask because that sets currectImagePath; when an
       // image was actually started, a running tween is left alone.
       bool isSwitch = this.IsSwitchImage(index);
-      bool flag = this.SwitchImageTask(cell.imagePath);
+      bool imageStarted = this.SwitchImageTask(cell.imagePath);
       if (cell.isEmpty)
         this.EmptyTagTask();
       else if (!isSwitch)
         this.NoSwitchImageTask();
-      else if (!flag)
+      else if (!imageStarted)
         this.NoSwitchImageTask();
       PagedMessageWindow.Cell cell1 = this.cellList[index];
       this.PlaySound(cell1.soundPath);
@@ -558,19 +558,19 @@ namespace UGUI
 
     private void FadeCampusImage(Action onFinished, bool fadeIn)
     {
-      float num1;
-      float num2;
+      float fromAlpha;
+      float toAlpha;
       if (fadeIn)
       {
-        num1 = 0.0f;
-        num2 = 1f;
+        fromAlpha = 0.0f;
+        toAlpha = 1f;
       }
       else
       {
-        num1 = 1f;
-        num2 = 0.0f;
+        fromAlpha = 1f;
+        toAlpha = 0.0f;
       }
-      this.tweenImage = uTools.TweenAlpha.Begin(this.canvasImage.gameObject, num1, num2, 0.5f, 0.0f);
+      this.tweenImage = uTools.TweenAlpha.Begin(this.canvasImage.gameObject, fromAlpha, toAlpha, 0.5f, 0.0f);
       this.tweenImage.onFinished.RemoveAllListeners();
       this.tweenImage.onFinished.AddListener(new UnityAction(() => onFinished()));
     }
