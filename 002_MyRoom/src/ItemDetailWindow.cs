@@ -1344,8 +1344,8 @@ public class ItemDetailWindow : UiPanelControl
 		// shows the combined warning.
 		byte[] check = new byte[4];
 		string title = StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_TITLE); //装備確認
-		string text = StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_Q);
-		string text2 = string.Empty;
+		string question = StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_Q);
+		string warnings = string.Empty;
 
 		ChrStatResponsePacket st = null;
 
@@ -1357,20 +1357,20 @@ public class ItemDetailWindow : UiPanelControl
 		//装備ができないレベル
 		if (ie.equipLv > st.inBaseLv)
 		{
-			text2 = text2 + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_NO_LV) + "\n";
+			warnings = warnings + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_NO_LV) + "\n";
 			check[0] = 1;
 		}
 		//性別が違う
 		if (ie.gender != 0 && ie.gender - 1 != PlayerController.inst.GetAvatar.sex_no)
 		{
 			check[1] = 1;
-			text2 = text2 + "[ff9900]\n" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_GENDER) + "\n";
+			warnings = warnings + "[ff9900]\n" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_GENDER) + "\n";
 		}
 		//ジョブが違う
 		if (!ie.CheckEquipJobAllTree(st.inJobNo))
 		{
 			check[2] = 1;
-			text2 = text2 + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_JOB) + "\n";
+			warnings = warnings + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_JOB) + "\n";
 		}
 
 		//装備中の武器
@@ -1395,7 +1395,7 @@ public class ItemDetailWindow : UiPanelControl
 			if (itemBagWindow.IsEquipParts(EquipSite.Weapon))
 			{
 				check[3] = 1;
-				text2 = text2 + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_TWO_WEAPONS);
+				warnings = warnings + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_TWO_WEAPONS);
 			}
 		}
 		else if (ie.itemKind == 6 || ie.itemKind == 7)
@@ -1404,26 +1404,26 @@ public class ItemDetailWindow : UiPanelControl
 			if (weaponElement != null && weaponElement.itemKind == 2 && weaponElement.itemsubKind == ie.itemsubKind)
 			{
 				check[3] = 1;
-				text2 = text2 + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_SAME_WEAPON);
+				warnings = warnings + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_SAME_WEAPON);
 			}
 			//違う種類の盾を装備中
 			if (shieldElement != null && shieldElement.itemKind == 3 && shieldElement.itemsubKind != ie.itemsubKind)
 			{
 				check[3] = 1;
-				text2 = text2 + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_SAME_ARMOR);
+				warnings = warnings + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_SAME_ARMOR);
 			}
 		}
 
 		//これまでのチェックが何かに引っかかっていたら
 		if (check[0] != 0 || check[1] != 0 || check[2] != 0 || check[3] != 0)
 		{
-			yield return GuildManager.CreateOkWindow2Task(title, text, text2);
+			yield return GuildManager.CreateOkWindow2Task(title, question, warnings);
 		}
 		else if (ie.itemsubKind == 52 && before_shield.HasValue)
 		{
 			//両手武器の装備で盾が外れた
-			string text3 = StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_NOT);
-			yield return GuildManager.CreateOkWindowTask(title, text3);
+			string shieldOffMessage = StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_EQUIP_NOT);
+			yield return GuildManager.CreateOkWindowTask(title, shieldOffMessage);
 		}
 	}
 
