@@ -53,10 +53,10 @@ public class UserRaidRewardWindow : UiPanelControl
 		// and falls to the generic message.
 		this.m_comm_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		UserRaidRewardInfo reward_info = default(UserRaidRewardInfo);
-		yield return CommonApi.UserRaidRewardStart(delegate(UserRaidRewardResponsePacket arg1)
+		yield return CommonApi.UserRaidRewardStart(delegate(UserRaidRewardResponsePacket response)
 		{
-			this.m_comm_result = arg1.result;
-			reward_info = arg1.reward_info;
+			this.m_comm_result = response.result;
+			reward_info = response.reward_info;
 		}, this.m_raid_uid);
 		if (this.m_comm_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
@@ -210,8 +210,8 @@ public class UserRaidRewardWindow : UiPanelControl
 	{
 		string text = string.Empty;
 		text = "ボスを倒した報酬！\n";
-		string text2 = string.Empty;
-		bool flag = true;
+		string bagItemText = string.Empty;
+		bool firstBagItem = true;
 		UserRaidItemInfo[] item_infoS = reward_info.item_infoS;
 		for (int i = 0; i < item_infoS.Length; i++)
 		{
@@ -224,13 +224,13 @@ public class UserRaidRewardWindow : UiPanelControl
 				{
 					// The separator is added before every bag item except the first, so two items
 					// read "Ax1、\nBx2".
-					text2 = text2 + ((!flag) ? "、\n" : string.Empty) + string.Format("{0}x{1}", item.jpName, userRaidItemInfo.num);
-					flag = false;
+					bagItemText = bagItemText + ((!firstBagItem) ? "、\n" : string.Empty) + string.Format("{0}x{1}", item.jpName, userRaidItemInfo.num);
+					firstBagItem = false;
 				}
 			}
 		}
 		string text3;
-		if (text2 != string.Empty)
+		if (bagItemText != string.Empty)
 		{
 			text3 = text;
 			text = string.Concat(new string[]
@@ -239,7 +239,7 @@ public class UserRaidRewardWindow : UiPanelControl
 				"\n",
 				StringTable.GetStringTable(StringTable.TableData.UI_Text_Get),
 				"\n",
-				text2
+				bagItemText
 			});
 		}
 		if (reward_info.add_exp > 0)
