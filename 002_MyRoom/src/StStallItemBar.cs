@@ -280,7 +280,7 @@ public class StStallItemBar : MonoBehaviour
 				// Spins until the handler stores a reply whose unique number matches this row's
 				// item; if no matching packet ever arrives, the handler stays subscribed until the
 				// row is reused or destroyed.
-				while ((object)wepPacket == null)
+				while (wepPacket == null)
 				{
 					yield return null;
 				}
@@ -297,7 +297,7 @@ public class StStallItemBar : MonoBehaviour
 		}
 		else
 		{
-			m_EffectInputLabel.text += CommonUtil.GetWeaponParamText((ItemInfoWeaponResponsePacket)null, itemElement, (WeaponTypeElement)null);
+			m_EffectInputLabel.text += CommonUtil.GetWeaponParamText(null, itemElement, null);
 		}
 	}
 
@@ -338,7 +338,7 @@ public class StStallItemBar : MonoBehaviour
 
 				// Spins until a clothing reply for this row's unique number arrives; with no reply
 				// the handler stays until the row is reused or destroyed.
-				while ((object)clothPacket == null)
+				while (clothPacket == null)
 				{
 					yield return null;
 				}
@@ -353,7 +353,7 @@ public class StStallItemBar : MonoBehaviour
 		}
 		else
 		{
-			m_EffectInputLabel.text += CommonUtil.GetClothParamText((ItemInfoClothingResponsePacket)null, itemElement);
+			m_EffectInputLabel.text += CommonUtil.GetClothParamText(null, itemElement);
 		}
 	}
 
@@ -481,7 +481,7 @@ public class StStallItemBar : MonoBehaviour
 		StreetStallManager m = StreetStallManager.inst;
 
 		//アイテム画像設定
-		var item_wk = m_IconWaku as UISprite;
+		var item_wk = m_IconWaku;
 		item_wk.atlas = AtlasResources.inst.item_atlas1;
 		item_wk.spriteName = "TreasureChestExplain_01";
 

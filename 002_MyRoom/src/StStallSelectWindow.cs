@@ -269,7 +269,7 @@ public class StStallSelectWindow : UiPanelControl
 	private IEnumerator ItemReturn( AuctionDisplayInfo in_Item )
 	{
 		// アイテム情報取得
-		ItemElement item_info = GlobalResources.GLOBAL_RESOURCES.itemData.find( (int)in_Item.item_no );
+		ItemElement item_info = GlobalResources.GLOBAL_RESOURCES.itemData.find( in_Item.item_no );
 
 		// 街角スタンドのマネージャーを取得
 		StreetStallManager manager = StreetStallManager.inst;

@@ -110,7 +110,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 			}
 			InventoryListResponsePacket.Bag bag = default(InventoryListResponsePacket.Bag);
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[itemCount].item_no);
-			if ((object)itemElement == null)
+			if (itemElement == null)
 			{
 				continue;
 			}
@@ -210,7 +210,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 			}
 			InventoryListResponsePacket.Bag value = bag.Value;
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(value.itemNo);
-			if ((object)itemElement == null)
+			if (itemElement == null)
 			{
 				continue;
 			}
@@ -235,7 +235,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 			if (iD.HasValue)
 			{
 				ItemElement arg = GlobalResources.GLOBAL_RESOURCES.itemData.find(iD.Value);
-				if ((object)arg != null)
+				if (arg != null)
 				{
 					empty = empty + ((ItemElementBase)arg).jpName + StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_PREMIUM) + num + StringTable.GetStringTable(StringTable.TableData.UNIT_PC);
 				}

@@ -114,11 +114,11 @@ public class TradeReplyWindow : UiPanelControl
     // The reply window is hidden while the detail window is open and shown again whichever result
     // the detail window returns; hiding stops the slots' fill, so it runs again.
     this.gameObject.SetActive(false);
-    TradeItemDetailWindow.Create((System.Action<GameConstants.WindowResult>) (res =>
+    TradeItemDetailWindow.Create(res =>
     {
       this.gameObject.SetActive(true);
       this.StartCoroutine(this.InfoUpdate());
-    }), bag.Value);
+    }, bag.Value);
   }
 
   public override void OnChildClick(GameObject component)
@@ -137,42 +137,42 @@ public class TradeReplyWindow : UiPanelControl
         // reappears once it is dismissed.
         if (!GameConstants.CheckAccountTradeBlockLang(StringTable.languageType))
         {
-          YesNoExec.Create((System.Action<bool>) (res =>
+          YesNoExec.Create(res =>
           {
             if (!res)
               return;
             // Accepting only reports Yes to the caller; the caller carries out the acceptance.
             this.result(GameConstants.WindowResult.YES);
             Object.Destroy((Object) this.gameObject);
-          }), StringTable.GetStringTable((StringTable.TableData) 3083), StringTable.GetStringTable((StringTable.TableData) 3086));
+          }, StringTable.GetStringTable((StringTable.TableData) 3083), StringTable.GetStringTable((StringTable.TableData) 3086));
         }
         else
         {
           this.gameObject.SetActive(false);
-          OkWindowExec.Create((System.Action<bool>) (res => this.gameObject.SetActive(true)), StringTable.GetStringTable((StringTable.TableData) 5), StringTable.GetStringTable((StringTable.TableData) 7));
+          OkWindowExec.Create(res => this.gameObject.SetActive(true), StringTable.GetStringTable((StringTable.TableData) 5), StringTable.GetStringTable((StringTable.TableData) 7));
         }
       }
       else if (name == Module.gxo<string>(3542977709U))
       {
-        YesNoExec.Create((System.Action<bool>) (res =>
+        YesNoExec.Create(res =>
         {
           if (!res)
             return;
           // Refusing goes to the server here; the result window and the Cancel report follow
           // whatever ServerApiResult comes back, since it is not checked.
           CommonUtilBase.CreateConnectDialog();
-          CommonApi.TradeRefuseStart((System.Action<ServerApiResult>) (s_res =>
+          CommonApi.TradeRefuseStart(s_res =>
           {
             CommonUtilBase.DeleteConnectDialog();
-            OkWindowExec.Create((System.Action<bool>) (o_res =>
+            OkWindowExec.Create(o_res =>
             {
               // The caller receives Cancel both after a refusal and on a plain close, so it cannot
               // tell them apart from the result alone.
               this.result(GameConstants.WindowResult.Cancel);
               Object.Destroy((Object) this.gameObject);
-            }), StringTable.GetStringTable((StringTable.TableData) 3100), StringTable.GetStringTable((StringTable.TableData) 3088));
-          }), this.tradeInfo.display_no);
-        }), StringTable.GetStringTable((StringTable.TableData) 3083), StringTable.GetStringTable((StringTable.TableData) 3087));
+            }, StringTable.GetStringTable((StringTable.TableData) 3100), StringTable.GetStringTable((StringTable.TableData) 3088));
+          }, this.tradeInfo.display_no);
+        }, StringTable.GetStringTable((StringTable.TableData) 3083), StringTable.GetStringTable((StringTable.TableData) 3087));
       }
       else if (name == Module.gxn<string>(2662823938U))
       {
