@@ -79,7 +79,7 @@ namespace GuildRoomEdit {
 
                 // The preview camera is a separate scene object, not a child of this window, so
                 // OnDestroy has to destroy it explicitly.
-                m_camera = (Instantiate(m_camera_prefab) as GameObject).GetComponent<Camera>();
+                m_camera = Instantiate(m_camera_prefab).GetComponent<Camera>();
                 var viewport = m_camera.GetComponent<UIViewport>();
 
                 // If the 2D UI root is not found, the viewport keeps its default source camera and

@@ -46,7 +46,7 @@ namespace GuildRoomEdit
                     {
                         dst();
                     }
-                }, AssetBundleManager.inst.getBaseUrl() + path, (byte[])null, null, 30f, 6));
+                }, AssetBundleManager.inst.getBaseUrl() + path, null, null, 30f, 6));
             }
         }
     }

@@ -30,15 +30,15 @@ public class ApprovedListAcquisition : IApprovedListAcquisition
   public UnityEngine.Coroutine UpdateStart(System.Action dst)
   {
     ConnectCounter.GetInstance().PlusCount();
-    return CommonApi.GetMyRoomFriendInfo((Action<ServerApiResult, MyRoomFriendInfo[]>) ((result, friend_infos) =>
+    return CommonApi.GetMyRoomFriendInfo((result, friend_infos) =>
     {
       ConnectCounter.GetInstance().MinusCount();
       // Enable splits the server list in two: enabled entries become candidates, the rest
       // already-approved characters. Each friend lands in exactly one array.
-      MyRoomFriendInfo[] myRoomFriendInfoArray1 = Array.FindAll<MyRoomFriendInfo>(friend_infos, (Predicate<MyRoomFriendInfo>) (friend_info => friend_info.Enable));
+      MyRoomFriendInfo[] myRoomFriendInfoArray1 = Array.FindAll<MyRoomFriendInfo>(friend_infos, friend_info => friend_info.Enable);
       int length1 = myRoomFriendInfoArray1.Length;
       this.m_candidates = new PermissionBar.BarMetaData[length1];
-      MyRoomFriendInfo[] myRoomFriendInfoArray2 = Array.FindAll<MyRoomFriendInfo>(friend_infos, (Predicate<MyRoomFriendInfo>) (friend_info => !friend_info.Enable));
+      MyRoomFriendInfo[] myRoomFriendInfoArray2 = Array.FindAll<MyRoomFriendInfo>(friend_infos, friend_info => !friend_info.Enable);
       int length2 = myRoomFriendInfoArray2.Length;
       this.m_approved_characters = new PermissionBar.BarMetaData[length2];
       for (int index = 0; index < length2; ++index)
@@ -47,7 +47,7 @@ public class ApprovedListAcquisition : IApprovedListAcquisition
         this.m_candidates[index] = new PermissionBar.BarMetaData(myRoomFriendInfoArray1[index].GetFriendInfo());
       // Runs after both arrays are rebuilt, so the callback always sees a consistent pair.
       dst();
-    }));
+    });
   }
 }
 }

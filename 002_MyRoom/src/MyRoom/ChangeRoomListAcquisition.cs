@@ -30,8 +30,8 @@ public class ChangeRoomListAcquisition : IChangeRoomListAcquisition
     int selected_room_type = 0;
     // Must finish before the selectable list is built, because each bar compares its type against
     // this value.
-    yield return CommonApi.GetMyRoomBaseInfo((Action<ServerApiResult, MyRoomBaseInfo>) ((result, info) => selected_room_type = info.MyRoomType), PlayerController.inst.fieldPlayer.playerNo);
-    yield return CommonApi.GetSelectableMyRoomTypes((Action<ServerApiResult, int[]>) ((result, room_types) =>
+    yield return CommonApi.GetMyRoomBaseInfo((result, info) => selected_room_type = info.MyRoomType, PlayerController.inst.fieldPlayer.playerNo);
+    yield return CommonApi.GetSelectableMyRoomTypes((result, room_types) =>
     {
       int length = room_types.Length;
       this.m_rooms = new RoomBar.BarMetaData[length];
@@ -40,7 +40,7 @@ public class ChangeRoomListAcquisition : IChangeRoomListAcquisition
         int room_type = room_types[index];
         this.m_rooms[index] = new RoomBar.BarMetaData(room_type, room_type == selected_room_type);
       }
-    }));
+    });
     // Decremented only after both requests complete; the counter stays raised across the whole
     // sequence.
     ConnectCounter.GetInstance().MinusCount();

@@ -67,24 +67,24 @@ public class CreateCategoryListAcquisition : IFurnitureCategoryListAcquisition, 
     // Local clock is only a fallback in case the server-time callback does not fire.
     DateTime now_time = DateTime.Now;
     CompactDictionary<int, int> item_stacks = new CompactDictionary<int, int>();
-    yield return CommonApi.GetServerTime((System.Action<DateTime>) (server_time => now_time = server_time));
+    yield return CommonApi.GetServerTime(server_time => now_time = server_time);
     // Housing level is stored before the category lookup, which filters recipes by it; a failed
     // request keeps the previous level.
-    yield return CommonApi.GetMyRoomBaseInfo((System.Action<ServerApiResult, MyRoomBaseInfo>) ((result, info) =>
+    yield return CommonApi.GetMyRoomBaseInfo((result, info) =>
     {
       if (result == ServerApiResult.GAMEAPIRESULT_OK)
         this.m_housing_level = info.HousingLevel;
-    }), PlayerController.inst.fieldPlayer.playerNo);
+    }, PlayerController.inst.fieldPlayer.playerNo);
     // Stays empty if no result arrives, giving zero materials and an empty item-id filter.
-    yield return CommonApi.GetItemStacksStart((System.Action<CompactDictionary<int, int>>) (result => item_stacks = result));
-    yield return CommonApi.GetMyRoomDeliveryInfo((System.Action<MyRoomGetDeliveryInfoResponsePacket>) (response =>
+    yield return CommonApi.GetItemStacksStart(result => item_stacks = result);
+    yield return CommonApi.GetMyRoomDeliveryInfo(response =>
     {
       MyRoomDeliveryInfo[] deliveryInfoArray = response.DeliveryInfoArray;
       int length = deliveryInfoArray.Length;
       this.m_delivery_recipes = new int[length];
       for (int index = 0; index < length; ++index)
         this.m_delivery_recipes[index] = deliveryInfoArray[index].RecipeId;
-    }));
+    });
     // Material list and id list are filled in the same order, so index i in both refers to the
     // same item.
     List<MyRoomRecipeElement.MaterialInfo> materialInfoList = new List<MyRoomRecipeElement.MaterialInfo>(item_stacks.Count);

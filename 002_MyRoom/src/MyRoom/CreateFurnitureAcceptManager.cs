@@ -25,13 +25,13 @@ public class CreateFurnitureAcceptManager : ICreateFurnitureAcceptManager
   public Coroutine AcceptStart(Action<ServerApiResult> dst)
   {
     ConnectCounter.GetInstance().PlusCount();
-    return CommonApi.AcceptMyRoomRecipe((Action<ServerApiResult>) (result =>
+    return CommonApi.AcceptMyRoomRecipe(result =>
     {
       // Decremented before the callback so the counter is balanced even if the callback starts
       // another request.
       ConnectCounter.GetInstance().MinusCount();
       dst(result);
-    }), this.m_frame_index);
+    }, this.m_frame_index);
   }
 }
 }

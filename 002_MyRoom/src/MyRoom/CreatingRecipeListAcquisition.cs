@@ -27,7 +27,7 @@ public class CreatingRecipeListAcquisition : ICreateingRecipeListAcquisition
   public Coroutine UpdateStart(System.Action dst)
   {
     ConnectCounter.GetInstance().PlusCount();
-    return CommonApi.GetMyRoomCreateInfo((Action<MyRoomGetCreateInfoResponsePacket>) (response =>
+    return CommonApi.GetMyRoomCreateInfo(response =>
     {
       ConnectCounter.GetInstance().MinusCount();
       MyRoomCreateSlotInfo[] roomCreateSlotInfoArray = response.ActiveSlotArray;
@@ -44,7 +44,7 @@ public class CreatingRecipeListAcquisition : ICreateingRecipeListAcquisition
         this.m_creating_recipes[index] = new FurnitureCreatingBar.BarMetaData(roomCreateSlotInfo.SlotIndex, roomCreateSlotInfo.RecipeId, now + TimeSpan.FromSeconds((double) roomCreateSlotInfo.LeftTime));
       }
       dst();
-    }));
+    });
   }
 }
 }

@@ -37,10 +37,10 @@ namespace MyRoomEdit
 			for (var i = 0; i < ceilings.Length; i++)
 			{
 				var ceiling = ceilings[i];
-				layout_infos.Add(new MyRoomLayoutInfo(ceiling.furniture.uid, 0, -1, -1, ceiling.furniture.id, (int)ceiling.placement_no, 0));
+				layout_infos.Add(new MyRoomLayoutInfo(ceiling.furniture.uid, 0, -1, -1, ceiling.furniture.id, ceiling.placement_no, 0));
 				foreach (var accessory in ceiling.furniture.accessorys)
 				{
-					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
+					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, accessory.placement_no, 0));
 				}
 			}
 
@@ -48,10 +48,10 @@ namespace MyRoomEdit
 			for (var i = 0; i < walls.Length; i++)
 			{
 				var wall = walls[i];
-				layout_infos.Add(new MyRoomLayoutInfo(wall.furniture.uid, 0, -1, -1, wall.furniture.id, (int)wall.placement_no, 0));
+				layout_infos.Add(new MyRoomLayoutInfo(wall.furniture.uid, 0, -1, -1, wall.furniture.id, wall.placement_no, 0));
 				foreach (var accessory in wall.furniture.accessorys)
 				{
-					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
+					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, accessory.placement_no, 0));
 				}
 			}
 
@@ -59,10 +59,10 @@ namespace MyRoomEdit
 			for (var i = 0; i < floors.Length; i++)
 			{
 				var floor = floors[i];
-				layout_infos.Add(new MyRoomLayoutInfo(floor.furniture.uid, floor.angle, -1, -1, floor.furniture.id, (int)floor.placement_x, (int)floor.placement_z));
+				layout_infos.Add(new MyRoomLayoutInfo(floor.furniture.uid, floor.angle, -1, -1, floor.furniture.id, floor.placement_x, floor.placement_z));
 				foreach (var accessory in floor.furniture.accessorys)
 				{
-					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
+					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, accessory.placement_no, 0));
 				}
 			}
 
