@@ -743,7 +743,7 @@ public class ACShopMainWindow : UiPanelControl {
 				continue ;
 			}
 
-			ACShopBar bar = ( CommonApiBase.CreateUi( m_BarRoot.gameObject , m_BarPrefab , true ) as GameObject ).GetComponent<ACShopBar>() ;
+			ACShopBar bar = CommonApiBase.CreateUi( m_BarRoot.gameObject , m_BarPrefab , true ).GetComponent<ACShopBar>() ;
 			bar.gameObject.AddComponent<UiComponentControl>().panelControll = this ;
 
 			Vector3 pos = bar.transform.localPosition ;

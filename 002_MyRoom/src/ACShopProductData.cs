@@ -202,7 +202,7 @@ public class ACShopProductData
 			// element, so order matches the JSON.
 			for (int num = product_contents.Length - 1; num >= 0; num--)
 			{
-				JSONObject jSONObject2 = (JSONObject)jSONObject.list[num];
+				JSONObject jSONObject2 = jSONObject.list[num];
 				product_contents[num] = new PackContentType(jSONObject2.ToDictionary());
 			}
 		}

@@ -851,7 +851,7 @@ public class ACShopWindowManager : MonoBehaviour
 
         for (int i = 0; i < length; i++)
         {
-            var item = items[i] as JSONObject;
+            var item = items[i];
             var items_dic = item.ToDictionary();
 
             if (items_dic == null)

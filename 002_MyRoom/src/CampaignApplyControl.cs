@@ -57,7 +57,7 @@ public class CampaignApplyControl : MonoBehaviour {
     if (showData.Length > 0) {
       SetElements(showData);
     } else {
-      var okWindow = OkWindowExec.Create((Action<bool>)null, GetStringTable(TableData._5752_AppSys00100_Title), GetStringTable(TableData._5758_WEB_CAMPAIGNAPPLY_NOCAMPAIGN));
+      var okWindow = OkWindowExec.Create(null, GetStringTable(TableData._5752_AppSys00100_Title), GetStringTable(TableData._5758_WEB_CAMPAIGNAPPLY_NOCAMPAIGN));
       // A destroyed Unity object compares as false, so this waits until the notice window is gone.
       yield return new WaitWhile(() => okWindow);
       Destroy(this.gameObject);
@@ -264,7 +264,7 @@ public class CampaignApplyControl : MonoBehaviour {
           break;
       }
 
-      var okWindow = OkWindowExec.Create((Action<bool>)null, title, message);
+      var okWindow = OkWindowExec.Create(null, title, message);
       yield return new WaitWhile(() => okWindow);
     }
 

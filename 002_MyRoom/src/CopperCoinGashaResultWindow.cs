@@ -166,11 +166,11 @@ public class CopperCoinGashaResultWindow : UiPanelControl
 		// Cancel key only moves focus to OK; closing is left to OnBackKey.
 		m_focus.onCancelKeyAction = () =>
 		{
-			( m_focus as UIFocusableComponent ).SelectObject( m_ok_button_label.transform.parent.gameObject, false );
+			m_focus.SelectObject( m_ok_button_label.transform.parent.gameObject, false );
 		};
 
 		//!< デフォルトをOKボタンにしておく
-		( m_focus as UIFocusableComponent ).SelectObject( m_ok_button_label.transform.parent.gameObject, false );
+		m_focus.SelectObject( m_ok_button_label.transform.parent.gameObject, false );
 	}
 
 	//==============================================

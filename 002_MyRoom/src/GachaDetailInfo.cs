@@ -150,7 +150,7 @@ public class GachaDetailInfo
 			gacha_set = new GachaSet[num];
 			for(i = 0;i < num;i++)
 			{
-				JSONObject data = fld.list[i] as JSONObject;
+				JSONObject data = fld.list[i];
 				gacha_set[i] = new GachaSet();
 				gacha_set[i].SetData(data);
 			}
@@ -177,7 +177,7 @@ public class GachaDetailInfo
 			int prizeConut = fld.list.Count;
 			for(int k = 0; k < prizeConut; ++k)
 			{
-				JSONObject tmp = fld.list[k] as JSONObject;
+				JSONObject tmp = fld.list[k];
 				GachaPrize prize = new GachaPrize();
 				prize.SetData(tmp);
 				// Prizes are appended, so calling SetData twice on the same object doubles the

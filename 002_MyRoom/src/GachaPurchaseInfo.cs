@@ -104,7 +104,7 @@ public class GachaPurchaseInfo
 			{			
 				// Each prize entry is filled by its own SetData, so prize fields follow that
 				// class's rules.
-				json_items = obj.list[i] as JSONObject;
+				json_items = obj.list[i];
 				gacha_prize[i] = new GachaProductObtain();
 				gacha_prize[i].SetData(json_items);
 			}

@@ -68,7 +68,7 @@ public class GachaSaleStatus
 			gacha_set = new GachaSet[cnt];
 			for(i = 0;i < cnt;i++)
 			{
-				JSONObject data = fld.list[i] as JSONObject;
+				JSONObject data = fld.list[i];
 				gacha_set[i] = new GachaSet();
 				gacha_set[i].SetData(data);
 			}
@@ -129,7 +129,7 @@ public class GachaSaleStatus
 			
 			for(i = 0;i < cnt;i++)
 			{
-				source = fld.list[i] as JSONObject;
+				source = fld.list[i];
 				data = source.GetField("prize");
 				if(data != null)
 				{
@@ -153,7 +153,7 @@ public class GachaSaleStatus
 			
 			for(i = 0;i < cnt;i++)
 			{
-				source = fld.list[i] as JSONObject;
+				source = fld.list[i];
 				
 				data = source.GetField("prize");
 				if(data != null)

@@ -289,7 +289,7 @@ internal class MyPageCourseInfo
             _dataItems[index] = new UserCourseData();
             // Fields missing from an entry come back from GetField as null, so Request reads them
             // without a null check.
-            data = (JSONObject)_jsonObject.list[index];
+            data = _jsonObject.list[index];
 
             //----------------------------------------------------------------------
             // Type.

@@ -511,7 +511,7 @@ public class MyPageWindow : UiPanelControl
 
         // ACShopWindowManager
         obj = (GameObject)Resources.Load("ACShopWindow");
-        obj = (GameObject)GameObject.Instantiate(obj);
+        obj = GameObject.Instantiate(obj);
         m_ACShopManager = obj.GetComponent<ACShopWindowManager>();
         m_ACShopManager.MyPageWindow = this;
     }

@@ -78,7 +78,7 @@ public class NoticeSaleIcon : UiPanelControl
             return false;
         }
 
-        TimeSpan elapsedTime = (TimeSpan)(limitTime.Value - nowTime);
+        TimeSpan elapsedTime = limitTime.Value - nowTime;
 
 		// Shows the largest nonzero unit: 2d5h shows 2 days, 3h40m shows 3 hours, under one minute
 		// shows 1 minute.

@@ -509,7 +509,7 @@ public class PickupEventWindow : UiPanelControl
 					}
 					else
 					{
-						pickupCategory = (PaidShop.PaidShopCategory)PaidShop.PaidShopWindow.GetGachaCategory(pickUpGacha);
+						pickupCategory = PaidShop.PaidShopWindow.GetGachaCategory(pickUpGacha);
 					}
 					//移動先へ移動
 					PaidShop.PaidShopManager.Create(null, pickupCategory, gachaId);

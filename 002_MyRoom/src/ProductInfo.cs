@@ -504,7 +504,7 @@ public class GachaInfo
 			{
 				gacha_set[num] = new GachaSet();
 				// If an entry is not a JSONObject, json2 is null and GachaSet.SetData will throw.
-				JSONObject json2 = jSONObject.list[num] as JSONObject;
+				JSONObject json2 = jSONObject.list[num];
 				gacha_set[num].SetData(json2);
 				num++;
 			}

@@ -85,7 +85,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 		m_DispItemBar.CommonParts.SetInfo(item, true);
 		// 装備品はSLOT有り
 		if (item.itemKind == 2 || (item.itemKind == 3 && item.itemsubKind != 42)) {
-			m_DispItemBar.CommonParts.SetSlotIcon((int)item.slot_cap, 0);
+			m_DispItemBar.CommonParts.SetSlotIcon(item.slot_cap, 0);
 
 			// 装備アイテムのエレメント.
 			var icon_path = item.GetFixElementIconPath();

@@ -35,7 +35,7 @@ public class ShopBoxItemBar : MonoBehaviour
 				// The element icon is hidden first and shown again only when a fixed element icon
 				// path exists, so a reused row never keeps the previous item's icon.
 				this.m_ElementIcon.enabled = false;
-				this.CommonParts.SetSlotIcon((int)element.slot_cap, 0);
+				this.CommonParts.SetSlotIcon(element.slot_cap, 0);
 				string fixElementIconPath = element.GetFixElementIconPath();
 				if (!string.IsNullOrEmpty(fixElementIconPath))
 				{

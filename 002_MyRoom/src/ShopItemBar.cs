@@ -180,7 +180,7 @@ public class ShopItemBar : MonoBehaviour
             }
             else
             {
-                CommonParts.SetInfo(item_element, (int)item_element.slot_cap, 0);
+                CommonParts.SetInfo(item_element, item_element.slot_cap, 0);
             }
         }
 

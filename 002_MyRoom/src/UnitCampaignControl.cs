@@ -431,7 +431,7 @@ public class UnitCampaignControl : MonoBehaviour {
 	{
         GetVirtualCurrencyListResponsePacket response = null;
 		// The shop number of this NPC chooses which campaigns the server returns.
-		yield return CommonApi.VirtualCurrencyListGetSrart((dst)=> response = dst, (int)this.npcElement.shopNo);
+		yield return CommonApi.VirtualCurrencyListGetSrart((dst)=> response = dst, this.npcElement.shopNo);
 
 		UnitCampaignBarData[] datas = null;
         yield return FilterCampaign((res) => datas = res, response.VirtualCurrencyInfoList);
@@ -482,7 +482,7 @@ public class UnitCampaignControl : MonoBehaviour {
 		{
 			itemUid		= uid;
 			inputLotCnt	= num;
-		}, (int)data.element.applyItemNo, (int)data.element.itemAmount);
+		}, data.element.applyItemNo, data.element.itemAmount);
 		// 変更なし
 		if(inputLotCnt <= 0)
 			yield break;

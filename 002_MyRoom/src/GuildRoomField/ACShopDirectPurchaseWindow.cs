@@ -132,7 +132,7 @@ namespace GuildRoomField
 			// Entries that do not convert to a dictionary are skipped. Only the first entry whose
 			// item_no matches m_ItemNo is used.
 			while (list_ie.MoveNext()) {
-				var dic = list_ie.Current as JSONObject;
+				var dic = list_ie.Current;
 				var data = dic.ToDictionary();
 				if (null == data) {
 					continue;

@@ -214,7 +214,7 @@ namespace PaidShop
             for( i = 0; i < count; ++i )
             {
                 gacha_set[i] = new GachaSet();
-                gacha_set[i].SetData( tmp.list[i] as JSONObject );
+                gacha_set[i].SetData( tmp.list[i] );
             }
             if( gacha_set.Length > 1 )
             {
@@ -235,7 +235,7 @@ namespace PaidShop
             for( j = 0; j < count2; ++j )
             {
                 gacha_prize[j] = new GachaPrize();
-                gacha_prize[j].SetData( tmp.list[j] as JSONObject );
+                gacha_prize[j].SetData( tmp.list[j] );
             }
 
             tmp = json.GetField( "gacha_prize_count" );

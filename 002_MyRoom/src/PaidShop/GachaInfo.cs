@@ -155,7 +155,7 @@ namespace PaidShop
             for( i = 0; i < count; ++i )
             {
                 gacha_set[i] = new GachaSet();
-                gacha_set[i].SetData( tmp.list[i] as JSONObject );
+                gacha_set[i].SetData( tmp.list[i] );
             }
             if( gacha_set.Length > 1 )
             {

@@ -76,7 +76,7 @@ namespace PaidShop
 				int		len_gacha_prize					= buf.list.Count;			// 景品枚数
 				for (int i = 0; i < len_gacha_prize; ++i)
 				{
-					JSONObject one_prize				= buf.list[i] as JSONObject;
+					JSONObject one_prize				= buf.list[i];
 					GachaProductObtain	gacha_item 		= new GachaProductObtain();	// ガチャ商品
 					gacha_item.SetData(one_prize);
 					gacha_prize.Add(gacha_item);									// ガチャ商品を追加

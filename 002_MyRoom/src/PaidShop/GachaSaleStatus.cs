@@ -55,7 +55,7 @@ namespace PaidShop
 				gacha_set			            = new GachaSet[len_gacha_set];
 				for (int i = 0; i < len_gacha_set; ++i)
 				{
-					JSONObject	one_set = buf.list[i] as JSONObject;
+					JSONObject	one_set = buf.list[i];
 					gacha_set [i]		= new GachaSet();
 					gacha_set [i].SetData(one_set);
 				}
@@ -82,7 +82,7 @@ namespace PaidShop
 				acquired_gacha_prize		 = new int[len_acquired_gacha_prize];
 				for (int i = 0; i < len_acquired_gacha_prize; ++i)
 				{
-					JSONObject one_prize			= buf.list[i] as JSONObject;
+					JSONObject one_prize			= buf.list[i];
 					JSONObject subgacoya			= one_prize.GetField("acquired_gacha_prize");
 					if (subgacoya != null)
 					{
@@ -101,7 +101,7 @@ namespace PaidShop
 				gacha_prize_stock		= new int[len_gacha_prize];
 				for (int i = 0; i < len_gacha_prize; ++i)
 				{
-					JSONObject one_prize		= buf.list[i] as JSONObject;
+					JSONObject one_prize		= buf.list[i];
 					
 					JSONObject buf_prize		= one_prize.GetField("numbers");
 					if (buf_prize != null)

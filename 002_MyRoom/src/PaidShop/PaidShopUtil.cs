@@ -361,7 +361,7 @@ namespace PaidShop
 
 			for (var i = 0; i < listCount; ++i)
 			{
-				var data = (json.list[i] as JSONObject);
+				var data = json.list[i];
 
 				datas[i] = new GachaInfo();
 				datas[i].SetData(data);
@@ -406,7 +406,7 @@ namespace PaidShop
 
 			for (var i = 0; i < listCount; ++i)
 			{
-				var data = (json.list[i] as JSONObject);
+				var data = json.list[i];
 
 				GachaDetailInfo detailInfo = new GachaDetailInfo();
 				detailInfo.SetData(data);
@@ -451,7 +451,7 @@ namespace PaidShop
 			{
 				for (var i = 0; i < listCount; ++i)
 				{
-					var data = json.list[i] as JSONObject;
+					var data = json.list[i];
 
 					var productDetailInfo = new ProductData();
 					productDetailInfo.SetData(data);
@@ -599,7 +599,7 @@ namespace PaidShop
 			{
 				for (var i = 0; i < listCount; ++i)
 				{
-					var data = (json.list[i] as JSONObject);
+					var data = json.list[i];
 
 					datas[i] = new GachaPrize();
 					datas[i].SetData(data);
@@ -1012,7 +1012,7 @@ namespace PaidShop
 			var output = "「" + name + "」\n";
 			for (int i = 0; i < obj.list.Count; ++i)
 			{
-				JSONObject v = (JSONObject)obj.list[i];
+				JSONObject v = obj.list[i];
 				switch (v.type)
 				{
 					case JSONObject.Type.STRING:

@@ -165,7 +165,7 @@ namespace RecyclePoint {
 				m_ItemCount.enabled = false;
 			}
 
-			CommonParts.SetSlotIcon((int)_item.slot_cap, 0);
+			CommonParts.SetSlotIcon(_item.slot_cap, 0);
 			itemIcon.SetIconEnable(true);
 		}
 		//カウントダウンのセット

@@ -686,7 +686,7 @@ namespace RecyclePoint
 			dispItemBar.NameLabel.text = selectBar.item.jpName;
 			if (selectBar.item.isEquipUniqueInfo)
 			{
-				dispItemBar.CommonParts.SetSlotIcon((int)selectBar.item.slot_cap, 0);
+				dispItemBar.CommonParts.SetSlotIcon(selectBar.item.slot_cap, 0);
 			}
 		}
 
