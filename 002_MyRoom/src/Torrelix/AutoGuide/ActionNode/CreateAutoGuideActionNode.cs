@@ -28,7 +28,7 @@ namespace Torrelix.AutoGuide.ActionNode
         {
             this.refreshDelay = 0.0f;
             this.refreshTimeouCount = 3.0f;
-            this.NextNode = (IActionNode)null;
+            this.NextNode = null;
             this.IsFinish = false;
             this.ignoreQuestId = -1;
             this.isSwitchQuest = false;
@@ -36,11 +36,11 @@ namespace Torrelix.AutoGuide.ActionNode
 
         public void OnUpdate()
         {
-            if((object) SceneManager.currentField == null)
+            if(SceneManager.currentField == null)
                 return;
             int num = SceneManager.questProgressManager.progressQuestId;
             QuestProgressManager.ProgressInfo currentQuestProgressInfo = SceneManager.questProgressManager.currentQuestProgressInfo;
-            IActionNode node = (IActionNode) null;
+            IActionNode node = null;
             bool flag = currentQuestProgressInfo.isCleared;
             // The node finishes here, stopping the guide, whenever the quest id and its cleared
             // flag both match the values stored at the last change. A later update only gets past
@@ -83,7 +83,7 @@ namespace Torrelix.AutoGuide.ActionNode
 
                     // Passing null quest data clears the tracked quest. lastQuestId is then set to
                     // -1 so the next update takes the changed-quest branch.
-                    SceneManager.questProgressManager.SetQuestData((QuestElement)null, new QuestAcceptInfo?(), (InventoryListResponsePacket.Bag[])null,(EquipListResponsePacket) null, (int[])null);
+                    SceneManager.questProgressManager.SetQuestData(null, new QuestAcceptInfo?(), null,null, null);
                     this.lastQuestId = -1;
                     return;
                 }
@@ -136,7 +136,7 @@ namespace Torrelix.AutoGuide.ActionNode
             {
                 // The destination is set to the current field before the preset is built.
                 GlobalParameter.Set(ParameterType.DestinationFieldNo, (object) SceneManager.currentField.field_no);
-                IActionNode afterNode = (IActionNode)null;
+                IActionNode afterNode = null;
                 node = AutoGuideNodePresets.GetPreset(AutoGuideNodePresets.PresetType.SpecialDefeat, ref afterNode);
                 this.NextNode = node;
                 this.IsFinish = true;
@@ -194,7 +194,7 @@ namespace Torrelix.AutoGuide.ActionNode
                     if(questElement.special_defeat_field_no!=SceneManager.currentField.field_no)
                     {
                         SceneManager.questProgressManager.SuspendQuest(-1);
-                        SceneManager.questProgressManager.SetQuestData(questElement, questAcceptInfo, (InventoryListResponsePacket.Bag[])null,(EquipListResponsePacket) null, (int[])null);
+                        SceneManager.questProgressManager.SetQuestData(questElement, questAcceptInfo, null,null, null);
                         break;
 
                     }
@@ -206,7 +206,7 @@ namespace Torrelix.AutoGuide.ActionNode
                 if(questElement.special_defeat_field_no == SceneManager.currentField.field_no)
                 {
                     SceneManager.questProgressManager.SuspendQuest(-1);
-                    SceneManager.questProgressManager.SetQuestData(questElement, questAcceptInfo, (InventoryListResponsePacket.Bag[])null, (EquipListResponsePacket)null, (int[])null);
+                    SceneManager.questProgressManager.SetQuestData(questElement, questAcceptInfo, null, null, null);
                     this.isSwitchQuest = true;
                     break;
                 }
@@ -234,7 +234,7 @@ namespace Torrelix.AutoGuide.ActionNode
                 {
                     // キャンセルして受けなおしたのでこっちを適用
                     SceneManager.questProgressManager.SuspendQuest(-1);
-                    SceneManager.questProgressManager.SetQuestData(questElement, questAcceptInfo, (InventoryListResponsePacket.Bag[])null, (EquipListResponsePacket)null, (int[])null);
+                    SceneManager.questProgressManager.SetQuestData(questElement, questAcceptInfo, null, null, null);
                     GameSystem.inst.guideLineManager.Visible = false;
                     break;
                 }
@@ -327,7 +327,7 @@ namespace Torrelix.AutoGuide.ActionNode
                     }
                 }
             }
-            return (IActionNode)null;
+            return null;
         }
 
         /// <summary>
@@ -348,7 +348,7 @@ namespace Torrelix.AutoGuide.ActionNode
             }
 
 
-            return (IActionNode)null;
+            return null;
         }
     }
 }

@@ -429,7 +429,7 @@ namespace Torrelix.AutoGuide.ActionNode
           break;
       }
 
-      if ((UnityEngine.Object) NavMeshJumpArea.Current != null && NavMeshJumpArea.Current.CanJump(currentPos, destinationVector))
+      if (NavMeshJumpArea.Current != null && NavMeshJumpArea.Current.CanJump(currentPos, destinationVector))
       {
         isRequiredJump = true;
       }
