@@ -76,8 +76,8 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 		{
 			// Quantity cap is the smaller of owned count and stack limit, e.g. 30 owned with stack
 			// 20 gives 20.
-			m_CountInput.MaxCnt	= Mathf.Min( m_Bag.itemCount,	(int)itemElem.maxStack );
-			m_CountInput.NowCnt	= Mathf.Min( m_Bag.itemCount,	(int)itemElem.maxStack );
+			m_CountInput.MaxCnt	= Mathf.Min( m_Bag.itemCount,	itemElem.maxStack );
+			m_CountInput.NowCnt	= Mathf.Min( m_Bag.itemCount,	itemElem.maxStack );
 		}
 		else
 		{

@@ -68,7 +68,7 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 	{
 		AvatarRecycle2Element element = GlobalResources.GLOBAL_RESOURCES.avatarRecycle2Data.find(id);
 
-		this.Init(element.create_item, element.base_item, element.material_category, element.material_sub_category, (int)element.cost_amount);
+		this.Init(element.create_item, element.base_item, element.material_category, element.material_sub_category, element.cost_amount);
 	}
 
 	/// <summary>

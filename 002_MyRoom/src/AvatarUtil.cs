@@ -258,7 +258,7 @@ public class AvatarUtil : AvatarUtilBase
 		// set.
 		if (targetPlayer.isOwnPC)
 		{
-			((PlayerController)targetPlayer).SetDefaultSkill(equip_weapon_category,(byte)targetPlayer.dual_weapon_type,targetPlayer.left_weapon_type);
+			((PlayerController)targetPlayer).SetDefaultSkill(equip_weapon_category,targetPlayer.dual_weapon_type,targetPlayer.left_weapon_type);
 		}
 
 		targetPlayer.SetAvatar(obj, ava, gQuality);
@@ -644,8 +644,8 @@ public class AvatarUtil : AvatarUtilBase
 			// iterating.
 			for (int j = child.childCount - 1; j >= 0; j--)
 			{
-				Transform effectObjects = child.GetChild(j) as Transform;
-				Transform bone = all_bones[boneIndex] as Transform;
+				Transform effectObjects = child.GetChild(j);
+				Transform bone = all_bones[boneIndex];
 
 				// worldPositionStays is false, so the effect keeps its local offset relative to
 				// the bone.

@@ -290,7 +290,7 @@ public class CreateItemDetailWindow : UiPanelControl
                 continue;
             }
             if (!hash.ContainsKey(m_recipe.createMaterialInfos[i].item_no)){
-                hash[m_recipe.createMaterialInfos[i].item_no] = (int)m_recipe.createMaterialInfos[i].need_count;
+                hash[m_recipe.createMaterialInfos[i].item_no] = m_recipe.createMaterialInfos[i].need_count;
             }
             else{
                 hash[m_recipe.createMaterialInfos[i].item_no] += m_recipe.createMaterialInfos[i].need_count;
@@ -825,7 +825,7 @@ public class CreateItemDetailWindow : UiPanelControl
             }
             else
             {
-                materialItemDic[info.item_no] = (int)info.need_count;
+                materialItemDic[info.item_no] = info.need_count;
             }
         }
 
@@ -1103,7 +1103,7 @@ public class CreateItemDetailWindow : UiPanelControl
             //まだ入っていないなら
             if (!totalNeedAmountMaterialDict.ContainsKey(info.item_no))
             {
-                totalNeedAmountMaterialDict[info.item_no] = (int)info.need_count;
+                totalNeedAmountMaterialDict[info.item_no] = info.need_count;
                 materialIds.Add(info.item_no);  //アイテムとして素材を入れておくよ
             }
             else

@@ -1063,7 +1063,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		sumPrice = EQUpgradeWindowManager.inst.PriceCalc( nonCorrectionMaterialExp );
 		// This must run after UpdateEQUpgradeDispBarExp, because that call sets compareLv and
 		// attachedExp.
-		nextLvExp = CalcExpToNext( upgradeItem.itemNo, (byte)( upgradeItem.arousal_count ?? 0 ) );
+		nextLvExp = CalcExpToNext( upgradeItem.itemNo, upgradeItem.arousal_count ?? 0 );
 		
 		m_CostLabel.text = WHITE_COLOR + CommonUtil.GetTextOfMoneyAmount( sumPrice, false ) + "Yen";
 		

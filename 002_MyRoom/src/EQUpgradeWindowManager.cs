@@ -498,7 +498,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	{
 		InventoryListResponsePacket.Bag item = upgradeTargetItem;
 		ItemElement elem = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
-		byte arousal_count = (byte)(item.arousal_count ?? 0);
+		byte arousal_count = item.arousal_count ?? 0;
 
 		ItemInfoWeaponResponsePacket weapon = null;
 		ItemInfoClothingResponsePacket cloth = null;

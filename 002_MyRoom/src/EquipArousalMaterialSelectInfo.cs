@@ -192,8 +192,8 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
     /// <param name="item">アイテム</param>
     public void SetArousalItem(InventoryListResponsePacket.Bag? item, ItemInfoWeaponResponsePacket wepPacket, ItemInfoClothingResponsePacket clothPacket, int myMoney)
     {
-        var itemElem = GlobalResources.GLOBAL_RESOURCES.itemData.find((int)item.Value.itemNo);
-        m_ArousalEquip = (InventoryListResponsePacket.Bag?)item;
+        var itemElem = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.Value.itemNo);
+        m_ArousalEquip = item;
 
         m_ArousalEquipBar.SetItem(item.Value);
 
@@ -795,7 +795,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
                     if (!iItem.Value.HasValue)
                         continue;
 
-                    var itemElem = GlobalResources.GLOBAL_RESOURCES.itemData.find((int)iItem.Value.Value.itemNo);
+                    var itemElem = GlobalResources.GLOBAL_RESOURCES.itemData.find(iItem.Value.Value.itemNo);
                     if (itemCounts.ContainsKey(itemElem.jpName))
                         itemCounts[itemElem.jpName]++;
                     else

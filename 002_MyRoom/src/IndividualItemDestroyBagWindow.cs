@@ -86,7 +86,7 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 		m_BarList = new List<ItemInfoBar>();
 		// Sized to the whole UI root, so it covers the screen while the category popup is open.
 		m_FullCollider.size = new Vector3(GameSystemBase.UIRootWidth, GameSystemBase.UIRootHeight, 0f);
-		( m_FullCollider as BoxCollider ).enabled = false;
+		m_FullCollider.enabled = false;
 		m_DetailWindow = IndividualItemDestroyDetailWindow.Create( this );
 		m_CategoryButtonLabel.text = m_CategoryNames[0];
 		m_BackButtonLabel.text = StringTable.GetStringTable( StringTable.TableData.COMMON_OK);

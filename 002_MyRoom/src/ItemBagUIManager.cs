@@ -237,14 +237,14 @@ public class ItemBagUIManager : MonoBehaviour
 		{
 			if (in_info.weoinResPacket != null)
 			{
-				text += CommonUtil.GetWeaponParamText(in_info.weoinResPacket, (ItemElement)null);
+				text += CommonUtil.GetWeaponParamText(in_info.weoinResPacket, null);
 			}
 		}
 		else if (in_info.m_itemKind == 3)
 		{
 			if (in_info.clothResPacket != null)
 			{
-				text += CommonUtil.GetClothParamText(in_info.clothResPacket, (ItemElement)null);
+				text += CommonUtil.GetClothParamText(in_info.clothResPacket, null);
 			}
 		}
 		return text;

@@ -37,7 +37,7 @@ public class ItemEvolutionGroupDefList : List<ItemEvolutionGroupDef> {
         ele_min = ele_prev;
       }
       // The chain's first recipe also adds its material, so the root item maps to itself.
-      if ((object)ele == (object)ele_min) {
+      if (ele == ele_min) {
         list.Add(new ItemEvolutionGroupDef(ele.createMaterialInfos[0].item_no,
           ele_min.createMaterialInfos[0].item_no));
       }

@@ -168,13 +168,13 @@ public class MaterialSelectItemDetailWindow : UiPanelControl {
 			//選択しました。
 
 			//どのUniqueIDが選ばれたかを返す
-			result((GameConstants.WindowResult)GameConstants.WindowResult.SELECTED, selectUniqyeID);
+			result(GameConstants.WindowResult.SELECTED, selectUniqyeID);
 			Destroy(gameObject);
 		}
 		else if( name == "ButtonBack")
 		{
 			//キャンセルしました。
-			result((GameConstants.WindowResult)GameConstants.WindowResult.Cancel, 0);
+			result(GameConstants.WindowResult.Cancel, 0);
 			Destroy(gameObject);
 		}
 
@@ -182,7 +182,7 @@ public class MaterialSelectItemDetailWindow : UiPanelControl {
 	}
 	public override void OnBackKey()
 	{
-		result((GameConstants.WindowResult)GameConstants.WindowResult.Cancel, 0);
+		result(GameConstants.WindowResult.Cancel, 0);
 		Destroy( gameObject );
 	}
 	private void SetFocus()

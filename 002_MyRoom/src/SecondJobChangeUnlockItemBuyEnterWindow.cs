@@ -86,7 +86,7 @@ public class SecondJobChangeUnlockItemBuyEnterWindow : UiPanelControl
 		m_BuyItemFrameTexture.atlas = m_BuyItemIconTexture.atlas;
 
 		// Manual books use a different frame sprite from every other item kind.
-		if ((m_Element as ItemElement).itemKind == (int)ItemElementBase.NewItemKind.ManualBook)
+		if (m_Element.itemKind == (int)ItemElementBase.NewItemKind.ManualBook)
 		{
 			m_BuyItemFrameTexture.spriteName = "know_frame_mitem01";
 		}

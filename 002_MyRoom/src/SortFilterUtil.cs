@@ -255,7 +255,7 @@ public sealed class SortFilterUtil
 				}
 				// Items without a fixed element count as ElementType.None. No secondary key is
 				// used, so items with the same element keep no fixed relative order.
-				return (int)(elementType - elementType2);
+				return elementType - elementType2;
 			});
 			break;
 		}

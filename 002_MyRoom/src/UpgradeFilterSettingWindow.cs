@@ -593,7 +593,7 @@ public class UpgradeFilterSettingWindow : UiPanelControl
         else
             this.workSetting.clothSubCategory = (UpgradeFilteringSetting.SUB_CLOTH_CATEGORY)cat.CatNo;
 
-        this.subCategoryButtonLabel.text = subCategoryTextDic[this.workSetting.mainCategory][(int)cat.CatNo];
+        this.subCategoryButtonLabel.text = subCategoryTextDic[this.workSetting.mainCategory][cat.CatNo];
         this.subCategoryTween.Toggle();
         openState = OPEN_STATE.CLOSE;
     }

@@ -179,7 +179,7 @@ namespace AvatarWareHouse
             // The count turns red when the picks would overfill storage. For example, with 95 used
             // and a maximum of 100, 5 picks give 100 and stay white, while 6 picks give 101 and
             // turn red.
-            if (((int)AvatarWarehouseManager.Instance.AvatarWarehouseUseFrame + sum) > (int)AvatarWarehouseManager.Instance.AvatarWarehouseMaxFrame)
+            if ((AvatarWarehouseManager.Instance.AvatarWarehouseUseFrame + sum) > AvatarWarehouseManager.Instance.AvatarWarehouseMaxFrame)
             {
                 selectNumLabel.color = Color.red;
                 selectNumTextLabel.color = Color.red;
