@@ -442,7 +442,7 @@ public class AchievementCategory : UiPanelControl
 			{
 				// Every received item is also reported as quest target progress, with the count
 				// narrowed to int.
-				SceneManager.questProgressManager.SetTargetItemInfo(itmeInfo.item_no, (int)itmeInfo.item_num);
+				SceneManager.questProgressManager.SetTargetItemInfo(itmeInfo.item_no, itmeInfo.item_num);
                 itemShortcutChangeList.Add(itmeInfo.item_no);
 			}
 		}

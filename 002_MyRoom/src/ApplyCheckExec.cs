@@ -461,7 +461,7 @@ public class ApplyCheckExec : UiPanelControl
 						yield return CommonApi.GetCharacterProfileStart((res2) =>
 						{
 							res = res2;
-						}, (int)list[j].playerNo);
+						}, list[j].playerNo);
 
 						m_BarList[i].Profile = res;
 					}

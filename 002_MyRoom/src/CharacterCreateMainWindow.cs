@@ -478,7 +478,7 @@ public class CharacterCreateMainWindow : UiPanelControl
 		ChrAddResponsePacket charaRes = null;
 		yield return CommonApi.MakePlayerStart( delegate(ChrAddResponsePacket result) { charaRes = result; }, 
 		                                                     setting.name, 
-		                                                     (int) setting.curGender,
+		                                                     setting.curGender,
 		                                                     curFace, 
 		                                                     curHair, 
 		                                                     curHairColor, 

@@ -214,7 +214,7 @@ public class JobMenuWindow : UiPanelControl
 
 		for( int i = 0 ; i < list.Length ; ++i )
 		{
-			var data = (ShortcutData)list[i];
+			var data = list[i];
 			// Only skill shortcuts are removed. Item and other kinds keep their slots, for example
 			// slots 0..4 holding skill, item, skill, empty, skill reset only 0, 2 and 4.
 			if(data.kind != ShortcutKind.Skill)continue;

@@ -505,7 +505,7 @@ public class StatusMainWindow : UiPanelControl
 		yield return NetManager.inst.ExchangePacket<StatusApplyResponsepPacket>(delegate(StatusApplyResponsepPacket obj)
 		{
 			respacket = obj;
-		}, new StatusApplyRequestPacket((short)m_diffStatus.DEX, (short)m_diffStatus.STR, (short)m_diffStatus.INT, (short)m_diffStatus.MEN, (short)m_diffStatus.VIT));
+		}, new StatusApplyRequestPacket(m_diffStatus.DEX, m_diffStatus.STR, m_diffStatus.INT, m_diffStatus.MEN, m_diffStatus.VIT));
 		CommonUtilBase.DeleteConnectDialog();
 		// The guide finger is removed before the result dialog opens, so it is not left pointing
 		// behind the modal window.

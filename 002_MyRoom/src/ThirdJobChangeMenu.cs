@@ -379,7 +379,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 	/// CommonUtilBase runner.
 	/// </summary>
 	public static Coroutine RemoveSkill(){
-		return CommonUtilBase.StartCoroutine (ShortCutManager.m_inst.ShortcutSkillLearningCheck((InventoryListResponsePacket.Bag[])null, (EquipListResponsePacket)null, 0, true));
+		return CommonUtilBase.StartCoroutine (ShortCutManager.m_inst.ShortcutSkillLearningCheck(null, null, 0, true));
 	}
 
 	/// <summary>
