@@ -170,7 +170,7 @@ public class GuildGarageDepositExec : MonoBehaviour
         {
             for (int i = 0; i < m_itemAllNum; i++)
             {
-                ItemInfo item = new ItemInfo((long)_inPageListResPacket.inBag[i].itemUniqueNo,_inPageListResPacket.inBag[i].itemNo, _inPageListResPacket.inBag[i].itemCount);
+                ItemInfo item = new ItemInfo(_inPageListResPacket.inBag[i].itemUniqueNo,_inPageListResPacket.inBag[i].itemNo, _inPageListResPacket.inBag[i].itemCount);
                 ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.m_itemNo);
                 item.m_itemName = itemElement.jpName;
                 item.m_itemKind = (byte)itemElement.itemKind;

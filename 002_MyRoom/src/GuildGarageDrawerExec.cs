@@ -176,7 +176,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
         pageMax = in_itemInfoList.Count / maxBarCount;
 
         //余りがある場合まだいける
-        if (in_itemInfoList.Count % (int)maxBarCount > 0f)
+        if (in_itemInfoList.Count % maxBarCount > 0f)
         {
             pageMax++;
         }
@@ -321,7 +321,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
     {
         if ((int)m_categoryIndex < m_categoryName.Length - 1)
         {
-            m_categoryIndex = (ItemBagUIManager.ItemCategory)(m_categoryIndex + 1);
+            m_categoryIndex = m_categoryIndex + 1;
             m_categoryLabel.text = m_categoryName[(int)m_categoryIndex];
         }
         else

@@ -404,14 +404,14 @@ public class GuildGuardianWindow : UiPanelControl
 		// Each stat is the base value plus the truncated product of points and multiplier, plus
 		// the facility bonus. For example, 100 + (int)(10 * 2.5) + 30 = 155. The same point term
 		// is added to both ends of the atk and matk ranges.
-		int hp = monster.status_mhp + (int)(hpPoint * guardianInfoData.hp) + facilityBuff.hp;
-		int atkMin = monster.weapon_min_atk + (int)(atkPoint * guardianInfoData.atk) + facilityBuff.atk;
-		int atkMax = monster.weapon_max_atk + (int)(atkPoint * guardianInfoData.atk) + facilityBuff.atk;
-		int matkMin = monster.weapon_min_magatk + (int)(matkPoint * guardianInfoData.matk) + facilityBuff.matk;
-		int matkMax = monster.weapon_max_magatk + (int)(matkPoint * guardianInfoData.matk) + facilityBuff.matk;
-		int def = monster.protector_phydef + (int)(defPoint * guardianInfoData.def) + facilityBuff.def;
-		int mdef = monster.protector_magdef + (int)(mdefPoint * guardianInfoData.mdef) + facilityBuff.mdef;
-		int cri = monster.status_dex + (int)(criPoint * guardianInfoData.cri) + facilityBuff.cri;
+		int hp = monster.status_mhp + hpPoint * guardianInfoData.hp + facilityBuff.hp;
+		int atkMin = monster.weapon_min_atk + atkPoint * guardianInfoData.atk + facilityBuff.atk;
+		int atkMax = monster.weapon_max_atk + atkPoint * guardianInfoData.atk + facilityBuff.atk;
+		int matkMin = monster.weapon_min_magatk + matkPoint * guardianInfoData.matk + facilityBuff.matk;
+		int matkMax = monster.weapon_max_magatk + matkPoint * guardianInfoData.matk + facilityBuff.matk;
+		int def = monster.protector_phydef + defPoint * guardianInfoData.def + facilityBuff.def;
+		int mdef = monster.protector_magdef + mdefPoint * guardianInfoData.mdef + facilityBuff.mdef;
+		int cri = monster.status_dex + criPoint * guardianInfoData.cri + facilityBuff.cri;
 
 		result = result
 			+ StringTable.GetStringTable(StringTable.TableData.GuildGuardian_HpStatus) + " : "

@@ -178,7 +178,7 @@ public class GuildInfoExec : UiPanelControl
 
         var info = guildMenu.m_guildInfo;
         GuildNameLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.GUILD_TEXT_007), info.name, info.lv);
-        InspectionIndexLabel.text = CommonUtil.GetTextOfMoneyAmount((long)info.guild_inspection, false);
+        InspectionIndexLabel.text = CommonUtil.GetTextOfMoneyAmount(info.guild_inspection, false);
         // create_date is taken as a Unix timestamp in seconds and shown as two-digit year, month
         // and day, e.g. 24/03/05.
         EstablishmentDateLabel.text = CommonUtilBase.UnixTimeStampToDateTime((double)info.create_date).ToString("yy/MM/dd");

@@ -83,7 +83,7 @@ public class GuildSkillDetail : UiPanelControl {
 			if((beforeCoolEndTime - countTime) >= 60) {
 				// The count rounds up to whole minutes: 125 seconds left shows 3, and 59 seconds
 				// shows 1.
-				int count = (int)Mathf.FloorToInt(countTime/60) + 1;
+				int count = Mathf.FloorToInt(countTime/60) + 1;
 				SkillEffectLabel.text = GetStringTable(TableData.GUILD_SKILL_COOL) + "\n" + string.Format(GetStringTable(TableData.GUILD_SKILL_COOL_TEXT2), count.ToString());
 				beforeCoolEndTime = countTime;
 			}
