@@ -47,7 +47,7 @@ public class PvpListRequest : RequestPacket
 		// bits.
 		request.WriteByte((byte)serch_organize_type);
 		request.WriteByte((byte)serch_mode);
-		request.WriteInt((int)tournamentNo);
+		request.WriteInt(tournamentNo);
 		request.WriteBool(is_inspection);
 		request.WriteByte((byte)search_teamType);
 		request.WriteBool(is_count_mode);

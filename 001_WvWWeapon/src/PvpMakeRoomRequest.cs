@@ -168,9 +168,9 @@ public class PvpMakeRoomRequest : RequestPacket
 		request.WriteStdString(password,false);
 		// rule and rule_option go out as 32-bit ints, mode as a single byte.
 		request.WriteInt((Int32)rule);
-		request.WriteInt((int)rule_option);
+		request.WriteInt(rule_option);
 		request.WriteByte((Byte)mode);
-		request.WriteInt((Int32)mission_no);
+		request.WriteInt(mission_no);
 		// Level and reincarnation limits are narrowed to 16 bits, e.g. 70000 goes out as 4464.
 		request.WriteShort((Int16)limit_lv_min);
 		request.WriteShort((Int16)limit_lv_max);

@@ -209,7 +209,7 @@ public class DefenseController : DungeonControllerSuperClass
 
 		MemberCountUICreate();
 
-		int remain_time_sec = (int)GetCountTime();
+		int remain_time_sec = GetCountTime();
 
 		// Zero still shows as a count; the room only moves to standby once the remaining time goes
 		// negative.
@@ -247,7 +247,7 @@ public class DefenseController : DungeonControllerSuperClass
 
 			CountUICreate();
 
-			int remain_time_sec = (int)GetCountTime();
+			int remain_time_sec = GetCountTime();
 
 			countLabel.text = TechBattleManager.GetCountTimeMinutesText(remain_time_sec);
 		}
@@ -278,7 +278,7 @@ public class DefenseController : DungeonControllerSuperClass
 	{
 		CountUICreate();
 
-		int remain_time_sec = (int)GetCountTime();
+		int remain_time_sec = GetCountTime();
 
 		if (remain_time_sec > 0)
 		{

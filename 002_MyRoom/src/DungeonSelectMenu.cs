@@ -143,7 +143,7 @@ public class DungeonSelectMenu : UiPanelControl
     private void ClickEvoDungeonButton()
     {
         GameObject prefab = Resources.Load("UI/Prefabs/DungeonSelect/EvolutionDungeonMenu") as GameObject;    // 冒険スピリットエボMenu
-        GameObject resObj = (GameObject)Instantiate(prefab);
+        GameObject resObj = Instantiate(prefab);
 
         EvolutionDungeonMenuManager evol = resObj.GetComponent<EvolutionDungeonMenuManager>();
         // The NPC element is handed to the submenu before this menu is destroyed in OnChildClick.
@@ -154,7 +154,7 @@ public class DungeonSelectMenu : UiPanelControl
     private void ClickChallengeDungeonButton()
     {
         GameObject prefab = Resources.Load("UI/Prefabs/DungeonSelect/ChallengeDungeonMenu") as GameObject;
-        GameObject resObj = (GameObject)Instantiate(prefab);
+        GameObject resObj = Instantiate(prefab);
 
         ChallengeDungeonMenuManager challenge = resObj.GetComponent<ChallengeDungeonMenuManager>();
         challenge.npcElement = npcElement;

@@ -197,9 +197,9 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 		m_isBackKey = false;
 		ChrStatRequestPacket chrStatRequestPacket = new ChrStatRequestPacket();
 		int dungeonPoint = 0;
-		yield return NetManager.inst.ExchangePacket((Action<ChrStatResponsePacket>)delegate(ChrStatResponsePacket obj)
+		yield return NetManager.inst.ExchangePacket(delegate(ChrStatResponsePacket obj)
 		{
-			dungeonPoint = (int)obj.inAdventurePoint;
+			dungeonPoint = obj.inAdventurePoint;
 		}, chrStatRequestPacket);
 		CommonUtilBase.DeleteConnectDialog();
 		// The DP check uses the value just fetched from the server, not the text shown in

@@ -60,7 +60,7 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 	public void Init(bool isMsg)
 	{
 		m_isMsg = isMsg;
-		m_NowSelectBar = (EvolutionDungeonItemBar)null;
+		m_NowSelectBar = null;
 		this.CreateBar();
 		// Focus parts are rebuilt after the bars exist, because GetFocusObjList reads
 		// m_ItemBarList.

@@ -269,7 +269,7 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		{
 			PvpRoomInfo RoomInfo = component.GetComponent<EvolutionDungeonMenuBar>().RoomInfo;
 
-			dungeonInfo = GlobalResources.GLOBAL_RESOURCES.evoDungeonData.find((int)RoomInfo.mission_no);
+			dungeonInfo = GlobalResources.GLOBAL_RESOURCES.evoDungeonData.find(RoomInfo.mission_no);
 		}
 		else
 		{
@@ -356,7 +356,7 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		// Page count is count / BAR_MAX + 1, then one less when the count is an exact multiple, so
 		// 25 rooms give 3 pages and 20 give 2. The pageCount != 1 guard keeps an empty list at one
 		// page, where the "none" bar is shown.
-		int pageCount = (int)EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count / BAR_MAX + 1;
+		int pageCount = EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count / BAR_MAX + 1;
 
 		if(pageCount != 1 && EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count % BAR_MAX == 0)
 		{
@@ -377,7 +377,7 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 
 		// Unlike the recruit list, this has no pageCount != 1 guard, so an empty try list gives
 		// MaxPage 0 while NowPage was just set to 1.
-		int pageCount = (int)EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count / BAR_MAX + 1;
+		int pageCount = EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count / BAR_MAX + 1;
 
 		if(EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count % BAR_MAX == 0)
 		{

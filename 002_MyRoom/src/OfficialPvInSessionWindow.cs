@@ -226,7 +226,7 @@ public class OfficialPvInSessionWindow : UiPanelControl {
             this.gameObject.SetActive(false);
             OfficialPvEndMenuWindow.Create(
 				(GameConstants.WindowResult res) => { if(res == GameConstants.WindowResult.QUIT) this.gameObject.SetActive(true); else Destroy(this.gameObject); },
-				(OfficialPvElement)ele
+				ele
 			);
 		}
 		else if(!teamData.HasValue || state == OfficialPvMenuManager.OfficialPvState.Entry)

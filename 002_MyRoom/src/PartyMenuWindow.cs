@@ -320,13 +320,13 @@ public partial class PartyMenuWindow : UiPanelControl
         int barCounter = 0;
         // Pages are 1-based, so page 3 shows entries 20 to 29. Bars with no entry are hidden, and
         // the empty-list bar appears only when there are no groups at all.
-        int accept_index = (int)((nowPage - 1) * MAX_BAR_COUNT);
+        int accept_index = (nowPage - 1) * MAX_BAR_COUNT;
 
         for (; barCounter < MAX_BAR_COUNT; ++barCounter)
         {
             if (accept_index + barCounter < m_AcceptArray.Count)
             {
-                m_BarList[barCounter].AcceptInfo = m_AcceptArray[(int)(accept_index + barCounter)];
+                m_BarList[barCounter].AcceptInfo = m_AcceptArray[accept_index + barCounter];
                 m_BarList[barCounter].gameObject.SetActive(true);
             }
             else

@@ -341,7 +341,7 @@ public class PvRoomCreateWindow : UiPanelControl
 				if(element.limitTimeList[j] == 0) continue;
 
 				list.Add(element.limitTimeList[j] + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MINUTES]);
-				limitTimeMax = Mathf.Max(limitTimeMax, (int)element.limitTimeList[j]);
+				limitTimeMax = Mathf.Max(limitTimeMax, element.limitTimeList[j]);
 			}
 			// A fixed play time, from count mode or the rule itself, leaves only the longest
 			// limit; it stays editable when no time above zero is listed.

@@ -729,7 +729,7 @@ public class PvRoomSearchWindow : UiPanelControl
         {
             yield return CommonApi.PvpGetRoomList(CommonApi.GET_ROOM_LIST_FLAG.NonRuule, new System.Action<long, PvpRoomInfo[]>((long reserved_room_uid, PvpRoomInfo[] room_infos) =>
             {
-                int iter = (int)room_infos.Length;
+                int iter = room_infos.Length;
                 for (int i = 0; i < iter; i++)
                 {
                     PvpRoomInfo obj = room_infos[i];
@@ -759,7 +759,7 @@ public class PvRoomSearchWindow : UiPanelControl
         {
             yield return CommonApi.PvpGetRoomList(CommonApi.GET_ROOM_LIST_FLAG.NonRuule, new System.Action<long, PvpRoomInfo[]>((long reserved_room_uid, PvpRoomInfo[] room_infos) =>
             {
-                int iter = (int)room_infos.Length;
+                int iter = room_infos.Length;
 
                 for(int i = 0; i < iter; i++)
                 {

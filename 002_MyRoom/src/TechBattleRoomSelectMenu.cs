@@ -302,7 +302,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 			
 			m_BarList[i].gameObject.SetActive(true);
 
-			PvpRoomInfo? roomInfo = (PvpRoomInfo)m_RoomList[baseIdx + i];
+			PvpRoomInfo? roomInfo = m_RoomList[baseIdx + i];
 			m_BarList[i].SetInfo(roomInfo, GlobalResources.GLOBAL_RESOURCES.technicalBattleData.find(m_RoomList[baseIdx + i].mission_no));
 		}
 

@@ -140,7 +140,7 @@ public class TowerAttackController : DungeonControllerSuperClass
 		// default.
 		m_isAttackGuild = true;
 		GameObject countUIPre = Resources.Load(CountPrefabPath) as GameObject;
-		countPre = (GameObject)countUIPre;
+		countPre = countUIPre;
 	}
 	/// <summary>
 	/// Counts down locally by frame time. The display clamps at zero, so it never shows a negative.

@@ -84,7 +84,7 @@ namespace PvPRanking
                     // would wrap.
                     m_member_list[member_i] =
                         new TeamMemberBar.BarMetaData(
-                            (int)member_info.charactor_no,
+                            member_info.charactor_no,
                             member_info.name,
                             (int)member_info.lv,
                             (int)member_info.job_no
