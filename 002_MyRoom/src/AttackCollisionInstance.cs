@@ -512,7 +512,7 @@ public class AttackCollisionInstance
             return ret;
         }
 
-        List<FieldPlayerController> playerList = fldPlManager.GetTargets((int)atkCol.hit_target, owner_teamType, owner_seatId);
+        List<FieldPlayerController> playerList = fldPlManager.GetTargets(atkCol.hit_target, owner_teamType, owner_seatId);
 
         for (int i = 0; i < playerList.Count; ++i)
         {

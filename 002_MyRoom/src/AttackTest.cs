@@ -37,7 +37,7 @@ public class AttackTest : MonoBehaviour
 	/// </summary>
 	public GameObject createHitAreaDrawer(AttackCollisionElement atkCol, float adjustColShape)
 	{
-		GameObject drawer = prefabBlueSphere != null ? (GameObject)Instantiate(prefabBlueSphere) : new GameObject();
+		GameObject drawer = prefabBlueSphere != null ? Instantiate(prefabBlueSphere) : new GameObject();
 		drawer.name = "HitArea";
 		float diameter = atkCol.shape_radius * adjustColShape * 2f;
 		drawer.transform.localScale = new Vector3(diameter, diameter, diameter);

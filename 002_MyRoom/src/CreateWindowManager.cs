@@ -82,7 +82,7 @@ public class CreateWindowManager : MonoBehaviour
         // A generic window resets the shop number so that a value left from an earlier NPC window
         // is not carried over. EventNo is not reset here.
         Shop_no = 0;
-        GameObject obj = Instantiate((GameObject)Resources.Load("Prefab/Create/CreateWindowManager")) as GameObject;
+        GameObject obj = Instantiate((GameObject)Resources.Load("Prefab/Create/CreateWindowManager"));
         return obj;
     }
     // NPC生産ウインドウ作成
@@ -91,7 +91,7 @@ public class CreateWindowManager : MonoBehaviour
     {
         m_createType = CreateType.NPC;
         Shop_no = shop_no;
-        GameObject obj = Instantiate((GameObject)Resources.Load("Prefab/Create/Create_NPC_WindowManager")) as GameObject;
+        GameObject obj = Instantiate((GameObject)Resources.Load("Prefab/Create/Create_NPC_WindowManager"));
         return obj;
     }
     public static GameObject CreateWindowManagerCreate(int shop_no, int event_no)
@@ -100,7 +100,7 @@ public class CreateWindowManager : MonoBehaviour
         Shop_no = shop_no;
         // The event number stays in the static field after this window closes.
         EventNo = event_no;
-        GameObject obj = Instantiate((GameObject)Resources.Load("Prefab/Create/Create_NPC_WindowManager_Event")) as GameObject;
+        GameObject obj = Instantiate((GameObject)Resources.Load("Prefab/Create/Create_NPC_WindowManager_Event"));
         return obj;
     }
 

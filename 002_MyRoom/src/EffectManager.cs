@@ -803,7 +803,7 @@ public class EffectManager : MonoBehaviour
 
 							foreach (AnimationState animState in animation)
 							{
-								AnimationState state = (AnimationState)animState;
+								AnimationState state = animState;
 								state.speed = speed;
 							}
 						}

@@ -265,7 +265,7 @@ public class HairSalonManager : MonoBehaviour {
 	IEnumerator AvatarModelCreate()
 	{
 		// キャラクターを作る
-		m_CharaModel = Instantiate((GameObject)Resources.Load(Module.gxp<string>(569849648u))) as GameObject;
+		m_CharaModel = Instantiate((GameObject)Resources.Load(Module.gxp<string>(569849648u)));
 		m_ModelFPC = m_CharaModel.transform.Find(Module.gxm<string>(2925594957u)).GetComponent<CharacterSelectPlayer>();
 
 		// キャラが宙に浮いているので上からの配置

@@ -63,7 +63,7 @@ public class MaterialPetBar : MonoBehaviour
 
 				// これまで集めた経験値
 				PetLevelsElement petLevelInfo =
-					GlobalResources.GLOBAL_RESOURCES.petLevelsData.find((int)m_Element.exp_table_no, (short)m_PetData.st_lv);
+					GlobalResources.GLOBAL_RESOURCES.petLevelsData.find(m_Element.exp_table_no, (short)m_PetData.st_lv);
 				if(petLevelInfo != null)
 				{
 					// Stays 0 when no level row matches, which leaves only material_exp in the

@@ -657,7 +657,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 			// Falls back to the root transform when the model has no hip bone.
 			if ( !bone ) bone = fieldPlCtrl.transform;
 			EffectManager.inst.MakeEffect(
-				spawnEffect, bone.position, bone.rotation, LIFEBAR_DISP_DISTANCE, 0f, 1f, null, (FieldPlayerController)null );
+				spawnEffect, bone.position, bone.rotation, LIFEBAR_DISP_DISTANCE, 0f, 1f, null, null );
 		}
 	}
 

@@ -267,7 +267,7 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
 	{
 		for (int i = 0; i < opcList.Count; ++i)
 		{
-			if (opcList[i].seatId == (SeatNo)seatId)
+			if (opcList[i].seatId == seatId)
 			{
 				return opcList[i];
 			}

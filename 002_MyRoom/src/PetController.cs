@@ -100,7 +100,7 @@ public class PetController : MonoBehaviour
 		if( ele != null )
 		{
 			// 複製
-			GameObject obj = UnityEngine.Object.Instantiate(originPetObj) as GameObject;
+			GameObject obj = UnityEngine.Object.Instantiate(originPetObj);
 			// 名前を設定
 			obj.name = Module.gxp<string>(2143734889u) + owner.seatId;
 			// The clone's controller replaces any controller taken from the template, so only the

@@ -194,7 +194,7 @@ public class PetSynthesisMenu : UiPanelControl {
             //ペットデータの初期化
             PetsElement petBase = GlobalResources.GLOBAL_RESOURCES.petsData.find(petList[0].pet_no);
             for (int i = 0; i < petList.Count; i++) {
-                if (((int)petBase.pet_no) != petList[i].pet_no) {
+                if (petBase.pet_no != petList[i].pet_no) {
                     petBase = GlobalResources.GLOBAL_RESOURCES.petsData.find(petList[i].pet_no);
                 }
                 // Name and rank are cached next to the pet data so sorting needs no further

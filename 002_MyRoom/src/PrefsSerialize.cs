@@ -32,6 +32,6 @@ public class PrefsSerialize
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		string s = PlayerPrefs.GetString(prefKey);
 		MemoryStream serializationStream = new MemoryStream(Convert.FromBase64String(s));
-		return (T)((object)binaryFormatter.Deserialize(serializationStream));
+		return (T)binaryFormatter.Deserialize(serializationStream);
 	}
 }

@@ -303,7 +303,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
         int counter = 0;
         while(counter < barNum)
         {
-            t = (CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, resPath, true) as GameObject).GetComponent(typeof(T)) as T;
+            t = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, resPath, true).GetComponent(typeof(T)) as T;
             t.transform.parent = m_BarRoot.transform;
             t.transform.localPosition = Vector3.zero;
             t.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -513,7 +513,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
             }
 
             // タイマーに比例して範囲を決める
-            float rate = (float)animationTimer / animationTime;
+            float rate = animationTimer / animationTime;
 
             // 補完計算が必要な個数
             int tweenNum = 0;

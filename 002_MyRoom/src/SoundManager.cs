@@ -462,7 +462,7 @@ public class SoundManager : MonoBehaviour
 			if( podis > this.MAX_SE_DISTANCE_HEAR ) return null;
 
 			// ゲームオブジェクト作成.
-			GameObject go = GameObject.Instantiate( this.m_AudioSourcePrefab ) as GameObject;
+			GameObject go = GameObject.Instantiate( this.m_AudioSourcePrefab );
 			if(go == null){ return null; }													// サウンドオブジェクトを作成.
 			SoundController sc = go.GetComponent<SoundController>();
 

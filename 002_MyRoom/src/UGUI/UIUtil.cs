@@ -36,7 +36,7 @@ namespace UGUI
 		/// <summary>origin の複製を parent の下に作る.</summary>
 		public static GameObject CreateUI(GameObject origin, Transform parent)
 		{
-			var obj = origin != null ? (GameObject)UnityEngine.Object.Instantiate(origin) : new GameObject();
+			var obj = origin != null ? UnityEngine.Object.Instantiate(origin) : new GameObject();
 			if (origin != null)
 			{
 				obj.name = origin.name;

@@ -807,7 +807,7 @@ namespace com.garnorex.auth
                     {
                         if (result)
                         {
-                            var responseString = (string)data;
+                            var responseString = data;
 
                             Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(responseString) as Dictionary<string, object>;
                             if (dictionary != null)
@@ -1017,7 +1017,7 @@ namespace com.garnorex.auth
                     {
                         if (result)
                         {
-                            var responseString = (string)data;
+                            var responseString = data;
                             Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(responseString) as Dictionary<string, object>;
                             if (dictionary != null)
                             {
