@@ -13,24 +13,24 @@ public class GetProcessMappingResponse : ResponsePacket
 		// Each group starts with a four-byte group number and a one-byte entry count, and every
 		// entry is tagged with that number. For example, 2 entries in group A and 3 in group B
 		// give 5 entries, with the first two tagged A.
-		int num = response.ReadInt();
-		int num2 = response.ReadByteAsInt();
-		for (int i = 0; i < num2; i++)
+		int firstGroupNo = response.ReadInt();
+		int firstCount = response.ReadByteAsInt();
+		for (int i = 0; i < firstCount; i++)
 		{
 			ServerMappingInfo item;
-			item.serverGroupNo = num;
+			item.serverGroupNo = firstGroupNo;
 			// The URL string is followed by a two-byte port and a title-server flag.
 			item.connect_url = response.ReadStdString(false);
 			item.connection_port = response.ReadShortAsInt();
 			item.is_title_server = response.ReadBool();
 			list.Add(item);
 		}
-		int num3 = response.ReadInt();
-		int num4 = response.ReadByteAsInt();
-		for (int j = 0; j < num4; j++)
+		int secondGroupNo = response.ReadInt();
+		int secondCount = response.ReadByteAsInt();
+		for (int j = 0; j < secondCount; j++)
 		{
 			ServerMappingInfo item2;
-			item2.serverGroupNo = num3;
+			item2.serverGroupNo = secondGroupNo;
 			item2.connect_url = response.ReadStdString(false);
 			item2.connection_port = response.ReadShortAsInt();
 			item2.is_title_server = response.ReadBool();

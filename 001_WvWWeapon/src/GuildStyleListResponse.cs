@@ -14,8 +14,8 @@ public class GuildStyleListResponse : ResponsePacket
     {
         result = (ServerApiResult)response.ReadInt();
 
-        int num = response.ReadShortAsInt();
-        infoS = new GuildStyleEnableInfo[num];
+        int styleCount = response.ReadShortAsInt();
+        infoS = new GuildStyleEnableInfo[styleCount];
 
         for (int i = 0; i < infoS.Length; i++)
         {
@@ -30,8 +30,8 @@ public class GuildStyleListResponse : ResponsePacket
         if (response.EndOfStream() == false)
         {
             // ユーザーが所持する称号リスト
-            int num2 = response.ReadShortAsInt();
-            status_infoS = new GuildStyleStatusInfo[num2];
+            int statusCount = response.ReadShortAsInt();
+            status_infoS = new GuildStyleStatusInfo[statusCount];
 
             for (int i = 0; i < status_infoS.Length; i++)
             {

@@ -310,18 +310,18 @@ public partial class NetManager : MonoBehaviour
 					{
 						StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(itemElement.itemNo));
 					}
-					Vector3 vector = PlayerController.inst.transform.position;
+					Vector3 playerPos = PlayerController.inst.transform.position;
 					if (clientRecipesElement != null)
 					{
-						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector, Module.gxn<string>(2745755077u) + clientRecipesElement.success_effect_id.ToString("X"));
+						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, playerPos, Module.gxn<string>(2745755077u) + clientRecipesElement.success_effect_id.ToString("X"));
 					}
 				}
 				else
 				{
-					Vector3 vector2 = PlayerController.inst.transform.position;
+					Vector3 playerPos = PlayerController.inst.transform.position;
 					if (clientRecipesElement != null)
 					{
-						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector2, Module.gxl<string>(174761206u) + clientRecipesElement.failue_effect_id.ToString("X"));
+						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, playerPos, Module.gxl<string>(174761206u) + clientRecipesElement.failue_effect_id.ToString("X"));
 					}
 				}
 			}
@@ -336,10 +336,10 @@ public partial class NetManager : MonoBehaviour
 			else
 			{
 				UGUI.InformTextWindow.ShowText(StringTable.GetStringTable((StringTable.TableData)1166), false);
-				Vector3 vector3 = PlayerController.inst.transform.position;
+				Vector3 playerPos = PlayerController.inst.transform.position;
 				if (clientRecipesElement != null)
 				{
-					GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector3, Module.gxm<string>(1303848997u) + clientRecipesElement.failue_effect_id.ToString("X"));
+					GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, playerPos, Module.gxm<string>(1303848997u) + clientRecipesElement.failue_effect_id.ToString("X"));
 				}
 			}
 			// The gain window is called for every result, including failures where itemElement is
