@@ -443,8 +443,8 @@ public class AvatarChangeEquipWindow : UiPanelControl
 		{
 			return;
 		}
-		EquipListResponsePacket.AvatarParts[] array2 = ctrl.compositeAvatarArrayTable[itemsubKind2];
-		if (Array.FindIndex(array2, (EquipListResponsePacket.AvatarParts parts) => parts == currentSelectParts) > 0)
+		EquipListResponsePacket.AvatarParts[] topCompositeParts = ctrl.compositeAvatarArrayTable[itemsubKind2];
+		if (Array.FindIndex(topCompositeParts, (EquipListResponsePacket.AvatarParts parts) => parts == currentSelectParts) > 0)
 		{
 			avatarItemList[0] = 0L;
 		}
@@ -585,12 +585,12 @@ public class AvatarChangeEquipWindow : UiPanelControl
 	/// </summary>
 	public void SetFocusLink(UIFocusableComponent focusCom, GameObject left, GameObject right)
 	{
-		GameObject gameObject = m_ItemDescPanel.GetFocusObjList()[0];
-		GameObject gameObject2 = m_OKButtonLabel.transform.parent.gameObject;
-		GameObject gameObject3 = m_CancelButtonLabel.transform.parent.gameObject;
-		focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject, gameObject2, gameObject2, null, null));
-		focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject2, gameObject, gameObject, gameObject3, gameObject3));
-		focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject3, gameObject, gameObject, gameObject2, gameObject2));
+		GameObject descFocusObj = m_ItemDescPanel.GetFocusObjList()[0];
+		GameObject okButtonObj = m_OKButtonLabel.transform.parent.gameObject;
+		GameObject cancelButtonObj = m_CancelButtonLabel.transform.parent.gameObject;
+		focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(descFocusObj, okButtonObj, okButtonObj, null, null));
+		focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(okButtonObj, descFocusObj, descFocusObj, cancelButtonObj, cancelButtonObj));
+		focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(cancelButtonObj, descFocusObj, descFocusObj, okButtonObj, okButtonObj));
 	}
 
 	public List<GameObject> GetFocusObjList()

@@ -666,7 +666,7 @@ public class ElementCaseManager : MonoBehaviour
 	{
 		InventoryListResponsePacket.Bag[] warehouseList = null;
 		m_warehouseCostItemList.Clear();
-		yield return CommonApi.ListupGarageStart(delegate(InventoryListResponsePacket.Bag[] list, int num)
+		yield return CommonApi.ListupGarageStart(delegate(InventoryListResponsePacket.Bag[] list, int capacity)
 		{
 			warehouseList = list;
 		});
@@ -757,7 +757,7 @@ public class ElementCaseManager : MonoBehaviour
 	/// </summary>
 	public void GetItemUniqueInfoNotServer(Action<bool, ItemInfoWeaponResponsePacket, ItemInfoClothingResponsePacket> dst, InventoryListResponsePacket.Bag bag, ItemElement ele = null)
 	{
-		bool flag = false;
+		bool isWeaponOrArmor = false;
 		ItemInfoWeaponResponsePacket weapon = null;
 		ItemInfoClothingResponsePacket clothing = null;
 		if (ele == null)
@@ -768,16 +768,16 @@ public class ElementCaseManager : MonoBehaviour
 		{
 			if (ele.isWeapon)
 			{
-				flag = true;
+				isWeaponOrArmor = true;
 				weapon = CommonUtil.GetDisguiseWeaponUniquePacket(ref bag);
 			}
 			else if (ele.isArmor)
 			{
-				flag = true;
+				isWeaponOrArmor = true;
 				clothing = CommonUtil.GetDisguiseClothUniquePacket(bag);
 			}
 		}
-		dst(flag, weapon, clothing);
+		dst(isWeaponOrArmor, weapon, clothing);
 	}
 
 	/// <summary>
@@ -894,14 +894,14 @@ public class ElementCaseManager : MonoBehaviour
 	{
 		List<ElementItemInfo> list = new List<ElementItemInfo>(m_elementItemList);
 		list.RemoveAll((ElementItemInfo info) => !settings.isEnableItemKindFilter(info.ItemElement));
-		List<SortFilterUtil.SortItemInfo> list2 = new List<SortFilterUtil.SortItemInfo>();
+		List<SortFilterUtil.SortItemInfo> sortInfoList = new List<SortFilterUtil.SortItemInfo>();
 		foreach (ElementItemInfo item in list)
 		{
-			list2.Add(new SortFilterUtil.SortItemInfo(item.Index, item.ItemElement, item));
+			sortInfoList.Add(new SortFilterUtil.SortItemInfo(item.Index, item.ItemElement, item));
 		}
-		SortFilterUtil.ExecItemSort(ref list2, settings.SortMode);
+		SortFilterUtil.ExecItemSort(ref sortInfoList, settings.SortMode);
 		list.Clear();
-		foreach (SortFilterUtil.SortItemInfo item2 in list2)
+		foreach (SortFilterUtil.SortItemInfo item2 in sortInfoList)
 		{
 			ElementItemInfo elementItemInfo = item2.metaData as ElementItemInfo;
 			if (elementItemInfo != null)

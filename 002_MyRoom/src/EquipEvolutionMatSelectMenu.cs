@@ -316,24 +316,24 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		// Once every slot is filled, merge all slots' candidate lists without duplicates when
 		// there is more than one slot. With a single slot, that slot's list is passed through
 		// directly.
-		List<InventoryListResponsePacket.Bag> list2 = null;
+		List<InventoryListResponsePacket.Bag> selectedWeaponItems = null;
 		if (SelectedAdditionalWeaponItems.Count > 1)
 		{
-			list2 = new List<InventoryListResponsePacket.Bag>();
+			selectedWeaponItems = new List<InventoryListResponsePacket.Bag>();
 			for (int i = 0; i < SelectedAdditionalWeaponItems.Count; i++)
 			{
 				for (int j = 0; j < SelectedAdditionalWeaponItems[i].Count; j++)
 				{
-					if (!list2.Contains(SelectedAdditionalWeaponItems[i][j]))
+					if (!selectedWeaponItems.Contains(SelectedAdditionalWeaponItems[i][j]))
 					{
-						list2.Add(SelectedAdditionalWeaponItems[i][j]);
+						selectedWeaponItems.Add(SelectedAdditionalWeaponItems[i][j]);
 					}
 				}
 			}
 		}
 		else
 		{
-			list2 = SelectedAdditionalWeaponItems[m_select_index];
+			selectedWeaponItems = SelectedAdditionalWeaponItems[m_select_index];
 		}
 		// Clear the picks so a later pass through this menu starts with nothing excluded.
 		selectedItemUniqueId.Clear();
@@ -341,7 +341,7 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		// confirmation screen.
 		if (!m_isHaveSuccessItem)
 		{
-			_manager.ChangeMatEquipItemConfirmMenu(m_EvoInfo, false, list2);
+			_manager.ChangeMatEquipItemConfirmMenu(m_EvoInfo, false, selectedWeaponItems);
 		}
 		else
 		{

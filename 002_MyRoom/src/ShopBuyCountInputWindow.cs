@@ -381,37 +381,37 @@ public class ShopBuyCountInputWindow : UiPanelControl
 
     public override void OnChildClick(GameObject component)
     {
-        string text = component.name;
-        if (text == null)
+        string buttonName = component.name;
+        if (buttonName == null)
         {
             return;
         }
-        if (text == "Up_Btn")
+        if (buttonName == "Up_Btn")
         {
             if (!m_IsBuyWait)
             {
                 PushUp();
             }
         }
-        else if (text == "Down_Btn")
+        else if (buttonName == "Down_Btn")
         {
             if (!m_IsBuyWait)
             {
                 PushDown();
             }
         }
-        else if (text == "Ok_Btn")
+        else if (buttonName == "Ok_Btn")
         {
             if (!m_IsBuyWait && !m_Mane.MainBuyMenu.IsEnd && m_ItemInfo != null)
             {
                 StartCoroutine(PushOK());
             }
         }
-        else if (text == "ModelView_Btn")
+        else if (buttonName == "ModelView_Btn")
         {
             ShowAvatarPreview(_show: true);
         }
-        else if (text == "ItemDetail_Btn")
+        else if (buttonName == "ItemDetail_Btn")
         {
             ShowAvatarPreview(_show: false);
         }
@@ -490,8 +490,8 @@ public class ShopBuyCountInputWindow : UiPanelControl
             case ServerApiResult.GAMEAPIRESULT_OK:
                 {
                     UISoundManager.PlaySound(UISoundManager.SoundType.Buy);
-                    string text3 = m_ItemInfo.jpName + "[ffffff] " + m_NowCount + "[-]";
-                    string value = string.Format("{0}{1}", text3, m_Mane.m_TextDict[38]);
+                    string itemCountText = m_ItemInfo.jpName + "[ffffff] " + m_NowCount + "[-]";
+                    string value = string.Format("{0}{1}", itemCountText, m_Mane.m_TextDict[38]);
                     anim.SetText(m_Mane.m_TextDict[36], value);
                     SceneManager.questProgressManager.SetTargetItemInfo(m_ItemInfo.itemNo, m_NowCount);
                     // The item kind decides the follow-up after a successful purchase. Kind 1
@@ -569,12 +569,12 @@ public class ShopBuyCountInputWindow : UiPanelControl
 
     public override void OnChildPress(GameObject component, bool isPressed)
     {
-        string text = component.name;
-        if (text != null)
+        string buttonName = component.name;
+        if (buttonName != null)
         {
-            if (!(text == "Up_Btn"))
+            if (!(buttonName == "Up_Btn"))
             {
-                if (text == "Down_Btn")
+                if (buttonName == "Down_Btn")
                 {
                     m_PushDeltaTime = 0f;
                     m_PushStartDeltaTime = 0f;
@@ -737,25 +737,25 @@ public class ShopBuyCountInputWindow : UiPanelControl
                     break;
                 }
             }
-            int num;
-            if (!int.TryParse(m_KeyInput.GetComponent<InputCheck>().text, out num))
+            int inputCount;
+            if (!int.TryParse(m_KeyInput.GetComponent<InputCheck>().text, out inputCount))
             {
-                num = int.MaxValue;
+                inputCount = int.MaxValue;
             }
-            m_KeyInput.GetComponent<InputCheck>().text = num.ToString();
+            m_KeyInput.GetComponent<InputCheck>().text = inputCount.ToString();
             // The count is clamped first by stack size and then by affordability, so the stricter
             // limit wins. Example: max stack 99 with 5 affordable gives 5.
-            if (m_MaxCount < num)
+            if (m_MaxCount < inputCount)
             {
                 m_KeyInput.GetComponent<InputCheck>().text = m_MaxCount.ToString();
-                num = m_MaxCount;
+                inputCount = m_MaxCount;
             }
-            if (m_MaxBuyCount < num)
+            if (m_MaxBuyCount < inputCount)
             {
                 m_KeyInput.GetComponent<InputCheck>().text = m_MaxBuyCount.ToString();
-                num = m_MaxBuyCount;
+                inputCount = m_MaxBuyCount;
             }
-            if (num == 0)
+            if (inputCount == 0)
             {
                 m_KeyInput.GetComponent<InputCheck>().text = "1";
             }

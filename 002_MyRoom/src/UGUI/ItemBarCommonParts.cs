@@ -50,13 +50,13 @@ namespace UGUI
             starIconList = new();
             slotIconList = new();
 
-            int num = 0;
+            int childCount = 0;
             if (this.rankRoot)
             {
-                num = this.rankRoot.transform.childCount;
+                childCount = this.rankRoot.transform.childCount;
             }
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 GameObject gameObject = this.rankRoot.transform.GetChild(i).gameObject;
 
@@ -201,20 +201,20 @@ namespace UGUI
             itemRank = rank;
 
             // Icon切り替え
-            int num = ItemData.CalcRankIconIndex(rank);
+            int iconIdx = ItemData.CalcRankIconIndex(rank);
             // Stars shown with the current icon. If a tier holds LankDispMax stars and
             // CalcRankIconIndex gives index 1, then with LankDispMax 5, rank 7 gives 7 - 5*1 = 2
             // stars.
-            int num2 = itemRank - ItemData.LankDispMax * num;
+            int starCount = itemRank - ItemData.LankDispMax * iconIdx;
             for (int i = 0; i < starIconList.Count; i++)
             {
-                // Stars beyond the visible count are hidden, so fewer star objects than num2
+                // Stars beyond the visible count are hidden, so fewer star objects than starCount
                 // simply clips the display.
-                if (i < num2)
+                if (i < starCount)
                 {
                     starIconList[i].gameObject.SetActive(true);
                     starIconList[i].enabled = true;
-                    starIconList[i].spriteName = ItemData.LankIconName[num];
+                    starIconList[i].spriteName = ItemData.LankIconName[iconIdx];
                 }
                 else
                 {
