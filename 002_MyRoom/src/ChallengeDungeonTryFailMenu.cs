@@ -14,13 +14,13 @@ public class ChallengeDungeonTryFailMenu : FailInDungeonPointWindow
 		/// </summary>
 		private void Update()
 		{
-				string text = string.Empty;
-				string text2 = string.Empty;
+				string tryNumText = string.Empty;
+				string repairTimeText = string.Empty;
 				if (ChallengeDungeonMenuManager.inst != null)
 				{
-						ChallengeDungeonMenuManager.inst.TimeUpdate(ref text, ref text2);
-						m_TryNumLabel.text = text;
-						m_RepairTimeLabel.text = text2;
+						ChallengeDungeonMenuManager.inst.TimeUpdate(ref tryNumText, ref repairTimeText);
+						m_TryNumLabel.text = tryNumText;
+						m_RepairTimeLabel.text = repairTimeText;
 				}
 		}
 

@@ -335,9 +335,9 @@ public class DefenseRewardWindow : UiPanelControl
 		rewardValueLabel.text = GetRewartText(result);
 		baseScoreBar.SetLabel(StringTable.GetStringTable(StringTable.TableData.Df_BaseScore), result.baseScore.ToString());
 		GameObject original = Resources.Load("Prefab/UI_Parts/W_DefenseRewardScoreBar") as GameObject;
-		for (int num = 0; num < result.missionS.Length; num++)
+		for (int missionIdx = 0; missionIdx < result.missionS.Length; missionIdx++)
 		{
-			DefenseResult.Mission mission = result.missionS[num];
+			DefenseResult.Mission mission = result.missionS[missionIdx];
 			if (!mission.clear)
 			{
 				continue;
@@ -432,21 +432,21 @@ public class DefenseRewardWindow : UiPanelControl
 			// Pages are 1-based; page 2 starts at ranking index 10. The page size here and in
 			// CalcMaxPage must equal MaxBarCount, or entries would be skipped or repeated between
 			// pages.
-			int num = (pageIdx - 1) * 10;
-			for (int num2 = 0; num2 < MaxBarCount; num2++)
+			int pageStart = (pageIdx - 1) * 10;
+			for (int barIdx = 0; barIdx < MaxBarCount; barIdx++)
 			{
-				int num3 = num + num2;
+				int rankingIdx = pageStart + barIdx;
 				// Slots past the end of the list are cleared and hidden, so a short last page
 				// shows no stale entries from the page before.
-				if (num3 < allRankings.Length)
+				if (rankingIdx < allRankings.Length)
 				{
-					rankingBars[num2].element = allRankings[num3];
-					rankingBars[num2].gameObject.SetActive(true);
+					rankingBars[barIdx].element = allRankings[rankingIdx];
+					rankingBars[barIdx].gameObject.SetActive(true);
 				}
 				else
 				{
-					rankingBars[num2].element = default(DefenseRanking);
-					rankingBars[num2].gameObject.SetActive(false);
+					rankingBars[barIdx].element = default(DefenseRanking);
+					rankingBars[barIdx].gameObject.SetActive(false);
 				}
 			}
 		}

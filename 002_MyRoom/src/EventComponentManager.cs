@@ -105,12 +105,12 @@ public class EventComponentManager : MonoBehaviour {
         if (this.startEventType == EventType.Triger) {
             // The added trigger reports to this object, so startTrigerKeyObj must be set when the
             // start type is Triger.
-            EvolutionDungionEventTriger component = this.startTrigerKeyObj.AddComponent<EvolutionDungionEventTriger>();
-            component.SetInfo(this.gameObject, "EVENT_TRIGER", this.startJudgObjName);
+            EvolutionDungionEventTriger startTrigger = this.startTrigerKeyObj.AddComponent<EvolutionDungionEventTriger>();
+            startTrigger.SetInfo(this.gameObject, "EVENT_TRIGER", this.startJudgObjName);
         }
         if (this.endEventType == EventType.Triger) {
-            EvolutionDungionEventTriger component2 = this.endTrigerKeyObj.AddComponent<EvolutionDungionEventTriger>();
-            component2.SetInfo(this.gameObject, "EVENT_TRIGER", this.endJudgObjName);
+            EvolutionDungionEventTriger endTrigger = this.endTrigerKeyObj.AddComponent<EvolutionDungionEventTriger>();
+            endTrigger.SetInfo(this.gameObject, "EVENT_TRIGER", this.endJudgObjName);
         }
         yield break;
     }

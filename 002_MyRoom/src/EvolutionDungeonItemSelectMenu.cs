@@ -84,31 +84,31 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 				list.Add(int.Parse(entry[i].value[0]));
 			}
 		}
-		List<InventoryListResponsePacket.Bag> list3 = null;
+		List<InventoryListResponsePacket.Bag> bagItems = null;
 		// The same opener order is used here and in both exits: the first non-null manager wins,
 		// so the bag source and the screen that gets the result always match.
 		if (EvolutionDungeonMenuManager.Instance != null)
 		{
-			list3 = EvolutionDungeonMenuManager.Instance.BagItemList;
+			bagItems = EvolutionDungeonMenuManager.Instance.BagItemList;
 		}
 		else if (QuestDetailMenu.instance != null)
 		{
-			list3 = QuestDetailMenu.instance.BagItemList;
+			bagItems = QuestDetailMenu.instance.BagItemList;
 		}
 		else if (ChallengeDungeonMenuManager.inst != null)
 		{
-			list3 = ChallengeDungeonMenuManager.inst.BagItemList;
+			bagItems = ChallengeDungeonMenuManager.inst.BagItemList;
 		}
 		else if (TechBattleManager.Inst != null)
 		{
-			list3 = TechBattleManager.Inst.BagItem;
+			bagItems = TechBattleManager.Inst.BagItem;
 		}
 		CompactDictionary<int, InventoryListResponsePacket.Bag> compactDictionary = new CompactDictionary<int, InventoryListResponsePacket.Bag>();
 		// Items whose number appears in the constant list are merged by item number, so several
 		// bag stacks of one item become one bar with the summed count. Example: stacks of 3 and 5
 		// of item 10 show as one bar of 8. This loop assumes an opener exists; if none of the four
 		// menus is present the bag list stays null.
-		foreach (InventoryListResponsePacket.Bag item in list3)
+		foreach (InventoryListResponsePacket.Bag item in bagItems)
 		{
 			foreach (int item2 in list)
 			{

@@ -516,15 +516,15 @@ public class PvRoomSearchWindow : UiPanelControl
         while (barCounter < m_RoomBarList.Count)
         {
             PvpRoomInfo info = new PvpRoomInfo();
-            bool flag = false;
+            bool hasRoomInfo = false;
 
             if (infoCounter < m_RoomInfoList[m_NowPage].Count)
             {
-                flag = true;
+                hasRoomInfo = true;
                 info = m_RoomInfoList[m_NowPage][infoCounter];
             }
 
-            if (flag)
+            if (hasRoomInfo)
             {
                 m_RoomBarList[barCounter].Label.text = BarLabelCreate(info);
 

@@ -108,8 +108,8 @@ public static class RoutineCampaignUtil
     /// </summary>
     public static string GetEXPValue(int baseVal, RoutineCampaignElement element)
     {
-        decimal num = (element == null) ? 0m : ((decimal)element.expMagnification - 1m);
-        int campaignVal = (int)Math.Ceiling((decimal)baseVal * num);
+        decimal bonus = (element == null) ? 0m : ((decimal)element.expMagnification - 1m);
+        int campaignVal = (int)Math.Ceiling((decimal)baseVal * bonus);
         return RoutineCampaignUtil.GetEXPValue(baseVal, campaignVal);
     }
 
@@ -124,15 +124,15 @@ public static class RoutineCampaignUtil
 
     public static string GetJEXPValue(int baseVal, RoutineCampaignElement element)
     {
-        decimal num = (element == null) ? 0m : ((decimal)element.jexpMagnification - 1m);
-        int campaignVal = (int)Math.Ceiling((decimal)baseVal * num);
+        decimal bonus = (element == null) ? 0m : ((decimal)element.jexpMagnification - 1m);
+        int campaignVal = (int)Math.Ceiling((decimal)baseVal * bonus);
         return RoutineCampaignUtil.GetJEXPValue(baseVal, campaignVal);
     }
 
     public static string GetMoneyValue(int baseVal, RoutineCampaignElement element, bool moneyAmountColor = false)
     {
-        decimal num = (element == null) ? 0m : ((decimal)element.moneyMagnification - 1m);
-        int campaignVal = (int)Math.Ceiling((decimal)baseVal * num);
+        decimal bonus = (element == null) ? 0m : ((decimal)element.moneyMagnification - 1m);
+        int campaignVal = (int)Math.Ceiling((decimal)baseVal * bonus);
         return RoutineCampaignUtil.GetMoneyValue(baseVal, campaignVal, moneyAmountColor);
     }
 
@@ -149,11 +149,11 @@ public static class RoutineCampaignUtil
         }
         // Unlike the EXP and money bonuses, this shows the whole multiplied value rounded down,
         // not the extra: base 15 at 1.5 gives floor(22.5) = 22.
-        int num = Mathf.FloorToInt((float)baseVal * element.dpMagnification);
+        int multipliedVal = Mathf.FloorToInt((float)baseVal * element.dpMagnification);
         return string.Concat(new object[]
         {
             "<color=#FF8C00>",
-            num,
+            multipliedVal,
             "[-]</color>"
         });
     }
@@ -168,8 +168,8 @@ public static class RoutineCampaignUtil
         {
             return baseVal.ToString("#,0");
         }
-        int num = Mathf.FloorToInt((float)baseVal * element.dpMagnification);
-        return baseVal.ToString("#,0") + "<color=#FF8C00> → " + num;
+        int multipliedVal = Mathf.FloorToInt((float)baseVal * element.dpMagnification);
+        return baseVal.ToString("#,0") + "<color=#FF8C00> → " + multipliedVal;
     }
 
     public static string GetEXPValue(int minVal, int maxVal, RoutineCampaignElement element)
@@ -219,14 +219,14 @@ public static class RoutineCampaignUtil
         // Subtracting 1 turns the multiplier into the bonus fraction, so magnification 1 yields
         // +0～0.
         decimal bonus = (decimal)magnification - 1m;
-        int num = (int)Math.Ceiling((decimal)minVal * bonus);
-        int num2 = (int)Math.Ceiling((decimal)maxVal * bonus);
+        int minBonus = (int)Math.Ceiling((decimal)minVal * bonus);
+        int maxBonus = (int)Math.Ceiling((decimal)maxVal * bonus);
         return string.Concat(new string[]
         {
             "<color=#FF8C00>+",
-            num.ToString("#,0"),
+            minBonus.ToString("#,0"),
             "～",
-            num2.ToString("#,0"),
+            maxBonus.ToString("#,0"),
             "[-]</color>"
         });
     }
@@ -343,25 +343,25 @@ public static class RoutineCampaignUtil
                 // server date, so the window repeats each day; neither means no lower bound.
                 if (!string.IsNullOrEmpty(challengeDungeonElement.start_time))
                 {
-                    string text = challengeDungeonElement.start_time_hm;
-                    if (string.IsNullOrEmpty(text))
+                    string startHm = challengeDungeonElement.start_time_hm;
+                    if (string.IsNullOrEmpty(startHm))
                     {
-                        text = "00:00";
+                        startHm = "00:00";
                     }
                     // The exact pattern "yyyy/M/d HH:mm" makes ParseExact throw on any other
                     // layout, which would break the label check for this NPC.
-                    dateTime = DateTime.ParseExact(challengeDungeonElement.start_time + " " + text, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                    dateTime = DateTime.ParseExact(challengeDungeonElement.start_time + " " + startHm, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (!string.IsNullOrEmpty(challengeDungeonElement.start_time_hm))
                 {
-                    string str = string.Format("{0}/{1}/{2} {3}", new object[]
+                    string startDateText = string.Format("{0}/{1}/{2} {3}", new object[]
                     {
                         serverTime.Year,
                         serverTime.Month,
                         serverTime.Day,
                         challengeDungeonElement.start_time_hm
                     });
-                    dateTime = DateTime.ParseExact(str, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                    dateTime = DateTime.ParseExact(startDateText, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -375,25 +375,25 @@ public static class RoutineCampaignUtil
                 }
                 if (!string.IsNullOrEmpty(challengeDungeonElement.end_time))
                 {
-                    string text2 = challengeDungeonElement.end_time_hm;
-                    if (string.IsNullOrEmpty(text2))
+                    string endHm = challengeDungeonElement.end_time_hm;
+                    if (string.IsNullOrEmpty(endHm))
                     {
                         // A missing end time defaults to 23:59, so the last listed date stays open
                         // until one minute before midnight.
-                        text2 = "23:59";
+                        endHm = "23:59";
                     }
-                    dateTime2 = DateTime.ParseExact(challengeDungeonElement.end_time + " " + text2, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                    dateTime2 = DateTime.ParseExact(challengeDungeonElement.end_time + " " + endHm, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (!string.IsNullOrEmpty(challengeDungeonElement.end_time_hm))
                 {
-                    string str2 = string.Format("{0}/{1}/{2} {3}", new object[]
+                    string endDateText = string.Format("{0}/{1}/{2} {3}", new object[]
                     {
                         serverTime.Year,
                         serverTime.Month,
                         serverTime.Day,
                         challengeDungeonElement.end_time_hm
                     });
-                    dateTime2 = DateTime.ParseExact(str2, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                    dateTime2 = DateTime.ParseExact(endDateText, "yyyy/M/d HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {

@@ -195,24 +195,24 @@ namespace WvWBuildWeapon
         /// <param name="result">サーバーの処理結果</param>
         private static IEnumerator BuildWeaponErrorExec(ServerApiResult result)
         {
-            string text1 = string.Empty;
-            string text2 = string.Empty;
+            string title = string.Empty;
+            string message = string.Empty;
 
             // Result codes not listed leave both texts empty, so the window still shows but
             // without a message.
             switch (result)
             {
                 case ServerApiResult.WVW_BUILD_WVW_OUT_PLAY_AREA_ERROR:
-                    text1 = StringTable.GetStringTable(StringTable.TableData.STR1003522);
-                    text2 = StringTable.GetStringTable(StringTable.TableData.STR1003523);
+                    title = StringTable.GetStringTable(StringTable.TableData.STR1003522);
+                    message = StringTable.GetStringTable(StringTable.TableData.STR1003523);
                     break;
                 case ServerApiResult.WVW_BUILD_WVW_LIMIT_OVER_ERROR:
-                    text1 = StringTable.GetStringTable(StringTable.TableData.STR1003522);
-                    text2 = StringTable.GetStringTable(StringTable.TableData.STR1003523);
+                    title = StringTable.GetStringTable(StringTable.TableData.STR1003522);
+                    message = StringTable.GetStringTable(StringTable.TableData.STR1003523);
                     break;
             }
             
-            var okWindowExec = OkWindowExec.Create(res => { }, text1, text2);
+            var okWindowExec = OkWindowExec.Create(res => { }, title, message);
 
             while (okWindowExec != null)
             {
