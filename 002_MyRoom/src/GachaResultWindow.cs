@@ -179,15 +179,15 @@ public class GachaResultWindow : UiPanelControl
         bool isShowEffect = false;
         bool isPlayEffect = false;
         //ちょっと欲しいものが出ました音を鳴らすしきい値
-        ConstElement num = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GACHA_RARE_GET_THRESHOLD_ITEM_RANK);
+        ConstElement thresholdConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GACHA_RARE_GET_THRESHOLD_ITEM_RANK);
         // Defaults are used when no constant is found. When it is found, value[1] and value[2] go
         // through int.Parse, which throws on bad text; value[0] is not read here.
         int itemThreshold = 4;
         int addStatusThreshold = 5;
-        if(num != null)
+        if(thresholdConst != null)
         {
-            itemThreshold = int.Parse(num.value[1]);
-            addStatusThreshold = int.Parse(num.value[2]);
+            itemThreshold = int.Parse(thresholdConst.value[1]);
+            addStatusThreshold = int.Parse(thresholdConst.value[2]);
         }
 
 
@@ -354,8 +354,8 @@ public class GachaResultWindow : UiPanelControl
 
             CommonUtilBase.DeleteConnectDialog();
 
-            string text = StringTable.GetStringTable(StringTable.TableData.STR_GACHAINFO_TEXT);
-            m_TextLabel.text = text;
+            string gachaInfoText = StringTable.GetStringTable(StringTable.TableData.STR_GACHAINFO_TEXT);
+            m_TextLabel.text = gachaInfoText;
         }
 
         //選択状態をnullにする

@@ -353,11 +353,11 @@ public class HairSalonMenu : UiPanelControl
 	{
 		// First element index of the page. Page index 2 starts at element 20, and the ten bars
 		// show elements 20 to 29.
-		int num = m_BarPageCtrl.NowPageAsIdx * 10;
+		int elementIdx = m_BarPageCtrl.NowPageAsIdx * 10;
 		foreach (HairSalonBar item in m_HairSalonBarList)
 		{
-			m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetupBar(item, num);
-			num++;
+			m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetupBar(item, elementIdx);
+			elementIdx++;
 		}
 		m_ScrollBarPanel.ScrollReset(false);
 		m_FocusCom.SetParts(GetFocusObjList(), false);
@@ -371,7 +371,7 @@ public class HairSalonMenu : UiPanelControl
 		{
 			return;
 		}
-		string text = component.name;
+		string buttonName = component.name;
 		// The button object's name selects the action. Names not in the table are ignored.
 		Dictionary<string, int> dictionary = new Dictionary<string, int>(11);
 		dictionary.Add(Module.gxn<string>(2116395620u), 0);
@@ -386,7 +386,7 @@ public class HairSalonMenu : UiPanelControl
 		dictionary.Add(Module.gxp<string>(422951569u), 9);
 		dictionary.Add(Module.gxl<string>(4017196969u), 10);
 		int value;
-		if (text == null || !dictionary.TryGetValue(text, out value))
+		if (buttonName == null || !dictionary.TryGetValue(buttonName, out value))
 		{
 			return;
 		}
@@ -448,8 +448,8 @@ public class HairSalonMenu : UiPanelControl
 
 	public override void OnChildPress(GameObject component, bool isPressed)
 	{
-		string text = component.name;
-		if (text != null && text == Module.gxl<string>(987149943u))
+		string buttonName = component.name;
+		if (buttonName != null && buttonName == Module.gxl<string>(987149943u))
 		{
 			HairSalonManager.Instance.IsRotate = isPressed;
 		}
@@ -1018,22 +1018,22 @@ public class HairSalonMenu : UiPanelControl
 		}
 		foreach (int key in compactDictionary.Keys)
 		{
-			int num = 0;
+			int ownedCount = 0;
 			foreach (InventoryListResponsePacket.Bag item in m_ItemList)
 			{
 				if (item.itemNo == key)
 				{
 					// Stacks of the same item are summed. For example, 2 in the bag and 4 in the
 					// garage give 6.
-					num += item.itemCount;
+					ownedCount += item.itemCount;
 				}
 			}
-			bool value = compactDictionary[key] <= num;
+			bool value = compactDictionary[key] <= ownedCount;
 			compactDictionary2.Add(key, value);
 		}
-		foreach (bool value2 in compactDictionary2.Values)
+		foreach (bool isEnough in compactDictionary2.Values)
 		{
-			if (!value2)
+			if (!isEnough)
 			{
 				res(false, compactDictionary2);
 				return;
@@ -1059,14 +1059,14 @@ public class HairSalonMenu : UiPanelControl
 	/// </summary>
 	private int GetSumMoney()
 	{
-		int num = 0;
+		int totalPrice = 0;
 		HairSalonCategory[] salonCategoryArray = m_SalonCategoryDataArray;
 		for (int i = 0; i < salonCategoryArray.Length; i++)
 		{
 			HairSalonCategory hairSalonCategory = salonCategoryArray[i];
-			num = ((!hairSalonCategory.IsChanged) ? num : (num + hairSalonCategory.SelectElement.Price));
+			totalPrice = ((!hairSalonCategory.IsChanged) ? totalPrice : (totalPrice + hairSalonCategory.SelectElement.Price));
 		}
-		return num;
+		return totalPrice;
 	}
 
 	public void CreateCategoryBar()

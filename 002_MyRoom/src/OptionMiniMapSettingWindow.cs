@@ -190,7 +190,7 @@ public class OptionMiniMapSettingWindow : UiPanelControl
 		{
 			this.m_MapOnOffLabel.GetComponent<UILabel>().text = StringTable.GetStringTable(StringTable.TableData.Text_1579);
 		}
-		UILabel component = this.m_MapScaleLabel.GetComponent<UILabel>();
+		UILabel mapScaleLabel = this.m_MapScaleLabel.GetComponent<UILabel>();
 		StringTable.TableData tableData;
 		if (this.m_Setting.m_Scale == 1)
 		{
@@ -200,8 +200,8 @@ public class OptionMiniMapSettingWindow : UiPanelControl
 		{
 			tableData = StringTable.TableData.Text_1581;
 		}
-		component.text = StringTable.GetStringTable(tableData);
-		UILabel component2 = this.m_DrawAlphaLabel.GetComponent<UILabel>();
+		mapScaleLabel.text = StringTable.GetStringTable(tableData);
+		UILabel drawAlphaLabel = this.m_DrawAlphaLabel.GetComponent<UILabel>();
 		StringTable.TableData tableData2;
 		if (this.m_Setting.m_DispAlpha == 1)
 		{
@@ -211,7 +211,7 @@ public class OptionMiniMapSettingWindow : UiPanelControl
 		{
 			tableData2 = StringTable.TableData.Text_1582;
 		}
-		component2.text = StringTable.GetStringTable(tableData2);
+		drawAlphaLabel.text = StringTable.GetStringTable(tableData2);
 	}
 
 	public List<GameObject> GetFocusObjList()

@@ -24,7 +24,7 @@ public class SimpleDebugControl : UiPanelControl
             "Start",
             "Update"
         };
-        int num = 0;
+        int slotNo = 0;
         Type type = base.GetType();
         // Every instance non-public method declared on this type that is not skipped passes the
         // filter, so each needs a "BtnN" child. Find returns null past the last one and .gameObject then throws.
@@ -35,21 +35,21 @@ public class SimpleDebugControl : UiPanelControl
             MethodInfo methodInfo = array2[i];
             if (Array.IndexOf<string>(array, methodInfo.Name) < 0)
             {
-                GameObject gameObject = base.gameObject.transform.Find("Btn" + num).gameObject;
-                num++;
+                GameObject buttonObj = base.gameObject.transform.Find("Btn" + slotNo).gameObject;
+                slotNo++;
                 // The button is renamed to the method name because OnChildClick looks the method
                 // up by the clicked object's name.
-                gameObject.name = methodInfo.Name;
-                gameObject.GetComponentInChildren<UILabel>().text = methodInfo.Name;
+                buttonObj.name = methodInfo.Name;
+                buttonObj.GetComponentInChildren<UILabel>().text = methodInfo.Name;
             }
         }
-        // Hides the shadow of every unused slot from num up to 9, so the prefab is expected to
+        // Hides the shadow of every unused slot from slotNo up to 9, so the prefab is expected to
         // have "Shadow0" through "Shadow9".
-        while (num < 10)
+        while (slotNo < 10)
         {
-            GameObject gameObject2 = base.gameObject.transform.Find("Shadow" + num).gameObject;
-            CommonUtilBase.SetActiveRecursively(gameObject2, false);
-            num++;
+            GameObject shadowObj = base.gameObject.transform.Find("Shadow" + slotNo).gameObject;
+            CommonUtilBase.SetActiveRecursively(shadowObj, false);
+            slotNo++;
         }
     }
 
@@ -64,12 +64,12 @@ public class SimpleDebugControl : UiPanelControl
 
     public override void OnChildClick(GameObject component)
     {
-        bool flag = false;
-        string text = component.name;
+        bool closeAfter = false;
+        string buttonName = component.name;
         // After the command runs, a click on "ClosingCommand" also destroys the panel.
-        if (text != null && text == "ClosingCommand")
+        if (buttonName != null && buttonName == "ClosingCommand")
         {
-            flag = true;
+            closeAfter = true;
         }
         // GetMethod returns null for a child whose name matches no non-public instance method, and
         // method.ReturnType then throws.
@@ -85,7 +85,7 @@ public class SimpleDebugControl : UiPanelControl
         {
             method.Invoke(this, new object[0]);
         }
-        if (flag)
+        if (closeAfter)
         {
             UnityEngine.Object.DestroyImmediate(base.gameObject, true);
         }
@@ -131,35 +131,35 @@ public class SimpleDebugControl : UiPanelControl
 
     protected IEnumerator ShoutAsGameMaster()
     {
-        string text = null;
-        // Waits for the input dialog to close. text stays null unless the callback supplies a
-        // value, and a null text sends nothing.
+        string message = null;
+        // Waits for the input dialog to close. message stays null unless the callback supplies a
+        // value, and a null message sends nothing.
         yield return CommonApiBase.InputTextStart(delegate(string input)
         {
-            text = input;
+            message = input;
         }, "Shout", string.Empty);
-        if (text != null)
+        if (message != null)
         {
             CommonApiBase.YesNoDialogStart(delegate(bool ok)
             {
                 if (ok)
                 {
-                    NetManager.inst.SendPacket(new ChatRequestPacket("GM", text, 5), true);
+                    NetManager.inst.SendPacket(new ChatRequestPacket("GM", message, 5), true);
                 }
-            }, "Shout?", text);
+            }, "Shout?", message);
         }
     }
 
     protected IEnumerator SayWvWFixed()
     {
-        string text = null;
+        string message = null;
         yield return CommonApiBase.InputTextStart(delegate(string input)
         {
-            text = input;
+            message = input;
         }, "WvW fixed message", "message");
-        if (text != null)
+        if (message != null)
         {
-            CommonApi.ChatSay(ChatType.WVWFIXED, text);
+            CommonApi.ChatSay(ChatType.WVWFIXED, message);
         }
     }
 

@@ -33,10 +33,10 @@ namespace GuildRoomEdit
 				floor_furniture.id = m_default_pattern_manager.floor;
 				floor_furniture.uid = 0L;
 				List<GuildRoom.Furniture> list = new List<GuildRoom.Furniture>();
-				List<GuildRoom.Accessory> list2 = new List<GuildRoom.Accessory>();
-				List<CeilingWallPlaceInfo> list3 = new List<CeilingWallPlaceInfo>();
-				List<CeilingWallPlaceInfo> list4 = new List<CeilingWallPlaceInfo>();
-				List<FloorPlaceInfo> list5 = new List<FloorPlaceInfo>();
+				List<GuildRoom.Accessory> accessories = new List<GuildRoom.Accessory>();
+				List<CeilingWallPlaceInfo> ceiling_places = new List<CeilingWallPlaceInfo>();
+				List<CeilingWallPlaceInfo> wall_places = new List<CeilingWallPlaceInfo>();
+				List<FloorPlaceInfo> floor_places = new List<FloorPlaceInfo>();
 				GuildRoomLayoutInfo[] info = response.info;
 				// Items missing from item or furniture data are skipped silently and never reach
 				// any list.
@@ -83,7 +83,7 @@ namespace GuildRoomEdit
 						accessory.placement_no = response_.attach_point;
 						accessory.parent_uid = response_.parent_item_id;
 						accessory.angle = response_.direction;
-						list2.Add(accessory);
+						accessories.Add(accessory);
 					}
 					else if (furnitureElement.placement_category == 1)
 					{
@@ -94,7 +94,7 @@ namespace GuildRoomEdit
 							furniture = furniture,
 							placement_no = response_.client_position_1
 						};
-						list3.Add(item);
+						ceiling_places.Add(item);
 					}
 					else if (furnitureElement.placement_category == 2)
 					{
@@ -103,7 +103,7 @@ namespace GuildRoomEdit
 							furniture = furniture,
 							placement_no = response_.client_position_1
 						};
-						list4.Add(item2);
+						wall_places.Add(item2);
 					}
 					else if (furnitureElement.placement_category == 4)
 					{
@@ -115,22 +115,22 @@ namespace GuildRoomEdit
 							placement_x = response_.client_position_1,
 							placement_z = response_.client_position_2
 						};
-						list5.Add(item3);
+						floor_places.Add(item3);
 					}
 				}
 				// Accessories are attached after the loop because a parent may appear later in the
 				// response than its child.
-				foreach (GuildRoom.Accessory accessory_ in list2)
+				foreach (GuildRoom.Accessory accessory_ in accessories)
 				{
 					// Local copy so the lambda below captures this iteration's accessory.
 					GuildRoom.Accessory accessory = accessory_;
-					int num = list.FindIndex((GuildRoom.Furniture furniture) => furniture.uid == accessory.parent_uid);
+					int parent_index = list.FindIndex((GuildRoom.Furniture furniture) => furniture.uid == accessory.parent_uid);
 					// An accessory whose parent uid is not in the layout is dropped.
-					if (num >= 0)
+					if (parent_index >= 0)
 					{
 						// The accessory is added to the shared furniture instance, so the placed
 						// parent entry carries it too.
-						list[num].accessorys.Add(accessory_);
+						list[parent_index].accessorys.Add(accessory_);
 					}
 				}
 				PlacementData obj = new PlacementData
@@ -138,9 +138,9 @@ namespace GuildRoomEdit
 					ceiling_pattern = ceiling_furniture,
 					wall_pattern = wall_furniture,
 					floor_pattern = floor_furniture,
-					ceilings = list3.ToArray(),
-					walls = list4.ToArray(),
-					floors = list5.ToArray()
+					ceilings = ceiling_places.ToArray(),
+					walls = wall_places.ToArray(),
+					floors = floor_places.ToArray()
 				};
 				dst(obj);
 			});
