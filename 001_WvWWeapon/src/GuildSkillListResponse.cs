@@ -10,8 +10,8 @@ public class GuildSkillListResponse : ResponsePacket
     // レスポンス読み込み
     public override bool ReadResponse(BinaryInputStream response)
     {
-        int num = response.ReadShortAsInt();
-        infoS = new GuildSkillInfo[num];
+        int skillCount = response.ReadShortAsInt();
+        infoS = new GuildSkillInfo[skillCount];
 
         for (int i = 0; i < infoS.Length; i++)
         {
@@ -20,11 +20,11 @@ public class GuildSkillListResponse : ResponsePacket
 
         // Cooldowns are keyed by index into infoS, not by skill number. enable_time is the local
         // clock plus the remaining milliseconds, and unlisted skills keep the default.
-        int num2 = response.ReadShortAsInt();
-        for (int i = 0; i < num2; i++)
+        int cooldownCount = response.ReadShortAsInt();
+        for (int i = 0; i < cooldownCount; i++)
         {
-            int num3 = response.ReadShortAsInt();
-            infoS[num3].enable_time = System.DateTime.Now.AddMilliseconds(response.ReadInt());
+            int skillIndex = response.ReadShortAsInt();
+            infoS[skillIndex].enable_time = System.DateTime.Now.AddMilliseconds(response.ReadInt());
         }
 
         return true;

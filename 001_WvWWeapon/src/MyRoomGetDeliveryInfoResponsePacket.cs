@@ -29,13 +29,13 @@ public class MyRoomGetDeliveryInfoResponsePacket : ResponsePacket
 	public override bool ReadResponse(BinaryInputStream response)
 	{
 		this.result = (ServerApiResult)response.ReadInt();
-		int num = response.ReadInt();
-		this.delivery_info_array = new MyRoomDeliveryInfo[num];
+		int deliveryCount = response.ReadInt();
+		this.delivery_info_array = new MyRoomDeliveryInfo[deliveryCount];
 		for (int i = 0; i < this.delivery_info_array.Length; i++)
 		{
 			int recipe_id = response.ReadInt();
-			int num2 = response.ReadInt();
-			int[] array = new int[num2];
+			int amountCount = response.ReadInt();
+			int[] array = new int[amountCount];
 			for (int j = 0; j < array.Length; j++)
 			{
 				array[j] = response.ReadInt();

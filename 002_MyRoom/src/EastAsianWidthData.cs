@@ -375,7 +375,7 @@ public class EastAsianWidthData
 
         // Fixed ranges added in code. They are merged into rangesList unless the data lists the
         // same range; a partial overlap with a data range would make GetValue throw.
-        var array2 = new RangeMap<char>[]
+        var fixedRanges = new RangeMap<char>[]
         {
             new RangeMap<char>
             {
@@ -421,7 +421,7 @@ public class EastAsianWidthData
             }
         };
 
-        foreach (var range in array2)
+        foreach (var range in fixedRanges)
         {
             var mismatch = false;
             // A range is cleared from the table only if every code point in it already holds the
@@ -463,7 +463,7 @@ public class EastAsianWidthData
 
         // Bounds are written as lowercase hex without leading zeros, for example "3000-303f=W",
         // and sorted by start.
-        rangesList = string.Join(";", ranges.Concat(array2.Where(r => !ranges.Any(m => m.Start == r.Start && m.End == r.End))).OrderBy(m => m.Start).Select(m => string.Format("{0:x}-{1:x}={2}", m.Start, m.End, m.Value)).ToArray());
+        rangesList = string.Join(";", ranges.Concat(fixedRanges.Where(r => !ranges.Any(m => m.Start == r.Start && m.End == r.End))).OrderBy(m => m.Start).Select(m => string.Format("{0:x}-{1:x}={2}", m.Start, m.End, m.Value)).ToArray());
         return this;
     }
 

@@ -6,7 +6,7 @@ public class WorldSpecialBonus
 	/// </summary>
 	public static void AddMsg(string[] argS)
 	{
-		int num = 0;
+		int entryIndex = 0;
 		string arg = "";
 		bool flag = true;
 		string[] array = argS;
@@ -14,8 +14,8 @@ public class WorldSpecialBonus
 		{
 			string text = array[i];
 			arg = text;
-			int num2 = int.Parse(text);
-			if (num2 != 0)
+			int entryValue = int.Parse(text);
+			if (entryValue != 0)
 			{
 				// The start notice is posted once, before the first non-zero entry, and never when
 				// every entry is zero or the array is empty.
@@ -27,7 +27,7 @@ public class WorldSpecialBonus
 				}
 				// Only the first four positions have messages; later non-zero entries still
 				// trigger the start notice but add nothing else.
-				switch (num)
+				switch (entryIndex)
 				{
 				case 0:
 					Chat.AddSystemMessage(string.Format(StringTable.GetStringTable(StringTable.TableData._3251_WORLD_SPECIAL_BONUS_MESSAGE_1), arg));
@@ -48,7 +48,7 @@ public class WorldSpecialBonus
 					break;
 				}
 			}
-			num++;
+			entryIndex++;
 		}
 	}
 }

@@ -29,19 +29,19 @@ namespace ItemExchange
 		public void Initialize(int shop_no)
 		{
 			ItemExchangeCategoryElement[] array = GlobalResources.GLOBAL_RESOURCES.itemExchangeCategoryData.FindAll(e => e.shop_no == shop_no).ToArray();
-			int num = array.Length;
-			this.m_categories = new CategoryBar.BarMetaData[num];
-			if (0 < num)
+			int categoryCount = array.Length;
+			this.m_categories = new CategoryBar.BarMetaData[categoryCount];
+			if (0 < categoryCount)
 			{
 				// The title comes from the first category, so all categories of a shop are assumed
 				// to share it.
 				this.m_title_text = array[0].ui_title_name;
 			}
-			int num2 = 0;
-			while (num2 < num)
+			int categoryIndex = 0;
+			while (categoryIndex < categoryCount)
 			{
-				this.m_categories[num2] = new CategoryBar.BarMetaData(array[num2]);
-				num2++;
+				this.m_categories[categoryIndex] = new CategoryBar.BarMetaData(array[categoryIndex]);
+				categoryIndex++;
 			}
 		}
 	}
