@@ -204,18 +204,18 @@ public class CollectBookRegistItemMenu : UiPanelControl
 		Vector3 localPosition = m_AvatarPreview.transform.parent.localPosition;
 		float x = localPosition.x;
 		Vector3 localPosition2 = m_PrevBack.transform.localPosition;
-		float num = x + localPosition2.x;
+		float backdropX = x + localPosition2.x;
 		Vector3 localScale = m_PrevBack.transform.localScale;
 		// The camera viewport is given in 0..1 screen fractions: the left edge of the preview
 		// backdrop in UI units, shifted by half the UI root width, divided by that width. With
 		// width 1280, backdrop x 300 and scale 400, x is (300 - 200 + 640) / 1280 = 0.578.
-		float x2 = (num - localScale.x / 2f + GameSystemBase.UIRootWidth / 2f) / GameSystemBase.UIRootWidth;
+		float x2 = (backdropX - localScale.x / 2f + GameSystemBase.UIRootWidth / 2f) / GameSystemBase.UIRootWidth;
 		Vector3 localPosition3 = m_AvatarPreview.transform.parent.localPosition;
-		float num2 = localPosition3.y;
+		float previewY = localPosition3.y;
 		Vector3 localPosition4 = m_PrevBack.transform.localPosition;
-		float num3 = num2 + localPosition4.y;
+		float backdropY = previewY + localPosition4.y;
 		Vector3 localScale2 = m_PrevBack.transform.localScale;
-		float y = (num3 - localScale2.y / 2f + GameSystemBase.UIRootHeight / 2f) / GameSystemBase.UIRootHeight;
+		float y = (backdropY - localScale2.y / 2f + GameSystemBase.UIRootHeight / 2f) / GameSystemBase.UIRootHeight;
 		Vector3 localScale3 = m_PrevBack.transform.localScale;
 		// Width and height of the viewport are the backdrop scale as a fraction of the UI root
 		// size.
@@ -427,16 +427,16 @@ public class CollectBookRegistItemMenu : UiPanelControl
 	{
 		m_AvatarPreview.PreviewEnd();
 		m_NowSelectBar.ChangeNormalColor();
-		ItemBarBase component2 = component.GetComponent<ItemBarBase>();
-		component2.ChangeSelectColor();
+		ItemBarBase clickedBar = component.GetComponent<ItemBarBase>();
+		clickedBar.ChangeSelectColor();
 		// A no-item bar is still recoloured but never becomes the selection and shows no details.
-		if (component2.IsNoneBar)
+		if (clickedBar.IsNoneBar)
 		{
 			return;
 		}
-		m_NowSelectBar = component2;
+		m_NowSelectBar = clickedBar;
 		// ExAttr1 holds the analysis value written in UpdateBar; 100 counts as fully analysed.
-		int num = int.Parse(component2.ExAttr1);
+		int num = int.Parse(clickedBar.ExAttr1);
 		if (num != 100)
 		{
 			SetNotComp(num);
@@ -445,7 +445,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
 		{
 			SetComp();
 		}
-		InventoryListResponsePacket.Bag itemInfo = component2.ItemInfo;
+		InventoryListResponsePacket.Bag itemInfo = clickedBar.ItemInfo;
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.itemNo);
 		if (num == 100)
 		{
@@ -581,15 +581,15 @@ public class CollectBookRegistItemMenu : UiPanelControl
 		Vector3 localPosition = m_AvatarPreview.transform.parent.localPosition;
 		float x = localPosition.x;
 		Vector3 localPosition2 = m_PrevBack.transform.localPosition;
-		float num = x + localPosition2.x;
+		float backdropX = x + localPosition2.x;
 		Vector3 localScale = m_PrevBack.transform.localScale;
-		float x2 = (num - localScale.x / 2f + GameSystemBase.UIRootWidth / 2f) / GameSystemBase.UIRootWidth;
+		float x2 = (backdropX - localScale.x / 2f + GameSystemBase.UIRootWidth / 2f) / GameSystemBase.UIRootWidth;
 		Vector3 localPosition3 = m_AvatarPreview.transform.parent.localPosition;
 		float y = localPosition3.y;
 		Vector3 localPosition4 = m_PrevBack.transform.localPosition;
-		float num2 = y + localPosition4.y;
+		float backdropY = y + localPosition4.y;
 		Vector3 localScale2 = m_PrevBack.transform.localScale;
-		float y2 = (num2 - localScale2.y / 2f + GameSystemBase.UIRootHeight / 2f) / GameSystemBase.UIRootHeight;
+		float y2 = (backdropY - localScale2.y / 2f + GameSystemBase.UIRootHeight / 2f) / GameSystemBase.UIRootHeight;
 		Vector3 localScale3 = m_PrevBack.transform.localScale;
 		float x3 = localScale3.x / GameSystemBase.UIRootWidth;
 		Vector3 localScale4 = m_PrevBack.transform.localScale;

@@ -157,11 +157,11 @@ public class CrystalCaseSelectMenu : UiPanelControl
 			}
 			m_PullDownListButton.Init(list, OnSelectCategory);
 			list.Clear();
-			using (IEnumerator<string> enumerator2 = CrystalCaseManager.inst.SortNameDic.Values.GetEnumerator())
+			using (IEnumerator<string> sortNameEnumerator = CrystalCaseManager.inst.SortNameDic.Values.GetEnumerator())
 			{
-				while (enumerator2.MoveNext())
+				while (sortNameEnumerator.MoveNext())
 				{
-					string current2 = enumerator2.Current;
+					string current2 = sortNameEnumerator.Current;
 					list.Add(current2);
 				}
 			}

@@ -590,38 +590,38 @@ public class EquipChangeConformWindow : UiPanelControl
             this.m_ErrorMsg = message;
             yield break;
         }
-        bool flag = false;
-        bool flag2 = false;
-        bool flag3 = false;
+        bool isLevelShort = false;
+        bool isJobMismatch = false;
+        bool isGenderMismatch = false;
         string text = CommonUtil.GetUnlockEquipLvItemCharaNameFromCharaNo(item.released_character_no);
         // The level reason is skipped when the level limit was released by this same character,
         // going by the character name.
         if (baseLv < itemElement.equipLv && text != PlayerController.inst.fieldPlayer.playerName)
         {
-            flag = true;
+            isLevelShort = true;
         }
         if (!itemElement.CheckEquipJobAllTree(jobNo))
         {
-            flag2 = true;
+            isJobMismatch = true;
         }
         // A gender of 0 means any. Otherwise gender minus 1 must match the avatar's sex number.
         if (itemElement.gender != 0 && itemElement.gender - 1 != (byte)sexNo)
         {
-            flag3 = true;
+            isGenderMismatch = true;
         }
-        if (flag)
+        if (isLevelShort)
         {
             message = message + this.wordingsDic[8] + "\n";
         }
-        if (flag2)
+        if (isJobMismatch)
         {
             message = message + this.wordingsDic[9] + "\n";
         }
-        if (flag3)
+        if (isGenderMismatch)
         {
             message = message + this.wordingsDic[10] + "\n";
         }
-        if (!flag && !flag2 && !flag3)
+        if (!isLevelShort && !isJobMismatch && !isGenderMismatch)
         {
             message = message + this.wordingsDic[7];
         }

@@ -137,10 +137,10 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 		// carries a select component.
 		if (name != null && !(name == "Button"))
 		{
-			EquipTypeEnhanceItemSelectBar component2 = component.GetComponent<EquipTypeEnhanceItemSelectBar>();
-			if (component2 != null)
+			EquipTypeEnhanceItemSelectBar selectBar = component.GetComponent<EquipTypeEnhanceItemSelectBar>();
+			if (selectBar != null)
 			{
-				ChangeEnhanceTypeSelectWindow(component2.EquipParts);
+				ChangeEnhanceTypeSelectWindow(selectBar.EquipParts);
 			}
 		}
 		else

@@ -176,28 +176,28 @@ public class RevivalItemSelectBagWindow : UiPanelControl
 		ItemNameLabel.text = itemElement.jpName;
 		AtlasResources.inst.SetItemSpriteAtlas(ItemTexture, itemElement.iconPath);
 		FrameTexture.atlas = ItemTexture.atlas;
-		string text2 = string.Empty;
-		string text = itemElement.jpDescription;
+		string detailText = string.Empty;
+		string description = itemElement.jpDescription;
 		// A non-empty description is wrapped with an opening bracket and an NGUI colour reset, and
 		// another reset is appended before the status text in both cases.
-		if (text != string.Empty)
+		if (description != string.Empty)
 		{
-			text2 = "[" + text + "[-]";
+			detailText = "[" + description + "[-]";
 		}
 		else
 		{
-			text2 = text;
+			detailText = description;
 		}
-		text2 = text2 + "[-]" + ItemBagUIManager.ItemStatusText(itemElement, null, null, null, null);
-		ItemDetailLabel.text = text2;
+		detailText = detailText + "[-]" + ItemBagUIManager.ItemStatusText(itemElement, null, null, null, null);
+		ItemDetailLabel.text = detailText;
 		// Restores the detail panel's position and clip range so each newly shown item starts
 		// scrolled to the top.
 		DetailParentPanel.transform.localPosition = DEFAULT_PANEL_POS;
 		DetailParentPanel.clipRange = DEFAULT_PANEL_CLIPRANGE;
-		float text3 = ItemDetailLabel.relativeSize.y * ItemDetailLabel.transform.localScale.y;
+		float labelHeight = ItemDetailLabel.relativeSize.y * ItemDetailLabel.transform.localScale.y;
 		// The collider, and with it scrolling, is enabled only when the label's scaled height
 		// exceeds the window height minus a 10-unit margin.
-		if (text3 > DetailWindowObj.transform.localScale.y - 10f)
+		if (labelHeight > DetailWindowObj.transform.localScale.y - 10f)
 		{
 			DetailWindowObj.GetComponent<Collider>().enabled = true;
 		}

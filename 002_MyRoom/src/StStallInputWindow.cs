@@ -281,22 +281,22 @@ public class StStallInputWindow : UiPanelControl
             m_MoneyInputMsg.enabled = true;
             return;
         }
-        // On the first non-digit the field is cleared and num is pushed past the end, which stops
+        // On the first non-digit the field is cleared and charIndex is pushed past the end, which stops
         // the loop.
-        int num = 0;
-        while (num < array.Length)
+        int charIndex = 0;
+        while (charIndex < array.Length)
         {
-            if (array[num] < '0' || '9' < array[num])
+            if (array[charIndex] < '0' || '9' < array[charIndex])
             {
                 m_PriceKeyInput.text = string.Empty;
-                num = array.Length + 1;
+                charIndex = array.Length + 1;
                 flag = true;
             }
-            num++;
+            charIndex++;
         }
         // A digit string beyond int range is rejected the same way as a non-digit.
-        int num2 = 0;
-        if (!flag && !int.TryParse(m_PriceKeyInput.text, out num2))
+        int parsedPrice = 0;
+        if (!flag && !int.TryParse(m_PriceKeyInput.text, out parsedPrice))
         {
             m_PriceKeyInput.text = string.Empty;
             flag = true;
@@ -314,7 +314,7 @@ public class StStallInputWindow : UiPanelControl
             return;
         }
         // Round-tripping through int drops leading zeros, so "007" becomes "7".
-        m_PriceKeyInput.text = num2.ToString();
+        m_PriceKeyInput.text = parsedPrice.ToString();
         m_GLabel.SetActive(value: true);
         m_Price = int.Parse(m_PriceKeyInput.text);
         // "0" or "000" parses to zero, which disables selling and shows the money prompt again.
