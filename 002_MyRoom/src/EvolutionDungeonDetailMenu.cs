@@ -105,11 +105,11 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 			return;
 		}
 		prevDPTextUpdateTime = Time.unscaledTime;
-		string text = string.Empty;
-		string text2 = string.Empty;
-		EvolutionDungeonMenuManager.Instance.TimeUpdate(ref text2, ref text);
-		m_TryNumLabel.text = text2;
-		m_TryRepairLabel.text = text;
+		string repairTimeText = string.Empty;
+		string tryCountText = string.Empty;
+		EvolutionDungeonMenuManager.Instance.TimeUpdate(ref tryCountText, ref repairTimeText);
+		m_TryNumLabel.text = tryCountText;
+		m_TryRepairLabel.text = repairTimeText;
 	}
 
 	public void Init(EvolutionDungeonElement dungeonInfo)

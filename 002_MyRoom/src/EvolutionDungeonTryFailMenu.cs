@@ -13,16 +13,16 @@ public class EvolutionDungeonTryFailMenu : FailInDungeonPointWindow
 		// Both labels are rewritten every frame, so without a manager they are cleared to empty
 		// strings.
 		var str = string.Empty;
-		var str2 = string.Empty;
+		var repairTimeText = string.Empty;
 
 		if(EvolutionDungeonMenuManager.Instance != null)
 		{
-			EvolutionDungeonMenuManager.Instance.TimeUpdate(ref str, ref str2);
+			EvolutionDungeonMenuManager.Instance.TimeUpdate(ref str, ref repairTimeText);
 		}
 
 		m_TryNumLabel.text = str;
 
-		m_RepairTimeLabel.text = str2;
+		m_RepairTimeLabel.text = repairTimeText;
 	}
 
 	protected override void ClickOKButton()

@@ -278,13 +278,13 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 		GuardianLevelsElement guardianLevelsElement = GlobalResources.GLOBAL_RESOURCES.guardianLevelsData.find(m_SelectGuardianData.Value.exp);
 		if (guardianLevelsElement != null)
 		{
-			int num = m_HpBar.m_NowValue + m_AtkBar.m_NowValue + m_MatkBar.m_NowValue + m_DefBar.m_NowValue + m_MdefBar.m_NowValue + m_CriBar.m_NowValue;
-			int num2 = guardianLevelsElement.point - num;
-			if (num2 < 0)
+			int allocatedPoints = m_HpBar.m_NowValue + m_AtkBar.m_NowValue + m_MatkBar.m_NowValue + m_DefBar.m_NowValue + m_MdefBar.m_NowValue + m_CriBar.m_NowValue;
+			int pointsLeft = guardianLevelsElement.point - allocatedPoints;
+			if (pointsLeft < 0)
 			{
-				num2 = 0;
+				pointsLeft = 0;
 			}
-			currentStatusPt = (short)num2;
+			currentStatusPt = (short)pointsLeft;
 		}
 		m_StatusPointNumLabel.text = currentStatusPt.ToString();
 		// OK is enabled only when the guardian had points to spend and some are now allocated; a

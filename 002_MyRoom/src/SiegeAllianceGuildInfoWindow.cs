@@ -117,18 +117,18 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 	{
 		// First member index of the current page, counted from page 1: with 10 bars, page 3 starts
 		// at index 20.
-		int num = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
+		int pageStartIndex = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			int num2 = num + i;
+			int memberIndex = pageStartIndex + i;
 			// Bars past the end of the member list are hidden, so the last page shows only the
 			// remainder (for example 3 bars for 23 members).
-			if (num2 >= m_GuildMemberInfo.Length)
+			if (memberIndex >= m_GuildMemberInfo.Length)
 			{
 				m_BarList[i].gameObject.SetActive(value: false);
 				continue;
 			}
-			m_BarList[i].MemberInfo = m_GuildMemberInfo[num2];
+			m_BarList[i].MemberInfo = m_GuildMemberInfo[memberIndex];
 			m_BarList[i].gameObject.SetActive(value: true);
 		}
 		m_ScrollBarPanel.ScrollReset();
