@@ -42,10 +42,10 @@ public class AchievementBar : MonoBehaviour
 				{
 					this.m_ClearLabel.enabled = true;
 					this.m_NameLabel.color = Color.white;
-					AchieveClearInfo value2 = this.m_AchiveInfo.clearInfo.Value;
+					AchieveClearInfo clearInfo = this.m_AchiveInfo.clearInfo.Value;
 					// A cleared but not gained achievement shows the present icon to mark a
 					// claimable reward.
-					if (!value2.gained)
+					if (!clearInfo.gained)
 					{
 						this.RewardFlag = true;
 						this.m_ClearLabel.text = StringTable.GetStringTable(StringTable.TableData.ACHIEVEMENT_CLEAR_LABEL);

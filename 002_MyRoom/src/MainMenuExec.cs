@@ -396,19 +396,19 @@ public static class MainMenuExec
 			case UIManagerKind.AVATAR:
 			case UIManagerKind.ITEM_BAG:
 			{
-				bool flag2 = !SceneManager.isFixedShortcutField;
-				if (flag2 && PvController.m_inst)
+				bool isEnabled = !SceneManager.isFixedShortcutField;
+				if (isEnabled && PvController.m_inst)
 				{
 					if (PvController.m_inst.isFixedAvatarRules || PvController.m_inst.isFixedShortcutRules)
 					{
-						flag2 = false;
+						isEnabled = false;
 					}
 					else if (PvController.m_inst.isLeagueMode && SceneManager.serverTimeManager && SceneManager.serverTimeManager.SeverTime >= LeagueUtil.GetLeagueMatchingV2Date())
 					{
-						flag2 = false;
+						isEnabled = false;
 					}
 				}
-				result = flag2;
+				result = isEnabled;
 				break;
 			}
 		}

@@ -159,10 +159,10 @@ public class PresetSelectPanel : MonoBehaviour
 	/// </summary>
 	public void SetPresetList(JobElement[] elements, PresetPvPElement[] presets)
 	{
-		int num = elements.Length - this.barList.Count;
-		if (num > 0)
+		int barShortfall = elements.Length - this.barList.Count;
+		if (barShortfall > 0)
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < barShortfall; i++)
 			{
 				PresetSelectBar presetSelectBar = UnityEngine.Object.Instantiate<PresetSelectBar>(this.barPrefab);
 				presetSelectBar.transform.SetParent(this.barRoot.transform, false);
@@ -170,24 +170,24 @@ public class PresetSelectPanel : MonoBehaviour
 				this.barList.Add(presetSelectBar);
 			}
 		}
-		if (num < 0)
+		if (barShortfall < 0)
 		{
 			for (int j = elements.Length; j < this.barList.Count; j++)
 			{
 				this.barList[j].gameObject.SetActive(false);
 			}
 		}
-		int num2 = 0;
+		int barIndex = 0;
 		for (int k = 0; k < elements.Length; k++)
 		{
-			PresetSelectBar presetSelectBar2 = this.barList[num2];
+			PresetSelectBar presetSelectBar2 = this.barList[barIndex];
 			JobElement element = elements[k];
 			PresetPvPElement preset = presets[k];
 			presetSelectBar2.gameObject.SetActive(true);
 			presetSelectBar2.element = element;
 			presetSelectBar2.preset = preset;
 			presetSelectBar2.isSelect = false;
-			num2++;
+			barIndex++;
 		}
 		// The grid lays out again after bars are shown or hidden, so hidden bars leave no gaps.
 		this.barRoot.repositionNow = true;
@@ -319,10 +319,10 @@ public class PresetSkillSelectPanel : MonoBehaviour
 	/// </summary>
 	public void SetSkills(List<SkillItemElement> skillList)
 	{
-		int num = skillList.Count - this.iconList.Count;
-		if (num > 0)
+		int iconShortfall = skillList.Count - this.iconList.Count;
+		if (iconShortfall > 0)
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < iconShortfall; i++)
 			{
 				PresetChangeSkillIconBar presetChangeSkillIconBar = UnityEngine.Object.Instantiate<PresetChangeSkillIconBar>(this.iconPrefab);
 				presetChangeSkillIconBar.transform.SetParent(this.iconRoot.transform, false);
@@ -330,24 +330,24 @@ public class PresetSkillSelectPanel : MonoBehaviour
 				this.iconList.Add(presetChangeSkillIconBar);
 			}
 		}
-		if (num < 0)
+		if (iconShortfall < 0)
 		{
 			for (int j = skillList.Count; j < this.iconList.Count; j++)
 			{
 				this.iconList[j].gameObject.SetActive(false);
 			}
 		}
-		int num2 = 0;
+		int iconIndex = 0;
 		PresetChangeSkillIconBar presetChangeSkillIconBar2 = null;
 		SkillItemElement element = null;
 		for (int k = 0; k < skillList.Count; k++)
 		{
-			presetChangeSkillIconBar2 = this.iconList[num2];
+			presetChangeSkillIconBar2 = this.iconList[iconIndex];
 			element = skillList[k];
 			presetChangeSkillIconBar2.gameObject.SetActive(true);
 			presetChangeSkillIconBar2.element = element;
 			presetChangeSkillIconBar2.isSelect = false;
-			num2++;
+			iconIndex++;
 		}
 		this.iconRoot.repositionNow = true;
 		this.iconDragPanel.ResetPosition();

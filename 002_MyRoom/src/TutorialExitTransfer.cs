@@ -38,14 +38,14 @@ public class TutorialExitTransfer : MonoBehaviour
 		// The connect dialog is removed right after the call, whatever the result, so the later
 		// steps run on both success and failure.
 		CommonUtilBase.CreateConnectDialog();
-		int num = 0;
-		int num2 = 0;
-		this.GetTutorialAfterHomeInfo(ref num, ref num2);
+		int fieldNo = 0;
+		int entranceNo = 0;
+		this.GetTutorialAfterHomeInfo(ref fieldNo, ref entranceNo);
 		ServerApiResult result = ServerApiResult.None;
 		yield return CommonApi.ChangeHomeStart(delegate(ServerApiResult obj)
 		{
 			result = obj;
-		}, num, num2);
+		}, fieldNo, entranceNo);
 		CommonUtilBase.DeleteConnectDialog();
 		PlayerPrefs.DeleteKey(GameConstants.LOGIN_NOTIFY_DISABLE + PlayerController.inst.fieldPlayer.playerNo);
 		GameSystemBase.NotifyEnable = true;
@@ -63,17 +63,17 @@ public class TutorialExitTransfer : MonoBehaviour
 			this.WindowClose();
 			yield break;
 		}
-		NetManager.inst.homeFieldNo = num;
-		// num still holds the home field, so a missing TUTORIAL_AFTER_FIELD entry sends the player
+		NetManager.inst.homeFieldNo = fieldNo;
+		// fieldNo still holds the home field, so a missing TUTORIAL_AFTER_FIELD entry sends the player
 		// to the home field, entrance 1.
-		this.GetTutorialAfterField(ref num, ref num2);
-		FieldEntranceElement fieldEntranceElement = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(num, (byte)num2);
+		this.GetTutorialAfterField(ref fieldNo, ref entranceNo);
+		FieldEntranceElement fieldEntranceElement = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(fieldNo, (byte)entranceNo);
 		if (fieldEntranceElement == null)
 		{
 			// Without an entrance entry, only the field number is sent and the window stays open.
 			GameCommandApi.RequestCommand(Module.gxp<string>(528262789u), new object[]
 			{
-				num
+				fieldNo
 			});
 			yield break;
 		}
