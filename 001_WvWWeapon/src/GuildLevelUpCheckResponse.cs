@@ -14,8 +14,8 @@ public class GuildLevelUpCheckResponse : ResponsePacket
         result = (ServerApiResult)response.ReadInt();
 
         // The condition count is one byte.
-        int num1 = response.ReadByteAsInt();
-        infoS = new GuildLevelUpCheckInfo[num1];
+        int condCount = response.ReadByteAsInt();
+        infoS = new GuildLevelUpCheckInfo[condCount];
         for (int i = 0; i < infoS.Length; i++)
         {
             // The type decides which fields follow. Other types carry only the title, so a new
@@ -31,8 +31,8 @@ public class GuildLevelUpCheckResponse : ResponsePacket
             else if (infoS[i].condType == GuildLevelUpCondType.SKILL_LEARN)
             {
                 // This count is a full int, unlike the byte and short counts used elsewhere.
-                int num2 = response.ReadInt();
-                infoS[i].skillarray = new int[num2];
+                int skillCount = response.ReadInt();
+                infoS[i].skillarray = new int[skillCount];
 
                 for (int j = 0; j < infoS[i].skillarray.Length; j++)
                 {

@@ -39,8 +39,8 @@ public class MyRoomGetCreateInfoResponsePacket : ResponsePacket
 	{
 		this.result = (ServerApiResult)response.ReadInt();
 		// Active slots come as triples of slot index, recipe id and left time.
-		int num = response.ReadInt();
-		this.active_slot_array = new MyRoomCreateSlotInfo[num];
+		int activeSlotCount = response.ReadInt();
+		this.active_slot_array = new MyRoomCreateSlotInfo[activeSlotCount];
 		for (int i = 0; i < this.active_slot_array.Length; i++)
 		{
 			int slot_index = response.ReadInt();
@@ -49,8 +49,8 @@ public class MyRoomGetCreateInfoResponsePacket : ResponsePacket
 			this.active_slot_array[i] = new MyRoomCreateSlotInfo(slot_index, recipe_id, left_time);
 		}
 		// Then come the bare indices of empty slots.
-		int num2 = response.ReadInt();
-		this.empty_slot_index_array = new int[num2];
+		int emptySlotCount = response.ReadInt();
+		this.empty_slot_index_array = new int[emptySlotCount];
 		for (int j = 0; j < this.empty_slot_index_array.Length; j++)
 		{
 			this.empty_slot_index_array[j] = response.ReadInt();

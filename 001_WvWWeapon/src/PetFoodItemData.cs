@@ -48,13 +48,13 @@ public class PetFoodItemData : DataDicAbstract<int, PetFoodItemElement>
 
 	public List<int> GetUseFoodList(int petId)
 	{
-		List<int> list = new List<int>();
+		List<int> foodItemIds = new List<int>();
 		// pet_id 0 marks food that every pet can use.
-		List<PetFoodItemElement> list2 = this.FindAllInternal((PetFoodItemElement check) => petId == check.pet_id || check.pet_id == 0);
-		for (int i = 0; i < list2.Count; i++)
+		List<PetFoodItemElement> foods = this.FindAllInternal((PetFoodItemElement check) => petId == check.pet_id || check.pet_id == 0);
+		for (int i = 0; i < foods.Count; i++)
 		{
-			list.Add(list2[i].item_id);
+			foodItemIds.Add(foods[i].item_id);
 		}
-		return list;
+		return foodItemIds;
 	}
 }
