@@ -1256,7 +1256,7 @@ public class CrystalCaseManager : MonoBehaviour {
         }
         var addLvData = GlobalResources.GLOBAL_RESOURCES.crystalCaseSoulGemBuildLvStatusAddData.Find(item.upgrade_count);
         float addLvRate = (addLvData == null) ? 1 : addLvData.addRate;
-        float num = 0.0f;
+        float totalAdd = 0.0f;
         foreach (int slotId in item.slot_item_no) {
             var genElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(slotId);
             if (genElement == null) {
@@ -1290,24 +1290,24 @@ public class CrystalCaseManager : MonoBehaviour {
                 if (!script.Contains(addItemName)) {
                     continue;
                 }
-                int num2;
+                int termValue;
                 // All non-digit characters are stripped, so every digit in a term such as "str+5"
                 // joins into one number. A term with no digits fails to parse and is skipped.
-                if (!int.TryParse(Regex.Replace(script, "[^0-9]", string.Empty), out num2)) {
+                if (!int.TryParse(Regex.Replace(script, "[^0-9]", string.Empty), out termValue)) {
                     continue;
                 }
-                if (num2 <= 0) {
+                if (termValue <= 0) {
                     continue;
                 }
                 // Each matching script term contributes its digits × item level rate × equip level
                 // rate × upgrade rate. For example, 3 × 0.5 × 1.0 × 2.0 gives 3.0. The per-term
                 // results are summed and the total is rounded up once at the end.
-                float result = (result2 * result3) * addLvRate * num2;
+                float result = (result2 * result3) * addLvRate * termValue;
 
-                num += result;
+                totalAdd += result;
             }
         }
-        return Mathf.CeilToInt(num);
+        return Mathf.CeilToInt(totalAdd);
     }
 
     //画面決定時

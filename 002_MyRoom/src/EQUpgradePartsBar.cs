@@ -96,41 +96,41 @@ public class EQUpgradePartsBar : ItemBarBase
 	{
 		// This stays 0 when either the current or the next level row is missing, such as at the
 		// top of the level table.
-		int num = 0;
+		int expPercent = 0;
 		ItemLevelElement itemLevelElement = GlobalResources.GLOBAL_RESOURCES.itemLevelData.find(upgradeCnt);
 		ItemLevelElement itemLevelElement2 = GlobalResources.GLOBAL_RESOURCES.itemLevelData.find(upgradeCnt + 1);
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_no);
 		if (itemLevelElement != null && itemLevelElement2 != null)
 		{
-			int num2 = itemLevelElement2.exp - itemLevelElement.exp;
+			int nextLevelExp = itemLevelElement2.exp - itemLevelElement.exp;
 			if (arousal_count.HasValue)
 			{
-				int num3 = arousal_count.Value;
-				if (num3 > 0)
+				int arousalCount = arousal_count.Value;
+				if (arousalCount > 0)
 				{
 					// Each arousal multiplies the experience needed for the next level by 1.2,
 					// truncated to int. For example, a span of 1000 with arousal 2 becomes 1000 *
 					// 1.44 = 1440.
-					num2 = (int)((float)num2 * Mathf.Pow(1.2f, arousal_count.Value));
+					nextLevelExp = (int)((float)nextLevelExp * Mathf.Pow(1.2f, arousal_count.Value));
 				}
 			}
 			// The percentage is floored. For example, 360 exp over a span of 1440 gives 25.
-			num = Mathf.FloorToInt((float)exp / (float)num2 * 100f);
+			expPercent = Mathf.FloorToInt((float)exp / (float)nextLevelExp * 100f);
 		}
 		// Astra items at or above their max upgrade level show stock experience from a separate
 		// table, replacing the percentage computed above.
 		if (itemElement != null && upgradeCnt >= itemElement.upgMaxLv && itemElement.isAstra)
 		{
-			num = GlobalResources.GLOBAL_RESOURCES.itemAstraStockExpData.GetStockExpPercent(itemElement.itemLv, exp);
+			expPercent = GlobalResources.GLOBAL_RESOURCES.itemAstraStockExpData.GetStockExpPercent(itemElement.itemLv, exp);
 		}
 		// The label and slider both use the whole-number percent, so the bar moves in 1% steps.
-		m_ExpBar.sliderValue = (float)num / 100f;
+		m_ExpBar.sliderValue = (float)expPercent / 100f;
 		m_ParamLabel.text = string.Concat(new object[5]
 		{
 			Module.gxm<string>(3863379063u),
 			upgradeCnt,
 			Module.gxp<string>(1657026477u),
-			num,
+			expPercent,
 			Module.gxo<string>(212392670u)
 		});
 	}

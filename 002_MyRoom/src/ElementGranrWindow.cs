@@ -382,12 +382,12 @@ public class ElementGranrWindow : UiPanelControl
             if (response != null)
             {
                 #region 武器、防具取得
-                int num;
+                int equipIndex;
                 long[] equipItem = response.inEquipItemList;
 
-                for (num = 0; num < equipItem.Length; ++num)
+                for (equipIndex = 0; equipIndex < equipItem.Length; ++equipIndex)
                 {
-                    long id = equipItem[num];
+                    long id = equipItem[equipIndex];
 
                     // Zero or negative ids are treated as empty equipment slots and skipped.
                     if (id > 0)
@@ -395,12 +395,12 @@ public class ElementGranrWindow : UiPanelControl
                         // The equipment response gives only unique numbers, so each one is looked
                         // up in the bag array from the inventory exchange above. That exchange has
                         // to finish first, or bags is still the empty array and nothing matches.
-                        for (int num2 = 0; num2 < bags.Length; num2++)
+                        for (int bagIndex = 0; bagIndex < bags.Length; bagIndex++)
                         {
-                            if (bags[num2].itemUniqueNo == id)
+                            if (bags[bagIndex].itemUniqueNo == id)
                             {
                                 // アイテム情報
-                                ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bags[num2].itemNo);
+                                ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bags[bagIndex].itemNo);
 
                                 if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
                                 {
@@ -408,7 +408,7 @@ public class ElementGranrWindow : UiPanelControl
                                     {
                                         cnt++;
                                         // 装備詳細情報を取得
-                                        StartCoroutine(CommonUtil.GetWeaponUniqueInfo(bags[num2], (CommonUtilBase.WeaponUniqueInfos weapon) =>
+                                        StartCoroutine(CommonUtil.GetWeaponUniqueInfo(bags[bagIndex], (CommonUtilBase.WeaponUniqueInfos weapon) =>
                                                                                                     {
                                                                                                         // The key is the unique number from the detail
                                                                                                         // packet. The bars and DetailUpdate later look
@@ -416,7 +416,7 @@ public class ElementGranrWindow : UiPanelControl
                                                                                                         // the same value, or the indexer will fail.
                                                                                                         m_WeaponUniqueInfoList.Add(weapon.wepPacket.inUniqueNo, weapon);
                                                                                                     }));
-                                        list.Add(bags[num2]);
+                                        list.Add(bags[bagIndex]);
                                     }
                                 }
                                 else if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
@@ -429,11 +429,11 @@ public class ElementGranrWindow : UiPanelControl
                                         && itemElement.itemsubKind != NON_ELEMENT_CLOTH_SUB_KIND_EX)
                                     {
                                         cnt++;
-                                        StartCoroutine(CommonUtil.GetClothUniqueInfo(bags[num2], (CommonUtilBase.ClothUniqueInfos cloth) =>
+                                        StartCoroutine(CommonUtil.GetClothUniqueInfo(bags[bagIndex], (CommonUtilBase.ClothUniqueInfos cloth) =>
                                                                                                 {
                                                                                                     m_ClothUniqueInfoList.Add(cloth.clothPacket.inUniqueNo, cloth);
                                                                                                 }));
-                                        list.Add(bags[num2]);
+                                        list.Add(bags[bagIndex]);
                                     }
                                 }
 

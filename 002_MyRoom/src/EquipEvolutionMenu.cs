@@ -543,16 +543,16 @@ public class EquipEvolutionMenu : UiPanelControl {
 			m_DispBar.SetClothUniqueInfo (item.item_info, item.clothing_info);
 		}
 		UILabel nameLabel = m_DispBar.NameLabel;
-		string text = nameLabel.text;
-		string text2;
+		string nameText = nameLabel.text;
+		string levelSuffix;
 		if (ele.isAccessory) {
-			text2 = string.Empty;
+			levelSuffix = string.Empty;
 		} else {
 			// The name is shown with the item's maximum upgrade level. Accessories get no level
 			// suffix.
-			text2 = "Lv" + ele.upgMaxLv;
+			levelSuffix = "Lv" + ele.upgMaxLv;
 		}
-		nameLabel.text = text + text2;
+		nameLabel.text = nameText + levelSuffix;
 		m_DispBar.ItemCountLabel.text = string.Empty;
 		if (EquipEvolutionMenuManager.Inst.selectItemInCase) {
 			m_DispBar.SetItemIconPath (GameConstants.BG_COLOR_GRAY);

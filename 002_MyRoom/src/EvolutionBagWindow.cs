@@ -309,65 +309,65 @@ public class EvolutionBagWindow : UiPanelControl
 		{
 			// For example, page 3 with 23 items starts at index 20 and shows 23 - 20 = 3 bars,
 			// capped at MAX_BAR_COUNT.
-			int num = (m_NumPage - 1) * MAX_BAR_COUNT;
-			int num2 = items.Count - num;
-			if (num2 > MAX_BAR_COUNT)
+			int startIndex = (m_NumPage - 1) * MAX_BAR_COUNT;
+			int barCount = items.Count - startIndex;
+			if (barCount > MAX_BAR_COUNT)
 			{
-				num2 = MAX_BAR_COUNT;
+				barCount = MAX_BAR_COUNT;
 			}
-			for (int i = num; i < num + num2; i++)
+			for (int i = startIndex; i < startIndex + barCount; i++)
 			{
-				GameObject gameObject = CommonApiBase.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
-				if (gameObject == null)
+				GameObject barObject = CommonApiBase.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
+				if (barObject == null)
 				{
 					continue;
 				}
-				gameObject.AddComponent<UIDragPanelContents>().draggablePanel = m_DraggablePanel;
-				ItemInfoBar component = gameObject.GetComponent<ItemInfoBar>();
+				barObject.AddComponent<UIDragPanelContents>().draggablePanel = m_DraggablePanel;
+				ItemInfoBar bar = barObject.GetComponent<ItemInfoBar>();
 				ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(items[i].itemNo);
-				component.WindowHalfSize = 200f;
-				component.SetBag(items[i]);
-				component.SetEventReceiver(base.gameObject, SELECT_METHOD_NAME);
+				bar.WindowHalfSize = 200f;
+				bar.SetBag(items[i]);
+				bar.SetEventReceiver(base.gameObject, SELECT_METHOD_NAME);
 				if (itemElement.itemKind == 2 || itemElement.itemKind == 3)
 				{
-					component.SetLabel(itemElement.jpName, string.Empty);
-					component.SetEquipMark(Array.FindIndex(m_EQListPacket.inEquipItemList, (long id) => items[i].itemUniqueNo == id) >= 0, Defines.EquipmentIconName, (Color)new Color32(byte.MaxValue, 0, 0, byte.MaxValue), Color.black);
+					bar.SetLabel(itemElement.jpName, string.Empty);
+					bar.SetEquipMark(Array.FindIndex(m_EQListPacket.inEquipItemList, (long id) => items[i].itemUniqueNo == id) >= 0, Defines.EquipmentIconName, (Color)new Color32(byte.MaxValue, 0, 0, byte.MaxValue), Color.black);
 					if (itemElement.itemKind == 2)
 					{
-						component.SetWeaponInfo(m_WeaponUniqueInfoList[items[i].itemUniqueNo]);
+						bar.SetWeaponInfo(m_WeaponUniqueInfoList[items[i].itemUniqueNo]);
 					}
 					else
 					{
-						component.SetArmorInfo(m_ClothUniqueInfoList[items[i].itemUniqueNo]);
+						bar.SetArmorInfo(m_ClothUniqueInfoList[items[i].itemUniqueNo]);
 					}
 				}
 				else if (itemElement.itemKind == 6 || itemElement.itemKind == 7)
 				{
-					component.SetLabel(itemElement.jpName, string.Empty);
-					component.SetEquipMark(Array.FindIndex(m_EQListPacket.avatarItemList, (long id) => items[i].itemUniqueNo == id) >= 0, Defines.AvatarIconName, (Color)new Color32(byte.MaxValue, 0, 0, byte.MaxValue), Color.black);
+					bar.SetLabel(itemElement.jpName, string.Empty);
+					bar.SetEquipMark(Array.FindIndex(m_EQListPacket.avatarItemList, (long id) => items[i].itemUniqueNo == id) >= 0, Defines.AvatarIconName, (Color)new Color32(byte.MaxValue, 0, 0, byte.MaxValue), Color.black);
 				}
 				else if (itemElement.itemKind == 1 && itemElement.isShortCut > 0)
 				{
 					bool flag = ShortCutManager.m_inst.myCharaShortcut.IsShortCut(items[i].itemUniqueNo);
-					component.SetLabel(itemElement.jpName, string.Empty);
-					component.SetEquipMark(flag, Defines.RightHandShortcutIconName, (Color)new Color32(0, 200, byte.MaxValue, byte.MaxValue), (Color)new Color32(0, 0, byte.MaxValue, byte.MaxValue));
+					bar.SetLabel(itemElement.jpName, string.Empty);
+					bar.SetEquipMark(flag, Defines.RightHandShortcutIconName, (Color)new Color32(0, 200, byte.MaxValue, byte.MaxValue), (Color)new Color32(0, 0, byte.MaxValue, byte.MaxValue));
 				}
 				else
 				{
-					component.SetLabel(itemElement.jpName, string.Empty);
-					component.SetEquipMark(false, string.Empty, Color.white, Color.white);
+					bar.SetLabel(itemElement.jpName, string.Empty);
+					bar.SetEquipMark(false, string.Empty, Color.white, Color.white);
 				}
-				m_BarList.Add(component);
+				m_BarList.Add(bar);
 			}
 		}
 		else
 		{
 			// An empty category still gets one bar, put in off mode, so the grid and focus list
 			// are never empty.
-			GameObject gameObject2 = CommonApiBase.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
-			ItemInfoBar component2 = gameObject2.GetComponent<ItemInfoBar>();
-			component2.SetOffMode();
-			m_BarList.Add(component2);
+			GameObject offBarObject = CommonApiBase.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
+			ItemInfoBar offBar = offBarObject.GetComponent<ItemInfoBar>();
+			offBar.SetOffMode();
+			m_BarList.Add(offBar);
 		}
 		// Focus parts are rebuilt after every page or category change because the old bar objects
 		// were destroyed in DeleteBar.
