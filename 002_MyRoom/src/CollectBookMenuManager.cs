@@ -421,13 +421,13 @@ public class CollectBookMenuManager : MonoBehaviour
         List<InventoryListResponsePacket.Bag> bagItemList = null;
         var fulllist = new List<long>();
         yield return CommonUtil.GetBagAndGarageItemList(
-            (list1, list2) =>
+            (bagList, garageList) =>
             {
                 // Only the first list returned by the callback is used. The second list is ignored
                 // here.
-                bagItemList = list1;
+                bagItemList = bagList;
                 // マスター登録機能のため所持リスト作成用リストを作っておく
-                m_BagItemList.AddRange(list1);
+                m_BagItemList.AddRange(bagList);
             }
             ,
             false

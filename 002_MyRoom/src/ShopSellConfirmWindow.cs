@@ -155,20 +155,20 @@ public class ShopSellConfirmWindow : UiPanelControl
 			{
 				this.ChangeGuildPointGetDisp();
 			}
-			string text = string.Empty;
+			string descriptionText = string.Empty;
 			foreach (ShopWindowManager.SellItemInfo current in this.m_Manager.SellItemInfoList)
 			{
 				ItemElementBase find = GlobalResources.GLOBAL_RESOURCES.itemData.find(current.itemNo);
-				string text2 = find.jpName;
+				string itemLine = find.jpName;
 				if (current.isReleaseLv)
 				{
-					text2 = "　" + text2 + "　";
+					itemLine = "　" + itemLine + "　";
 				}
-				text2 = text2 + ":" + current.count;
-				text2 = text2 + "‾ｺ\n";
-				text = text + text2;
+				itemLine = itemLine + ":" + current.count;
+				itemLine = itemLine + "‾ｺ\n";
+				descriptionText = descriptionText + itemLine;
 			}
-			this.m_DescriptionLabel.GetComponent<UILabel>().text = text;
+			this.m_DescriptionLabel.GetComponent<UILabel>().text = descriptionText;
 			this.m_Description.GetComponent<UIDraggablePanel>().ResetPosition();
 			break;
 		}

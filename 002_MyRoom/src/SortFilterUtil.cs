@@ -179,9 +179,9 @@ public sealed class SortFilterUtil
 				int num = 0;
 				// An empty hurigana falls back to jpName, so both strings compare in the same
 				// form. Ordinal compares raw character codes with no culture rules.
-				string str2 = (!(obj1.element.hurigana == string.Empty)) ? obj1.element.hurigana : obj1.element.jpName;
-				string str = (!(obj2.element.hurigana == string.Empty)) ? obj2.element.hurigana : obj2.element.jpName;
-				num = string.Compare(str2, str, System.StringComparison.Ordinal);
+				string name1 = (!(obj1.element.hurigana == string.Empty)) ? obj1.element.hurigana : obj1.element.jpName;
+				string name2 = (!(obj2.element.hurigana == string.Empty)) ? obj2.element.hurigana : obj2.element.jpName;
+				num = string.Compare(name1, name2, System.StringComparison.Ordinal);
 				// Equal names are ordered by the original index. List.Sort is unstable, so without
 				// this the order of duplicates could change between calls.
 				if (num == 0)
@@ -195,11 +195,11 @@ public sealed class SortFilterUtil
 			list.Sort(delegate(SortItemInfo obj1, SortItemInfo obj2)
 			{
 				int num = 0;
-				string str2 = (!(obj1.element.hurigana == string.Empty)) ? obj1.element.hurigana : obj1.element.jpName;
-				string str = (!(obj2.element.hurigana == string.Empty)) ? obj2.element.hurigana : obj2.element.jpName;
+				string name1 = (!(obj1.element.hurigana == string.Empty)) ? obj1.element.hurigana : obj1.element.jpName;
+				string name2 = (!(obj2.element.hurigana == string.Empty)) ? obj2.element.hurigana : obj2.element.jpName;
 				// The arguments are swapped to give descending order, but the index tie-break
 				// stays ascending.
-				num = string.Compare(str, str2, System.StringComparison.Ordinal);
+				num = string.Compare(name2, name1, System.StringComparison.Ordinal);
 				if (num == 0)
 				{
 					num = obj1.index - obj2.index;
