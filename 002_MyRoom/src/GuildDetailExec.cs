@@ -293,8 +293,8 @@ public class GuildDetailExec : UiPanelControl
 			}
 			else
 			{
-				string text0 = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyCheck);
-				string text1 = string.Format(StringTable.GetStringTable(StringTable.TableData.Guild_ApplyCheckName), Module.gxp<string>(1987643127u) + GuildNameLabel.text + Module.gxp<string>(724269957u)) + Module.gxm<string>(2072520009u) + StringTable.GetStringTable(StringTable.TableData.Guild_ApplyCheckName2);
+				string confirmTitle = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyCheck);
+				string confirmMessage = string.Format(StringTable.GetStringTable(StringTable.TableData.Guild_ApplyCheckName), Module.gxp<string>(1987643127u) + GuildNameLabel.text + Module.gxp<string>(724269957u)) + Module.gxm<string>(2072520009u) + StringTable.GetStringTable(StringTable.TableData.Guild_ApplyCheckName2);
 				// The confirmation hides the panel. Both answers make it active again, and only
 				// "yes" sends the application.
 				CommonUtilBase.SetActiveRecursively(gameObject, false);
@@ -309,7 +309,7 @@ public class GuildDetailExec : UiPanelControl
 									  }else{ 
 										  CommonUtilBase.SetActiveRecursively(gameObject, true);
 									  }
-								  }), text0, text1);
+								  }), confirmTitle, confirmMessage);
 			}
 			// The apply path ends here. The server call happens later in ApplyExec, started from
 			// the confirmation callback.
@@ -353,19 +353,19 @@ public class GuildDetailExec : UiPanelControl
 		yield return CommonApi.SetGuildApplicationStart(new Action<ServerApiResult>((obj) => s_result = obj), m_guildInfo.guild_no);
 		CommonUtilBase.DeleteConnectDialog();
 
-		string text0 = string.Empty;
-		string text1 = string.Empty;
+		string title = string.Empty;
+		string message = string.Empty;
 			
 		// 成功時の処理
 		if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
-			text0 = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyComplete_Title);
-			text1 = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyComplete);
+			title = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyComplete_Title);
+			message = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyComplete);
 		}
 		else
 		{
-			text0 = StringTable.GetStringTable(StringTable.TableData.Error_Title);
-			text1 = StringTable.GetStringTable(StringTable.TableData.Guild_Error_Apply) + Module.gxl<string>(636078490u) /* \n */ + StringTable.GetStringTable(StringTable.TableData.Guild_Error_ApplyPlease);
+			title = StringTable.GetStringTable(StringTable.TableData.Error_Title);
+			message = StringTable.GetStringTable(StringTable.TableData.Guild_Error_Apply) + Module.gxl<string>(636078490u) /* \n */ + StringTable.GetStringTable(StringTable.TableData.Guild_Error_ApplyPlease);
 		}
 
 		// The panel stays hidden under the result window until its callback destroys it.
@@ -375,7 +375,7 @@ public class GuildDetailExec : UiPanelControl
 		OkWindowExec.Create(new Action<bool>((res) => { result.Invoke(GuildManager.Result.Close);
 			DestroyImmediate(gameObject);
 		}),
-		text0, text1);
+		title, message);
 	}
 	
 

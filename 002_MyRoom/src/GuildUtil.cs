@@ -48,17 +48,17 @@ public sealed class GuildUtil
 			// the bonus; a missing row adds 0.
 			int no = (!_styleStatus.HasValue) ? 0 : _styleStatus.Value.exp;
 			GuildStyleLevelElement guildStyleLevelElement = GlobalResources.GLOBAL_RESOURCES.guildStyleLevelData.find (_guildStyle.style_no, no);
-			float num = (guildStyleLevelElement != null) ? guildStyleLevelElement.effect_bonus1 : 0f;
-			float num2 = (guildStyleLevelElement != null) ? guildStyleLevelElement.effect_bonus2 : 0f;
+			float levelBonus1 = (guildStyleLevelElement != null) ? guildStyleLevelElement.effect_bonus1 : 0f;
+			float levelBonus2 = (guildStyleLevelElement != null) ? guildStyleLevelElement.effect_bonus2 : 0f;
 			// The second placeholder is filled only when both base values are positive; otherwise
 			// only one argument is passed, so a description with two placeholders would throw a
 			// FormatException.
 			if (_guildStyle.effect_value1 > 0f && _guildStyle.effect_value2 > 0f) {
 				// Values are fractions shown as percentages, e.g. 0.15 base plus 0.05 bonus gives
 				// 20.
-				text += string.Format (_guildStyle.style_description, Mathf.RoundToInt ((_guildStyle.effect_value1 + num) * 100f), Mathf.RoundToInt ((_guildStyle.effect_value2 + num2) * 100f));
+				text += string.Format (_guildStyle.style_description, Mathf.RoundToInt ((_guildStyle.effect_value1 + levelBonus1) * 100f), Mathf.RoundToInt ((_guildStyle.effect_value2 + levelBonus2) * 100f));
 			} else {
-				text += string.Format (_guildStyle.style_description, Mathf.RoundToInt ((_guildStyle.effect_value1 + num) * 100f));
+				text += string.Format (_guildStyle.style_description, Mathf.RoundToInt ((_guildStyle.effect_value1 + levelBonus1) * 100f));
 			}
 		}
 		

@@ -61,10 +61,10 @@ namespace GuildRoom
 		}
 		public override void OnChildClick(GameObject component)
 		{
-			ButtonCommandComponent component2 = component.GetComponent<ButtonCommandComponent>();
-			if (component2 != null)
+			ButtonCommandComponent buttonCommand = component.GetComponent<ButtonCommandComponent>();
+			if (buttonCommand != null)
 			{
-				component2.Execute();
+				buttonCommand.Execute();
 			}
 		}
 		public override void OnBackKey()
