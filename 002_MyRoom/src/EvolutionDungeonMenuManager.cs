@@ -380,21 +380,21 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 		}
 		// Each non-zero key dungeon must appear in the clear list. A zero entry means the slot is
 		// unused.
-		foreach (int num in ele.key_dungeon_id)
+		foreach (int keyDungeonId in ele.key_dungeon_id)
 		{
-			if (num == 0)
+			if (keyDungeonId == 0)
 			{
 				continue;
 			}
-			bool flag = false;
+			bool isCleared = false;
 			foreach (DungeonClearInfo dungeonClearInfo in this.m_ClearDungeonInfoList)
 			{
-				if (dungeonClearInfo.mission_no == num)
+				if (dungeonClearInfo.mission_no == keyDungeonId)
 				{
-					flag = true;
+					isCleared = true;
 				}
 			}
-			if (!flag)
+			if (!isCleared)
 			{
 				return false;
 			}
@@ -420,12 +420,12 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 		}
 		else
 		{
-			bool flag3 = false;
+			bool hasDateRange = false;
 			DateTime dateTime3 = new DateTime();
 			DateTime dateTime4 = DateTime.MaxValue;
 			if (!string.IsNullOrEmpty(ele.start_time))
 			{
-				flag3 = true;
+				hasDateRange = true;
 				if (!string.IsNullOrEmpty(ele.start_time_hm))
 				{
 					dateTime3 = DateTime.ParseExact(ele.start_time + " " + ele.start_time_hm, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
@@ -437,7 +437,7 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 			}
 			if (!string.IsNullOrEmpty(ele.end_time))
 			{
-				flag3 = true;
+				hasDateRange = true;
 				if (!string.IsNullOrEmpty(ele.end_time_hm))
 				{
 					dateTime4 = DateTime.ParseExact(ele.end_time + " " + ele.end_time_hm, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
@@ -449,7 +449,7 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 			}
 			// A dated dungeon needs at least one of start_time and end_time set. A missing bound
 			// is left open, so only the bounds that are present limit when the dungeon shows.
-			return flag3 && (dateTime3 <= this.m_NowTime && dateTime4 >= this.m_NowTime);
+			return hasDateRange && (dateTime3 <= this.m_NowTime && dateTime4 >= this.m_NowTime);
 		}
 	}
 
@@ -597,24 +597,24 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 
 	public bool IsHaveRepairItem()
 	{
-		List<int> list = new List<int>();
-		List<ConstElement> list2 = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);
-		if (list2 != null)
+		List<int> repairItemNos = new List<int>();
+		List<ConstElement> repairConsts = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);
+		if (repairConsts != null)
 		{
-			for (int i = 0; i < list2.Count; i++)
+			for (int i = 0; i < repairConsts.Count; i++)
 			{
 				// Only the first value of each repair item constant is read as an item number.
-				if (list2[i].value[0] != null)
+				if (repairConsts[i].value[0] != null)
 				{
-					list.Add(int.Parse(list2[i].value[0]));
+					repairItemNos.Add(int.Parse(repairConsts[i].value[0]));
 				}
 			}
 		}
 		foreach (InventoryListResponsePacket.Bag item in this.BagItemList)
 		{
-			foreach (int num2 in list)
+			foreach (int repairItemNo in repairItemNos)
 			{
-				if (num2 == item.itemNo)
+				if (repairItemNo == item.itemNo)
 				{
 					return true;
 				}

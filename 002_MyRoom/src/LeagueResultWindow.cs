@@ -135,31 +135,31 @@ public class LeagueResultWindow : UiPanelControl
         int seasonWin = resultRes.rankMatchSeasonWin;
         int seasonLose = resultRes.rankMatchSeasonLose;
         int seasonDrow = resultRes.rankMatchSeasonDraw;
-        float value2 = 0f;
+        float seasonWinRate = 0f;
         // With no matches played the rate stays 0, which avoids dividing by zero.
         if (seasonWin + seasonLose + seasonDrow > 0)
         {
             // The win rate is wins divided by all matches, and draws count as matches. For
             // example, 3 wins, 1 loss and 1 draw give 0.6.
-            value2 = (float)seasonWin / (float)(seasonWin + seasonLose + seasonDrow);
+            seasonWinRate = (float)seasonWin / (float)(seasonWin + seasonLose + seasonDrow);
         }
         int seasonWin2 = resultRes.rankMatchTotalWin;
         int seasonLose2 = resultRes.rankMatchTotalLose;
         int seasonDrow2 = resultRes.rankMatchTotalDraw;
-        float value3 = 0f;
+        float totalWinRate = 0f;
         if (seasonWin2 + seasonLose2 + seasonDrow2 > 0)
         {
-            value3 = (float)seasonWin2 / (float)(seasonWin2 + seasonLose2 + seasonDrow2);
+            totalWinRate = (float)seasonWin2 / (float)(seasonWin2 + seasonLose2 + seasonDrow2);
         }
         // The label is cleared first, so the text below is built from empty.
         m_rankMatchTotalResultLabel.text = string.Empty;
         // The percent is truncated, not rounded, so 2 wins out of 3 gives 0.666…, which shows as
         // 66. The Total fields fill the season label.
-        m_rankMatchTotalResultLabel.text = m_rankMatchTotalResultLabel.text + string.Format(StringTable.GetStringTable(StringTable.TableData.DIALOG_TEXT_RATE_BATTLE_RECORD), seasonWin2, seasonLose2, seasonDrow2) + string.Format("（{0}%）", (int)(value3 * 100f));
+        m_rankMatchTotalResultLabel.text = m_rankMatchTotalResultLabel.text + string.Format(StringTable.GetStringTable(StringTable.TableData.DIALOG_TEXT_RATE_BATTLE_RECORD), seasonWin2, seasonLose2, seasonDrow2) + string.Format("（{0}%）", (int)(totalWinRate * 100f));
         m_rankMatchWeekResultLabel.text = string.Empty;
         // The fields named Season fill the weekly label, and the format is the same as the line
         // above.
-        m_rankMatchWeekResultLabel.text = m_rankMatchWeekResultLabel.text + string.Format(StringTable.GetStringTable(StringTable.TableData.DIALOG_TEXT_RATE_BATTLE_RECORD), seasonWin, seasonLose, seasonDrow) + string.Format("（{0}%）", (int)(value2 * 100f));
+        m_rankMatchWeekResultLabel.text = m_rankMatchWeekResultLabel.text + string.Format(StringTable.GetStringTable(StringTable.TableData.DIALOG_TEXT_RATE_BATTLE_RECORD), seasonWin, seasonLose, seasonDrow) + string.Format("（{0}%）", (int)(seasonWinRate * 100f));
         CommonUtilBase.DeleteConnectDialog();
         base.gameObject.SetActive(true);
         m_isBackKey = true;

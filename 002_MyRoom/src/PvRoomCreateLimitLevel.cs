@@ -111,28 +111,28 @@ public class PvRoomCreateLimitLevel : MonoBehaviour
 		if (flag)
 		{
 			// A digit string past int range is taken as int.MaxValue and clamped below.
-			int num;
-			if (!int.TryParse(this.m_HighLevelInput.text, out num))
+			int highLevel;
+			if (!int.TryParse(this.m_HighLevelInput.text, out highLevel))
 			{
-				num = int.MaxValue;
+				highLevel = int.MaxValue;
 			}
-			num = Mathf.Clamp(num, this.m_limitLowLv, this.m_limitHighLv);
+			highLevel = Mathf.Clamp(highLevel, this.m_limitLowLv, this.m_limitHighLv);
 			// The upper bound may never fall below the host's own value, so the host can always
 			// join the room.
-			if (num < this.m_MyLevel)
+			if (highLevel < this.m_MyLevel)
 			{
-				num = this.m_MyLevel;
+				highLevel = this.m_MyLevel;
 			}
-			int num2 = int.Parse(this.m_LowLevelInput.label.text);
+			int lowLevel = int.Parse(this.m_LowLevelInput.label.text);
 			// If the new upper bound drops below the lower one, the lower field is pulled up to
 			// keep low <= high.
-			if (num < num2)
+			if (highLevel < lowLevel)
 			{
-				this.m_LowLevelInput.text = num.ToString();
-				this.m_lowLv = num;
+				this.m_LowLevelInput.text = highLevel.ToString();
+				this.m_lowLv = highLevel;
 			}
-			this.m_HighLv = num;
-			this.m_HighLevelInput.text = num.ToString();
+			this.m_HighLv = highLevel;
+			this.m_HighLevelInput.text = highLevel.ToString();
 		}
 	}
 
@@ -157,27 +157,27 @@ public class PvRoomCreateLimitLevel : MonoBehaviour
 		if (flag)
 		{
 			// A digit string past int range is taken as int.MaxValue and clamped below.
-			int num;
-			if (!int.TryParse(this.m_LowLevelInput.text, out num))
+			int lowLevel;
+			if (!int.TryParse(this.m_LowLevelInput.text, out lowLevel))
 			{
-				num = int.MaxValue;
+				lowLevel = int.MaxValue;
 			}
-			num = Mathf.Clamp(num, this.m_limitLowLv, this.m_limitHighLv);
+			lowLevel = Mathf.Clamp(lowLevel, this.m_limitLowLv, this.m_limitHighLv);
 			// The lower bound may never rise above the host's own value; with host level 20,
 			// typing 35 gives 20.
-			if (this.m_MyLevel < num)
+			if (this.m_MyLevel < lowLevel)
 			{
-				num = this.m_MyLevel;
+				lowLevel = this.m_MyLevel;
 			}
-			int num2 = int.Parse(this.m_HighLevelInput.label.text);
+			int highLevel = int.Parse(this.m_HighLevelInput.label.text);
 			// If the lower bound now exceeds the upper one, the upper field is raised to match.
-			if (num2 < num)
+			if (highLevel < lowLevel)
 			{
-				this.m_HighLevelInput.text = num.ToString();
-				this.m_HighLv = num;
+				this.m_HighLevelInput.text = lowLevel.ToString();
+				this.m_HighLv = lowLevel;
 			}
-			this.m_lowLv = num;
-			this.m_LowLevelInput.text = num.ToString();
+			this.m_lowLv = lowLevel;
+			this.m_LowLevelInput.text = lowLevel.ToString();
 		}
 	}
 

@@ -7,14 +7,14 @@ using UnityEngine;
 /// </summary>
 public class QuestTryFailMenu : FailInDungeonPointWindow {
     private void Update() {
-        string text = string.Empty;
-        string text2 = string.Empty;
+        string tryNumText = string.Empty;
+        string repairTimeText = string.Empty;
         if (QuestDetailMenu.instance != null) {
             // Polled every frame so the try count and recovery countdown stay current; without the
             // detail menu the labels keep their last text.
-            QuestDetailMenu.instance.DpTimeUpdate(out text, out text2);
-            m_TryNumLabel.text = text;
-            m_RepairTimeLabel.text = text2;
+            QuestDetailMenu.instance.DpTimeUpdate(out tryNumText, out repairTimeText);
+            m_TryNumLabel.text = tryNumText;
+            m_RepairTimeLabel.text = repairTimeText;
         }
     }
 

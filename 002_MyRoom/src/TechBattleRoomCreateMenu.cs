@@ -324,13 +324,13 @@ public class TechBattleRoomCreateMenu : UiPanelControl
         this.m_BarList.Clear();
         // The literal 10 here matches PAGE_MAX_BAR, which is given to CalcMaxPage. Both must
         // change together, or the page count and the bar slicing will disagree.
-        int num = this.m_PageCtrl.NowPageAsIdx * 10;
-        int num2 = 10;
-        // For the page start num, this is the number of remaining items, capped at 10. For
-        // example, 23 items on page index 2 gives num 20 and 3 bars. When nothing is left, one
+        int startIndex = this.m_PageCtrl.NowPageAsIdx * 10;
+        int barCount = 10;
+        // For the page start startIndex, this is the number of remaining items, capped at 10. For
+        // example, 23 items on page index 2 gives startIndex 20 and 3 bars. When nothing is left, one
         // placeholder bar is built, so m_BarList is never empty for UpdateLinks.
-        num2 = Mathf.Min(num2, this.m_DispList.Count - num);
-        if (num2 == 0)
+        barCount = Mathf.Min(barCount, this.m_DispList.Count - startIndex);
+        if (barCount == 0)
         {
             this.m_BarPanel.CreateAndSetBar<TechBattleRoomCreateBar>(delegate(TechBattleRoomCreateBar bar, int idx)
             {
@@ -351,7 +351,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
         {
             this.m_BarPanel.CreateAndSetBar<TechBattleRoomCreateBar>(delegate(TechBattleRoomCreateBar bar, int idx)
             {
-                TechnicalBattleElement technicalBattleElement = this.m_DispList[idx + num];
+                TechnicalBattleElement technicalBattleElement = this.m_DispList[idx + startIndex];
                 string text = string.Empty;
                 // The colour prefix highlights stages with an active campaign. It is applied only
                 // when creating rooms, not in the rankings.
@@ -362,7 +362,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
                 bar.LeftText = text + technicalBattleElement.name;
                 // This stores the absolute index into m_DispList, not the position on the page, so
                 // ClickBar can index the list directly.
-                bar.Idx = idx + num;
+                bar.Idx = idx + startIndex;
                 if (this.Mode == TechBattleRoomCreateMenu.MenuMode.Create)
                 {
                     int myBestScore = TechBattleManager.Inst.GetMyBestScore(technicalBattleElement.id);
@@ -381,7 +381,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
             }, delegate(List<TechBattleRoomCreateBar> list)
             {
                 this.m_BarList = list;
-            }, num2, "UITechBattleRoomCreateBar");
+            }, barCount, "UITechBattleRoomCreateBar");
         }
         this.UpdateLinks();
     }

@@ -176,10 +176,10 @@ namespace MyRoom
 
 		public override void OnChildClick(GameObject component)
 		{
-			ButtonCommandComponent component2 = component.GetComponent<ButtonCommandComponent>();
-			if (!(component2 == null))
+			ButtonCommandComponent buttonCommand = component.GetComponent<ButtonCommandComponent>();
+			if (!(buttonCommand == null))
 			{
-				component2.Execute();
+				buttonCommand.Execute();
 			}
 		}
 
@@ -263,13 +263,13 @@ namespace MyRoom
 		/// </summary>
 		private int[] ConvertMetaDatas(PermissionBar.BarMetaData[] meta_datas)
 		{
-			int num = 0;
-			int num2 = meta_datas.Length;
-			int[] array = new int[num2];
-			while (num < num2)
+			int index = 0;
+			int count = meta_datas.Length;
+			int[] array = new int[count];
+			while (index < count)
 			{
-				array[num] = meta_datas[num].friend_info.inCharaNo;
-				num++;
+				array[index] = meta_datas[index].friend_info.inCharaNo;
+				index++;
 			}
 			return array;
 		}
