@@ -16,10 +16,10 @@ public class InputMessageExec : UiPanelControl
         base.Awake();
         // The button labels are found by child name; Find returns null and the call throws if
         // those children are renamed.
-        UILabel component = base.transform.Find(Module.gxo<string>(3287819828u)).GetComponent<UILabel>();
-        UILabel component2 = base.transform.Find(Module.gxl<string>(3551003929u)).GetComponent<UILabel>();
-        component.text = StringTable.GetStringTable(StringTable.TableData.DIALOG_OK);
-        component2.text = StringTable.GetStringTable(StringTable.TableData.DIALOG_CANCEL);
+        UILabel okLabel = base.transform.Find(Module.gxo<string>(3287819828u)).GetComponent<UILabel>();
+        UILabel cancelLabel = base.transform.Find(Module.gxl<string>(3551003929u)).GetComponent<UILabel>();
+        okLabel.text = StringTable.GetStringTable(StringTable.TableData.DIALOG_OK);
+        cancelLabel.text = StringTable.GetStringTable(StringTable.TableData.DIALOG_CANCEL);
         this.SetFocus();
     }
 

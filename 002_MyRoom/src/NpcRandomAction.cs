@@ -47,15 +47,15 @@ public class NpcRandomAction : MonoBehaviour
 		{
 			return;
 		}
-		int num = rnd.Next(m_actionMotionNames.Length);
-		string text = m_actionMotionNames[num];
+		int motionIndex = rnd.Next(m_actionMotionNames.Length);
+		string text = m_actionMotionNames[motionIndex];
 		GetComponent<Animation>().CrossFade(text);
 		// Queue the default clip so the NPC goes back to it after the chosen one ends.
 		GetComponent<Animation>().CrossFadeQueued(GetComponent<Animation>().clip.name);
-		float num2 = (float)(rnd.NextDouble() * 10.0 + 5.0);
+		float waitSeconds = (float)(rnd.NextDouble() * 10.0 + 5.0);
 		// The wait is counted from the end of the chosen clip: a 2 second clip plus a 7 second
 		// roll gives 9 seconds.
-		m_nextActionTime = Time.fixedTime + num2 + GetComponent<Animation>()[text].length;
+		m_nextActionTime = Time.fixedTime + waitSeconds + GetComponent<Animation>()[text].length;
 	}
 
 	public void SetNpcElement(params string[] obj)

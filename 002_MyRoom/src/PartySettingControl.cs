@@ -16,17 +16,17 @@ public class PartySettingControl : UiPanelControl
   private void updateLabelText()
   {
     string str;
-    GameObject gameObject1 = transform.Find(OBT.Ui.PARTY_MEMBER_INFO_VISIBLE).gameObject;
+    GameObject memberVisibleObject = transform.Find(OBT.Ui.PARTY_MEMBER_INFO_VISIBLE).gameObject;
     // The label names the action a click performs, so it reads HIDE while info is visible.
-    gameObject1.GetComponentInChildren<UILabel>().text = memberVisible == true ? OBT.Text.HIDE : OBT.Text.SHOW;
-    GameObject gameObject2 = transform.Find(OBT.Ui.PARTY_EXPERIENCE_SHARE).gameObject;
-    gameObject2.GetComponentInChildren<UILabel>().text = expShare == true ? OBT.Text.ON : OBT.Text.OFF;
+    memberVisibleObject.GetComponentInChildren<UILabel>().text = memberVisible == true ? OBT.Text.HIDE : OBT.Text.SHOW;
+    GameObject expShareObject = transform.Find(OBT.Ui.PARTY_EXPERIENCE_SHARE).gameObject;
+    expShareObject.GetComponentInChildren<UILabel>().text = expShare == true ? OBT.Text.ON : OBT.Text.OFF;
     if (expShare)
       str = OBT.Text.EXP_SHARE_ON;
     else
       str = OBT.Text.EXP_SHARE_OFF;
-    GameObject gameObject3 = transform.Find(OBT.Ui.PICKUP_ITEM_MYTEAM_OFSET).gameObject;
-    gameObject3.GetComponentInChildren<UILabel>().text = str;
+    GameObject pickupItemObject = transform.Find(OBT.Ui.PICKUP_ITEM_MYTEAM_OFSET).gameObject;
+    pickupItemObject.GetComponentInChildren<UILabel>().text = str;
   }
 
   public override void OnChildClick(GameObject component)

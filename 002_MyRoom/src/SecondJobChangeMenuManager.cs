@@ -551,9 +551,9 @@ public class SecondJobChangeMenuManager : MonoBehaviour {
 
         //　メッセージセット
         string label = StringTable.GetStringTable(StringTable.TableData.id3163);
-        string text = StringTable.GetStringTable(StringTable.TableData.id3164);
-        string text2 = string.Format(Module.gxo<string>(2226543264u), needJEXP, m_NowJobEXP);
-        yesNoWindow.SetMsgLabel(label, text, text2, string.Empty);
+        string message = StringTable.GetStringTable(StringTable.TableData.id3164);
+        string frameMessage = string.Format(Module.gxo<string>(2226543264u), needJEXP, m_NowJobEXP);
+        yesNoWindow.SetMsgLabel(label, message, frameMessage, string.Empty);
 
         //　表記を変更
         yesNoWindow.SetButtonLabel(StringTable.GetStringTable(StringTable.TableData.id11), StringTable.GetStringTable(StringTable.TableData.id12));

@@ -161,15 +161,15 @@ public class YesNoWindowWithCheckBox : UiPanelControl
 			m_CheckCol.center = new Vector3(vector.x, 0f, -1f);
 			return;
 		}
-		Vector3 vector4 = m_CheckBox.checkSprite.transform.localPosition;
+		Vector3 checkPosition = m_CheckBox.checkSprite.transform.localPosition;
 		Vector3 localScale = m_CheckLabel.transform.localScale;
 		// Text that fits is centred, so the box sits 1.5 scale widths left of its left end, e.g.
 		// 480 wide at scale 24 gives -240 - 24 - 12 = -276.
 		float x = (0f - num) / 2f - localScale.x;
 		Vector3 localScale2 = m_CheckLabel.transform.localScale;
-		vector4.x = x - localScale2.x / 2f;
-		m_CheckBox.checkSprite.transform.localPosition = vector4;
-		m_CheckBackSprite.transform.localPosition = vector4;
-		m_CheckCol.center = new Vector3(vector4.x, 0f, -1f);
+		checkPosition.x = x - localScale2.x / 2f;
+		m_CheckBox.checkSprite.transform.localPosition = checkPosition;
+		m_CheckBackSprite.transform.localPosition = checkPosition;
+		m_CheckCol.center = new Vector3(checkPosition.x, 0f, -1f);
 	}
 }
