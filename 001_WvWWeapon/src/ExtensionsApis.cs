@@ -8,7 +8,7 @@ public static class ExtensionsApis
 	/// </summary>
 	/// <param name="l">this</param>
 	/// <param name="val">ARGB</param>
-	public static void setArgb(this UnityEngine.Color32 l, int val)
+	public static void setArgb(this ref UnityEngine.Color32 l, int val)
 	{
 		l = new UnityEngine.Color32(
 			(byte)( val >> 16 ),
