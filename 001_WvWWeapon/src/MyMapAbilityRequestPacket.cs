@@ -5,11 +5,11 @@ public class MyMapAbilityRequestPacket : RequestPacket
 	}
 
 	/// <summary>
-	/// This type is the logout packet type, and the body is empty.
+	/// Asks for the maps and monsters the player may put in a my map; the body is empty.
 	/// </summary>
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_LOGOUT; }
+		get { return PacketType.PACKET_TYPE_MYMAPABILITY; }
 	}
 
 	public void WriteRequestBody(BinaryOutputStream request)
