@@ -29,7 +29,7 @@ public class ReincarnationBonusData : MasterData<ReincarnationBonusElement>
 			e.move_speed_bonus					= dis.readFloat();	// 移動速度ボーナス値
 			e.rein_mob_atk_bonus				= dis.readFloat();	// モブ攻撃力ボーナス値
 			e.rein_mob_def_bonus				= dis.readFloat();	// モブ防御力ボーナス値
-			if( 1	<= version)	e.rein_mob_def_bonus				= dis.readFloat();	// 生まれ変わり後フィールドでの攻撃＆防御上限
+			if( 1	<= version)	e.rein_hp_sp_bonus					= dis.readFloat();	// 生まれ変わり後フィールドでの攻撃＆防御上限
 			if( 2	<= version)	e.critical_incidence_upper_limit = dis.readFloat();	// クリティカル発生率上昇(上限値)
 			if( 3	<= version)	e.level_limit						= dis.readInt();	// リインカネーションボーナスでの上限Lv
 
