@@ -100,15 +100,15 @@ public class AvatarPreviewPlayer : FieldPlayerController
 
 	void SetupAvatarParam( AvatarDisplay _avatar )
 	{
-		// Weapon validation runs only on the first setup, and before ava.set copies the requested
-		// avatar in.
+		// Weapon validation runs on each setup, on the requested avatar once ava.set has copied it
+		// in.
 		if( ava == null )
 		{
 			ava = AvatarDisplay.CreateNull();
-			CheckAvatarParam();
 		}
 
 		ava.set( _avatar );
+		CheckAvatarParam();
 	}
 
 	public void SetupEmotionEffectRandomValue()
