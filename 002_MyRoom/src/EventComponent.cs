@@ -129,9 +129,9 @@ public class EventComponent : MonoBehaviour
                 default:
                     break;
             }
-        }
 
-        isActioning = false;
-        eventMode = EventMode.Not;
+            isActioning = false;
+            eventMode = EventMode.Not;
+        }
     }
 }
