@@ -272,12 +272,10 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static IEnumerator IeGuildListupGarage(System.Action<InventoryListResponsePacket.Bag[], int> dst)
     {
-        // This calls the ordinary storage listing, so it returns the same GARAGE inventory as
-        // IeListupGarage.
-        return IeListupGarage((v) =>
+        return NetManager.inst.ExchangePacket<GuildGarageListResponsePacket>((obj) =>
         {
-            dst.Invoke(v.dataS, v.capacity);
-        });
+            dst.Invoke(obj.dataS, obj.capacity);
+        }, new GuildGarageListRequest());
     }
     /// <summary>
     /// 창고에서 가방으로 아이템 이동
