@@ -317,6 +317,29 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// The bag's detail of a staff of magic attack only (10 to 20) built to level 3: its parameter
+	/// line shows both ends of its magic attack raised by the two levels' 2 each, 14 to 24.
+	/// </summary>
+	[Fact]
+	public void BagDetailRaisesAStaffsMagicAttackByItsBuildLevel()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 1003, itemCount = 1, upgrade_count = 3 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 105);
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+			ItemInfoBar bar = null;
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window && window.IsUseClick
+				&& (bar = Array.Find(window.GetComponentsInChildren<ItemInfoBar>(), each => each.Bag.itemNo == 1003)) != null, 2000, 5));
+			Taps.Press(bar.gameObject);
+			UILabel param = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>().transform.Find("m_DispItemBar/m_ParamLabel").GetComponent<UILabel>();
+			Assert.True(EngineLoop.StepUntil(() => System.Text.RegularExpressions.Regex.IsMatch(param.text, "MATK.*14.*24"), 500, 5), param.text);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Valuable-item checks: the bag's iron sword (rarity 3, valuable) destroyed from its
 	/// detail asks again through the valuable item confirmation, which names the sword and its
 	/// count; nothing is sent until its OK, which sends the sword's dump. The destroy's back, tapped

@@ -394,6 +394,11 @@ def system_dat():
 		{"itemNo": 1002, "jpName": "Iron Sword", "hurigana": "ironsword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword02", "maxStack": 1, "slot_cap": 2, "recyclePoint": 8, "generalValue1": 0,
 			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300, "rare": 3, "itemLv": 6, "cost": 1, "isEquipItem": 1},
+		# a staff (weapon category 2), of magic attack only, which each build level past the first
+		# raises by 2
+		{"itemNo": 1003, "jpName": "Oak Staff", "hurigana": "oakstaff", "itemKind": 2, "itemsubKind": 2,
+			"iconPath": "icon_staff01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0,
+			"minMATK": 10, "maxMATK": 20, "upgMagicUpVal": 2, "buyPrice": 500, "sellPrice": 120, "isEquipItem": 1},
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
 			"DEF": 5, "buyPrice": 400, "sellPrice": 100, "isEquipItem": 1},

@@ -555,7 +555,7 @@ public partial class CommonUtil : CommonApiBase
 
 		dst_phys_min_atk += upd_phys_atk;
 		dst_phys_max_atk += upd_phys_atk;
-		if( dst_phys_max_atk > 0 )
+		if( dst_mag_max_atk > 0 )
 		{
 			dst_mag_min_atk += upd_magic_atk;
 		}
