@@ -700,6 +700,59 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Challenge dungeon judge: an unjudged box touched, with the judge item (the settings'
+	/// RewardJudgeItemNo, the Judge Crystal) held, the reward window's judge button and the judge
+	/// window's own ask the server to judge with the crystal held; its answer is told (the judge done,
+	/// or its failure), and the notice closed closes the reward window.
+	/// </summary>
+	[Theory]
+	[InlineData(ServerApiResult.GAMEAPIRESULT_OK, "Judged", "The rewards were judged.")]
+	[InlineData(ServerApiResult.GAMEAPIRESULT_FAIL, "Judge Failed", "The rewards could not be judged.")]
+	public void ChallengeDungeonRewardIsJudgedWithTheJudgeItemHeld(ServerApiResult answer, string title, string told)
+	{
+		using (var session = FieldPlayTests.Field())
+		{
+			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 98L, itemNo = 6801, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			// Floor 1's box, not judged: four potions.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHALLENGEITEM_LIST_v2, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1);
+				output.WriteShort(0);
+				output.WriteByte(0);
+				output.WriteShort(1);
+				output.WriteInt(6003);
+				output.WriteShort(4);
+				output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteByte(0);
+			});
+			long judgedWith = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_CHALLENGEITEM_EXPERT, (request) =>
+			{
+				judgedWith = request.ReadLongLong();
+				return (output) => output.WriteInt((int)answer);
+			});
+			using (EnterField(session, 78, (output) => WriteRoom(output, 42, 1, 999, 0, 1, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			{
+				FieldSession.Visit("Reward Box");
+				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardItemBar>() != null, 2000, 5));
+				FieldSession.Press("hidden1075753391");
+				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonJudgeWindow>() != null, 2000, 5));
+				Assert.Equal("Use a Judge Crystal to judge the rewards?", Label(Shown<ChallengeDungeonJudgeWindow>(), "m_ConfirmationLabel"));
+				FieldSession.Press("OKButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && new[] { title, told }
+					.All(words => Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == words)), 2000, 5));
+				Assert.Equal(98L, judgedWith);
+				FieldSession.Press("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonJudgeWindow>() == null && Shown<ChallengeDungeonRewardWindow>() == null, 2000, 5));
+			}
+		}
+	}
+
+	/// <summary>
 	/// Rank: the guild-war NPC opens the WvW rank window, which lists the ranks above
 	/// the default one and marks the one after the player's rank that the server gives as the
 	/// next to get; that one got (its bar, the get button, yes), the result names it and the list,

@@ -316,6 +316,8 @@ def system_dat():
 		[("readUtf8Len1", "DpRepairTime"), ("readUtf8Len2", "30"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the dungeon point's recovery item (the dungeons' recovery menus), the Potion
 		[("readUtf8Len1", "DungeonPointRepairItem"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the challenge dungeon's reward judge item (the reward window's judge button), the Judge Crystal
+		[("readUtf8Len1", "RewardJudgeItemNo"), ("readUtf8Len2", "6801"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the weapon types (WeaponTypeData: type, then the ATK and MATK range adjustments "min,max" in
 		# percent of the item's range): balanced, weak (the shop's WEAK_TYPE, 1), large and narrow
 		[("readUtf8Len1", "WEP_TYPE_BALANCE"), ("readUtf8Len2", "0"), ("readUtf8Len2", "0,0"), ("readUtf8Len2", "0,0")],
@@ -503,6 +505,10 @@ def system_dat():
 		{"itemNo": 6706, "jpName": "Event Stamina Drink", "hurigana": "eventstaminadrink", "itemKind": 1, "itemsubKind": 90,
 			"iconPath": "icon_potion04", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
 			"jpDescription": "Recovers the point ranking event's stamina."},
+		# the challenge dungeon's judge item (RewardJudgeItemNo), which judges a reward box
+		{"itemNo": 6801, "jpName": "Judge Crystal", "hurigana": "judgecrystal", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_crystal01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Judges a challenge dungeon's reward box."},
 	]])
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
@@ -1751,6 +1757,12 @@ JOB_TEXTS = [
 	("EVO_DUNGEON_MENU_TITLE", "Evolution Spots"), ("EVO_DUNGEON_MENU_RECRUIT", "Recruiting"), ("EVO_DUNGEON_MENU_TRY", "Try"),
 	("EVO_DUNGEON_MENU_TRY_TITLE", "Spots"), ("EVO_DUNGEON_MENU_CLOSE", "Back"), ("EVO_DUNGEON_MENU_DP_REPAIR", "Recover"),
 	("EvoDungeon_TryCnt", "Tickets: {0}"),
+	# The challenge dungeon's judge window (its title, message, judge, buy and cancel buttons, the
+	# confirmation naming the judge item held or to buy) and its notices of a judge done or failed
+	("DUNGEON071", "Judge"), ("DUNGEON075", "Judge the box to learn what its rewards are."), ("WORD0002", "Cancel"),
+	("DUNGEON076", "Use a {0} to judge the rewards?"), ("DUNGEON077", "You hold no {0}. Buy one to judge the rewards?"),
+	("DUNGEON074", "Buy"), ("DUNGEON089", "Judged"), ("DUNGEON090", "The rewards were judged."),
+	("DUNGEON091", "Judge Failed"), ("DUNGEON092", "The rewards could not be judged."),
 	# The technical battle result's kills
 	("ENEMY_DEFEAT_KILL", "{0} defeated"),
 	# the WvW crystal exchange (its title, buy limit, bundle bars, captions and buttons) and the WvW

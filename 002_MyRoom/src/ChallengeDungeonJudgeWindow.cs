@@ -175,8 +175,8 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 			// 特報アイテムを所持している.
 			if ( this.m_IsJudgeItemPossession )
 			{
-				// Starts as OK so that if the callback never runs, the else branch is taken.
-				ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
+				// Starts as None so that if the callback never runs, the failure branch is taken.
+				ServerApiResult result = ServerApiResult.None;
 				// エキスパート判定を開始.
 				yield return CommonApi.ChallengeItemExpertStart(
 					(arg1) => { result = arg1; },
@@ -188,9 +188,9 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 				// again.
 				this.gameObject.SetActive(false);
 
-				// The server answering that the judge item is lacking reports YES to the caller
-				// (to buy it); every other result, including OK, reports CANCEL after the message closes.
-				if ( result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_COSTITEM )
+				// A judge the server accepted (OK) is told and reports YES to the caller once the
+				// message closes; every other result is told as a failure and reports CANCEL.
+				if ( result == ServerApiResult.GAMEAPIRESULT_OK )
 				{
 					OkWindowExec.Create(
 						(bool res) =>
