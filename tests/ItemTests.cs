@@ -185,8 +185,8 @@ public class ItemTests
 
 	// The server's answers to a weapon's or an armour's detail request (ItemInfoRequestPacket and
 	// AuctionItemDetailRequest: the item's unique number): a weapon's attack (10 to 20) or the
-	// armour's defence (5), level 0, no element, no slot filled of its two or one.
-	internal static void AnswerItemDetails(GameServer.Server server, params long[] weapons)
+	// armour's defence (5), level 0, no element, no slot filled of its two or one; it returns that answer.
+	internal static Func<BinaryInputStream, Action<BinaryOutputStream>> AnswerItemDetails(GameServer.Server server, params long[] weapons)
 	{
 		Func<BinaryInputStream, Action<BinaryOutputStream>> reply = (BinaryInputStream request) =>
 		{
@@ -214,6 +214,7 @@ public class ItemTests
 		};
 		server.Answer(PacketType.PACKET_TYPE_ITEMINFO, reply);
 		server.Answer(PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN, reply);
+		return reply;
 	}
 
 	/// <summary>
@@ -933,7 +934,8 @@ public class ItemTests
 	/// <summary>
 	/// Crystal and element cases: for a player at the cases' level (20), the main menu's
 	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
-	/// case, after its first-time notice, whose sword's detail shows it, whose extension place
+	/// case, after its first-time notice (sorted by name, the back key pressed while it loads leaves it
+	/// open), whose sword's detail shows it, whose extension place
 	/// offers the shop's extender, unpaid, and its close button closes both; its element case
 	/// button opens the element case, after its first-time notice of an empty case, whose extension place
 	/// offers the shop's extender, unpaid; the raid challenge clerk's case menu's element case button opens
@@ -969,6 +971,20 @@ public class ItemTests
 			CrystalCaseSelectMenu crystal = null;
 			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null
 				&& crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Its list sorted by name, the back key pressed while the sword's detail is fetched again leaves
+			// the case open; once the detail has come, its bar names the sword.
+			Func<BinaryInputStream, Action<BinaryOutputStream>> details = AnswerItemDetails(session.Server, 103);
+			Action<BinaryOutputStream> detail = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEMINFO, (BinaryInputStream request) => { detail = details(request); return null; });
+			CharacterTests.Pick(Array.Find(crystal.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_PullDownSortListButton"), "By name");
+			Assert.True(EngineLoop.StepUntil(() => detail != null, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			EngineLoop.Step(10);
+			Assert.True(crystal != null && crystal.gameObject.activeInHierarchy);
+			session.Server.Push(PacketType.PACKET_TYPE_ITEMINFO, detail);
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && Array.Exists(crystal.GetComponentsInChildren<CrystalItemInfoBar>(),
+				bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem && bar.GetComponent<ItemBarBase>().NameLabel.text.StartsWith("Bronze Sword")), 2000, 5));
+			AnswerItemDetails(session.Server, 103);
 			Taps.Press(Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Array.Find(crystal.GetComponentsInChildren<ItemBarBase>(), bar => bar.name == "m_itemBar").NameLabel.text.StartsWith("Bronze Sword"), 2000, 5));
 			// Its two help buttons open its help, each closed by its OK; the detail's Exit leaves the detail.

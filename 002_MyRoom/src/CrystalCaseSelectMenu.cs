@@ -184,8 +184,8 @@ public class CrystalCaseSelectMenu : UiPanelControl
 	public IEnumerator InitInfo(MenuMode mode)
 	{
 		m_MenuMode = mode;
-		// Back is ignored while the list rebuilds and is re-enabled only after the first page is
-		// requested; PageUpdateTask sets and clears the flag again itself.
+		// Back is ignored while the list rebuilds; PageUpdateTask then keeps it ignored until the
+		// first page is loaded.
 		m_backEventSkip = true;
 		m_CrystalItemMetaList.Clear();
 		// In Npc mode, while the case has a free slot, a blank CrystalItemInfo is put first so the
@@ -226,8 +226,8 @@ public class CrystalCaseSelectMenu : UiPanelControl
 		// expand = 25 entries; with DISP_MAX of 10 that gives 3 pages.
 		m_BarPageCtrl.CalcMaxPage(m_CrystalItemMetaList.Count, CrystalCaseManager.DISP_MAX);
 		m_BarPageCtrl.NowPage = 1;
-		PageUpdate(1);
 		m_backEventSkip = false;
+		PageUpdate(1);
 	}
 
 	private void PageUpdate(int page)

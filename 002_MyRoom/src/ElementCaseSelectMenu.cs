@@ -295,9 +295,9 @@ public class ElementCaseSelectMenu : UiPanelControl
         // ページ作成
         m_BarPageCtrl.CalcMaxPage( m_ElementItemMetaList.Count, ElementCaseManager.DISP_MAX );
         m_BarPageCtrl.NowPage = 1;
+        m_backEventSkip = false;
         PageUpdate( 1 );
 
-        m_backEventSkip = false;
         yield break;
     }
     /// <summary>
