@@ -1156,8 +1156,8 @@ public class ItemTests
 
 	/// <summary>
 	/// Equip sets: the main menu's equipment entry loads the sets and opens the equip set
-	/// window on the equipment worn (the sword and the shirt); the weapon changed to the iron sword,
-	/// the window's close button saves each set, the first with the iron sword and the shirt.
+	/// window on the equipment worn (the sword and the shirt); the weapons listed sort by rarity, high
+	/// or low first; the weapon changed to the iron sword, the window's close button saves each set, the first with the iron sword and the shirt.
 	/// </summary>
 	[Fact]
 	public void EquipSetWindowSavesTheSetChanged()
@@ -1203,6 +1203,17 @@ public class ItemTests
 				ItemBarBase iron = null;
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>() != null
 					&& (iron = Array.Find(UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>().GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 106)) != null, 2000, 5));
+				// Its sort choices, picked by their words: rarity high first lists the iron sword (item level 6)
+				// before the bronze sword (0), low first after it.
+				EquipSelectListWindow weapons = UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>();
+				Func<long[]> listed = () => Array.ConvertAll(Array.FindAll(weapons.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar), bar => bar.ItemInfo.itemUniqueNo);
+				PullDownListButton sorts = Assert.Single(weapons.GetComponentsInChildren<PullDownListButton>());
+				EngineLoop.Step();
+				CharacterTests.Pick(sorts, "Rarity (high first)");
+				Assert.Equal(new[] { 106L, 103L }, listed());
+				CharacterTests.Pick(sorts, "Rarity (low first)");
+				Assert.Equal(new[] { 103L, 106L }, listed());
+				iron = Array.Find(weapons.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 106);
 				Taps.Press(iron.gameObject);
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));

@@ -1865,6 +1865,9 @@ JOB_TEXTS = [
 	("DETAILWINDOWCLOSE", "Close"),
 	# the equip change confirmation's cancel and the level unlimit item choice's back
 	("1372", "Cancel"), ("WORD_CLOSE", "Close"),
+	# the equip set's equipment list's sort choices
+	("SORT_UPDATE", "Recently updated"), ("SORT_KIND", "By kind"), ("SORT_RARE_DESC", "Rarity (high first)"),
+	("SORT_RARE_ASC", "Rarity (low first)"), ("SORT_LV_DESC", "Level (high first)"), ("SORT_LV_ASC", "Level (low first)"),
 	# the element case's store choice's decide and bag-or-garage buttons, the cases' restore choices' take-out
 	("5461", "Decide"), ("1624", "Garage"), ("1625", "Bag"), ("4441", "Take out"),
 	# the evolution broker's bag's category button (its categories' names) and its page

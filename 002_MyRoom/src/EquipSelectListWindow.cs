@@ -289,7 +289,7 @@ public class EquipSelectListWindow : UiPanelControl
             case RARE_DESC_SORT:
                 dispItemList.Sort((InventoryListResponsePacket.Bag a, InventoryListResponsePacket.Bag b) => 
                     {
-                        int r = a.itemElement.itemLv.CompareTo(b.itemElement.itemLv);
+                        int r = b.itemElement.itemLv.CompareTo(a.itemElement.itemLv);
                         if (r == 0)
                         {
                             r = a.itemElement.jpName.CompareTo(b.itemElement.jpName);
@@ -300,7 +300,7 @@ public class EquipSelectListWindow : UiPanelControl
             case RARE_ASC_SORT:
                 dispItemList.Sort((InventoryListResponsePacket.Bag a, InventoryListResponsePacket.Bag b) => 
                     {
-                        int r = b.itemElement.itemLv.CompareTo(a.itemElement.itemLv);
+                        int r = a.itemElement.itemLv.CompareTo(b.itemElement.itemLv);
                         if (r == 0)
                         {
                             r = a.itemElement.jpName.CompareTo(b.itemElement.jpName);
@@ -308,8 +308,7 @@ public class EquipSelectListWindow : UiPanelControl
                         return r;
                     });
                 break;
-            // Despite the name, this orders by upgrade count ascending, and LV_ASC_SORT orders it
-            // descending. An item missing from the weapon or cloth dictionary throws
+            // Levels are upgrade counts. An item missing from the weapon or cloth dictionary throws
             // KeyNotFoundException mid-sort.
             case LV_DESC_SORT:
                 dispItemList.Sort((InventoryListResponsePacket.Bag a, InventoryListResponsePacket.Bag b) => 
@@ -318,7 +317,7 @@ public class EquipSelectListWindow : UiPanelControl
                         aLv = GetUpgradeCount(a.itemElement, a.itemUniqueNo);
                         bLv = GetUpgradeCount(b.itemElement, b.itemUniqueNo);
 
-                        var r = aLv.CompareTo(bLv);
+                        var r = bLv.CompareTo(aLv);
                         if (r == 0)
                         {
                             r = a.itemElement.jpName.CompareTo(b.itemElement.jpName);
@@ -334,7 +333,7 @@ public class EquipSelectListWindow : UiPanelControl
                         aLv = GetUpgradeCount(a.itemElement, a.itemUniqueNo);
                         bLv = GetUpgradeCount(b.itemElement, b.itemUniqueNo);
 
-                        var r = bLv.CompareTo(aLv);
+                        var r = aLv.CompareTo(bLv);
                         if (r == 0)
                         {
                             r = a.itemElement.jpName.CompareTo(b.itemElement.jpName);
