@@ -586,7 +586,7 @@ public class ItemTests
 	/// the shirt); the sword's bar
 	/// details it, whose decide button opens its evolution, whose evolve button and the
 	/// confirmation's send the sword's evolution by recipe 50 (its cancel, tapped first, returns to the
-	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists
+	/// evolution); the failure, telling so, returns to the choice on its close, whose bag-or-garage button turns its lists
 	/// and whose close (tapped first) ends the evolution;
 	/// evolved again into the iron sword, the success's close ends the evolution; opened again with
 	/// nothing to evolve, its notice's OK ends it.
@@ -703,6 +703,9 @@ public class ItemTests
 				// The server made no item: the failure's close (its label "OK") returns to the equipment choice.
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_FailMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				Assert.Equal("OK", Array.Find(evolution.m_FailMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_OKButtonLabel").text);
+				// Its title and its two lines tell the evolution failed and the equipment stays in the bag.
+				Assert.Equal("Evolution Failed: The evolution failed.: The equipment stays in your bag.", string.Join(": ", Array.ConvertAll(new[] { "m_TitleLabel", "m_MsgLabel", "m_Msg2Label" },
+					name => Array.Find(evolution.m_FailMenu.GetComponentsInChildren<UILabel>(), label => label.name == name).text)));
 				// (once the bag read again after the evolution has come)
 				Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
 				Taps.Press(CharacterTests.Part(evolution.m_FailMenu, "CloseButton"));

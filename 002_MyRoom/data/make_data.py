@@ -3213,6 +3213,9 @@ JOB_TEXTS = [
 	("SetItem", "Choose Equipment"), ("SetItem_ChecklistLimitCount", "Show locked items"),
 	("PICKUP_EQUIPMENT_WORD_31", "Equipment Details"), ("PICKUP_EQUIPMENT_WORD_3", "Decide"), ("MAP_SELECT_WORD_1", "Back"),
 	("ET_SucessItem_TitleText", "Evolution Succeeded"), ("ET_SucessItem_MsgText", "{0} evolved."),
+	# the evolution failure's title, message and second line (its format: {0} the box, {1} the sub text)
+	("ET_FailItem_TitleText", "Evolution Failed"), ("ET_FailItem_MsgText", "The evolution failed."),
+	("EquipEvolutionSucessResMenuTalk2", "{1} {0}."), ("ET_ItemBox", "bag"), ("ET_FailItem_SubText", "The equipment stays in your"),
 	# The friend profile's headings and captions, its ID (the number in {0}, beside its
 	# caption) and its my room button greyed where the player has no room; a mail bar's sender (before
 	# the sender's name)

@@ -35,9 +35,8 @@ public class EquipEvolutionResultFailMenu : UiPanelControl
 	{
 		this.m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.ET_FailItem_TitleText);
 		this.m_MsgLabel.text = StringTable.GetStringTable(StringTable.TableData.ET_FailItem_MsgText);
-		// The format string has no placeholders, so both looked-up strings are ignored and this
-		// literal is shown as is.
-		this.m_Msg2Label.text = string.Format("EquipEvolutionSucessResMenuTalk2", StringTable.GetStringTable(StringTable.TableData.ET_ItemBox), StringTable.GetStringTable(StringTable.TableData.ET_FailItem_SubText));
+		// The looked-up format places the item box's name and the sub text.
+		this.m_Msg2Label.text = string.Format(StringTable.StringTableGetValue("EquipEvolutionSucessResMenuTalk2"), StringTable.GetStringTable(StringTable.TableData.ET_ItemBox), StringTable.GetStringTable(StringTable.TableData.ET_FailItem_SubText));
 		this.m_OKButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.TABLE_ID_SYSTEM_NO_3);
 	}
 
