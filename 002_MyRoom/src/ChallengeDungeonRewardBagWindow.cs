@@ -300,10 +300,9 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 	private void BarInit()
 	{
 		// Page count is the ceiling of count / MAX_BAR_COUNT: 25 items give 25/10+1 = 3 pages, 20
-		// items give 3-1 = 2. An empty category yields 0 pages, which the page control
-		// keeps at page 1.
+		// items give 3-1 = 2. An empty category keeps its one page.
 		int barPageMax = m_ItemInfoList[(int)m_CategoryIndex].Count / MAX_BAR_COUNT + 1;
-		if (m_ItemInfoList[(int)m_CategoryIndex].Count % MAX_BAR_COUNT == 0)
+		if (m_ItemInfoList[(int)m_CategoryIndex].Count != 0 && m_ItemInfoList[(int)m_CategoryIndex].Count % MAX_BAR_COUNT == 0)
 		{
 			barPageMax--;
 		}
