@@ -84,15 +84,15 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
         int max_page;
         int max_count = m_BoxItems.Length;
         // Ceiling division by MAX_BAR_COUNT: 25 items gives 25/10+1 = 3 pages, while 20 items
-        // gives 3 and the remainder check drops it to 2. With no items the result is 0 pages.
+        // gives 3 and the remainder check drops it to 2. With no items it stays 1 page.
         max_page = (max_count / MAX_BAR_COUNT) + 1;
-        if (max_count % (MAX_BAR_COUNT) == 0)
+        if (max_count != 0 && max_count % (MAX_BAR_COUNT) == 0)
         {
             max_page--;
         }
         m_BarPageCtrl.MaxPage = max_page;
         // Claiming items can shrink the list, so the current page is pulled back to the new last
-        // page. If the list is empty the page control keeps page 1.
+        // page. If the list is empty that is page 1.
         if (m_BarPageCtrl.NowPage > max_page)
         {
             m_BarPageCtrl.NowPage = max_page;
