@@ -753,6 +753,61 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// A floor's box opened and emptied shows the bag and the box's list with no reward; their page
+	/// arrows keep both on their one page. An empty bag shows its bar off; a potion held is
+	/// listed, and its bar tapped asks how many to throw away.
+	/// </summary>
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ChallengeDungeonRewardRoomShowsAnEmptiedBox(bool potionHeld)
+	{
+		using (var session = FieldPlayTests.Field())
+		{
+			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
+			if (potionHeld)
+			{
+				bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 1 });
+			}
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			// Floor 1's box, opened, its items all taken.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHALLENGEITEM_LIST_v2, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1);
+				output.WriteShort(0);
+				output.WriteByte(2);
+				output.WriteShort(0);
+			});
+			using (EnterField(session, 78, (output) => WriteRoom(output, 42, 1, 999, 0, 1, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			{
+				FieldSession.Visit("Reward Box");
+				// Both read: the bag's weight shown, the box's bar shown.
+				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardBagWindow>() is ChallengeDungeonRewardBagWindow window && Label(window, "m_WeightLabel")?.Contains("g/") == true
+					&& Shown<ChallengeDungeonRewardBoxItemBar>() != null, 2000, 5));
+				foreach (Component window in new Component[] { Shown<ChallengeDungeonRewardBagWindow>(), Shown<ChallengeDungeonRewardBoxWindow>() })
+				{
+					Taps.Press(CharacterTests.Part(window, "m_BarPageCtrl/m_LeftArrow"));
+					Taps.Press(CharacterTests.Part(window, "m_BarPageCtrl/m_RightArrow"));
+				}
+				EngineLoop.Step(2);
+				ChallengeDungeonRewardBoxItemBar[] rewards = Array.FindAll(Shown<ChallengeDungeonRewardBoxWindow>().GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => bar.gameObject.activeInHierarchy);
+				Assert.True(rewards.Length == 1 && rewards[0].Element == null);
+				ItemInfoBar[] held = Array.FindAll(Shown<ChallengeDungeonRewardBagWindow>().GetComponentsInChildren<ItemInfoBar>(), bar => bar.gameObject.activeInHierarchy);
+				Assert.Single(held);
+				if (!potionHeld)
+				{
+					Assert.True(held[0].IsOffMode);
+					return;
+				}
+				Assert.StartsWith("Potion", Label(held[0], "m_ItemNameLabel"));
+				Taps.Press(held[0].gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionItemCountWindow>() != null && Shown<ChallengeDungeonRewardBagWindow>() == null, 2000, 5));
+			}
+		}
+	}
+
+	/// <summary>
 	/// Rank: the guild-war NPC opens the WvW rank window, which lists the ranks above
 	/// the default one and marks the one after the player's rank that the server gives as the
 	/// next to get; that one got (its bar, the get button, yes), the result names it and the list,

@@ -28,8 +28,8 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 	private UIDraggablePanel m_DraggablePanel; //ドラッグパネル
 	private List<ItemInfoBar> m_BarList; //バー
 	private GameObject m_BarPrefab; //バープレハブ
-	readonly string SELECT_METHOD_NAME = "BagItemSelect";
-	readonly string EVENT_METHOD_NAME = "CategorySelect";
+	readonly string SELECT_METHOD_NAME = nameof(SelectExec);
+	readonly string EVENT_METHOD_NAME = nameof(CategorySort);
 
 	readonly Vector3 DEFAULT_PANEL_POS = new Vector3(-15.0f, 0, -1);        //ドラッグパネルのデフォルト座標
 	readonly Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0, 0, 480, 400); //ドラッグパネルのデフォルトクリップ範囲
