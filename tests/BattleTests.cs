@@ -808,6 +808,39 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// A floor's box opened and holding a reward lists it; its bar tapped asks whether to take it.
+	/// </summary>
+	[Fact]
+	public void ChallengeDungeonRewardBoxAsksToTakeTheRewardTapped()
+	{
+		using (var session = FieldPlayTests.Field())
+		{
+			// Floor 1's box, opened, holding four potions.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHALLENGEITEM_LIST_v2, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1);
+				output.WriteShort(0);
+				output.WriteByte(2);
+				output.WriteShort(1);
+				output.WriteInt(6003);
+				output.WriteShort(4);
+				output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteByte(0);
+			});
+			using (EnterField(session, 78, (output) => WriteRoom(output, 42, 1, 999, 0, 1, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			{
+				FieldSession.Visit("Reward Box");
+				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardBoxItemBar>() is ChallengeDungeonRewardBoxItemBar bar && bar.Element?.itemNo == 6003, 2000, 5));
+				Taps.Press(Shown<ChallengeDungeonRewardBoxItemBar>().gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardAcceptWindow>() != null && Shown<ChallengeDungeonRewardBoxWindow>() == null, 2000, 5));
+			}
+		}
+	}
+
+	/// <summary>
 	/// Rank: the guild-war NPC opens the WvW rank window, which lists the ranks above
 	/// the default one and marks the one after the player's rank that the server gives as the
 	/// next to get; that one got (its bar, the get button, yes), the result names it and the list,

@@ -15,7 +15,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
     private GameObject m_BarPrefab;
     private List<ChallengeDungeonRewardBoxItemBar> m_BarList;
     private readonly Color32 OFF_BUTTON_COLOR = new Color32(81, 81, 81, 255);
-    private readonly string SELECT_METHOD_NAME = "OnChildClick";
+    private readonly string SELECT_METHOD_NAME = nameof(SelectExec);
     private readonly Vector3 DEFAULT_PANEL_POS = new Vector3(-15, 0, -1);
     private readonly Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0, 0, 480, 400);
     private readonly int MAX_BAR_COUNT = 10;
@@ -168,7 +168,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
             contents.draggablePanel = m_DraggablePanel;
             item_bar = barObj.GetComponent<ChallengeDungeonRewardBoxItemBar>();
             item_bar.WindowHalfSize = 200.0f;
-            // Clicks on a bar are sent by name to OnChildClick on this window.
+            // A bar tapped sends its reward item by name to SelectExec on this window.
             item_bar.SetEventReceiver(this.gameObject, SELECT_METHOD_NAME);
             barObj.gameObject.SetActive(false);
             m_BarList.Add(item_bar);
