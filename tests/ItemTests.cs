@@ -944,7 +944,8 @@ public class ItemTests
 	/// offers the shop's extender, unpaid; the raid challenge clerk's case menu's element case button opens
 	/// the element case: its empty place opens the store choice (its list button turns to the garage and
 	/// back), whose decide stores the bag's fangs and whose close returns to the case; the fangs' place
-	/// opens the restore choice, whose close returns and whose take-out sends their restore.
+	/// opens the restore choice, whose close returns and whose take-out sends their restore; a sword
+	/// stored too shows the attack of the server's detail in the restore choice and the case.
 	/// </summary>
 	[Fact]
 	public void CaseMenusOpenTheCrystalAndElementCases()
@@ -1083,12 +1084,40 @@ public class ItemTests
 			Taps.Press(place(false).gameObject);
 			CharacterTests.Tap<ElementCaseItemRestoreMenu>("AOk");
 			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(false) != null, 2000, 5));
+			// The case holds a sword too from now on, whose detail the server gives: attack 12 to 25.
+			stored.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 1001, itemCount = 1 });
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEMINFO, (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				return (output) =>
+				{
+					output.WriteLongLong(uid);
+					foreach (int value in new[] { 3, 12, 25, 0, 0, 0, 0 }) output.WriteInt(value);
+					output.WriteByte(0);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteByte(0);
+				};
+			});
+			Func<MonoBehaviour, bool> swordShown = (menu) => Array.Exists(menu.GetComponentsInChildren<ElementItemInfoBar>(), bar => bar.Type == ElementItemInfoBar.BarType.ElementItem
+				&& bar.ElementItemInfo.ItemNo == 1001 && System.Text.RegularExpressions.Regex.IsMatch(bar.GetComponent<ItemBarBase>().ParamLabel.text, "12.*25"));
 			Taps.Press(place(false).gameObject);
 			EngineLoop.Step();
 			CharacterTests.Tap<ElementCaseItemRestoreMenu>("BOk", restore =>
 				Assert.Equal("Take out", Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == "m_okButtonLabel").text));
 			Assert.True(EngineLoop.StepUntil(() => restoredUid != 0, 2000, 5));
 			Assert.Equal(110L, restoredUid);
+			// The restore choice, listed again, shows the sword's attack; so does the case opened again.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementCaseItemRestoreMenu>() is ElementCaseItemRestoreMenu restored
+				&& restored.gameObject.activeInHierarchy && swordShown(restored), 2000, 5));
+			CharacterTests.Tap<ElementCaseItemRestoreMenu>("AOk");
+			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>() == null, 2000, 5));
+			FieldSession.Visit("Raid Challenge Clerk");
+			CharacterTests.Tap<CaseSelectMenu>("ElementCaseButton");
+			Assert.True(EngineLoop.StepUntil(() => (element = UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>()) != null
+				&& element.gameObject.activeInHierarchy && swordShown(element), 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}

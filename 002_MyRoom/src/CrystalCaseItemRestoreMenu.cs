@@ -165,15 +165,15 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 			if (_metaItem is CrystalCaseManager.CrystalItemInfo)
 			{
 				CrystalCaseManager.CrystalItemInfo crystalItemInfo = _metaItem as CrystalCaseManager.CrystalItemInfo;
-				// Empty slots and item number 0 get no unique info request; they still count
-				// toward the page slots above.
-				if (crystalItemInfo == null || crystalItemInfo.isEmptyItemInfo || crystalItemInfo.ItemNo == 0)
+				// Entries that already hold weapon or cloth info and item number 0 get no unique info
+				// request; they still count toward the page slots above.
+				if (crystalItemInfo == null || !crystalItemInfo.isEmptyItemInfo || crystalItemInfo.ItemNo == 0)
 				{
 					continue;
 				}
-				// One server request per visible item, awaited in turn, so the connect dialog
-				// stays up for the whole page. The callback only writes on success, leaving
-				// earlier weapon or cloth info untouched on failure.
+				// One server request per visible item still without its info, awaited in turn, so
+				// the connect dialog stays up for the whole page. The callback only writes on
+				// success, leaving earlier weapon or cloth info untouched on failure.
 				yield return CrystalCaseManager.inst.GetItemUniqueInfo((bool enable, ItemInfoWeaponResponsePacket wepPacket, ItemInfoClothingResponsePacket clothPacket) =>
 				{
 					if (enable)

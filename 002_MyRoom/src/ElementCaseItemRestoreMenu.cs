@@ -230,8 +230,8 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 				}, costItemInfo.Bag.Value, null);
 			} else if (item is ElementCaseManager.ElementItemInfo) {
 				var crystalItemInfo = item as ElementCaseManager.ElementItemInfo;
-				// Empty slots and item number 0 get no unique-info request.
-				if (crystalItemInfo == null || crystalItemInfo.isEmptyItemInfo || crystalItemInfo.ItemNo == 0) continue;
+				// Entries that already hold weapon or cloth info and item number 0 get no unique-info request.
+				if (crystalItemInfo == null || !crystalItemInfo.isEmptyItemInfo || crystalItemInfo.ItemNo == 0) continue;
 				yield return ElementCaseManager.inst.GetItemUniqueInfo((enable, wepPacket, clothPacket) => {
 					if (enable) {
 						crystalItemInfo.WeaponInfo = wepPacket;

@@ -308,8 +308,9 @@ public class ElementCaseSelectMenu : UiPanelControl
         StartCoroutine( PageUpdateTask( page ) );
     }
     /// <summary>
-    /// Shows one page. First it fetches unique weapon/clothing info for each real item on the page,
-    /// one request at a time behind a connect dialog. Then it creates the bars.
+    /// Shows one page. First it fetches unique weapon/clothing info for each real item on the page
+    /// that does not hold it yet, one request at a time behind a connect dialog. Then it creates
+    /// the bars.
     /// </summary>
     private IEnumerator PageUpdateTask( int page )
     {
@@ -336,9 +337,9 @@ public class ElementCaseSelectMenu : UiPanelControl
                 break;
             }
             ElementCaseManager.ElementItemInfo info = m_ElementItemMetaList[load_idx] as ElementCaseManager.ElementItemInfo;
-            // ExpandInfo entries (null after the cast), the add slot and empty entries have
-            // nothing to fetch.
-            if ( info == null || info.ItemNo == 0 || info.isEmptyItemInfo )
+            // ExpandInfo entries (null after the cast), the add slot and entries that already hold
+            // weapon or cloth info have nothing to fetch.
+            if ( info == null || info.ItemNo == 0 || !info.isEmptyItemInfo )
             {
                 continue;
             }
