@@ -181,8 +181,8 @@ public partial class FieldPlayerController : MonoBehaviour
  float vamp, float vinterval, float hamp, float hinterval) 
  { 
  
- // Uses unscaled real time so the shake ends on schedule even when the time scale changes.
- shakeEndTime = Time.realtimeSinceStartup + time; 
+ // Game time, the clock FixedUpdate checks the end against.
+ shakeEndTime = Time.time + time; 
  
  shakeVerticalAmp = vamp; 
  
