@@ -38,7 +38,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	{
 		isSheatheCount = false;
 		isSheathMotion = true;
-		sheatheStartTime = Time.realtimeSinceStartup;
+		sheatheStartTime = Time.time;
 
 		SysmotionElement ele = gr.sysMotionData.findElem((byte)ava.sex_no, this.rightAvatarWeaponType, this.dualAvatarWeaponType, Module.gxm<string>(3147830197u));
 		AnimCrossFadeWrapper(ele);
