@@ -77,10 +77,11 @@ public partial class InitGameSystem : MonoBehaviour
         {
             String WebApiResponse = null;
             String WebApiError = null;
+            String requestParam = webApiRequestParam;
 
             if (string.IsNullOrEmpty(Torrelix.Services.firebaseDynamicLinkService.influx_route_code) == false)
             {
-                webApiRequestParam += String.Format("influx_route_code={0}", Torrelix.Services.firebaseDynamicLinkService.influx_route_code);
+                requestParam += String.Format("&influx_route_code={0}", Torrelix.Services.firebaseDynamicLinkService.influx_route_code);
             }
 
             float timeoutSec = TorrelixSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout ? 10f : 20f;
@@ -91,7 +92,7 @@ public partial class InitGameSystem : MonoBehaviour
                 WebApiError = error;
             }, GameConstants.WebAPIHttpHost,
             GameConstants.WebAPIPathApi + "account/startup",
-            webApiRequestParam, this, retryCnt: 3, timeoutTime: timeoutSec);
+            requestParam, this, retryCnt: 3, timeoutTime: timeoutSec);
 
             if (WebApiError != null && TorrelixSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)
             {
