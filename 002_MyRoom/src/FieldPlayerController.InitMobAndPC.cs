@@ -17,8 +17,8 @@ public partial class FieldPlayerController : MonoBehaviour
         SetRunSpeed(monster.status_mspd);
 
         walkSpeed = monster.status_mspd;
-        // Writes the shared ConstantData speeds, so every user of ConstantData sees this monster's
-        // move speed.
+        // Writes this controller's own ConstantData speeds (each controller holds its own
+        // PlayerConstantData), so only this monster takes its move speed.
         ConstantData.walkSpeed = ConstantData.runSpeed = monster.status_mspd;
 
         UnityEngine.Object o = mobMane.loadResouce(monster.msh_name);
