@@ -184,6 +184,7 @@ public class MailMakeWindow2 : UiPanelControl
         // 本文を下書きに保存する
         YesNoExec.Create((bool ok_result) =>
         {
+            m_isClickUpdate = false;
             if (ok_result)
             {
                 MailMenuWindow.SetConserveMail(MailMenuWindow.ConserveType.Conserve, m_subject_input.text, m_message_input.text, MailGroup.FriendReceive);
