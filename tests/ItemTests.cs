@@ -2494,8 +2494,9 @@ public class ItemTests
 	/// <summary>
 	/// Evolution broker: the broker touched on the field opens its bag on the bag's items,
 	/// twelve unworn (eleven fangs and a sword), ten a page: its next and back page buttons turn the
-	/// pages; its category button opens the categories, whose weapons list the sword alone; its close
-	/// closes it.
+	/// pages; its category button opens the categories, whose weapons list the sword alone; the sword
+	/// tapped and its count cancelled, the bag shows again; used up, the bag shows again without it;
+	/// its close closes it.
 	/// </summary>
 	[Fact]
 	public void EvolutionBrokersBagPagesAndSortsTheBag()
@@ -2526,6 +2527,24 @@ public class ItemTests
 				Taps.Press(weapons.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => bars() == 1 && label("m_CategoryButtonLabel") == "Weapons", 2000, 5));
 				Assert.StartsWith("Bronze Sword", window.GetComponentInChildren<ItemInfoBar>().transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				// The sword tapped asks how many to use up; cancelled, the bag shows again.
+				Taps.Press(window.GetComponentInChildren<ItemInfoBar>().gameObject);
+				CharacterTests.Tap<EvolutionItemCountWindow>("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EvolutionItemCountWindow>() == null && window.gameObject.activeInHierarchy, 2000, 5));
+				// Tapped again and used up, the bag shows again on the server's bag, which no longer holds it.
+				Taps.Press(window.GetComponentInChildren<ItemInfoBar>().gameObject);
+				CharacterTests.Tap<EvolutionItemCountWindow>("OkButton");
+				long used = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYDUMP, (BinaryInputStream request) =>
+				{
+					used = request.ReadLongLong();
+					bag.RemoveAt(0);
+					return (output) => { output.WriteByte((byte)InventoryDumpResponsePacket.Result.OK); output.WriteLongLong(used); };
+				});
+				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && bars() == 1 && window.GetComponentInChildren<ItemInfoBar>().IsOffMode, 2000, 5));
+				Assert.Equal(103L, used);
 				FieldSession.Press("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EvolutionBagWindow>() == null, 2000, 5));
 			}

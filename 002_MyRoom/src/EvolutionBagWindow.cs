@@ -394,8 +394,9 @@ public class EvolutionBagWindow : UiPanelControl
 	}
 
 	/// <summary>
-	/// Both windows are hidden while the count window is open. The reward window comes back on any
-	/// result, but this window is shown again and reloaded only on YES.
+	/// Both windows are hidden while the count window is open and shown again on any result; the
+	/// lists reload only on YES, once this window is shown, as a coroutine starts only on a shown
+	/// window.
 	/// </summary>
 	private void SelectExec(InventoryListResponsePacket.Bag bag)
 	{
@@ -404,17 +405,17 @@ public class EvolutionBagWindow : UiPanelControl
 		EvolutionItemCountWindow.Create(delegate(GameConstants.WindowResult res)
 		{
 			CommonUtilBase.SetActiveRecursively(m_EvolutionReward.gameObject, true);
+			CommonUtilBase.SetActiveRecursively(base.gameObject, true);
+			// Showing the window recursively turns the help button back on, so it is hidden
+			// again when there is no help book.
+			if (m_helpBookElement == null)
+			{
+				m_helpBookButton.SetActive(false);
+			}
 			if (res == GameConstants.WindowResult.YES)
 			{
 				m_EvolutionReward.infoUpdate();
 				StartCoroutine(Init());
-				CommonUtilBase.SetActiveRecursively(base.gameObject, true);
-				// Showing the window recursively turns the help button back on, so it is hidden
-				// again when there is no help book.
-				if (m_helpBookElement == null)
-				{
-					m_helpBookButton.SetActive(false);
-				}
 			}
 		}, bag, EvolutionItemCountWindow.Type.Destroy);
 	}
