@@ -51,8 +51,10 @@ public static partial class ItemDescription {
         };
         NetManager.inst.packetRecieveEvent += evGetProduct;
 
-        // Waits one frame at a time until the matching response arrives; there is no timeout.
-        while (selectItem == null) {
+        // Waits one frame at a time until the matching response arrives; there is no timeout. With
+        // no uid nothing was asked for, so nothing is waited for and the description is built from
+        // the item's own values.
+        while (item_uid != 0 && selectItem == null) {
             yield return null;
         }
 
