@@ -208,7 +208,8 @@ public class HousingTests
 	/// Permission edit: from the hub's permissions, the editor lists the friends not yet
 	/// let in apart from those who are; its Cancel gives the permissions back; the one tapped moves
 	/// over, one past the most (five at housing level 1) is refused with a notice, and the decision
-	/// sends the characters let in and those left out.
+	/// sends the characters let in and those left out: taken, it gives the permissions back; refused,
+	/// it tells why first.
 	/// </summary>
 	[Fact]
 	public void HubPermissionEditLetsInTheFriendTapped()
@@ -287,22 +288,24 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
 			Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
 			Assert.Equal(new[] { 31, 34, 35, 36, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
-			// The notice after it reads its title and the server's answer; its OK closes the edit.
-			Action<string> notice = (message) =>
+			// Taken, it closes the edit and gives the permissions back, with no notice.
+			Assert.True(EngineLoop.StepUntil(() => editor == null, 2000, 5), "the permission edit stays after its Decide");
+			Opened<MyRoom.PermissionMenuWindow>();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
+			// A Decide the server refuses is told under its title (one it fails, to try again
+			// later); the notice's OK closes the edit.
+			foreach (var (refusal, message) in new[] { (ServerApiResult.GAMEAPIRESULT_FAIL, "The server did not answer in time. Please try again later."), (ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, "The server could not take your request.") })
 			{
+				answer = refusal;
+				Tap(Opened<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+				editor = Opened<MyRoom.PermissionEditWindow>();
+				press("Decide");
 				var shown = Opened<OKWindowWithMultiMessage>();
 				Assert.Contains(shown.GetComponentsInChildren<UILabel>(), label => label.text == "Communication");
 				Assert.Contains(shown.GetComponentsInChildren<UILabel>(), label => label.text == message);
 				TapLabel(shown, "m_ok_button_label");
 				Assert.True(EngineLoop.StepUntil(() => shown == null && editor == null, 2000, 5), "the permission edit stays after its notice");
-			};
-			notice("The server has answered your request.");
-			// A Decide the server fails tells the player to try again later.
-			answer = ServerApiResult.GAMEAPIRESULT_FAIL;
-			Tap(Opened<MyRoom.PermissionMenuWindow>(), "m_edit_button");
-			editor = Opened<MyRoom.PermissionEditWindow>();
-			press("Decide");
-			notice("The server did not answer in time. Please try again later.");
+			}
 		}
 	}
 
@@ -818,7 +821,7 @@ public class HousingTests
 
 	/// <summary>
 	/// The room NPC opens the room menu (the server says the room is open); going to one's
-	/// own room asks whether it may be entered, sets the session up from the room type of the
+	/// own room asks whether it may be entered; refused, it says so and gives the menu back; let in, it sets the session up from the room type of the
 	/// shipped data and moves the character to that type's field, which the server then changes to;
 	/// the map change to that field sets the room up with the owner's layout, each piece where it
 	/// was placed.
@@ -831,10 +834,11 @@ public class HousingTests
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			int asked = 0;
+			ServerApiResult answer = ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, (BinaryInputStream request) =>
 			{
 				asked = request.ReadInt();
-				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				return Result(answer);
 			});
 
 			// The owner's layout, which the map change to the room's field sets the room up from.
@@ -856,10 +860,19 @@ public class HousingTests
 				};
 			});
 
+			// Refused, the room is not entered: the notice says so and its OK gives the menu back.
 			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_my_room_button");
+			Taps.Press(Opened<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
+			var refused = Opened<OKWindowWithMultiMessage>();
+			Assert.Equal(new[] { "Room Not Open", "Your room cannot be entered now." }, new[] { Shown(refused, "m_title_label"), Shown(refused, "m_message_labels0") });
+			TapLabel(refused, "m_ok_button_label");
+			answer = ServerApiResult.GAMEAPIRESULT_OK;
+			Tap(Opened<MyRoomEnter.MenuWindow>(), "m_go_my_room_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(Entered(type.field_id));
+			// Let in, the menu is gone.
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MyRoomEnter.MenuWindow>());
 			Assert.Equal(1, asked);
 			Assert.True(room.IsMyRoom(type.field_id));
 			Assert.False(room.is_layout_room);

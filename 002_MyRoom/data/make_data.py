@@ -3516,10 +3516,12 @@ JOB_TEXTS = [
 	# The pet food choice's count window's OK and Cancel, and the experience that its pet lacks for the
 	# next level ({0})
 	("TD_Common_OK", "OK"), ("TD_Common_Cancel", "Cancel"), ("TEXT_4004", "{0} EXP to the next level"),
-	# The room permission edit's notice after Decide, shown for every result: its title, its message,
+	# The room permission edit's notice after a Decide the server refuses: its title, its message,
 	# and the message in its place when the server did not answer
-	("MSG_SERVER_TIMEOUT_TITLE", "Communication"), ("MSG_COMMON_SERVER_ERROR", "The server has answered your request."),
+	("MSG_SERVER_TIMEOUT_TITLE", "Communication"), ("MSG_COMMON_SERVER_ERROR", "The server could not take your request."),
 	("MSG_SERVER_TIMEOUT", "The server did not answer in time. Please try again later."),
+	# The room menu's notice when the server does not let the player into the own room
+	("MY_ROOM_UNLOCK_FAIL_TITLE", "Room Not Open"), ("MY_ROOM_UNLOCK_FAIL_STATUS_BODY", "Your room cannot be entered now."),
 	# The layout edit's reset, clear and publish questions (title, message and the yes button) and the
 	# notices once the reset or clear is done
 	("4734", "Reset the Layout"), ("4735", "Undo your changes and go back to the published layout?"), ("4728", "Reset"),

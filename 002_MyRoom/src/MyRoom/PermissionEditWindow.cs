@@ -232,13 +232,22 @@ namespace MyRoom
 		private void ClickDecisionButton()
 		{
 			GameObject game_object = base.gameObject;
-			// Disabled while the request is pending and re-enabled only after the result dialog is
-			// closed.
+			// Disabled while the request is pending and re-enabled on success, or after a failure's
+			// dialog is closed.
 			enabled = false;
 			m_permission_manager.PermissionSettingStart(delegate(ServerApiResult result)
 			{
-				// The same dialog is shown for every result, so success also closes the window
-				// through the back-button path.
+				// Success closes the window through the back-button path; a failure shows its dialog
+				// first, whose OK does the same.
+				if (result == ServerApiResult.GAMEAPIRESULT_OK)
+				{
+					if (!(game_object == null))
+					{
+						enabled = true;
+						OnChildClick(m_back_button.gameObject);
+					}
+					return;
+				}
 				string title = StringTable.GetStringTable(StringTable.TableData.MSG_SERVER_TIMEOUT_TITLE);
 				string message = StringTable.GetStringTable(StringTable.TableData.MSG_COMMON_SERVER_ERROR);
 				if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
