@@ -441,14 +441,14 @@ public class GuildGuardianWindow : UiPanelControl
 		return result;
 	}
 	/// <summary>
-	/// This overload passes the current points as the comparison values, so no arrows appear. It
-	/// passes null as proxy_text, so the computed sheet is always built.
+	/// This overload passes the current points as the comparison values, so no arrows appear. A
+	/// non-empty proxy_text is shown in place of the computed sheet, as in the full overload.
 	/// </summary>
 	public static string GetGuardianStatusString(string proxy_text, int mobNo, int exp,
 		int hpPoint, int atkPoint, int matkPoint, int defPoint, int mdefPoint, int criPoint, FacilityData[] datas)
 	{
 		string result = string.Empty;
-		result = GetGuardianStatusString(null, mobNo, exp,
+		result = GetGuardianStatusString(proxy_text, mobNo, exp,
 			hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint, datas,
 			hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint);
 		return result;
