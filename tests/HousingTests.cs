@@ -458,6 +458,16 @@ public class HousingTests
 	/// </summary>
 	static void EnterFarm(FieldSession session, params int[] ripe_kinds)
 	{
+		GoToFarm(session, ServerApiResult.GAMEAPIRESULT_OK, ripe_kinds);
+		Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
+	}
+
+	/// <summary>
+	/// The player asks to enter the guild's farm as EnterFarm does, the server answering the entry
+	/// with that result; steps until the answer is read.
+	/// </summary>
+	static void GoToFarm(FieldSession session, ServerApiResult entry, params int[] ripe_kinds)
+	{
 		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
 		{
 			foreach (int value in new[] { 1, 2, 5, 3600, 0 })
@@ -465,9 +475,10 @@ public class HousingTests
 				output.WriteInt(value);
 			}
 		});
-		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (output) =>
+		bool asked = false;
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (request) => { asked = true; return (output) =>
 		{
-			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteInt((int)entry);
 			output.WriteLongLong(700L);
 			output.WriteInt(ripe_kinds.Length);
 			foreach (int kind in ripe_kinds)
@@ -483,7 +494,7 @@ public class HousingTests
 			{
 				output.WriteInt(value);
 			}
-		});
+		}; });
 		Talk<GuildRoom.UIClient>("Guild Room Clerk");
 		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
 		Taps.Press(facilities.gameObject);
@@ -492,7 +503,25 @@ public class HousingTests
 		Say(ask, "Go there");
 		var go = Opened<YesNoWindowWithMultiMessage>();
 		Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
-		Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
+		Assert.True(EngineLoop.StepUntil(() => asked && ConnectingDialogBase.Inst == null, 2000, 5));
+	}
+
+	/// <summary>
+	/// The farm's entry refused by the server: no farm is made and the player stays on the guild
+	/// room's field.
+	/// </summary>
+	[Fact]
+	public void FarmEntryRefusedByTheServerLeavesThePlayerInTheGuildRoom()
+	{
+		using (var session = new FieldSession())
+		{
+			int field = NetManager.inst.channelFieldNo;
+			GoToFarm(session, ServerApiResult.GAMEAPIRESULT_FAIL, 1);
+			EngineLoop.Step(30);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomFarmController>());
+			Assert.Equal(field, NetManager.inst.channelFieldNo);
+			Assert.True(NetManager.inst.isLogin && !NetManager.inst.isLoginWorking);
+		}
 	}
 
 	/// <summary>

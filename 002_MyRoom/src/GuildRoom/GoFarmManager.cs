@@ -14,9 +14,14 @@ namespace GuildRoom
         public void GoFacility()
         {
             ConnectCounter.GetInstance().PlusCount();
-            // Enters the farm without checking the result, unlike the guardian room entry.
+            // Enters the farm only when the server returns OK, as the guardian room entry does; on
+            // failure nothing besides the counter changes.
             CommonApi.GuildRoomFacilityEntry(delegate (ServerApiResult result, long room_uid, GuildRoomFacilityInfo[] facility_infos, GuildRoomSectionInfo section_info) {
                 ConnectCounter.GetInstance().MinusCount();
+                if (result != ServerApiResult.GAMEAPIRESULT_OK)
+                {
+                    return;
+                }
                 // Stores the current channel field as the last entered field before the map
                 // switch.
                 NetManager.inst.LastEnteredFieldNo = NetManager.inst.channelFieldNo;
