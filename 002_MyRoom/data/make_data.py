@@ -1575,6 +1575,9 @@ JOB_TEXTS = [
 	("GuildStyle_UseOkButtonYesNoDescription", "Use {0}?"), ("GuildStyle_UseOkButtonTitle", "Style in use"), ("GuildStyle_UseOkButtonDescription", "{0} is in use now."),
 	("GuildStyle_UseStopButtonYesNoTitle", "Stop the Style"), ("GuildStyle_UseStopButtonYesNoDescription", "Stop {0}?"),
 	("GuildStyle_UseStopButtonTitle", "Style stopped"), ("GuildStyle_UseStopButton", "{0} was stopped."),
+	# its period and cost captions, the period ({0} days) and its use refused
+	("GuildStyle_DetailUseTimeTitle", "Period"), ("GuildStyle_DetailUseCostTitle", "Cost"), ("GuildStyle_DetailDayFormat", "{0} day(s)"),
+	("GuildStyle_UseErrorTitle", "Style Not Used"), ("GuildStyle_UseErrorDescription", "The style could not be used."),
 	("GUILD_DEDICATED_MAP_LEFT_TITLE", "Guild Map"), ("GUILD_DEDICATED_MAP_MESSAGE", "Repair the guild's DP here."),
 	("GUILD_DEDICATED_MAP_REPAIR_BUTTON", "Repair"), ("GUILD_DEDICATED_MAP_RIGHT_TITLE", "DP"),
 	# the guild map guide's close button and its repair warning, for a player holding no repair item

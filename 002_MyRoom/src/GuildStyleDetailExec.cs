@@ -343,7 +343,12 @@ public class GuildStyleDetailExec : UiPanelControl
 				m_TitleLabel.text = m_selectBar.StyleElement.style_name;
 
 				//使用料を求める
+				m_day = Mathf.Clamp(m_day, m_selectBar.StyleElement.min_day, m_selectBar.StyleElement.max_day);
 				m_useCost = CalcCost(m_day);
+
+				// The period and cost shown are those of this hall's reset day, which the use sends.
+				m_useTimeLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.GuildStyle_DetailDayFormat), m_day);
+				m_useCostLabel.text = m_useCost.ToString();
 			}
 
 
@@ -578,12 +583,12 @@ public class GuildStyleDetailExec : UiPanelControl
                         string desc_1 = string.Empty;
                         CommonUtilBase.CreateConnectDialog();
                         ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
-                        // The result starts as ERROR, so only SERVER_ERROR shows the error text;
-                        // any other result, including a plain ERROR, shows the success message.
+                        // Only an OK result shows the success message; any other shows the error
+                        // text.
                         yield return CommonApi.GuildStyleUseStart((GuildStyleUseResponse _obj)=> { result = _obj.result; }, m_selectBar.StyleElement.style_no, m_day);
                         CommonUtilBase.DeleteConnectDialog();
 
-                        if(ServerApiResult.GAMEAPIRESULT_FAIL == result)
+                        if(ServerApiResult.GAMEAPIRESULT_OK != result)
                         {
                             title_1 = StringTable.GetStringTable(StringTable.TableData.GuildStyle_UseErrorTitle);
                             desc_1 = StringTable.GetStringTable(StringTable.TableData.GuildStyle_UseErrorDescription);
