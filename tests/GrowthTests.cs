@@ -730,7 +730,8 @@ public class GrowthTests
 	/// Pet gift: for a player who never had a pet (the first-pet achievement not cleared),
 	/// the pet counter NPC offers the first pet's gift, the shipped puppy; declined by its cancel or
 	/// by its status's, it closes to the field; offered again and taken through its status
-	/// and the confirmation, its draw is sent and the pet is received.
+	/// and the confirmation, its draw is sent: a draw the server fails is told as an error and
+	/// its OK closes to the field, and taken again the pet is received.
 	/// </summary>
 	[Fact]
 	public void PetKeeperGivesTheFirstPet()
@@ -738,10 +739,11 @@ public class GrowthTests
 		using (var session = new MenuSession())
 		{
 			int drawn = 0;
+			ServerApiResult drawResult = ServerApiResult.GAMEAPIRESULT_FAIL;
 			session.Server.Answer(PacketType.PACKET_TYPE_PET_DRAW_SPQCIAL_EVENT, (request) =>
 			{
 				drawn = request.ReadInt();
-				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				return (output) => output.WriteInt((int)drawResult);
 			});
 			PetGiftWindow gift = null;
 			// Its cancel ("No"), and its status's own, decline the gift: the window closes and the field
@@ -757,18 +759,30 @@ public class GrowthTests
 				Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 			}
 			Assert.Equal(0, drawn);
-			FieldSession.Visit("Pet Keeper");
-			FieldSession.Press("ComfirmationButton");
-			Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null && Array.Exists(gift.GetComponentsInChildren<PetBar>(), (bar) => Label(bar, "m_NameLabel") == "Puppy"), 2000, 5));
-			// The status's OK, then the confirmation's.
-			FieldSession.Press(PetStatusWindow.ACTION_OK);
-			Assert.True(EngineLoop.StepUntil(() => !gift.gameObject.activeSelf, 2000, 5));
-			EngineLoop.Step(2);
-			FieldSession.Press(PetStatusWindow.ACTION_OK);
-			OkWindowExec received = null;
-			Assert.True(EngineLoop.StepUntil(() => (received = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
-			Assert.Equal("The pet was received.", Label(received, "m_MessageLbel"));
-			Assert.Equal(1, drawn);
+			foreach ((ServerApiResult result, string told) in new[] { (ServerApiResult.GAMEAPIRESULT_FAIL, "An error occurred."), (ServerApiResult.GAMEAPIRESULT_OK, "The pet was received.") })
+			{
+				drawResult = result;
+				drawn = 0;
+				FieldSession.Visit("Pet Keeper");
+				FieldSession.Press("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null && Array.Exists(gift.GetComponentsInChildren<PetBar>(), (bar) => Label(bar, "m_NameLabel") == "Puppy"), 2000, 5));
+				// The status's OK, then the confirmation's.
+				FieldSession.Press(PetStatusWindow.ACTION_OK);
+				Assert.True(EngineLoop.StepUntil(() => !gift.gameObject.activeSelf, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press(PetStatusWindow.ACTION_OK);
+				OkWindowExec shown = null;
+				Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+				Assert.Equal(told, Label(shown, "m_MessageLbel"));
+				Assert.Equal(1, drawn);
+				if (result != ServerApiResult.GAMEAPIRESULT_OK)
+				{
+					// Its OK closes the gift to the field.
+					CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+					Assert.True(EngineLoop.StepUntil(() => gift == null && shown == null, 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+				}
+			}
 		}
 	}
 

@@ -301,7 +301,7 @@ public class PetGiftWindow : UiPanelControl {
 					    StringTable.GetStringTable(StringTable.TableData.PET_GIFT_RESULT_TITLE),
 					    StringTable.GetStringTable(StringTable.TableData.NICK_NAME_IS_NOT_EXISTS));
 		    }
-			    else
+			    else if (arg1 == ServerApiResult.GAMEAPIRESULT_OK)
 		    {
 
 				    OkWindowExec.Create(
@@ -312,6 +312,18 @@ public class PetGiftWindow : UiPanelControl {
 					    },
 					    StringTable.GetStringTable(StringTable.TableData.PET_GIFT_RESULT_TITLE),
 					    StringTable.GetStringTable(StringTable.TableData.PET_GIFT_RECEIVED));
+		    }
+			    else
+		    {
+				    // No pet was granted: the error is told and the caller gets Cancel.
+				    OkWindowExec.Create(
+					    (bool res ) => {
+						    m_Result(GameConstants.WindowResult.Cancel);
+
+						    Destroy(gameObject);
+					    },
+					    StringTable.GetStringTable(StringTable.TableData.PET_GIFT_RESULT_TITLE),
+					    StringTable.GetStringTable(StringTable.TableData.COMMON_NORMAL_ERROR));
 		    }
 	    }, m_SelectBar.Element.pet_no);
 
@@ -338,7 +350,8 @@ public class PetGiftWindow : UiPanelControl {
 	/// </summary>
 	void CloseWindow(){
 		if (isCanClose) {
-			// The caller gets CANCEL only on this path; both server outcomes report OK.
+			// The caller gets CANCEL on this path and on a failed request; a received gift or a
+			// missing nickname reports OK.
 			this.m_Result(GameConstants.WindowResult.Cancel);
 			Destroy(this.gameObject);
 		}
