@@ -271,10 +271,10 @@ public partial class PlayerController : FieldPlayerController
 
         skillContoroler.StopSkill();
 
-        SysmotionElement selectedMotionElement = gr.sysMotionData.findElem((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "IDLING");
+        SysmotionElement selectedMotionElement = gr.sysMotionData.findElem((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "REVIVAL");
         string motName = selectedMotionElement?.motion_name;
 
-        // A default of one second is used when the idling clip is not loaded, so the damage annul
+        // A default of one second is used when the revival clip is not loaded, so the damage annul
         // and revive timer still run.
         float motTime = 1f;
 
@@ -284,7 +284,7 @@ public partial class PlayerController : FieldPlayerController
             motTime = motAnimationClip.length;
 
             AnimCrossFadeWrapper(selectedMotionElement, 0.3f);
-            charAnim.CrossFadeQueued(gr.sysMotionData.findMotionID((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "REVIVAL"), 0.3f, QueueMode.CompleteOthers);
+            charAnim.CrossFadeQueued(gr.sysMotionData.findMotionID((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "IDLING"), 0.3f, QueueMode.CompleteOthers);
         }
 
         if (DefenseController.instance)
