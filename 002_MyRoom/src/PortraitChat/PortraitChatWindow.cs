@@ -440,9 +440,9 @@ namespace PortraitChat
 				logWindowTitle.SetActive(true);
 
 				logWindowTitleLabel.text = friendInfo.inCharaName;
+				selectFriendInfo = friendInfo;
 				chatLogTextWindow.OnLogChanged(System.Array.FindAll(chatDatas.allLogDatas, DispWhisperCheck));
 
-				selectFriendInfo = friendInfo;
 				windowType = WindowType.WhisperLog;
 
 				pageSnapScrollRect.ScrollTo(1, 0);
