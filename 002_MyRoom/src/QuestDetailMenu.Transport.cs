@@ -112,10 +112,9 @@ public partial class QuestDetailMenu : UiPanelControl
 
                 if (success)
                 {
-                    // A room that is already at or above its join limit is joined through
-                    // TransportStart instead of entering a new map, and the stored room is
-                    // cleared afterwards.
-                    if (m_roomInfo.HasValue && roomInfo.current_join >= roomInfo.maximum_join)
+                    // A room that still has free places is joined through TransportStart
+                    // instead of entering a new map, and the stored room is cleared afterwards.
+                    if (m_roomInfo.HasValue && roomInfo.current_join < roomInfo.maximum_join)
                     {
                         yield return TransportStart();
                         m_roomInfo = null;
