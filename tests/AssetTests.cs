@@ -170,7 +170,8 @@ public class AssetTests
 	// field, the VS field, the mine, the dungeon's two, the two forts' and the defense field (79), all on field 1's map, which the list names for each), the map's collider and the background once, and the
 	// slime's and the cannon's (mob 900) models and materials, checks each against the cache and fetches those the app lacks (the
 	// stand-in's Resources holds a blank prefab for every path, so each counts as shipped and none
-	// is fetched), then reports success; the player's OK ends it.
+	// is fetched), its check's progress rising with each field and monster to the whole, then
+	// reports success; the player's OK ends it.
 	[Fact]
 	public void TitleDownloadAsksThenListsTheMapsAndMonstersAndReportsSuccess()
 	{
@@ -183,6 +184,8 @@ public class AssetTests
 			ResourceDownload download = StartTests.Shown<ResourceDownload>();
 			var states = new System.Collections.Generic.List<ResourceDownload.State>();
 			download.onStateChanged.AddListener(states.Add);
+			var checks = new System.Collections.Generic.List<float>();
+			download.onCheckProgressChanged.AddListener(checks.Add);
 			StartTests.Shown<YesNoWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("Button_OK"), 2000, 5));
 			OKWindow done = StartTests.Shown<OKWindow>();
@@ -191,6 +194,11 @@ public class AssetTests
 			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
 			Assert.Equal(21, download.downloadCountMax);
 			Assert.Equal(21, download.downloadCountCurrent);
+			// The check's progress rises a step for each of the 15 fields and 2 monsters looked at,
+			// up to the whole.
+			Assert.Equal(17, checks.Count);
+			Assert.Equal(1f / 17, checks[0]);
+			Assert.Equal(1f, checks[checks.Count - 1]);
 			Taps.Press(CharacterTests.Part(done, "ComfirmationButton"));
 			Assert.True(EngineLoop.StepUntil(() => download == null, 100));
 		});

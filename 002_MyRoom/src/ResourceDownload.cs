@@ -287,8 +287,7 @@ public class ResourceDownload : MonoBehaviour
         MonsterData monsterData = GlobalResources.GLOBAL_RESOURCES.monsterData;
         checkCountCurrent = 0;
         checkCountMax = 0;
-        // The maximum is the sum of element counts, but checkCountCurrent reaches only 2. Reported
-        // progress is therefore 2 divided by that total.
+        // The maximum is the sum of element counts; each map and monster checked adds one.
         checkCountMax += fieldData.elementCount;
         checkCountMax += monsterData.elementCount;
         state = State.PathCheck;
@@ -316,6 +315,7 @@ public class ResourceDownload : MonoBehaviour
                 // This yields before every element, so the check takes at least one frame per
                 // element whatever the cost of each element.
                 yield return null;
+                checkCountCurrent++;
 
                 FieldElement tmp = kv.Value;
                 string loadPath = tmp.ImagePath;
@@ -369,10 +369,6 @@ public class ResourceDownload : MonoBehaviour
             sw.Stop();
             sw.Reset();
         }
-        // This increments once after the whole loop, not once per element. Check progress
-        // therefore advances by whole data sets, not by the elementCount units used in
-        // checkCountMax.
-        checkCountCurrent++;
         yield break;
     }
 
@@ -391,6 +387,7 @@ public class ResourceDownload : MonoBehaviour
             foreach (var kv in monsterData)
             {
                 yield return null;
+                checkCountCurrent++;
 
                 Monster tmp = kv.Value;
                 string loadPath = "";
@@ -439,8 +436,6 @@ public class ResourceDownload : MonoBehaviour
             sw.Reset();
         }
 
-        // Like the map check, this adds one per data set, not one per monster.
-        checkCountCurrent++;
         yield break;
     }
 
