@@ -2446,7 +2446,9 @@ public class ItemTests
 	/// Revival item select: the player killed on the defense field (which allows revival) with two
 	/// revival items in the bag is offered the lower one, the feather; the dialog's item button
 	/// opens the revival bag, where the phoenix feather's bar tapped and decided (its label
-	/// "Decide") becomes the item offered, which the dialog's use button uses.
+	/// "Decide") becomes the item offered, which the dialog's use button uses: it is locked, so the
+	/// use asks first, and once said yes to, the use button tapped again before the answer asks
+	/// nothing and sends no second use.
 	/// </summary>
 	[Fact]
 	public void RevivalItemIsChosenFromTheBagOnDeath()
@@ -2454,7 +2456,7 @@ public class ItemTests
 		using (var session = new FieldSession())
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 6502, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 6502, itemCount = 1, locked = true },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 202, itemNo = 6501, itemCount = 2 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
@@ -2478,16 +2480,24 @@ public class ItemTests
 			Taps.Press(phoenix.gameObject);
 			CharacterTests.Tap<RevivalItemSelectBagWindow>("DecideButton", (window) => Assert.Equal("Decide", Array.Find(window.GetComponentsInChildren<UILabel>(), (label) => label.name == "EnterButtonLabel").text));
 			Assert.True(EngineLoop.StepUntil(() => offered.text == "Phoenix Feather" && dialog.gameObject.activeInHierarchy, 2000, 5));
-			// The dialog's use button uses the phoenix feather.
+			// The dialog's use button uses the phoenix feather, locked, once said yes to; the
+			// button tapped again while the use waits for its answer asks nothing.
 			long used = 0;
+			int uses = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYUSE, (BinaryInputStream request) =>
 			{
 				used = request.ReadLongLong();
+				System.Threading.Interlocked.Increment(ref uses);
 				return (output) => output.WriteByte((byte)InventoryUseResponsePacket.Result.OK);
 			});
 			FieldSession.Press("m_ItemBuyButton");
-			Assert.True(EngineLoop.StepUntil(() => used != 0, 2000, 5));
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(Taps.Press("m_ItemBuyButton"));
+			Assert.True(EngineLoop.StepUntil(() => used != 0 && dialog == null, 2000, 5));
 			Assert.Equal(201L, used);
+			EngineLoop.Step(10);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
+			Assert.Equal(1, uses);
 		}
 	}
 

@@ -213,12 +213,15 @@ public class RevivalItemUseDialog : ReturnHomePointDialog
 			{
 				if (res)
 				{
-					// Because the dialog keeps running after No, the state is reset to Non in the
-					// callback.
 					CommonUtilBase.StartCoroutine(RevivalItemUse());
 				}
+				else
+				{
+					// Because the dialog keeps running after No, the state is reset to Non in the
+					// callback; after Yes the use holds it until its answer.
+					useState = UseState.Non;
+				}
 				SetDialogVisible(visible: true);
-				useState = UseState.Non;
 			}, StringTable.GetStringTable(StringTable.TableData.TX_1183), StringTable.GetStringTable(StringTable.TableData.TX_1184));
 		}
 	}
