@@ -100,8 +100,9 @@ public class SceneRenderChangeSettings : MonoBehaviour
     /// 설정한 시간에 맞게 랜더링 세팅 함수. 맨 처음 호출 후 그 후에는 호출 하지 않음.
     public void SetChangeRenderSettings(float totalTime)
     {
-        // Walks presets adding their changeTime until the running sum reaches totalTime; a
-        // totalTime past the sum leaves the last preset selected.
+        // Walks presets adding their changeTime until the running sum reaches totalTime, applying
+        // each preset whose time has passed, so the selected one is faded to from the one before;
+        // a totalTime past the sum leaves the last preset selected and applied.
         float remainingSettingTime; int i = 0;  //남아 있는 세팅값 
         float nowSettingTime = 0;               //현재 세팅값 시간
 
@@ -111,12 +112,12 @@ public class SceneRenderChangeSettings : MonoBehaviour
                 break;
 
             nowSelect = i;
-            SetRenderSetting(renderSetting[nowSelect]);     //랜더링 세팅값
 
             nowSettingTime += renderSetting[i].changeTime;  //남아 있는 세팅 시간을 구하는
             if (totalTime <= nowSettingTime)
                 break;
 
+            SetRenderSetting(renderSetting[nowSelect]);     //랜더링 세팅값
             i++;
         }
         
