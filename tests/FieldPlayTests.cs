@@ -68,7 +68,8 @@ public class FieldPlayTests
 	// A stun that the server pushes on the player (its condition, 3 seconds) shows its icon
 	// over the player's head, and while it lasts the stick moves the player not and the attack
 	// button sends no attack; its time over, its icon goes and the player walks and attacks again. A
-	// buff that breaks its weapon (the short buff push) shows its icon.
+	// buff that breaks its weapon (the short buff push) shows its icon. A skill sealed by a condition
+	// (2 seconds) shows its icon too, which goes when the seal's time is over.
 	[Fact]
 	public void PushedStunAndWeaponBreakShowTheirIconsOverThePlayer()
 	{
@@ -124,6 +125,24 @@ public class FieldPlayTests
 						output.WriteJavaFloat(value);
 					}
 				});
+				Assert.True(EngineLoop.StepUntil(() => icons() == before + 1, 500, 5), "icons " + icons());
+				session.Server.Push(PacketType.PACKET_TYPE_CHRCOND, (output) =>
+				{
+					output.WriteByte(seat);
+					// no stun, poison, sleep, sick or silence
+					for (int i = 0; i < 5; i++)
+					{
+						output.WriteJavaFloat(0f);
+					}
+					output.WriteByte(seat >> 8);
+					// no resistance; one skill sealed for 2 seconds; no anti-heal
+					output.WriteJavaFloat(0f);
+					output.WriteInt(1);
+					output.WriteInt(101);
+					output.WriteJavaFloat(2f);
+					output.WriteJavaFloat(0f);
+				});
+				Assert.True(EngineLoop.StepUntil(() => icons() == before + 2, 500, 5), "icons " + icons());
 				Assert.True(EngineLoop.StepUntil(() => icons() == before + 1, 500, 5), "icons " + icons());
 			}
 			finally

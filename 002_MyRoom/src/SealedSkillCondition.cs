@@ -7,8 +7,8 @@ using System;
 /// </summary>
 public class SealedSkillCondition : ICondition
 {
-    public static readonly string kConditionEffectID;
-    public static readonly string kConditionIconName;
+    public static readonly string kConditionEffectID = FieldPlayerConditionManager.kSealedSkillEffectID;
+    public static readonly string kConditionIconName = FieldPlayerConditionManager.kSealedSkillIconName;
 
     EffectController m_condition_effect = null;
     OverheadPanel.OverheadPanelFPC m_life_bar_panel = null;
