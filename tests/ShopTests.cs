@@ -542,6 +542,13 @@ public class ShopTests
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallBuySearchPageWindow>("BackButton");
 			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_Category");
+			// The main category's button opens its list, whose bars the arrow keys go through: the
+			// first (usable items) at the start, the next (weapons) on the right arrow.
+			Func<string[]> focused = () => Array.ConvertAll(UIFocusManager.NowFocusComponent?.selectedObject?.GetComponentsInChildren<UILabel>() ?? new UILabel[0], label => label.text);
+			CharacterTests.Tap<StStallCategorySelectWindow>("MainCatButton");
+			Assert.True(EngineLoop.StepUntil(() => Array.IndexOf(focused(), "Usable Items") >= 0, 2000, 5), string.Join(",", focused()));
+			InputState.Down.Add(KeyCode.RightArrow);
+			Assert.True(EngineLoop.StepUntil(() => Array.IndexOf(focused(), "Weapons") >= 0, 2000, 5), string.Join(",", focused()));
 			CharacterTests.Tap<StStallCategorySelectWindow>("SearchButton");
 			Assert.True(EngineLoop.StepUntil(() => categoryMin != 0, 2000, 5));
 			Assert.Equal((1000, 1999), (categoryMin, categoryMax));

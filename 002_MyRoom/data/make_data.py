@@ -638,8 +638,11 @@ def system_dat():
 	# Version 0: no sheath data. The player's weapon starts as the first row's category.
 	# ItemAvatarSetsData reads its columns into locals: item, -, set, slot, -, -, set name, -.
 	files["IItemAvatarSetsDatabin"] = table([[("readInt", 0)] * 6 + [("readUtf8Len1", "setName1"), ("readBool", 0)]])
-	# The weapon categories (number, name, default attack skill item): both attack with the attack (7).
-	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 7)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 7)]])
+	# The weapon categories (number, name, default attack skill item): all attack with the attack (7).
+	# Past the first two, the kinds that the stall's category search lists by name.
+	files["WWeaponCategoryDatabin"] = table([[("readByte", no), ("readUtf8Len1", name), ("readInt", 7)] for no, name in [(1, "Sword"), (2, "Staff"),
+		(3, "Two-Handed Sword"), (4, "Blunt"), (5, "Axe"), (6, "Gun"), (7, "Bow"), (8, "Cane"), (10, "Two-Handed Gun"), (13, "Two-Handed Spear"),
+		(14, "Spear"), (18, "Knuckle"), (19, "One-Handed Cane")]])
 	# The system motions (any weapon, 255) of both sexes: the motion types the players play; the
 	# motion name is the path's part after '@'. Version 2 (no voice): each but the second death is
 	# loaded by the first login's download.
@@ -3414,6 +3417,13 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The stall's category search: its main and sub category captions and choices, its search button,
+	# its equip level and item rank captions, no filter, and a level or range of levels
+	("1858", "Category"), ("1859", "Sub-category"), ("1860", "Search"), ("1861", "Usable Items"), ("1862", "Weapons"),
+	("1863", "Armour"), ("1864", "Materials"), ("1865", "Head"), ("1866", "Top"), ("1867", "Bottom"), ("1868", "Accessory"),
+	("1869", "Avatar Weapons"), ("1870", "Avatar Armour"), ("1871", "All"), ("NEW_ADD_TEXT_SHIELD", "Shield"),
+	("EQUIP_LV", "Equip Level"), ("ITEM_RANK", "Item Rank"), ("STATUS_01", "None"), ("AUCTION_SEARCH_OBJECT_SET_TEXT16", "Lv {0}"),
+	("AUCTION_SEARCH_OBJECT_SET_TEXT17", "Lv {0}-{1}"), ("AUCTION_SEARCH_OBJECT_SET_TEXT19", "Lv {0}-{1}"),
 	# The chat options' log tap option turned on (its on state and what that means)
 	("1569", "On"), ("1572", "Tapping another player's chat line opens a menu for that player."),
 	# The whisper window's sort choices and the friend search's title, message and sort choices, each choice

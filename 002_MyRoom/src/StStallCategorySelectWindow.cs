@@ -320,15 +320,13 @@ public class StStallCategorySelectWindow : UiPanelControl
 		this.m_EquipLvTwScl.enabled = false;
 		this.m_ItemRankTwScl.enabled = false;
 		this.m_ItemRankButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
-		// The bar lists are only filled by CreateBar, which runs after this. Either these SetParts
-		// calls see the lists built at Awake, or the order matters and should be checked before
-		// moving them.
+		this.CreateBar();
+		this.CreateSubBar();
+		// The bar lists are filled by CreateBar, so each list's focus group takes its bars after it.
 		this.m_MainCatFocus.SetParts(this.GetMainCatFocusObjList(), true);
 		this.m_SubCatFocus.SetParts(this.GetSubCatFocusObjList(), true);
 		this.m_LvCatFocus.SetParts(this.GetLvCatFocusObjList(), true);
 		this.m_ItemRankFocus.SetParts(this.GetItemRankFocusObjList(), true);
-		this.CreateBar();
-		this.CreateSubBar();
 	}
 
 	private void SetText()
