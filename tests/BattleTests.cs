@@ -2916,8 +2916,8 @@ public class BattleTests
 	/// Siege off its day: off the siege's hold day the siege reception's menu lists the
 	/// forts, none to enter; the fort tapped is named with the alliances that may move into it, and
 	/// no entrance is asked. Its alliance tab's recruit switch turns recruiting on, its guardian
-	/// button tells that the guild has learned no guardian, and its application check lists the
-	/// guild that applied.
+	/// button tells that the guild has learned no guardian, its application check lists the
+	/// guild that applied, and its recruit bar's alliance search applies to join the alliance chosen.
 	/// </summary>
 	[Fact]
 	public void SiegeReceptionOffItsDayNamesTheFortTapped()
@@ -3022,6 +3022,55 @@ public class BattleTests
 			Assert.Equal("Back", applications.transform.Find("BackButton/m_BackButtonLabel").GetComponent<UILabel>().text);
 			CharacterTests.Tap<SiegeAllianceGuildApplyWindow>("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => applications == null && Shown<SiegeMenuWindow>() == menu && listed == null && menu.GetComponentsInChildren<SiegeAllianceGuildBar>().Length == 1, 2000, 5));
+			// Its recruit bar (the alliance holding no guild but its own) opens the alliance search,
+			// which lists the alliances recruiting (Ironwood's, alliance 8) with the first chosen. Its
+			// apply, confirmed, asks to join that alliance: refused, the failure is told and the search
+			// comes back; taken, the application is told sent and the menu comes back.
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_CALL_FOR_JOB_LIST, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(1);
+				output.WriteInt(8);
+				output.WriteInt(20);
+				output.WriteStdString("Ironwood", false);
+				output.WriteInt(2);
+				output.WriteByte(1);
+				output.WriteByte(0);
+				output.WriteLongLong(0);
+			});
+			var applied = new System.Collections.Generic.List<int>();
+			ServerApiResult answer = ServerApiResult.GAMEAPIRESULT_ALLIANCE_JOIN_APP_DENIAL_PREVIOUS;
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_SEND_APP, (request) =>
+			{
+				applied.Add(request.ReadInt());
+				return (output) => output.WriteInt((int)answer);
+			});
+			EngineLoop.Step(2);
+			Assert.Contains("Look for an alliance", Array.ConvertAll(menu.GetComponentsInChildren<SiegeAllianceGuildBar>()[0].GetComponentsInChildren<UILabel>(), label => label.text));
+			Taps.Press(menu.GetComponentsInChildren<SiegeAllianceGuildBar>()[0].gameObject);
+			SiegeAllianceGuildSearchWindow search = null;
+			Assert.True(EngineLoop.StepUntil(() => (search = Shown<SiegeAllianceGuildSearchWindow>()) != null && Shown<SiegeMenuWindow>() == null && !ConnectingDialogBase.IsExist
+				&& Array.Exists(search.GetComponentsInChildren<SiegeAllianceGuildBar>(), bar => Array.Exists(bar.GetComponentsInChildren<UILabel>(), label => label.text == "Ironwood")), 2000, 5));
+			foreach (string told in new[] { "Your application could not be sent.", "Your application to Ironwood's alliance was sent." })
+			{
+				Assert.Equal("Apply", CharacterTests.Part(search, "hidden2206955958").GetComponentInChildren<UILabel>().text);
+				CharacterTests.Tap<SiegeAllianceGuildSearchWindow>("hidden2206955958");
+				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+				Assert.Contains("Apply to join Ironwood's alliance?", Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+				Assert.Contains(told, Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+				FieldSession.Press("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null, 2000, 5));
+				answer = ServerApiResult.GAMEAPIRESULT_OK;
+				if (search != null)
+				{
+					Assert.True(EngineLoop.StepUntil(() => Shown<SiegeAllianceGuildSearchWindow>() == search, 2000, 5));
+					EngineLoop.Step(2);
+				}
+			}
+			Assert.Equal(new[] { 8, 8 }, applied);
+			Assert.True(EngineLoop.StepUntil(() => search == null && Shown<SiegeMenuWindow>() == menu && !ConnectingDialogBase.IsExist && menu.GetComponentsInChildren<SiegeAllianceGuildBar>().Length == 1, 2000, 5));
 			EngineLoop.Step(2);
 			FieldSession.Press("btn_AllianceRelease");
 			Assert.True(EngineLoop.StepUntil(() => menu == null && UIManager.MainUIVisible, 2000, 5));

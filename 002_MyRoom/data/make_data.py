@@ -2166,6 +2166,13 @@ JOB_TEXTS = [
 	("SiegeAllianceReleaseButton", "Leave the alliance"), ("GuildGuardianTitle", "Guild Guardian"),
 	("GuildGuardianNotLearned", "Your guild has not learned to call a guardian."),
 	("ST_000_common_0003", "Answer"), ("ST_000_common_0001", "Back"),
+	# The alliance tab's recruit bar, and the alliance search that it opens: its list's title, its
+	# search, update, apply and back buttons, the application's question and its sent and failed notices
+	("SiegeAllianceRecruitBar", "Look for an alliance"), ("STR_T_3558", "Alliances Recruiting"), ("STR_T_3578", "Search"),
+	("STR_T_638", "Update"), ("STR_T_3", "Apply"), ("STR_T_1", "Back"), ("STR_T_3561", "Alliance Application"),
+	("STR_T_3562", "Apply to join {0}'s alliance?"), ("STR_T_3565", "Application Sent"),
+	("STR_T_3566", "Your application to {0}'s alliance was sent."), ("STR_T_3567", "Application Failed"),
+	("STR_T_3568", "Your application could not be sent."),
 	# The PvP password input's OK and cancel; the league menu's buttons, its reward window's
 	# close, its inspection window's close and update, its guild entry's exit and entry and its
 	# matching's cancel and retry; the tower item box's OK

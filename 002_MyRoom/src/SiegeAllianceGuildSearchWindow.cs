@@ -304,9 +304,9 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
 		// The window is hidden rather than destroyed so the result dialog shows alone and the
 		// window can return when it is dismissed.
 		base.gameObject.SetActive(false);
-		// Only this result closes the window and reports UI_Ok; every other answer, including NONE
+		// Only an OK answer closes the window and reports OK; every other answer, including None
 		// when the callback never sets it, brings the window back for another try.
-		if (result == ServerApiResult.GAMEAPIRESULT_ALLIANCE_JOIN_APP_DENIAL_PREVIOUS)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			OkWindowExec.Create(delegate(bool res)
 			{
