@@ -452,12 +452,14 @@ public class OptionTests
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(GameSystem.inst.chatDatas.allLogDatas, (line) => line.message == "hello all" && line.chat_type.type == ChatType.SHOUT) && !check, 200, 5));
 
 				// the voice pack button opens the voice pack choice, which offers no voice (the shipped
-				// pack's voice is not released to the player)
+				// pack's voice is not released to the player); the sound window and the option screen's
+				// buttons are hidden while it is shown
 				options = Opened(session);
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Sound");
 				CharacterTests.Tap<OptionSoundSettingWindow>("Voice Pack Name Button");
 				VoiceTypeSelectWindow packs = null;
 				Assert.True(EngineLoop.StepUntil(() => (packs = UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>()) != null, 2000, 5));
+				Assert.False(options.m_SoundCom.gameObject.activeSelf || options.m_SelectCom.gameObject.activeSelf);
 				CategoryBar[] listed = null;
 				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(packs.GetComponentsInChildren<CategoryBar>(), (bar) => bar.gameObject.activeSelf)).Length > 0, 2000, 5));
 				Assert.Equal(new[] { "No voice" }, Array.ConvertAll(listed, (bar) => bar.GetComponentInChildren<UILabel>().text));
@@ -470,6 +472,7 @@ public class OptionTests
 				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst == null && packs.gameObject.activeSelf, 2000, 5));
 				FieldSession.Press("LabelRight");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>() == null, 2000, 5));
+				Assert.True(options.m_SoundCom.gameObject.activeSelf && options.m_SelectCom.gameObject.activeSelf);
 				string pack = options.m_SoundCom.m_Setting.voicePack;
 				Assert.NotEqual(VoiceSoundManager.NONE_VOICEPACK, pack);
 				FieldSession.Press("Voice Pack Name Button");

@@ -292,6 +292,10 @@ public class OptionSoundSettingWindow : UiPanelControl
         {
             window = VoiceTypeSelectWindow.CreateUI();
             window.VoicePackId = m_Setting.voicePack;
+
+            // The view and the option screen buttons are hidden while the choice is shown.
+            this.gameObject.SetActive(false);
+            m_Mane.m_SelectCom.gameObject.SetActive(false);
             window.CloseCallback = (arg) =>
             {
                 // A null or empty result means the selection was closed without a choice, so the
@@ -318,12 +322,6 @@ public class OptionSoundSettingWindow : UiPanelControl
                 this.gameObject.SetActive(true);
                 m_Mane.m_SelectCom.gameObject.SetActive(true); //オプション画面ボタンアクティブ化
             };
-        }
-        else
-        {
-            //ログインしてないときはビューを非表示しとく
-            this.gameObject.SetActive(false);
-            m_Mane.m_SelectCom.gameObject.SetActive(false);
         }
     }
 
