@@ -912,7 +912,8 @@ public class ShopTests
 	// the event, whose join button, confirmed, opens the paid shop (its start-up against the shop's
 	// web API) on the equipment gacha's page and its detail. The gacha's single spin finds no coins
 	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin. After its No,
-	// the pickup page's avatar gacha's preview opens and closes; the back button (the detail, then
+	// the pickup page's avatar gacha's tenfold spin, paid by tickets alone, is offered for tickets,
+	// and its preview opens and closes; the back button (the detail, then
 	// the shop) leaves it with the HUD back, and it opens again so. The device's cache of its list,
 	// left empty, reads as none.
 	[Fact]
@@ -972,6 +973,11 @@ public class ShopTests
 					&& !Array.Exists(shop.GetComponentsInChildren<UGUI.SnapScrollRect>(), scroll => scroll.animationing), 200, 5));
 				Taps.Press(shop.currentPage.iconCells.Find(icon => icon.productId == 31).gameObject);
 				Assert.True(EngineLoop.StepUntil(() => detail.gameObject.activeSelf && !detail.isBusy && detail.gachaDetailInfo.gacha_id == 31, 200, 5));
+				// Its tenfold spin, which tickets alone pay, is offered for tickets, though its single
+				// spin is paid with coins.
+				PaidShop.PaidShopGachaButton ticket = Array.Find(detail.GetComponentsInChildren<PaidShop.PaidShopGachaButton>(), b => b.gachaSet.stack == 10);
+				Assert.True(ticket.button.interactable);
+				Assert.Contains("Spin x10 (30 tickets)", Array.ConvertAll(ticket.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.text));
 				FieldSession.Press("_previewButton");
 				ShopPreview.ShopPreviewCanvas preview = null;
 				Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ShopPreview.ShopPreviewCanvas>()) != null && preview.gameObject.activeInHierarchy, 200, 5));

@@ -2956,7 +2956,7 @@ JOB_TEXTS = [
 	("2733", "Count: {0}"), ("2734", "Buy ({0} coins)"), ("2605", "Confirm Purchase"),
 	("2635", " ({0}: {1} {2}, {3}{4})"), ("41", "Price"), ("2647", "coins"), ("2637", " pcs"),
 	("2718", "Purchase Failed"), ("2719", "You do not have enough coins."),
-	("2629", "Spin x{0} ({1} coins)"), ("LG1_1516", "Back"), ("CaptionGachaAcquisition_Button_MSTONE_BUY", "Buy Coins"),
+	("2629", "Spin x{0} ({1} coins)"), ("2630", "Spin x{0} ({1} tickets)"), ("LG1_1516", "Back"), ("CaptionGachaAcquisition_Button_MSTONE_BUY", "Buy Coins"),
 	("STORY_CONFIRM", "Confirm"), ("STORY_CONFIRM_INFO", "Go to the coin purchase?"),
 	("StringData_id_4022", "Copper Coin Gacha"), ("StringData_id_4024", "Shop"), ("StringData_id_4025", "Line-up"),
 	("StringData_id_4026", "Spin x{0} ({2} {1})"), ("StringData_id_4027", "Notice"),

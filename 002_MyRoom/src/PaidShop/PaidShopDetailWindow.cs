@@ -270,9 +270,9 @@ namespace PaidShop
 					// otherwise it counts as unavailable.
 					bool is_ticket_available_2 = (enableTicketButton) ? gachaDetailInfo.gacha_set[1].is_ticket_available : false;
 
-					// With two or more sets, button 0 spins set 0 and button 2 spins set 1;
-					// in-game lotteries always use the Free spin type.
-					gachaButtons[0].SetGachaSet(isInGameGacha ? SpinType.Game : (is_coin_available_2 ? SpinType.Beads : SpinType.Real), gachaDetailInfo.gacha_set[0]);
+					// With two or more sets, button 0 spins set 0 (paid as set 0 allows) and button 2
+					// spins set 1; in-game lotteries always use the Game spin type.
+					gachaButtons[0].SetGachaSet(isInGameGacha ? SpinType.Game : (gachaDetailInfo.gacha_set[0].is_coin_available ? SpinType.Beads : SpinType.Real), gachaDetailInfo.gacha_set[0]);
 					gachaButtons[0].gameObject.SetActive(true);
 					gachaButtons[2].SetGachaSet(isInGameGacha ? SpinType.Game : (is_ticket_available_2 ? SpinType.Real : SpinType.Beads), gachaDetailInfo.gacha_set[1]);
 					gachaButtons[2].gameObject.SetActive(true);
