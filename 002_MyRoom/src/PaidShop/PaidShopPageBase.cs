@@ -24,17 +24,18 @@ public abstract class PaidShopPageBase : MonoBehaviour {
 	}
 
 	public void ActivePage() {
-		// Resources are requested and the page built only on the first activation; later
-		// activations reuse the built page.
+		// The page is built only on the first activation; later activations reuse the built
+		// page. Its cells request their resources on every activation, as InactivePage releases
+		// them on every deactivation.
 		if (!isCreated) {
-			for (int i = 0; i < iconCells.Count; i++) {
-				PaidShopIconBase cell = iconCells[i];
-				cell.RequestResource(manager);
-			}
 			// SetInfo must have been called before this, or the page is built with null manager
 			// and lists.
 			CreatePage(manager, gachaList, productList, freeData);
 			isCreated = true;
+		}
+		for (int i = 0; i < iconCells.Count; i++) {
+			PaidShopIconBase cell = iconCells[i];
+			cell.RequestResource(manager);
 		}
 	}
 
