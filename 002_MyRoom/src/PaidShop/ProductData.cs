@@ -80,14 +80,14 @@ namespace PaidShop
 
 			field = json.GetField (CommonJsonField.SUB_CATEGORY_IMG_URL);
 			if (field != null) {
-				// The escape token from the string table becomes a newline before URL unescaping,
-				// so an escaped token is not misread.
+				// The escape token from the string table becomes the "++" it stands for before URL
+				// unescaping, as the gacha entries' image address restores it.
 				this.sub_category_img_url =
 					System.Uri.UnescapeDataString (
 						field.str
 							.Replace (StringTable.GetStringTable
 								(StringTable.TableData.CommonElement_UrlEscape)
-								, Environment.NewLine)
+								, "++")
 						);
 			}
 
