@@ -3195,13 +3195,13 @@ JOB_TEXTS = [
 	("RAID_BOSS_TEXT_NO_REWARD", "No rewards for this mission."), ("CMN_DECISION", "OK"),
 	("MSPLAYER_MIXINFORM_RANK", "Rank {0}"),
 	# The guild recruitment settings window's captions (master, level, members, strength,
-	# strength asked of applicants, policy, message), its message's placeholder, the guild's level ({0}) and
-	# members ({0} of {1}), and the policies' first (none set); the guild point sale window's bag caption,
+	# strength asked of applicants, policy, message), its message's placeholder, the guild's level ({0}),
+	# and the policies' first (none set); the guild point sale window's bag caption,
 	# category caption, bag button, items picked ({0} of the most, {1}) and its empty list's notice
 	("ST_GUILD_913", "Guild master"), ("ST_GUILD_914", "Guild level"), ("ST_GUILD_916", "Members"),
 	("ST_GUILD_917", "Guild strength"), ("ST_GUILD_ASIGN_886", "Strength required"), ("ST_GUILD_911", "Policy"),
 	("ST_GUILD_ASIGN_887", "Message"), ("ST_GUILD_908", "Write a message to applicants"), ("ST_GUILD_915", "Lv.{0}"),
-	("ST_GUILD_892", "{0}/{1}"), ("847", "None"),
+	("847", "None"),
 	("ST_1626", "Bag/Garage"), ("ST_1690", "Category"), ("ST_1624", "Bag"), ("SELL_ITEM_COUNT", "Items: {0}/{1}"),
 	("SALE_ITEM_NONE", "No items to sell."),
 	# The crystal case's empty place; its put-in window's titles, buttons (their words the
@@ -3405,7 +3405,7 @@ JOB_TEXTS = [
 	("NUM_3942", "Remove from Favorites"), ("NUM_3943", "Remove {0} from your favorites?"),
 	# Guild recruitment's other notices: the start refused (the guild full, or by the server), the stop and its refusal
 	("ST_GUILD_898", "Recruiting Not Started"), ("ST_GUILD_900", "Your guild is full and can take no more members."),
-	("ST_GUILD_899", "Recruiting could not be started."), ("ST_GUILD_891", "Recruiting Stopped"),
+	("ST_GUILD_899", "Recruiting could not be started."), ("ST_GUILD_891", "Recruiting Stopped"), ("ST_GUILD_892", "Your guild has stopped recruiting members."),
 	("ST_GUILD_893", "Recruiting Not Stopped"), ("ST_GUILD_894", "Recruiting could not be stopped."),
 	# The layout edit's menu (its title, its Place, Reset/Clear and Publish tabs, the ceiling, wall, floor and
 	# furniture list buttons), its publish window (the same tabs, its close, the guild room's and the room's

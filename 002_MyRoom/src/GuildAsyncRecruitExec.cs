@@ -259,7 +259,7 @@ public class GuildAsyncRecruitExec : UiPanelControl
 		}
 
 		this.GuildRankLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.ST_GUILD_915), guildInfo.lv.ToString());
-		this.MemberNumLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.ST_GUILD_892), this.memberNum, this.MemberMaxCount);
+		this.MemberNumLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.DISPLAY_SLASH), this.memberNum, this.MemberMaxCount);
 
 		// ギルド募集情報取得
 		yield return CommonApi.GetGuildRecruitStart (
