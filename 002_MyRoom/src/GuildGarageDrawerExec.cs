@@ -299,13 +299,13 @@ public class GuildGarageDrawerExec : MonoBehaviour
     /// </summary>
     private void ListCategory(ItemInfo in_itemInfo)
     {
-        // List 0 holds every item. Kind 1 is also added to list 1 and kind 4 to list 6; other
-        // kinds appear only in list 0.
+        // List 0 holds every item. Kinds 1, 2 and 3 are also added to the list of the same
+        // number and kind 4 to list 6; other kinds appear only in list 0.
         m_itemList[0].Add(in_itemInfo);
 
-        if (in_itemInfo.m_itemKind == 1)
+        if (in_itemInfo.m_itemKind == 1 || in_itemInfo.m_itemKind == 2 || in_itemInfo.m_itemKind == 3)
         {
-            m_itemList[1].Add(in_itemInfo);
+            m_itemList[in_itemInfo.m_itemKind].Add(in_itemInfo);
         }
         else if (in_itemInfo.m_itemKind == 4)
         {
