@@ -2450,13 +2450,13 @@ JOB_TEXTS = [
 	# The monster book's menu (title, its three filters, close), the field and element choices
 	# (titles, back, an element's bar: its name), the race choice's title, the monster list's captions and
 	# its left title (the element's name), a monster's bar (an unknown monster's name, its element and race)
-	# and its drop list's armour and level marks, and the elements' names (CommonUtil)
+	# and its drop list's weapon, armour and level marks, and the elements' names (CommonUtil)
 	("UI_BROWSE_TITLE_DEVELOPMENT", "Monster Book"), ("UI_INK_FIELD_BUTTON", "By field"), ("UI_INK_RACE_BUTTON", "By race"),
 	("UI_INK_ELEMENT_BUTTON", "By element"), ("UI_INK_COMMON_CLOSE", "Close"), ("UI_INK_TITLE_FIELD", "Choose a Field"),
 	("UI_INK_TITLE_ELEMENT", "Choose an Element"), ("UI_INK_COMMON_BACK", "Back"), ("UI_INK_ELEMENT", "{0}"),
 	("MOB_RACE_SECET_WINDOW", "Choose a Race"), ("MOB_TEXT_REGISTER_MONSTER_COUNT", "Monsters found"),
 	("MOB_TEXT_DROP_EQUIP_LIST", "Drops"), ("MOB_BOOK_LIST_ELEMENT", "{0} Monsters"), ("ERROR_ID", "???"),
-	("MOB_MOB_ATTRIBUTE_FORMAT", "{0} / {1}"), ("MOB_TEXT_ITEM_ARMOUR", " (armour)"), ("MOB_TEXT_ITEM_LV", " +"),
+	("MOB_MOB_ATTRIBUTE_FORMAT", "{0} / {1}"), ("MOB_TEXT_ITEM_ARMOUR", " (armour)"), ("MOB_TEXT_ITEM_WEAPON", " (weapon)"), ("MOB_TEXT_ITEM_LV", " +"),
 	("3451", "Neutral"), ("3452", "Wind"), ("3453", "Dark"), ("3454", "Earth"), ("3455", "Water"), ("3456", "Fire"), ("3457", "Thunder"),
 	# The login bonus's title and its daily and total messages
 	("SYS_LOGIN_BONUS_TITLE", "Login Bonus"), ("SYS_LOGIN_MESSAGE", "Log in every day to receive a reward."),

@@ -118,7 +118,7 @@ namespace MobBook
                     builder.Append(item.jpName);
                     if (item.isWeapon)
                     {
-                        builder.Append(StringTable.GetStringTable(StringTable.TableData.ERROR_ID));
+                        builder.Append(StringTable.GetStringTable(StringTable.TableData.MOB_TEXT_ITEM_WEAPON));
                     }
                     else if (item.isArmor)
                     {
