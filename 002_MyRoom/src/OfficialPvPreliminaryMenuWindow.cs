@@ -361,8 +361,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 				gameObject.SetActive(false);
 				OfficialPvWatchingMenuWindow.Create(delegate(GameConstants.WindowResult res)
 				{
-					// Unlike matching, returning from watching does not reload team data, and on
-					// Ok with no callback the manager is not deleted.
+					// Unlike matching, returning from watching does not reload team data.
 					if (res != GameConstants.WindowResult.OK)
                     {
 						gameObject.SetActive(true);
@@ -372,6 +371,10 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 						if (result != null)
 						{
 							result(GameConstants.WindowResult.OK);
+						}
+						else
+						{
+							OfficialPvMenuManager.Delete();
 						}
 						UnityEngine.Object.Destroy(gameObject);
                     }
