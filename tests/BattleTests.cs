@@ -224,7 +224,7 @@ public class BattleTests
 	// that password.
 	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1, string password = "")
 	{
-		WriteRoom(output, password, FieldVsRule.NORMAL, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, password, FieldVsRule.NORMAL, 42, 0, 0, 0, lowestLevel, 0, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
@@ -237,11 +237,11 @@ public class BattleTests
 	// from that level and up to that power.
 	static void WriteRoom(BinaryOutputStream output, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
-		WriteRoom(output, string.Empty, FieldVsRule.NORMAL, uid, dungeon, floor, wait, lowestLevel, power, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+		WriteRoom(output, string.Empty, FieldVsRule.NORMAL, uid, dungeon, floor, wait, lowestLevel, 0, power, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
 	}
 
-	// The same room, locked with that password, of that battle rule.
-	static void WriteRoom(BinaryOutputStream output, string password, FieldVsRule vsRule, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	// The same room, locked with that password, of that battle rule, for powers from the lowest.
+	static void WriteRoom(BinaryOutputStream output, string password, FieldVsRule vsRule, long uid, int dungeon, int floor, int wait, int lowestLevel, int lowestPower, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
 		output.WriteLongLong(uid);
@@ -283,7 +283,7 @@ public class BattleTests
 		output.WriteLongLong(0);
 		output.WriteLongLong(0);
 		output.WriteInt(floor);
-		foreach (int value in new[] { 0, 0, 0, 0, power })
+		foreach (int value in new[] { 0, 0, 0, lowestPower, power })
 		{
 			output.WriteInt(value);
 		}
@@ -1454,7 +1454,7 @@ public class BattleTests
 					WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel);
 					return;
 				}
-				WriteRoom(output, password, FieldVsRule.GvG, 42, 0, 0, 0, lowestLevel, 0, false, -1, 77, true, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, (players) =>
+				WriteRoom(output, password, FieldVsRule.GvG, 42, 0, 0, 0, lowestLevel, 0, 0, false, -1, 77, true, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, (players) =>
 				{
 					players.WriteShort(11);
 					for (int member = 1; member <= 11; member++)
@@ -1597,8 +1597,8 @@ public class BattleTests
 	}
 
 	// A room of the list as PvpListRoomResponsePacket reads it: a free battle (the PvP search's first
-	// category lists those) for two on map 7, of that mission and team type.
-	static void WriteRoomRow(BinaryOutputStream output, long uid, string name, int mission = 0, PvRuleElement.TeamType team = PvRuleElement.TeamType.FREE)
+	// category lists those) for two on map 7, of that mission and team type, with that comment.
+	static void WriteRoomRow(BinaryOutputStream output, long uid, string name, int mission = 0, PvRuleElement.TeamType team = PvRuleElement.TeamType.FREE, string comment = "")
 	{
 		output.WriteLongLong(uid);
 		output.WriteShort((short)FieldVsRule.FreeBattle);
@@ -1608,7 +1608,7 @@ public class BattleTests
 		output.WriteInt(30);
 		output.WriteInt(2);
 		output.WriteInt(7);
-		output.WriteStdString(string.Empty, false);
+		output.WriteStdString(comment, false);
 		output.WriteBool(false);
 		output.WriteInt(1);
 		output.WriteInt(mission);
@@ -3085,12 +3085,12 @@ public class BattleTests
 	/// The dungeon guide: the guide opens the dungeon select menu, whose challenge button
 	/// opens the challenge dungeon's main menu: its new button lists the categories of the dungeons
 	/// open (the shipped dungeon 1's), a category tapped its dungeons, its back button the
-	/// categories again and its recruit button the rooms recruiting; its close button gives play
-	/// back. The select menu's evolution button opens the evolution dungeon's main menu, whose try
-	/// button shows its spots, whose recovery uses the Potion held, whose recruit button shows the
-	/// rooms again and whose close button goes back to the select menu, whose own close button
-	/// gives play back. With no recovery item left, its recovery button offers the shop's item,
-	/// unpaid for want of coins, and gives the menu back.
+	/// categories again and its recruit button the rooms recruiting, paged by the category picked;
+	/// its close button gives play back. The select menu's evolution button opens the evolution
+	/// dungeon's main menu, whose try button shows its spots, whose recovery uses the Potion held,
+	/// whose recruit button shows the rooms again and whose close button goes back to the select
+	/// menu, whose own close button gives play back. With no recovery item left, its recovery
+	/// button offers the shop's item, unpaid for want of coins, and gives the menu back.
 	/// A recruiting room's join, with no dungeon point left, does the same from its recruit menu.
 	/// Between the two, the dungeon transfer clerk's Yes takes the player to the quest dungeon reception.
 	/// </summary>
@@ -3123,6 +3123,27 @@ public class BattleTests
 			// Its recruit button shows the recruiting rooms again.
 			FieldSession.Press("PullDownCommonButton");
 			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "Recruiting" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "No room is recruiting.", 2000, 5));
+			// Refreshed, eleven rooms of dungeon 1 recruit (not guild-only); its category picked from
+			// the category list, they fill two pages, the eleventh on the second.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(11);
+				for (int uid = 1; uid <= 11; uid++)
+				{
+					WriteRoomRow(output, uid, "tower", 1, comment: "0");
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, string.Empty, FieldVsRule.NORMAL, 1, 0, 0, 0, 1, 1, 1000, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0));
+			FieldSession.Press("UpdateButton");
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && Shown<ChallengeDungeonMenuBar>()?.RoomInfo.room_uid == 1, 2000, 5));
+			FieldSession.Press("CategoryButton");
+			Taps.Press(Array.Find(challenge.GetComponentsInChildren<CategoryBar>(), bar => bar.CategoryNo == (int)ChallengeDungeonElement.Category.FREE).gameObject);
+			Taps.Press(CharacterTests.Part(challenge, "m_BarPageCtrl/m_RightArrow"));
+			Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonMenuBar>()?.RoomInfo.room_uid == 11, 2000, 5));
+			// (the rooms gone again: none listed, none found)
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) => { output.WriteLongLong(0); output.WriteShort(0); });
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => output.WriteBool(false));
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonMainMenuWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
 

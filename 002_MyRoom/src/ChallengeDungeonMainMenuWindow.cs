@@ -1154,9 +1154,9 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
         m_categoryTween.Toggle();
 
         //バー作り直し
-        if (m_tryDungeonInfoDic.ContainsKey(m_selectCategory))
+        if (m_RecruitInfoDic.ContainsKey(m_selectCategory))
         {
-            ChangeShowList(m_tryDungeonInfoDic[m_selectCategory].Count);
+            ChangeShowList(m_RecruitInfoDic[m_selectCategory].Count);
         }
         else
         {
