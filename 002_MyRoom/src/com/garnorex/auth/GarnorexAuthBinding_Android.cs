@@ -206,8 +206,8 @@ namespace com.garnorex.auth
             }
 
             Plugin.Call("Initialize", activity, langCode, url, resoucePath);
-            Plugin.Call("showMenu");
             Plugin.Call("SetMsgObjectName", objName);
+            Plugin.Call("showMenu");
             Plugin.Call("UnresolvedCallA");
             Plugin.Call("UnresolvedCallB");
         }
