@@ -130,11 +130,13 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
 			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
-			// An empty password is refused (the sign-in's waiting window, which the player cancels).
+			// An empty password is refused (the sign-in's waiting window, which the player cancels;
+			// it offers no confirm button).
 			FieldSession.Press("AccountLoginButton");
 			Assert.True(Taps.Type("m_nameInput", "13800000000"));
 			FieldSession.Press("m_OKButton");
 			Assert.Null(Taps.Shown("AccountLoginButton"));
+			Assert.Null(Taps.Shown("m_OKButton"));
 			FieldSession.Press("CancelButton");
 			Assert.True(string.IsNullOrEmpty(auth.garnorexID));
 			EnterTheAccount();

@@ -78,9 +78,9 @@ namespace com.garnorex.auth
                 m_FocusWin.SetActive(false);
             }
             m_FocusWin = m_AutoLoginWin;
-            m_FocusWin.ShowOKButton(_showButton);
             m_Account = _account;
             m_FocusWin.SetActive(true);
+            m_FocusWin.ShowOKButton(_showButton);
 
             m_FocusWin.LoginText = "归还安忱" + m_Account;
         }
