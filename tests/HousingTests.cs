@@ -141,7 +141,8 @@ public class HousingTests
 	/// <summary>
 	/// Permissions and publish settings: the hub's permission button lists the characters
 	/// the server has let in; its publish settings show the room's visitor limit as the server keeps
-	/// it, and the decision sends the absence entry switched and the visitor limit chosen.
+	/// it, and the decision sends the absence entry switched and the visitor limit chosen, telling
+	/// them saved only once the server takes both.
 	/// </summary>
 	[Fact]
 	public void HubPermissionsListTheLetInAndPublishSettingsSendTheChange()
@@ -175,8 +176,9 @@ public class HousingTests
 			bool? open = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_FRIEND_OPEN, (BinaryInputStream request) =>
 			{
+				bool first = open == null;
 				open = request.ReadBool();
-				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				return Result(first ? ServerApiResult.GAMEAPIRESULT_FAIL : ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			int limit = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, (BinaryInputStream request) =>
@@ -197,8 +199,13 @@ public class HousingTests
 			Tap(publish, "PermissionRow/m_permission_button");
 			Tap(publish, "m_profile_permission_button");
 			Tap(publish, "m_profile_permission_button");
-			Tap(publish, "m_decision_button");
-			Assert.True(EngineLoop.StepUntil(() => open != null && limit != 0, 2000, 5));
+			// The absence entry refused the first time is told so, and taken when sent again.
+			foreach (string told in new[] { "The server could not take your request.", "The room's settings were changed." })
+			{
+				Tap(publish, "m_decision_button");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton", (notice) => Assert.Contains(told, Array.ConvertAll(notice.GetComponentsInChildren<UILabel>(), label => label.text)));
+				Assert.True(EngineLoop.StepUntil(() => publish.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<OkWindowExec>() == null, 2000, 5));
+			}
 			Assert.False(open);
 			Assert.Equal(1, limit);
 		}

@@ -265,17 +265,19 @@ public class PublishSettingWindow : UiPanelControl
 	{
 		var game_object = this.gameObject;
 
-		// Both requests are started and their results are ignored. The confirmation dialog opens
-		// right away, without waiting for either request.
-		m_publish_setting_manager.ReflectionAbsenceStart((result) => {});
-		m_publish_setting_manager.ReflectionProfileStart((result) => {
-		}, this.currentPerson);
+		// The absence setting is sent first and the profile setting once it is answered; the dialog
+		// then tells the settings saved only when both were taken, else that the server refused.
+		m_publish_setting_manager.ReflectionAbsenceStart((absence_result) => {
+			m_publish_setting_manager.ReflectionProfileStart((result) => {
+				bool saved = absence_result == ServerApiResult.GAMEAPIRESULT_OK && result == ServerApiResult.GAMEAPIRESULT_OK;
+				OkWindowExec.Create((ok) => {
+					game_object.SetActive(true);
+				}, 
+				StringTable.GetStringTable(saved ? StringTable.TableData.pb_settei : StringTable.TableData.MSG_SERVER_TIMEOUT_TITLE), 
+				StringTable.GetStringTable(saved ? StringTable.TableData.pb_setumeindo : StringTable.TableData.MSG_COMMON_SERVER_ERROR));
+			}, this.currentPerson);
+		});
 		game_object.SetActive(false);
-		OkWindowExec.Create((result) => {
-			game_object.SetActive(true);
-		}, 
-		StringTable.GetStringTable(StringTable.TableData.pb_settei), 
-		StringTable.GetStringTable(StringTable.TableData.pb_setumeindo));
 	}
 
 	private void UpdatePermissionButton()
