@@ -317,8 +317,8 @@ public partial class CommonApi : CommonUtil
     }
 
     /// <summary>
-    /// The inventoryType and useMode parameters are not passed on; a default
-    /// InventoryListByPageRequest is sent, and only its single response page is returned.
+    /// Requests the first page of the inventory of inventoryType; only that single response page
+    /// is returned. useMode is not sent, since the page request carries no such field.
     /// </summary>
     public static void GetInventryItemListByPage(InventoryType inventoryType, int useMode, System.Action<InventoryListResponsePacket> dst = null)
     {
@@ -331,7 +331,7 @@ public partial class CommonApi : CommonUtil
             // here.
             res.inBagItemCount = response.dataS.Length;
             dst(res);
-        }, new InventoryListByPageRequest());
+        }, new InventoryListByPageRequest(inventoryType, 0));
     }
 
     static public IEnumerator GetInventryItemListByPageStart(System.Action<InventoryListResponsePacket> dst=null)
