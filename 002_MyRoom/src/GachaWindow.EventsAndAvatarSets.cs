@@ -164,7 +164,8 @@ public partial class GachaWindow : UiPanelControl {
         }
     }
     /// <summary>
-    /// Destroys the textures held by the tracked sprites and atlases, then empties both lists.
+    /// Destroys the textures held by the tracked sprites and atlases, and each atlas's material and
+    /// object, then empties both lists.
     /// </summary>
     private void OnDestroy() {
         foreach (UISprite image in m_ImageList) {
@@ -173,6 +174,8 @@ public partial class GachaWindow : UiPanelControl {
         m_ImageList.Clear();
         foreach (UIAtlas atlas in m_AtlasList) {
             UnityEngine.Object.DestroyImmediate(atlas.texture);
+            UnityEngine.Object.DestroyImmediate(atlas.spriteMaterial);
+            UnityEngine.Object.DestroyImmediate(atlas.gameObject);
         }
         m_AtlasList.Clear();
     }
