@@ -35,7 +35,7 @@ public class TitleTests
 			Assert.Equal(string.Empty, NetManager.inst.termAgreeTime);
 			// its three buttons read their words: agree, the terms, do not agree
 			Text[] words = choice.GetComponentsInChildren<Text>(true);
-			Assert.Equal(new[] { "Agree", "Terms of Service", "Do not agree" }, Array.ConvertAll(new[] { 0, 1, 2 }, i => Array.Find(words, text => text.name == "_buttonTexts" + i)?.text));
+			Assert.Equal(new[] { "Agree", "Terms of use", "Do not agree" }, Array.ConvertAll(new[] { 0, 1, 2 }, i => Array.Find(words, text => text.name == "_buttonTexts" + i)?.text));
 			FieldSession.Press("_buttons1");
 
 			TermViewWindow view = Shown<TermViewWindow>();

@@ -30,7 +30,7 @@ public class TermManager : MonoBehaviour
         private UGUI.YesNoCancelDialog.Result sbState = unchecked((UGUI.YesNoCancelDialog.Result)(-1));
         private readonly string LABEL_TITLE = StringTable.GetStringTable(StringTable.TableData.TERM_ALART_TITLE);
         private readonly string LABEL_WINDOW = StringTable.GetStringTable(StringTable.TableData.TERM_ALART_TEXT);
-        private readonly string LABEL_BUTTON = StringTable.GetStringTable(StringTable.TableData.TERM_ALART_TITLE);
+        private readonly string LABEL_BUTTON = StringTable.GetStringTable(StringTable.TableData.BTN_TERMSOFUSE);
         private readonly string LABEL_YES_BUTTON = StringTable.GetStringTable(StringTable.TableData.TERM_READ);
         private readonly string LABEL_NO_BUTTON = StringTable.GetStringTable(StringTable.TableData.TERM_NOT_AGREE);
 
