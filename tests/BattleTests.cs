@@ -1773,7 +1773,8 @@ public class BattleTests
 	/// Its ranking, ranking and point rewards and room list leave by their Back, and it leaves by its Close.
 	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid; the room
 	/// making window leaves by its Back and by the back key, and with stamina tells of the room made.
-	/// In the room, its way out asks in words and leads back to the field entered before.
+	/// In the room, its way out asks in words and leads back to the field entered before; the run's finish
+	/// shows its result window, no connecting notice left over it, whose Close leads back too.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1899,6 +1900,18 @@ public class BattleTests
 				LeaveAsks("Back to the Top?", "Going back ends your run there.");
 				RoomLeft(session);
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
+			// Entered again, the run's finish shows the result window with no connecting notice left
+			// over it, and its Close leads back to the field entered before.
+			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 1, 0, 0, 1, 0, false, -1, 7, false, PvpRoomMode.TotalPointRanking, PvRuleElement.TeamType.FREE, WritePlayers, 0)))
+			{
+				TotalPointRankingController controller = TotalPointRankingController.Inst;
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingResultWindow>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+				RoomLeft(session);
+				FieldSession.Press("m_closeButton");
 				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}

@@ -34,6 +34,7 @@ public class TotalPointRankingResultControl : MonoBehaviour
     private IEnumerator StartTask()
     {
         TotalPointRankingEventResultResponsePacket resultRes = null;
+        CommonUtilBase.CreateConnectDialog();
         yield return CommonApi.TotalPointRankingEventResultGetStart((res) => {
             resultRes = res;
         });
@@ -47,8 +48,6 @@ public class TotalPointRankingResultControl : MonoBehaviour
         // label hidden.
         window.Init(roomElement, resultRes);
         resultRes = null;
-
-        CommonUtilBase.CreateConnectDialog();
 
 
         yield return null;
