@@ -134,7 +134,9 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
     {
         bool isActive = true;
         PlayerStatus player = PlayerController.inst.playerStatus;
-        m_ConditionResultLabels[0].text = StringTable.GetStringTable((StringTable.TableData)5903);
+        bool isLevel = IsJobChangeLevel(player.level, ele.unlockLevel);
+        m_ConditionResultLabels[0].text = StringTable.GetStringTable((StringTable.TableData)(isLevel ? 5903 : 5904));
+        isActive &= isLevel;
         // Uses &= rather than &&, so every check still runs and updates its row label even after
         // an earlier one fails. This needs at least two entries in needMasterJobIDList.
         isActive &= IsJobMaster(1, ele.needMasterJobIDList[0]);
@@ -145,7 +147,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 
     bool IsJobChangeLevel(int nowLevel, int needLevel)
     {
-        return nowLevel > needLevel;
+        return nowLevel >= needLevel;
     }
 
     bool IsJobMaster(int labelID, int jobID)
