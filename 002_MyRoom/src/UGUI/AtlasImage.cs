@@ -59,6 +59,7 @@ namespace UGUI
 				if( string.IsNullOrEmpty( value ) )
 				{
 					mSpriteName = string.Empty;
+					mSprite = null;
 					SetAtlasSprite( null );
 					return;
 				}
