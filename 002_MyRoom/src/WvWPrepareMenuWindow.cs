@@ -260,9 +260,9 @@ public class WvWPrepareMenuWindow : MonoBehaviour
 
     IEnumerator FrontReturnTask()
     {
-        // Reads CopyCharaInfo.Value, which is only filled outside ASF mode; field_no 0 means no
-        // field is assigned and the check below is skipped.
-        int field_no = m_CopyChara.CopyCharaInfo.Value.field_no;
+        // CopyCharaInfo is only filled outside ASF mode; without it, as with field_no 0 (no field
+        // assigned), the check below is skipped and no team is sent.
+        int field_no = m_CopyChara.CopyCharaInfo?.field_no ?? 0;
 
         //戦場違い
         if (field_no != 0)
@@ -290,7 +290,7 @@ public class WvWPrepareMenuWindow : MonoBehaviour
         yield return CommonApi.WorldOverCharacterInfoSetStart((res) =>
             {
                 result = res;
-            }, m_CopyChara.CopyCharaInfo.Value.team_no, (field_no == 0) ? null : new int?(field_no));
+            }, m_CopyChara.CopyCharaInfo?.team_no, (field_no == 0) ? null : new int?(field_no));
 
         CommonUtilBase.DeleteConnectDialog();
 
