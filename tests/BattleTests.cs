@@ -1089,7 +1089,8 @@ public class BattleTests
 	/// Weapon built: on the WvW server, in a fort's field that the player's alliance
 	/// attacks, a siege object's NPC opens the build menu on that object's weapons with the crystals held (the
 	/// status's money, as the WvW server keeps them) against the chosen one's cost; its build
-	/// button, confirmed, asks the server for that weapon, and the weapon the server then spawns on
+	/// button, confirmed, asks the server for that weapon (a first ask refused for the site's build
+	/// limit is told so), and the weapon the server then spawns on
 	/// the seat it named is boarded.
 	/// </summary>
 	[Fact]
@@ -1104,9 +1105,15 @@ public class BattleTests
 			// The site object 902's shipped menu 62: building weapon 31 for 100 crystals.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			int asked = 0;
+			bool full = true;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
 			{
 				asked = request.ReadInt();
+				if (full)
+				{
+					full = false;
+					return (output) => output.WriteInt((int)ServerApiResult.WVW_BUILD_WVW_LIMIT_OVER_ERROR);
+				}
 				return (output) =>
 				{
 					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
@@ -1129,6 +1136,14 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => preview.activeSelf && !detail.activeSelf, 200, 5));
 			FieldSession.Press("DetailButton");
 			Assert.True(EngineLoop.StepUntil(() => detail.activeSelf && !preview.activeSelf, 200, 5));
+			// A first build, refused as the site's build limit is reached, is told so; the site's NPC opens the menu again.
+			FieldSession.Press("BuildButton");
+			CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", (notice) => Assert.Contains("No more weapons can be built here: the build limit has been reached.",
+				Array.ConvertAll(notice.GetComponentsInChildren<UILabel>(), label => label.text)));
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() == null && !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
+			FieldSession.Visit("Cannon Site");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null && Shown<WvWBuildWeapon.WvWBuildWeaponMenu>().transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>().text == "250/100 C", 2000, 5));
 
 			FieldSession.Press("BuildButton");
 			// The question's notice button (its label "Details") shows the building's details, whose OK

@@ -3283,8 +3283,9 @@ JOB_TEXTS = [
 	# The defense ranking's reward rows (their rank or ranks, each item and its count); the
 	# total-point ranking's reward rows (their rank, ranks or points, then the shop coins and each item and its
 	# count, one after another); the WvW occupation map's field detail (its holding force, its object's HP and
-	# each force's players); the WvW weapon build's question and its buttons (build, cancel, its notice); the
-	# crystal case's put-in result and its full notice
+	# each force's players); the WvW weapon build's question and its buttons (build, cancel, its notice),
+	# its refusals' title and words (outside the play area, the build limit reached); the crystal case's
+	# put-in result and its full notice
 	("RANKING_ONE_RANK", "Rank {0}"), ("RANKING_SOME_RANK", "Ranks {0} to {1}"), ("RAID_BOSS_RANKING_REWARD_TEXT", "{0} x{1}"),
 	("RANK_REWARD_RANK", "Rank {0}:"), ("RANK_REWARD_RANK_RANGE", "Ranks {0} to {1}:"), ("POINT_REWAED", "{0} pt:"),
 	("RANK_REWARD_SHOPCOIN", " Shop Coins x"), ("CNT_NAME", " {0} x{1}"),
@@ -3293,6 +3294,8 @@ JOB_TEXTS = [
 	("MENU_TEXT_DETAIL_WINDOW_12", "Green {0}"),
 	("STR1003515", "Build Weapon"), ("STR1003516", "Spend crystals to build this weapon here?"), ("STR1000223", "Build"),
 	("STR1003511", "Cancel"), ("STR1000005", "Details"),
+	("STR1003522", "Cannot Build"), ("STR1003523", "You cannot build outside the play area."),
+	("STR1003524", "No more weapons can be built here: the build limit has been reached."),
 	("CRYSTALCASEITEMSELECTMENU_SUCCESS_UI", "The equipment was crystallized and stored in the case."),
 	("CRYSTAL_FULLCAPACITY", "The crystal case is full."),
 	# The street stall's notices of an expired listing (its title; the items returned,

@@ -208,7 +208,7 @@ namespace WvWBuildWeapon
                     break;
                 case ServerApiResult.WVW_BUILD_WVW_LIMIT_OVER_ERROR:
                     title = StringTable.GetStringTable(StringTable.TableData.STR1003522);
-                    message = StringTable.GetStringTable(StringTable.TableData.STR1003523);
+                    message = StringTable.GetStringTable(StringTable.TableData.STR1003524);
                     break;
             }
             
