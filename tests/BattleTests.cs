@@ -2324,7 +2324,7 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			// Object 901's shipped menus: the repair, the call (40 crystals) and the rally kept for the top force.
+			// Object 901's shipped menus: the repair, the call (a level 1 summon, 40 crystals) and the rally kept for the top force.
 			AnswerConsole(session, 100);
 			PlaceObjectNpc(session, 901, 901);
 			FieldSession.Visit("Console");
@@ -2332,7 +2332,7 @@ public class BattleTests
 			WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
 			WvWObjectConsoleBar[] bars = window.GetComponentsInChildren<WvWObjectConsoleBar>();
 			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
-			Assert.Equal(new[] { "700/1000", "6/40[-]" }, Array.ConvertAll(bars, bar => bar.PriceLabel.text));
+			Assert.Equal(new[] { "700/1000", "5/40[-]" }, Array.ConvertAll(bars, bar => bar.PriceLabel.text));
 			Assert.Equal("250" + StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
 			Assert.False(UIManager.MainUIVisible);
 		}

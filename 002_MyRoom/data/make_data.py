@@ -983,13 +983,13 @@ def system_dat():
 	files["WWvWWeaponSkillTableDatabin"] = rows_of("WvWWeaponSkillTableData.cs", [{"id": 1, "team": 0, "skillIDList": [91, 94]}])
 	# The object menus (type, three flags, six values, three skipped, object, id, name, text, icon):
 	# object 900 builds weapon 31 for 100 crystals (menu 61); object 901's console repairs (71) and
-	# calls (72, 40 crystals) and rallies (73, kept for the top force: rule 1, option 1).
-	menu_types = {"HEAL": 1, "SP_SUMMON_LV2": 8, "CREATE_WEAPON": 13}
+	# calls (72, a level 1 summon of 40 crystals) and rallies (73, kept for the top force: rule 1, option 1).
+	menu_types = {"HEAL": 1, "SP_SUMMON_LV1": 7, "SP_SUMMON_LV2": 8, "CREATE_WEAPON": 13}
 	files["WWvWControlObjectMenuDatabin"] = table([[("readByte", menu_types[kind]), ("readBool", 0), ("readBool", 0), ("readBool", 0)]
 		+ [("readUtf8Len1", v) for v in values + ("",) * (9 - len(values))]
 		+ [("readInt", obj), ("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", "")]
 		for kind, values, obj, no, name in (("CREATE_WEAPON", ("900", "31", "100"), 900, 61, "Cannon"),
-			("HEAL", (), 901, 71, "Repair"), ("SP_SUMMON_LV2", ("40",), 901, 72, "Call"),
+			("HEAL", (), 901, 71, "Repair"), ("SP_SUMMON_LV1", ("40",), 901, 72, "Call"),
 			("SP_SUMMON_LV2", ("0", "1", "1"), 901, 73, "Rally"), ("CREATE_WEAPON", ("900", "31", "100"), 902, 62, "Cannon"))])
 	files["SSiegeObjectDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readInt", field), ("readFloat", 0),
 		("readFloat", 0), ("readFloat", 4), ("readFloat", 0), ("readInt", 0), ("readInt", 0), ("readUtf8Len1", ""), ("readUtf8Len1", "")]

@@ -119,10 +119,10 @@ public class WvWObjectConsoleBar : ScrollBarBase
                 m_PriceLabel.text = objectMenuInfo.info.lv1_add_defmdef_stock + WvWControlObjectMenuElement.NEED_DEFENCE + data.add_defmdef_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
             case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV1:
-                m_PriceLabel.text = objectMenuInfo.info.lv3_summon_crystal_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.summon_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
+                m_PriceLabel.text = objectMenuInfo.info.lv1_summon_crystal_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.summon_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
             case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV3:
-                m_PriceLabel.text = objectMenuInfo.info.lv1_summon_crystal_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.summon_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
+                m_PriceLabel.text = objectMenuInfo.info.lv3_summon_crystal_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.summon_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
             case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV3:
                 m_PriceLabel.text = objectMenuInfo.info.lv3_add_defmdef_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.add_defmdef_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
