@@ -90,10 +90,9 @@ namespace UGUI
                 if (GuildRoomEdit.GuildRoomEditManager.GetInstance().edit_manager != null) return false;
                 if (MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(SceneManager.netManager.channelFieldNo)) return false;
 
-                // Beyond the checks above, the quest page shows only when the stored
-                // "QuestStateDisable" value is nonzero; with no stored value it reads 0 and stays
-                // hidden.
-                return PlayerPrefs.GetInt("QuestStateDisable") != 0;
+                // Beyond the checks above, a nonzero stored "QuestStateDisable" value hides the
+                // quest page; with no stored value it reads 0 and the page shows.
+                return PlayerPrefs.GetInt("QuestStateDisable") == 0;
             }
         }
 
