@@ -724,7 +724,8 @@ public class FieldPlayTests
 	// The Guild Garage Keeper, walked to and touched, opens the guild garage, whose
 	// deposit panel reads the equipment of a player who wears an item in nine of the ten slots (the
 	// server's equip list, every block of it, and the bag that holds them): it lists the bag, the
-	// worn items among it under their names, the empty slot as none, and nothing throws.
+	// worn items among it under their names, the empty slot as none, and its weapons under their
+	// category, and nothing throws.
 	[Fact]
 	public void GuildGarageKeeperOpensTheGarageOnTheWornItemsWithNoException()
 	{
@@ -767,6 +768,10 @@ public class FieldPlayTests
 				EngineLoop.Step(20);
 				Assert.Contains(listed, (bar) => bar.m_itemInfo.m_itemName == "Wooden Shield");
 				Assert.All(GuildGarageManager.m_inst.m_equipElementData, (slot) => Assert.Equal(slot.uniqueID > 0, slot.itemInfo != null));
+				// Its category button, tapped twice, lists the weapons alone.
+				FieldSession.Press("hidden1201006557");
+				FieldSession.Press("hidden1201006557");
+				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<GuildGarageBar>(), (bar) => bar.m_garageKind == GuildGarageInputExec.GarageKind.Deposit)).Length > 0 && Array.TrueForAll(listed, (bar) => bar.m_itemInfo.m_itemKind == 2), 2000, 5));
 			}
 			finally
 			{

@@ -339,12 +339,12 @@ public class GuildGarageDepositExec : MonoBehaviour
     /// <param name="in_itemInfo"></param>
     private void ListCategory(ItemInfo in_itemInfo)
     {
-        // Every item goes into list 0, the "All" list. Kind 1 is also filed under index 1 and kind
-        // 4 under index 6, and other kinds appear only in "All".
+        // Every item goes into list 0, the "All" list. Kinds 1, 2 and 3 are also filed under the
+        // index of the same number and kind 4 under index 6, and other kinds appear only in "All".
         m_itemList[0].Add(in_itemInfo);
-        if (in_itemInfo.m_itemKind == 1)
+        if (in_itemInfo.m_itemKind == 1 || in_itemInfo.m_itemKind == 2 || in_itemInfo.m_itemKind == 3)
         {
-            m_itemList[1].Add(in_itemInfo);
+            m_itemList[in_itemInfo.m_itemKind].Add(in_itemInfo);
         }
         else if (in_itemInfo.m_itemKind == 4)
         {
